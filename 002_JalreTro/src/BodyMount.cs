@@ -1,0 +1,16 @@
+/*
+ * Mount variants that add only an inspector field for an animation state name.
+ */
+using UnityEngine;
+using Core.SafeOperations;
+using DG.Tweening;
+
+public class BodyMount : Mount
+{
+    [SerializeField]
+    public string m_AnimationStateName;
+}
+
+public class AnimatingMount : BodyMount
+{
+}

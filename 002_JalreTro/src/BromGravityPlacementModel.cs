@@ -1,0 +1,6 @@
+/// <summary>
+/// Класс-гравитация-перемещения скейтборда-броненосца
+/// </summary>
+public class BromGravityPlacementModel : LeviathanInertionGravityPlacementModel
+{
+}

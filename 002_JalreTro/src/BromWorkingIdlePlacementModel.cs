@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Модель ожидания броненосца в полёте
+/// </summary>
+public class BromWorkingIdlePlacementModel : LeviathanInertionIdlePlacementModel
+{
+	
+}

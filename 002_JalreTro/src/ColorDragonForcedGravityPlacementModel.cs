@@ -1,0 +1,7 @@
+/*
+ * Standard gravity placement with no changes and no ColorDragonLogic registration.
+ */
+using UnityEngine;
+public class ColorDragonForcedGravityPlacementModel : StandardGravityPlacementModel
+{
+}

@@ -1,0 +1,15 @@
+/*
+ * Fireplace whose intensity visual defers wholly to the base fireplace.
+ */
+using UnityEngine;
+
+public class Krosnis : FirePlace
+{
+    [SerializeField]
+    protected GameObject[] m_Malkos;
+
+    protected override void SetIntensityLevelVisual(int level)
+    {
+        base.SetIntensityLevelVisual(level);
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty tag component derived from PandoraBallMarker; it holds no data or behaviour.
+/// </summary>
+public class PandoraBallNoReturnMarker : PandoraBallMarker
+{
+}

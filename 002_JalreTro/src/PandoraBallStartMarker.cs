@@ -1,0 +1,8 @@
+/*
+ * Empty tag component derived from PandoraBallMarker; it holds no data or behaviour.
+ */
+using UnityEngine;
+
+public class PandoraBallStartMarker : PandoraBallMarker
+{
+}

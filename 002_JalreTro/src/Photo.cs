@@ -1,0 +1,11 @@
+#if UNITY_EDITOR
+using Sirenix.OdinInspector;
+#endif
+using UnityEngine;
+
+public class Photo : MonoBehaviour
+{
+    void Start()
+    {
+    }
+}

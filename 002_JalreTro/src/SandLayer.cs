@@ -1,0 +1,9 @@
+/*
+ * Declares SandLayer as a GroundSubLayer with no added behaviour.
+ */
+using UnityEngine;
+
+public class SandLayer : GroundSubLayer
+{
+	
+}

@@ -1,0 +1,8 @@
+/*
+ * An empty component with no code; only its presence on an object matters.
+ */
+using UnityEngine;
+
+public class SnakeDragonLairGroundMarker : MonoBehaviour
+{
+}

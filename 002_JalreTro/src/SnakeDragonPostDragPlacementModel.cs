@@ -1,0 +1,14 @@
+/*
+ * Once dragging ends, asks the dragon's logic to pick its next action.
+ */
+using Controller;
+using Game;
+using UnityEngine;
+
+public class SnakeDragonPostDragPlacementModel : PlacementModelBase
+{
+    public override void Construct()
+    {
+        m_Parent.Run<SnakeDragonLogic>(s => s.StartNewAction());
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Soap item whose behaviour comes entirely from its soaping base.
+/// </summary>
+public class Soap : SoapingObject
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * Adds nothing to ColorDragonEmotions; it only gives that behaviour its own type.
+ */
+using UnityEngine;
+
+public class WallDragonEmotions : ColorDragonEmotions
+{
+}
