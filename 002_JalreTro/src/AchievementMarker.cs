@@ -9,7 +9,7 @@ public class AchievementMarker : AdvancedMonoBehaviour {
     [SerializeField]
     protected Transform m_Root;
 
-    public AchievementEntity StartAchievement(AchievementType type, float delay) {
+    public AchievementEntity StartAchievement(AchievementType type, float delay = 0f) {
         var p = base.transform;
         if (m_Root != null)
             p = m_Root;

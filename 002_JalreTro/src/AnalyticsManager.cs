@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 public class AnalyticsManager : AnalyticsManagerUnityLog
 {
-	public static void LogException(Exception e, string target)
+	public static void LogException(Exception e, string target = "")
 	{
 	}
 

@@ -2,8 +2,8 @@
  * Gates that open only when every listed snapper holder holds something: Refresh checks them all
  * and passes the result to SetOn. On top of the base gate, a non-silent state change plays the
  * continuous particles and puts the hidden objects into NoPhysics. When the animation finishes,
- * they settle to Hide when open or Show when closed. A silent change jumps straight to Hide or
- * Show.
+ * they settle to Normal when open or NoVisual when closed. A silent change jumps straight to
+ * Normal or NoVisual.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -66,7 +66,7 @@ public class AnimatedDoors : DragonGates
 
         if(silent)
         {
-            SetHideState(on ? HideState.Hide : HideState.Show);
+            SetHideState(on ? HideState.Normal : HideState.NoVisual);
         }
         else
         {
@@ -95,7 +95,7 @@ public class AnimatedDoors : DragonGates
     protected override void AnimationFinished(bool on)
     {
         base.AnimationFinished(on);
-        SetHideState(on ? HideState.Hide : HideState.Show);
+        SetHideState(on ? HideState.Normal : HideState.NoVisual);
 
         foreach (var part in m_ContinuesParticles)
         {

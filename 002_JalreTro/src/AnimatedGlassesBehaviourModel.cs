@@ -15,7 +15,7 @@ public class AnimatedGlassesBehaviourModel : StandardDynamicBehaviourModel
     protected Transform m_NoAnimationTransform;
 
 
-    public override PlacementModelBase CreatePlacementModel(string type, string session, PlacementModelBaseParams parameters = null)
+    public override PlacementModelBase CreatePlacementModel(string type = "", string session = "", PlacementModelBaseParams parameters = null)
     {
         GlassesOpenCalc(type);
 

@@ -18,7 +18,7 @@ public class ArrowElement : InteractableObject
     [SerializeField]
     protected ArrowElementType m_CurrentElement;
 
-    public void ChangeArrowVisual(ArrowElementType type, bool useFX)
+    public void ChangeArrowVisual(ArrowElementType type, bool useFX = true)
     {
         m_CurrentElement = type;
         for (int i = 0; i < m_ArrowVisuals.Length; ++i)

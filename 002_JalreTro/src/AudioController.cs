@@ -57,6 +57,11 @@ public class AudioController : MonoBehaviour
 
     protected bool m_MapCamera;
 
+    /// <summary>
+    /// Set by Set2D: the distance factor stays at 1.
+    /// </summary>
+    protected bool m_2D;
+
     public void Init(AudioElement parent)
     {
         m_Parent = parent;
@@ -150,7 +155,7 @@ public class AudioController : MonoBehaviour
     {
         var distanceVolume = 1.0f;
 
-        if (m_InGame)
+        if (m_InGame && !m_2D)
         {
             // In game, a missing camera makes the sound silent.
             if (m_Camera == null || m_Camera.GetComponent<Camera>() == null)
@@ -203,6 +208,26 @@ public class AudioController : MonoBehaviour
         }
 
         return distanceVolume;
+    }
+
+    /// <summary>
+    /// Restarts the max volume from zero and moves it back up to its current value over the volume
+    /// time.
+    /// </summary>
+    public void FadeIn()
+    {
+        var v = m_VolumeMover.Get();
+        m_VolumeMover.SetInitial(0);
+        m_VolumeMover.Set(v);
+        PassVolume();
+        ResumeAudio();
+    }
+
+    public void Set2D()
+    {
+        m_2D = true;
+        m_DistanceMover.SetInitial(1.0f);
+        PassVolume();
     }
 
     public void SetDistance(float d)

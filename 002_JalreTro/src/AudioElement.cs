@@ -85,6 +85,26 @@ public class MapAudio : AudioParameter
     }
 }
 
+/// <summary>
+/// Its value is unused; its presence starts the sound silent and fades it up to its volume.
+/// </summary>
+public class AudioFadeIn : AudioParameter
+{
+    public AudioFadeIn() : base(0.0f)
+    {
+    }
+}
+
+/// <summary>
+/// Its value is unused; its presence keeps the sound at full volume wherever the camera is.
+/// </summary>
+public class Audio2D : AudioParameter
+{
+    public Audio2D() : base(0.0f)
+    {
+    }
+}
+
 public class AudioElement
 {
     protected AudioController m_Audio;
@@ -210,6 +230,14 @@ public class AudioElement
                     {
                         m_Audio.SetPan(p.Value);
                     }
+                    else if (p is AudioFadeIn)
+                    {
+                        m_Audio.FadeIn();
+                    }
+                    else if (p is Audio2D)
+                    {
+                        m_Audio.Set2D();
+                    }
                 }
             }
         }
@@ -282,15 +310,15 @@ public class AudioElement
         return m_Audio == null && m_Created;
     }
 
-    public void Pause(bool p)
+    public void Pause(bool pause)
     {
         // The first resume builds the looped sound.
-        if (!p)
+        if (!pause)
         {
             CreateLooped();
         }
 
-        m_Audio?.Pause(p);
+        m_Audio?.Pause(pause);
 
         // Each pause or resume jumps to a random position when RandomTime is on.
         if (IsRandomTime())

@@ -47,11 +47,11 @@ public class AudioLoopOnDown : InteractableObject
         m_Audio?.Pause(true);
     }
 
-    protected void SetSoundEnable(bool e)
+    protected void SetSoundEnable(bool enable)
     {
-        m_SoundEnabled = e;
+        m_SoundEnabled = enable;
 
-        if (!e)
+        if (!enable)
         {
             m_Audio?.Pause(true);
         }

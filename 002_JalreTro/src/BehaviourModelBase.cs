@@ -65,7 +65,7 @@ public class BehaviourModelBase : InteractableObject {
             m_PlacementModel = null;
         }
     }
-    public virtual PlacementModelBase CreatePlacementModel(string type, string session, PlacementModelBaseParams parameters = null) {
+    public virtual PlacementModelBase CreatePlacementModel(string type = "", string session = "", PlacementModelBaseParams parameters = null) {
         // A caller with an empty session succeeds only while unlocked, and the holder's session
         // always passes.
         if (m_LockerString == session || m_LockerString == string.Empty) {

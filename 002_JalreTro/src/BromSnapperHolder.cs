@@ -12,7 +12,6 @@ public class BromSnapperHolder : ScateboardSnapperHolder
 	[SerializeField] protected Vector3 m_Displacement;
 	[SerializeField] protected PhysicsBody m_SnapperBody;
 
-	[SerializeField]
 	public override void Snap(Snapper snapper)
 	{
 		base.Snap(snapper);

@@ -86,7 +86,7 @@ public class CharacterEmotions : InteractableObject
 	/// <summary>
 	/// Returns the expression's duration, or 0 when refused or when nothing played.
 	/// </summary>
-	public virtual float PlayExpression(ExpressionType type, bool loop, bool silent, float time = 1f)
+	public virtual float PlayExpression(ExpressionType type, bool loop = false, bool silent = false, float time = 1f)
 	{
 		if (IsBusy())
 		{
@@ -202,7 +202,7 @@ public class CharacterEmotions : InteractableObject
 	/// expression is re-checked against IsBusy when it fires, and it isn't queued on an inactive
 	/// component, because coroutines can't start there.
 	/// </summary>
-	public void PlayExpressionDelayed(ExpressionType type, float delay, bool loop, bool silent)
+	public void PlayExpressionDelayed(ExpressionType type, float delay = 0f, bool loop = false, bool silent = false)
 	{
 		if (!IsBusy())
 		{
@@ -254,7 +254,7 @@ public class CharacterEmotions : InteractableObject
 
 		// These everyday expressions are never cooldown-limited.
 		if (type == ExpressionType.Default ||
-			type == ExpressionType.Neutral ||
+			type == ExpressionType.Neutral_NoSound ||
 			type == ExpressionType.Mad_NoSound ||
 			type == ExpressionType.Open ||
 			type == ExpressionType.Drink ||

@@ -129,6 +129,15 @@ public class CharacterTrigger : InteractableObject
 	}
 
 	/// <summary>
+	/// True when the trigger belongs to a character, so a mounted item can switch on the
+	/// character's behaviour.
+	/// </summary>
+	public bool IsInteractable()
+	{
+		return GetParentCharacter() != null;
+	}
+
+	/// <summary>
 	/// Clear the state, usually when we reload the scene
 	/// </summary>
 	public override void ResetState()

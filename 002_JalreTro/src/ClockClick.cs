@@ -36,7 +36,7 @@ public class ClockClick : Simple2StateObjectWithActionDown
     protected override void Init()
     {
         base.Init();
-        m_TickSound = SoundManager.Instance.CreateAudioLoop(CastleSounds.Floor3.ClockTick, base.transform, fade: true, new Volume(0.2f));
+        m_TickSound = SoundManager.Instance.CreateAudioLoop(CastleSounds.Floor3.ClockTick, base.transform, true, new Volume(0.2f));
         m_Animation.SetAnimationEndMethod(End);
     }
 

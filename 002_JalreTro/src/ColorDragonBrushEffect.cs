@@ -18,7 +18,7 @@ public class ColorDragonBrushEffect : HorseBrushEffect
 		
 		for (int i = 0; i < colors.Type.Length; i++)
 		{
-			if (colors.Type[i] == (int)DragonObjectType.Body)
+			if (colors.Type[i] == (int)DragonViewType.Body)
 			{
 				c1 = DragonHouseManager.Instance.GetColor(CompositorObjectColorContainerType.DragonColor,
 															colors.Index[i]);

@@ -217,22 +217,22 @@ public class ColorDragonCharacter : CharacterBase
 			d.RunChildsObjectScope<DragonSpriteConverter>(cc => 
 			{
 				int t = (int)cc.GetSecColorType();
-				if (t == (int)DragonObjectType.Gemstone_bottom)
+				if (t == (int)DragonViewType.Gemstone_bottom)
 					cc.SetColors(mainColor, DragonHouseManager.Instance.GetColor(CompositorObjectColorContainerType.DragonColorAlternate,
 															index));
-				else if (t == (int)DragonObjectType.Insoles)
+				else if (t == (int)DragonViewType.Insoles)
 					cc.SetColors(mainColor, DragonHouseManager.Instance.GetColor(CompositorObjectColorContainerType.DragonColorAlternate2,
 															index));
-				else if (t == (int)DragonObjectType.Left_eye_lining)
+				else if (t == (int)DragonViewType.Left_eye_lining)
 				{
-					int body = GetColorIndex(colors, (int)DragonObjectType.Body);
+					int body = GetColorIndex(colors, (int)DragonViewType.Body);
 					cc.SetColors(mainColor,
 						DragonHouseManager.Instance.GetColor(CompositorObjectColorContainerType.DragonColorAlternate2,
 															body));
 				}
-				else if (t == (int)DragonObjectType.Right_eye_lining)
+				else if (t == (int)DragonViewType.Right_eye_lining)
 				{
-					int eye = GetColorIndex(colors, (int)DragonObjectType.Eyes);
+					int eye = GetColorIndex(colors, (int)DragonViewType.Eyes);
 					cc.SetColors(mainColor,
 						DragonHouseManager.Instance.GetColor(CompositorObjectColorContainerType.DragonColorAlternate2,
 															eye));
@@ -249,22 +249,22 @@ public class ColorDragonCharacter : CharacterBase
 			d.RunChildsObjectScope<ColorDragonAdvancedLineOnTransforms>(cc => 
 			{
 				int t = (int)cc.GetSecColorType();
-				if (t == (int)DragonObjectType.Gemstone_bottom)
+				if (t == (int)DragonViewType.Gemstone_bottom)
 					cc.SetColors(mainColor, DragonHouseManager.Instance.GetColor(CompositorObjectColorContainerType.DragonColorAlternate,
 															index));
-				else if (t == (int)DragonObjectType.Insoles)
+				else if (t == (int)DragonViewType.Insoles)
 					cc.SetColors(mainColor, DragonHouseManager.Instance.GetColor(CompositorObjectColorContainerType.DragonColorAlternate2,
 															index));
-				else if (t == (int)DragonObjectType.Left_eye_lining)
+				else if (t == (int)DragonViewType.Left_eye_lining)
 				{
-					int body = GetColorIndex(colors, (int)DragonObjectType.Body);
+					int body = GetColorIndex(colors, (int)DragonViewType.Body);
 					cc.SetColors(mainColor,
 						DragonHouseManager.Instance.GetColor(CompositorObjectColorContainerType.DragonColorAlternate2,
 															body));
 				}
-				else if (t == (int)DragonObjectType.Right_eye_lining)
+				else if (t == (int)DragonViewType.Right_eye_lining)
 				{
-					int eye = GetColorIndex(colors, (int)DragonObjectType.Eyes);
+					int eye = GetColorIndex(colors, (int)DragonViewType.Eyes);
 					cc.SetColors(mainColor,
 						DragonHouseManager.Instance.GetColor(CompositorObjectColorContainerType.DragonColorAlternate2,
 															eye));

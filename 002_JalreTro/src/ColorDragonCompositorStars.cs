@@ -44,7 +44,7 @@ public class ColorDragonCompositorStars : MonoBehaviour
         // and going from 3 to 2 does not.
         if (prevCount < cnt)
         {
-            SoundManager.Instance.CreateAudio(PickSounds.Treasure, 0f, looped: false, base.transform, one_in_the_frame: true);
+            SoundManager.Instance.CreateAudio(PickSounds.Treasure, 0f, loop: false, base.transform, one_in_the_frame: true);
         }
         for (int i = 0; i < m_Stars.Length; i++)
         {

@@ -43,7 +43,7 @@ public class ColorDragonFire : InteractableObject
 			SetFireIndex(0, true, float.MaxValue);
 	}
 
-	public void SetFireIndex(int index, bool setNotAdd, float amount)
+	public void SetFireIndex(int index, bool setNotAdd, float amount = 0f)
 	{
 		// Changing type zeroes the time and replaces the fire object under the folder.
 		if (index != m_FireIndex)

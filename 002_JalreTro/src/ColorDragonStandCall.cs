@@ -1,6 +1,6 @@
 /*
  * Calls one dragon to stand at a random point of the stand places, turning it to face m_Direction
- * on arrival unless that is Both.
+ * on arrival unless that is Any.
  */
 using UnityEngine;
 
@@ -11,7 +11,7 @@ public class ColorDragonStandCall : DirectCall
 
 	public override void ResolveCall (BehaviourModelBase model)
 	{
-		if (m_Direction != HorseSnapDirection.Both)
+		if (m_Direction != HorseSnapDirection.Any)
 		{
 			model.Run<FlipObjectDragger>(d => d.SetFlip(m_Direction == HorseSnapDirection.Right));
 		}
@@ -25,7 +25,7 @@ public class ColorDragonStandCall : DirectCall
 		// flip is restored right after, so the dragon keeps its facing while flying.
 		bool flip = false;
 		
-		if (m_Direction != HorseSnapDirection.Both)
+		if (m_Direction != HorseSnapDirection.Any)
 		{
 			prm.Model.Run<FlipObjectDragger>(d =>
 			{
@@ -36,7 +36,7 @@ public class ColorDragonStandCall : DirectCall
 		
 		var off = prm.Model.GetComponent<ObjectBottom>().GetOffset(ObjectBottomType.Ground);
 		
-		if (m_Direction != HorseSnapDirection.Both)
+		if (m_Direction != HorseSnapDirection.Any)
 		{
 			prm.Model.Run<FlipObjectDragger>(d => d.SetFlip(flip));
 		}

@@ -92,7 +92,7 @@ public class Compositor : UniversalSelectorBase
         gameObject.AddComponent<CompositorFakeDialog>().SetCompositor(this);
         m_Composition = root;
         OpenPanel();
-        GuiElementsManager.Instance.SetElementStatus("Dock", "Composer", b: true);
+        GuiElementsManager.Instance.SetElementStatus("Dock", "Composer", true);
         CameraPointMover instance = CameraControll.Instance.ChangeMover<CameraPointMover>();
         instance.SetTargetPosition(cameraPoint.position);
         instance.SetBackToGameXOffset(m_BackToGameXOffset);
@@ -115,7 +115,7 @@ public class Compositor : UniversalSelectorBase
         });
         InputProcess.Instance.ForceAllUpSoft();
         ClosePanel();
-        GuiElementsManager.Instance.SetElementStatus("Dock", "Composer", b: false);
+        GuiElementsManager.Instance.SetElementStatus("Dock", "Composer", false);
         CameraPointMover component = CameraControll.Instance.GetComponent<CameraPointMover>();
         component.MoveToGame();
         component.SetDelay(m_ToGameMoverDelay);

@@ -40,7 +40,7 @@ public class CompositorColor : InteractableObject
     public override void ActionDown(Vector3 mousePosition, int index)
     {
         base.ActionDown(mousePosition, index);
-        SoundManager.Instance.CreateAudio(PickSounds.Plastic, 0f, looped: false, base.transform);
+        SoundManager.Instance.CreateAudio(PickSounds.Plastic, 0f, loop: false, base.transform);
         // The root moves its marker and passes the index on to the ColorCompositor.
         m_Root.SetColorIndexFromActionDown(m_Index);
     }

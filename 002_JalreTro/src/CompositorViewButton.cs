@@ -7,7 +7,7 @@ public class CompositorViewButton : UniversalSelectorViewButton
 {
     public override void Do()
     {
-        SoundManager.Instance.CreateAudio(PickSounds.Plastic, 0f, looped: false, base.transform);
+        SoundManager.Instance.CreateAudio(PickSounds.Plastic, 0f, loop: false, base.transform);
         ((Compositor)m_Base).SetActiveType(GetViewType());
     }
 }

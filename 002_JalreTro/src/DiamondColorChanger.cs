@@ -152,7 +152,7 @@ public class DiamondColorChanger : DiamondSnapperHolder
 
     protected override GameObject PlayDefaultParticles(Transform snapper)
     {
-        if (Parameters().m_Effect != ParticleType.NONE)
+        if (Parameters().m_Effect != ParticleType.Null)
         {
             var ob = ParticleManager.CreateEffect(Parameters().m_Effect, snapper.position - Vector3.forward, 2);
             StaticRunChilds<ParticleSystem>(ob.transform, x =>

@@ -41,7 +41,7 @@ public class Doors : Simple2StateObjectWithActionDown
 		}
 		else
 		{
-			m_HiddenObjects?.SetState(on ? HideState.Visible : HideState.Invisible);
+			m_HiddenObjects?.SetState(on ? HideState.Normal : HideState.NoVisual);
 			transform.localEulerAngles = new Vector3(0, on ? m_TargetAngle : m_InitAngle,0);
 			RefreshColliders();
 		}
@@ -55,7 +55,7 @@ public class Doors : Simple2StateObjectWithActionDown
 
 	protected virtual void RefreshColliders()
 	{
-		m_HiddenObjects?.SetState(m_On ? HideState.Visible : HideState.Invisible);
+		m_HiddenObjects?.SetState(m_On ? HideState.Normal : HideState.NoVisual);
 		m_ColliderOpened.EnableBy(m_On, GetHashCode().ToString());
 		m_ColliderClosed.EnableBy(!m_On, GetHashCode().ToString());
 

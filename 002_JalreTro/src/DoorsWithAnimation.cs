@@ -62,7 +62,7 @@ public class DoorsWithAnimation : Simple2StateObjectWithActionDown
 		}
 		else
 		{
-			m_HiddenObjects?.SetState(on ? HideState.Visible : HideState.Invisible);
+			m_HiddenObjects?.SetState(on ? HideState.Normal : HideState.NoVisual);
 			RefreshColliders();
 		}
 
@@ -83,7 +83,7 @@ public class DoorsWithAnimation : Simple2StateObjectWithActionDown
 
 	protected virtual void RefreshColliders()
 	{
-		m_HiddenObjects?.SetState(m_On ? HideState.Visible : HideState.Invisible);
+		m_HiddenObjects?.SetState(m_On ? HideState.Normal : HideState.NoVisual);
 
 		if (m_ColliderOpened != null)
 		{

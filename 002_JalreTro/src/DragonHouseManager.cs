@@ -49,7 +49,7 @@ public class DragonHouseManager : AdvancedMonoBehaviour
 	{
 		// The index is not checked and must fit the chosen array; any type not listed here reads
 		// m_RandomizatorColor.
-		if (type == CompositorObjectColorContainerType.Standard)
+		if (type == CompositorObjectColorContainerType.HouseColor)
 		{
 			return m_MainColor[i];
 		}
@@ -76,7 +76,7 @@ public class DragonHouseManager : AdvancedMonoBehaviour
 
 	public float GetHouseHueDif(CompositorObjectColorContainerType type, int i)
 	{
-		if (type == CompositorObjectColorContainerType.Standard)
+		if (type == CompositorObjectColorContainerType.HouseColor)
 		{
 			// Standard colours get no hue shift; all other types share m_Hue, indexed by i.
 			return 0f;

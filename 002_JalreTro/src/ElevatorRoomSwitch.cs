@@ -42,7 +42,7 @@ public class ElevatorRoomSwitch : Simple2StateObjectWithActionDown
         if (silent)
         {
             // Silent changes have no animation to wait for, so the final state is set at once.
-            m_Candidates.SetState(on ? HideState.Shown : HideState.Hidden);
+            m_Candidates.SetState(on ? HideState.Normal : HideState.NoVisual);
         }
         // Do not hide when animation is playing
         else
@@ -55,6 +55,6 @@ public class ElevatorRoomSwitch : Simple2StateObjectWithActionDown
     
     protected void AnimationFinished(bool on)
     {
-        m_Candidates.SetState(on ? HideState.Shown : HideState.Hidden);
+        m_Candidates.SetState(on ? HideState.Normal : HideState.NoVisual);
     }
 }

@@ -104,7 +104,12 @@ public enum DragonViewType
     Undefined,
     Undefined2,
     Body3,
-    Neck3
+    Neck3,
+    Eyes,
+    Gemstone_bottom,
+    Insoles,
+    Left_eye_lining,
+    Right_eye_lining
 }
 
 public enum DynamicBrushType
@@ -139,7 +144,9 @@ public enum ExpressionType
     Pleasure,
     Default,
     Mad_NoSound,
-    Fire
+    Fire,
+    PositiveDrink,
+    SucessWash
 }
 
 public enum EyesMarkerType
@@ -154,13 +161,6 @@ public enum FarType
     Zero,
     Near,
     Far
-}
-
-public enum FloorLockTypeView
-{
-    Nothing,
-    Normal,
-    NoBuy
 }
 
 public enum FoodMouthType
@@ -215,7 +215,8 @@ public enum HideState
     Undefined,
     Normal,
     NoPhysics,
-    NoVisual
+    NoVisual,
+    Clear
 }
 
 [Serializable]
@@ -235,13 +236,6 @@ public enum HorseSnapDirection
     Any,
     Left,
     Right
-}
-
-public enum InstrumentMusicType
-{
-    MedievalOrchestra,
-    SingleFlute,
-    RockBand
 }
 
 public interface InvokeGameGuiInterface
@@ -296,23 +290,6 @@ public enum LockEffectType
     UnlockSucc,
     UnlockUnsucc,
     LockBack
-}
-
-public enum MagicIngradientType
-{
-    Color,
-    Type,
-    Head,
-    Ears,
-    Wings,
-    Tail
-}
-
-public enum MountStates
-{
-    Off,
-    OffButDrag,
-    On
 }
 
 public delegate void OptiTwoStateAnimationDelegate(bool on);
@@ -439,7 +416,8 @@ public enum PhysicsBodyType
     LawnMover,
     CleanHand,
     Undefined,
-    BallCollider
+    BallCollider,
+    OutDoor
 }
 
 [Serializable]
@@ -476,21 +454,6 @@ public enum PutosSpriteType
     Warms,
     Flys,
     None
-}
-
-/// <summary>
-/// Initial is 0, so an unset result reads as Initial; the request stage and the watching stage each
-/// end in their own Completed or Failed member.
-/// </summary>
-public enum RequestResult
-{
-    Initial,
-    RequestInProgress,
-    RequestCompleted,
-    RequestFailed,
-    Watching,
-    WatchingCompleted,
-    WatchingFailed
 }
 
 public enum ServerRequestState

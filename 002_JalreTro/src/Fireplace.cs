@@ -1,9 +1,9 @@
 /*
  * A fireplace with fire levels 1 to 3. Each delivery by a character tagged Malka raises the level
  * by one, and FixedUpdate lowers it by one once ten seconds have passed since the last change.
- * ChangeFireLevel is the single place that maps the level to flame emission, flame size, sparks
- * and the paused or playing fire loop, and it stamps when the level began. Level and timestamp are
- * saved only while the fire is lit.
+ * ChangeFireLevel stamps when the level began and hands the intensity (level - 1) to
+ * SetIntensityLevelVisual, which maps it to flame emission, flame size, sparks and the paused or
+ * playing fire loop. Level and timestamp are saved only while the fire is lit.
  */
 using System;
 using UnityEngine;
@@ -84,13 +84,22 @@ public class Fireplace : InteractableObject
 			m_FireLevel = level;
 			m_LevelTimestamp = Time.time;
 			// теперь требуется перенастроить эффекты
-			m_MainFire.EnableEmission(m_FireLevel > 1);
-			m_MainFire.SetStartSize(m_FireLevel > 2 ? 0.6f : 0.4f, m_FireLevel > 2 ? 0.8f : 0.6f);
-			m_Sparks.EnableEmission(m_FireLevel > 1);
-			if (m_Audio != null)
-			{
-				m_Audio.Pause(m_FireLevel < 2);
-			}
+			SetIntensityLevelVisual(m_FireLevel - 1);
+		}
+	}
+
+	/// <summary>
+	/// Intensity 0 is unlit, 1 burning and 2 blazing (fire levels 1 to 3). Stoves and ovens
+	/// extend this to heat their burners.
+	/// </summary>
+	protected virtual void SetIntensityLevelVisual(int level)
+	{
+		m_MainFire.EnableEmission(level > 0);
+		m_MainFire.SetStartSize(level > 1 ? 0.6f : 0.4f, level > 1 ? 0.8f : 0.6f);
+		m_Sparks.EnableEmission(level > 0);
+		if (m_Audio != null)
+		{
+			m_Audio.Pause(level < 1);
 		}
 	}
 

@@ -59,7 +59,7 @@ public class GlobalFader : AdvancedMonoBehaviour
             l.SetActive(logo);
         }
     }
-    public virtual void FadeOut(UITweener.OnFinished action)
+    public virtual void FadeOut(UITweener.OnFinished action = null)
     {
         m_Direction = -1;
         m_Wait = 2;

@@ -51,7 +51,7 @@ public class GravityManager : AdvancedMonoBehaviour
     /// <summary>
     /// Start point for every search: the model's transform position after LimitPositionByRect.
     /// </summary>
-    public Vector3 GetStartPosition(PlacementModelBase pModel, bool leviathan, ObjectBottomType bottomType)
+    public Vector3 GetStartPosition(PlacementModelBase pModel, bool leviathan = false, ObjectBottomType bottomType = ObjectBottomType.Ground)
     {
         Vector3 startPosition = pModel.GetTransform().position;
         startPosition = LimitPositionByRect(pModel, startPosition, leviathan, bottomType);

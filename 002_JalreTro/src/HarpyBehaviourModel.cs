@@ -17,7 +17,7 @@ public class HarpyBehaviourModel : CharacterBehaviourModel
         Add("IdleGroundFly", typeof(HarpyIdleStandingPlacementModel));
     }
 
-    public override PlacementModelBase CreatePlacementModel(string type, string session, PlacementModelBaseParams parameters = null)
+    public override PlacementModelBase CreatePlacementModel(string type = "", string session = "", PlacementModelBaseParams parameters = null)
     {
         // Stays false when no decision component or no snapped-fly decision exists, which selects
         // the grounded variants.

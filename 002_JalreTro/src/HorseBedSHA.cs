@@ -12,8 +12,8 @@ public class HorseBedSHA : SnapperHolderAnimation
 
     public override void Snap(Snapper snapper)
     {
-        // Any direction other than Forward resets the horse to unflipped.
-        if (m_Direction != HorseSnapDirection.Forward)
+        // A direction other than Any resets the horse to unflipped.
+        if (m_Direction != HorseSnapDirection.Any)
         {
             snapper.GetParentObject().Run<FlipObjectDragger>(d =>
             {
@@ -41,7 +41,7 @@ public class HorseBedSHA : SnapperHolderAnimation
 
     protected override void SnapSilent(Snapper snapper)
     {
-        // Right flips the horse and Left unflips it, while Forward keeps the current facing.
+        // Right flips the horse and Left unflips it, while Any keeps the current facing.
         if (m_Direction == HorseSnapDirection.Right)
         {
             snapper.GetParentObject().Run<FlipObjectDragger>(d =>

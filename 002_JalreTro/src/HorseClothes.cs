@@ -45,7 +45,7 @@ public class HorseClothes : Snapper
         });
     }
 
-    public override void OnSnapped(SnapperHolder sh, Transform parent, bool effect)
+    public override void OnSnapped(SnapperHolder sh, Transform parent, bool effect = true)
     {
         base.OnSnapped(sh, parent, effect);
         Horse h = sh.GetComponent<Horse>();

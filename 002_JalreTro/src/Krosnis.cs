@@ -3,7 +3,7 @@
  */
 using UnityEngine;
 
-public class Krosnis : FirePlace
+public class Krosnis : Fireplace
 {
     [SerializeField]
     protected GameObject[] m_Malkos;

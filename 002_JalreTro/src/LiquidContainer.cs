@@ -527,7 +527,7 @@ public virtual int GetLiquidFillRate()
 }
 
 // заполнить объект на какой-то процент с такой то жидкостью
-public virtual void Fill(int proc, Color color, LiquidParameters parameters)
+public virtual void Fill(int proc, Color color, LiquidParameters parameters = null)
 {
     PassLiquidParameters(parameters);
     m_LiquidColor = color;

@@ -83,7 +83,7 @@ public class LiquidContainerVisual : LiquidContainer
 		}
 	}
 
-	public override void Fill(int proc, Color color, LiquidParameters parameters)
+	public override void Fill(int proc, Color color, LiquidParameters parameters = null)
 	{
 		base.Fill(proc, color, parameters);
 		RefreshLiquidLevelVisual();

@@ -1,10 +1,10 @@
 /*
- * Makes a liquid container see-through and clears the food inside it once a pot has poured it
+ * Makes a liquid container see-through and clears the food inside it once a mouth has taken it
  * empty. Two paths lead in: EndPour when a pour finishes, and AddedAsTarget when a new container
- * is paired with this one. Both call AttemptDestroyFood, which checks that the source is a pot,
+ * is paired with this one. Both call AttemptDestroyFood, which checks that the source is a mouth,
  * that the fill rate is zero and that the flag is on. Only then does DestroyFood shrink each food
- * away, average the food colours and pass that colour to every mouth-eater under the source pot's
- * parent object.
+ * away, average the food colours and pass that colour to every mouth-eater under the source
+ * mouth's parent object.
  */
 using System;
 using System.Collections.Generic;
@@ -79,7 +79,7 @@ public class LiquidContainer_Transparent : LiquidContainerVisual
             RunChilds<ByPassLiquidContainer>((bp) => { source = bp.GetSourece(); });
         }
 
-        if (source != null && source.Parameters().m_ContainerType == (int)LiquidContainer.ContainerType.Pot && GetLiquidFillRate() == 0 && m_DestroyFoodOnEmpty)
+        if (source != null && source.Parameters().m_ContainerType == LiquidContainerType.Mouth && GetLiquidFillRate() == 0 && m_DestroyFoodOnEmpty)
         {
             DestroyFood(source);
         }

@@ -22,7 +22,7 @@ public class LoopingShelfSnapperHolder : SnapperHolder
 
         snapper.GetParentObject().RunChilds<PhysicsBody>(delegate (PhysicsBody b)
         {
-            if (b.GetBodyType() != PhysicsBody.BodyType.bodyStaticType)
+            if (b.GetBodyType() != PhysicsBodyType.StaticInteraction)
                 b.EnableBy(false, this.GetHashCode().ToString());
         });
     }

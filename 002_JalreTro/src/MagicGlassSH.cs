@@ -109,10 +109,10 @@ public class MagicGlassSH : WaterSnapperHolder {
 		var magicIngredient = snapper.GetComponent<MagicIngradient>();
 		var type = magicIngredient.GetMagicType();
 		var value = magicIngredient.GetMagicValue();
-		// Null and Type ingredients are consumed: their physics bodies are disabled under this
+		// Color and Type ingredients are consumed: their physics bodies are disabled under this
 		// glass's hash key, and the parent is shrunk and destroyed instead of staying in the
 		// glass.
-		if (type == MagicIngradientType.Null || type == MagicIngradientType.Type) {
+		if (type == MagicIngradientType.Color || type == MagicIngradientType.Type) {
 			snapper.RunChilds((PhysicsBody b) => {
 				b.EnableBy(false, GetHashCode().ToString());
 			});
@@ -130,7 +130,7 @@ public class MagicGlassSH : WaterSnapperHolder {
 				DestroyImmediate(snap.gameObject);
 			}
 		}
-		if (type == MagicIngradientType.Null) {
+		if (type == MagicIngradientType.Color) {
 			m_MainColorTarget = MagicAnimalManager.Instance.GetBodyColor(value);
 			m_LightColorTarget = MagicAnimalManager.Instance.GetBodyLightColor(value);
 			m_GlassHolder.SetLiquidColor(m_MainColorTarget);
@@ -178,9 +178,9 @@ public class MagicGlassSH : WaterSnapperHolder {
         base.Release(snapper);
         var magicIngredient = snapper.GetComponent<MagicIngradient>();
         var type  = magicIngredient.GetMagicType();
-        // Only regular ingredient types are cleared, by setting -1. Values from Null and Type
+        // Only regular ingredient types are cleared, by setting -1. Values from Color and Type
         // ingredients stay in the liquid after release.
-        if (type != MagicIngradientType.Null && type != MagicIngradientType.Type) {
+        if (type != MagicIngradientType.Color && type != MagicIngradientType.Type) {
             m_LiquidParameters.Set(type, -1);
         }
         m_GlassHolder.SaveLiquidParameters(m_LiquidParameters);

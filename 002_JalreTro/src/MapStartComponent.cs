@@ -149,7 +149,7 @@ public class MapStartComponent : AdvancedMonoBehaviour
 					{
 						MapLoader.Instance.OnLevel(index, GetButton(index).GetShipFloor(), GetButton(index).GetShipX(), m_Ship);
 						Vector3 lookAtLocalPosition = MapCameraControll.Instance.GetLookAtLocalPosition(ship.GetPosition());
-						MapCameraControll.Instance.ChangeMover<MapCameraIslandZoomInMover>().StartMoving(lookAtLocalPosition, 38f, zatemnyat: false, delegate
+						MapCameraControll.Instance.ChangeMover<MapCameraIslandZoomInMover>().StartMoving(lookAtLocalPosition, 38f, false, delegate
 						{
 						}, index);
 					});
@@ -158,10 +158,10 @@ public class MapStartComponent : AdvancedMonoBehaviour
 		}
 		else
 		{
-			// With no voyage active, the camera zooms straight to the island centre with zatemnyat
+			// With no voyage active, the camera zooms straight to the island centre with the audio flag
 			// set, unlike the ship route.
 			Vector3 position = GetIslandPosition(index);
-			MapCameraControll.Instance.ChangeMover<MapCameraIslandZoomInMover>().StartMoving(position, 38f, zatemnyat: true, delegate
+			MapCameraControll.Instance.ChangeMover<MapCameraIslandZoomInMover>().StartMoving(position, 38f, true, delegate
 			{
 			}, index);
 		}
@@ -212,9 +212,9 @@ public class MapStartComponent : AdvancedMonoBehaviour
 	{
 		// Zooms to the island centre, plays the tap sound, and loads the given floor and side with
 		// no intro.
-		MapCameraControll.Instance.ChangeMover<MapCameraIslandZoomInMover>().StartMoving(Instance.GetIslandPosition(index), 20f, zatemnyat: false, null, index);
+		MapCameraControll.Instance.ChangeMover<MapCameraIslandZoomInMover>().StartMoving(Instance.GetIslandPosition(index), 20f, false, null, index);
 		SoundManager.Instance.CreateAudio(PickSounds.Plastic, 0f, loop: false, null, as2D: false);
-		MapLoader.Instance.OnLevel(index, floor, side, intro: false);
+		MapLoader.Instance.OnLevel(index, floor, side, false);
 	}
 
 	public void RefreshLocks()

@@ -170,7 +170,7 @@ public class Mount : InteractableObject
 
 	protected virtual void PlayEmotion(CharacterTrigger trigger, bool silent)
 	{
-		if ( m_Emotion != ExpressionType.Null )
+		if ( m_Emotion != ExpressionType.Neutral_NoSound )
 		{
 			SafeRun(() =>
 			{

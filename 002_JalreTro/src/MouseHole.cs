@@ -48,7 +48,7 @@ public class MouseHole : InteractableObject
 
         m_Animator.Play(show, silent);
 
-        m_EaterTransform.StaticRunChilds((PhysicsBody b) =>
+        StaticRunChilds<PhysicsBody>(m_EaterTransform, (PhysicsBody b) =>
         {
             b.EnableBy(show, this.GetHashCode().ToString());
         });

@@ -56,7 +56,7 @@ public class ObjectDropPlacementModel : StandardDynamicPlacementModel
         // Parents the item to whatever the fall query found under the landing point.
         GetTransform().parent = fallPosition.Parent;
 
-        TweenAdaptive.Begin(GetTransform()).Stop().LocalScale(Vector3.one, 0.15f, nonRelativeTweening: true).Go();
+        TweenAdaptive.Begin(GetTransform()).Stop().LocalScale(Vector3.one, 0.15f, true).Go();
         GetTransform().position = GetTransform().position.SetZ(m_Position.z);
         m_Parent.GetComponent<DynamicPosition>().RegisterToOrdering(false);
         SetProcessing(true);
@@ -106,7 +106,7 @@ public class ObjectDropPlacementModel : StandardDynamicPlacementModel
         Run<DynamicObject>(c => c.ObjectDrop());
         // Tweens over 0.15 s back to unit scale and idle rotation before finalizing.
         TweenAdaptive.Begin(GetTransform()).Stop()
-            .LocalScale(Vector3.one, 0.15f, nonRelativeTweening: true)
+            .LocalScale(Vector3.one, 0.15f, true)
             .LocalRotation(GetTransform().GetComponent<DynamicObject>().GetIdleRotation(), 0.15f)
             .FinishMethod(AllTweensFinished)
             .Go();

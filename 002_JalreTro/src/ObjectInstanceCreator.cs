@@ -88,6 +88,14 @@ public class ObjectInstanceCreator : InteractableObject
         return StaticCreateObject(source, gameObject.transform.position, gameObject.transform.rotation, m_InitialScale);
     }
 
+    /// <summary>
+    /// At the origin, unrotated and at scale 1, for objects that are snapped or placed right after.
+    /// </summary>
+    public static GameObject StaticCreateObject(GameObject source)
+    {
+        return StaticCreateObject(source, Vector3.zero, Quaternion.identity, 1);
+    }
+
     public static GameObject StaticCreateObject(GameObject source, Vector3 position, Quaternion rotation, float scale)
     {
         GameObject result = GameObject.Instantiate(source, position, rotation);

@@ -65,7 +65,7 @@ public class OptiAnimationListController : OptiAnimationBase {
             m_Animation.enabled = true;
             m_Animation.Stop();
             m_Animation.Play(lastClip.name);
-            StartCoroutine("UpdateMethod", UpdateMethod());
+            StartCoroutine("UpdateMethod");
         }
     }
     protected void OnDisable() {
@@ -116,7 +116,7 @@ public class OptiAnimationListController : OptiAnimationBase {
                 m_Clips.Add(copyClip);
                 m_Animation.AddClip(copyClip, name);
                 m_Animation.CrossFade(name, time);
-                StartCoroutine("UpdateMethod", UpdateMethod());
+                StartCoroutine("UpdateMethod");
             }
         }
     }

@@ -2,7 +2,7 @@
  * Moves the default clip of an Animation between its start pose and its end pose, either over time
  * or at once. In the timed case, TimeMethod steps the clip time by hand each frame, fires the clip
  * events it passes and reports progress from 0 to 1 to the process delegate. At the end it
- * disables the Animation and calls the end delegate. The fast case jumps to the target pose and
+ * disables the Animation and calls the end delegate. The silent case jumps to the target pose and
  * keeps it for one frame. OnEnable re-applies the last requested state at once.
  */
 using System.Collections;
@@ -40,9 +40,9 @@ public class OptiTwoStateAnimationController : OptiAnimationBase {
     public bool IsForwardDirection() {
         return m_Direction > 0;
     }
-    public void Play(bool direction, bool fast) {
-        // Ignored when direction matches the last request, unless fast forces a jump.
-        if (m_MentDirection != direction | fast) {
+    public void Play(bool p, bool silent = false) {
+        // Ignored when p matches the last request, unless silent forces a jump.
+        if (m_MentDirection != p | silent) {
             m_Animation.enabled = true;
             StopAllCoroutines();
 
@@ -50,15 +50,15 @@ public class OptiTwoStateAnimationController : OptiAnimationBase {
 
             m_Animation[name].speed = 0;
 
-            if (!fast) {
+            if (!silent) {
                 // The clip continues from its current time, so reversing midway plays back from
                 // that point.
-                m_Direction = direction ? 1 : -1;
+                m_Direction = p ? 1 : -1;
                 StartCoroutine(TimeMethod());
             } else {
                 // Just short of the length; for example, 0.999 of a 2 s clip is 1.998 s.
-                m_Animation[name].time = direction ? m_Animation[name].length * 0.999f : 0;
-                float v = direction ? 1 : 0;
+                m_Animation[name].time = p ? m_Animation[name].length * 0.999f : 0;
+                float v = p ? 1 : 0;
                 if (m_PMethod != null)
                     m_PMethod(v);
                 // Coroutines cannot start on inactive objects, so the delayed progress report and
@@ -70,7 +70,7 @@ public class OptiTwoStateAnimationController : OptiAnimationBase {
                 
             }
 
-            m_MentDirection = direction;
+            m_MentDirection = p;
         }
     }
     public void SetAnimationEndMethod(OptiTwoStateAnimationDelegate d) {

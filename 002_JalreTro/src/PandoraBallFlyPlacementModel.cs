@@ -248,7 +248,7 @@ public class PandoraBallFlyPlacementModel : LeviathanPostDragPlacementModel
             root.GetRoot().transform.position = stepPosition;
             root.Refresh();
 
-            List<PhysicsBody> collisions = PhysicsBroadphase.Instance.GetCollisions(root, PhysicsBodyType.Click);
+            List<PhysicsBody> collisions = PhysicsBroadphase.Instance.GetCollisionsList(root, PhysicsBodyType.Click);
             foreach (PhysicsBody collision in collisions)
             {
                 if (collision is PhysicsSingleCircle || collision is PhysicsCapsule)
@@ -315,7 +315,7 @@ public class PandoraBallFlyPlacementModel : LeviathanPostDragPlacementModel
             Vector3 stepPosition = (1f - prc) * prevPosition + prc * position;
             root.GetRoot().transform.position = stepPosition;
             root.Refresh();
-            List<PhysicsBody> collisions = PhysicsBroadphase.Instance.GetCollisions(root, PhysicsBodyType.BallCollider);
+            List<PhysicsBody> collisions = PhysicsBroadphase.Instance.GetCollisionsList(root, PhysicsBodyType.BallCollider);
             foreach (PhysicsBody collision in collisions)
             {
                 if (collision is PhysicsSingleCircle || collision is PhysicsCapsule)

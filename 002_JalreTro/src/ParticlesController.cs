@@ -18,7 +18,7 @@ public class ParticlesController : InteractableObject
         }
     }
 
-    public virtual void Enable(bool e, bool silent)
+    public virtual void Enable(bool e, bool silent = false)
     {
         StopAllCoroutines();
         if (e == true)

@@ -65,9 +65,9 @@ public class PhysicsBody : AdvancedMonoBehaviourWithInit
         }
     }
 
-    public bool EnableBy(bool e, string key)
+    public bool EnableBy(bool enable, string key)
     {
-        if (e == true)
+        if (enable == true)
         {
             m_DisabledBy.Remove(key);
         }

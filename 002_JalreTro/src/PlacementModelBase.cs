@@ -127,7 +127,7 @@ public class PlacementModelBase
 		return false;
 	}
 
-	public void SetProcessing(bool p)
+	public void SetProcessing(bool s)
 	{
 		// Unity destroys components only at the end of the frame. Clearing the delegates first
 		// keeps a doomed PlacementUpdate from calling an old model for the rest of the frame.
@@ -137,7 +137,7 @@ public class PlacementModelBase
 
 		// After this step there is either no PlacementUpdate or a single fresh one bound to this
 		// model.
-		if (p == true)
+		if (s == true)
 		{
 			var r = GetTransform().gameObject.AddComponent<PlacementUpdate>();
 			r.Set(FixedUpdate, Update, LateUpdate);

@@ -83,10 +83,10 @@ public class PushUpInsideInteractable : InteractableObject
 	{
 		bool inside = false;
 
-		// The touch counts as inside when any child body of Collider type contains the point.
+		// The touch counts as inside when any child body of Click type contains the point.
 		// Other body types are skipped.
 		RunChilds<PhysicsBody>(delegate(PhysicsBody b) {
-			if(b.GetBodyType() == PhysicsBodyType.Collider)
+			if(b.GetBodyType() == PhysicsBodyType.Click)
 			{
 				if(b.Collides(mousePosition))
 				{

@@ -35,7 +35,7 @@ public class ScateboardSnapperHolder : SnapperHolderAnimation
         {
             // Static bodies are skipped here. Release re-enables every body under the key, static
             // ones included.
-            if (b.GetBodyType() != PhysicsBody.BodyType.bodyStaticType)
+            if (b.GetBodyType() != PhysicsBodyType.StaticInteraction)
                 b.EnableBy(false, this.GetHashCode().ToString());
         });
 

@@ -61,7 +61,7 @@ public class Snapper : InteractableObjectWithParameters
             {
                 Vector3 bp = collisions[i].GetBoundingPosition();
                 
-                PhysicsBody[] pb = PhysicsBroadphase.Instance.Ray(collisions[i].GetBoundingPosition(), PhysicsBodyType.InteractionBlockInvertDirection);
+                List<PhysicsBody> pb = PhysicsBroadphase.Instance.Ray(collisions[i].GetBoundingPosition(), PhysicsBodyType.InteractionBlockInvertDirection);
                 
                 foreach (PhysicsBody p in pb)
                 {
@@ -115,7 +115,7 @@ public class Snapper : InteractableObjectWithParameters
     /// The holder gets first say on placement; the default Snap model is used only if it returns
     /// false.
     /// </summary>
-    public virtual void OnSnapped(SnapperHolder snapperHolder, Transform parent, bool effect)
+    public virtual void OnSnapped(SnapperHolder snapperHolder, Transform parent, bool effect = true)
     {
         OnSnappedSilent(snapperHolder);
 

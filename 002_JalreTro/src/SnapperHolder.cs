@@ -158,7 +158,7 @@ public class SnapperHolder : InteractableObjectWithParameters
         PlayDefaultParticles(snapper.transform);
     }
 
-    protected virtual AudioElement PlayDefaultSound(Transform snapper)
+    protected virtual AudioElement PlayDefaultSound(Transform snapper = null)
     {
         if (Parameters().m_SnapSound.m_SoundEnum != CastleSounds.Null)
         {

@@ -54,7 +54,7 @@ public class SnapperHolderCharacter : SnapperHolder
     /// </summary>
     public virtual void PlayEmotion()
     {
-        if ((m_Emotion != ExpressionType.Null) && (m_SnappedCharacter != null))
+        if ((m_Emotion != ExpressionType.Neutral_NoSound) && (m_SnappedCharacter != null))
         {
             m_SnappedCharacter.Run((CharacterEmotions c) => c.PlayExpressionDelayed(m_Emotion, 0.3f, false, false));
         }

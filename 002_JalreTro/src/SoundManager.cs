@@ -23,6 +23,12 @@ public class SoundManager : AdvancedMonoBehaviour
     [SerializeField]
     protected GameObject m_AudioShot;
 
+    /// <summary>
+    /// Names started with one_in_the_frame during frame m_FrameSoundsFrame.
+    /// </summary>
+    protected System.Collections.Generic.HashSet<string> m_FrameSounds = new System.Collections.Generic.HashSet<string>();
+    protected int m_FrameSoundsFrame = -1;
+
     public void Awake()
     {
         InstanceStart(ref Instance);
@@ -42,12 +48,12 @@ public class SoundManager : AdvancedMonoBehaviour
     /// Unwraps the SoundType into its m_SoundEnum name and uses the string overload, so the same
     /// P_Null rule applies.
     /// </summary>
-    public AudioElement CreateAudioLoop(SoundType type, Transform trans, bool inGame, AudioParameter[] prm = default(AudioParameter[]))
+    public AudioElement CreateAudioLoop(SoundType type, Transform trans, bool inGame = true, params AudioParameter[] prm)
     {
         return CreateAudioLoop(type.m_SoundEnum,trans,inGame,prm);
     }
 
-    public AudioElement CreateAudioLoop(string type, Transform trans, bool inGame, AudioParameter[] prm = default(AudioParameter[]))
+    public AudioElement CreateAudioLoop(string type, Transform trans, bool inGame = true, params AudioParameter[] prm)
     {
         // The name P_Null means no sound: the caller gets null and must check for it before using
         // the element.
@@ -62,7 +68,7 @@ public class SoundManager : AdvancedMonoBehaviour
         return audioElement;
     }
 
-    public AudioElement CreateAudioLoop(AudioClip clip, Transform trans, bool inGame, AudioParameter[] prm = default(AudioParameter[]))
+    public AudioElement CreateAudioLoop(AudioClip clip, Transform trans, bool inGame = true, params AudioParameter[] prm)
     {
         AudioElement audioElement = new AudioElement();
         audioElement.SetParameters(m_AudioShot, trans, string.Empty, clip, 0.0f, true, inGame, prm);
@@ -70,24 +76,76 @@ public class SoundManager : AdvancedMonoBehaviour
         return audioElement;
     }
 
-    public AudioElement CreateAudio(SoundType type, float delay, bool loop, Transform trans, bool inGame, AudioParameter[] prm = default(AudioParameter[]))
+    public AudioElement CreateAudio(SoundType type, float delay, bool loop, Transform trans, bool inGame = true, params AudioParameter[] prm)
     {
         return CreateAudio(type.m_SoundEnum, delay, loop, trans, inGame, prm);
     }
 
-    public AudioElement CreateAudio(string type, float delay, bool loop, Transform trans, bool inGame, AudioParameter[] prm = default(AudioParameter[]))
+    public AudioElement CreateAudio(string type, float delay, bool loop, Transform trans, bool inGame = true, params AudioParameter[] prm)
+    {
+        return CreateAudio(type, delay, loop, trans, inGame, false, false, false, prm);
+    }
+
+    public AudioElement CreateAudio(SoundType type, float delay, bool loop, Transform trans, bool inGame = true, bool fade = false, bool as2D = false, bool one_in_the_frame = false, AudioParameter[] prm = null)
+    {
+        return CreateAudio(type.m_SoundEnum, delay, loop, trans, inGame, fade, as2D, one_in_the_frame, prm);
+    }
+
+    /// <summary>
+    /// fade starts the sound silent and raises it to its volume over the volume time, as2D drops
+    /// the fall-off with distance from the camera, and one_in_the_frame returns null without a
+    /// sound when the same name was already started with it in this frame.
+    /// </summary>
+    public AudioElement CreateAudio(string type, float delay, bool loop, Transform trans, bool inGame = true, bool fade = false, bool as2D = false, bool one_in_the_frame = false, AudioParameter[] prm = null)
     {
         if (type == "P_Null")
         {
             return null;
         }
+        if (one_in_the_frame)
+        {
+            if (m_FrameSoundsFrame != Time.frameCount)
+            {
+                m_FrameSounds.Clear();
+                m_FrameSoundsFrame = Time.frameCount;
+            }
+            if (!m_FrameSounds.Add(type))
+            {
+                return null;
+            }
+        }
         AudioElement audioElement = new AudioElement();
         audioElement.SetParameters(m_AudioShot, trans, type, null, delay, loop, inGame, prm);
+        // Appended after the caller's parameters, so the fade rises to a Volume given there.
+        if (fade)
+        {
+            audioElement.SetParameter(new AudioFadeIn());
+        }
+        if (as2D)
+        {
+            audioElement.SetParameter(new Audio2D());
+        }
         audioElement.Create();
         return audioElement;
     }
 
-    public AudioElement CreateAudio(AudioClip clip, float delay, bool loop, Transform trans, bool inGame, AudioParameter[] prm = default(AudioParameter[]))
+    /// <summary>
+    /// A sound at the transform, without delay or loop.
+    /// </summary>
+    public AudioElement CreateAudio(string type, Transform trans)
+    {
+        return CreateAudio(type, 0, false, trans);
+    }
+
+    /// <summary>
+    /// A sound with no place in the world (interface clicks), so it is not an in-game sound.
+    /// </summary>
+    public AudioElement CreateAudio(string type, float delay)
+    {
+        return CreateAudio(type, delay, false, null, false);
+    }
+
+    public AudioElement CreateAudio(AudioClip clip, float delay, bool loop, Transform trans, bool inGame = true, params AudioParameter[] prm)
     {
         AudioElement audioElement = new AudioElement();
         audioElement.SetParameters(m_AudioShot, trans, string.Empty, clip, delay, loop, inGame, prm);

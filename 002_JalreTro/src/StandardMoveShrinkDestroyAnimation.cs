@@ -13,8 +13,8 @@ public class StandardMoveShrinkDestroyPlacementModelParams : PlacementModelBaseP
     public Vector3 m_Position;
     public Vector3 m_Rotation;
 
-    public StandardMoveShrinkDestroyPlacementModelParams(Transform parent, Vector3 position, Vector3 rotation,
-        ActionDelegate actionEndDelegate)
+    public StandardMoveShrinkDestroyPlacementModelParams(Transform parent, Vector3 position = default(Vector3), Vector3 rotation = default(Vector3),
+        ActionDelegate actionEndDelegate = null)
     {
         Parent = parent;
         ActionEndDelegate = actionEndDelegate;

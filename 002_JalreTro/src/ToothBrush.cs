@@ -83,7 +83,7 @@ public class ToothBrush : LoopSoundWhileDragging
         SoundManager.Instance.CreateAudio(CastleSounds.MagicDust, 0f, loop: false, base.transform, fade: true);
         m_CurrentMouth.GetParentObject().Run(delegate (CharacterEmotions e)
         {
-            e.PlayExpressionDelayed(ExpressionType.Smile, 1f, keepOtherEmotions: false, forced: false);
+            e.PlayExpressionDelayed(ExpressionType.Smile, 1f);
         });
         StopInteraction();
     }

@@ -12,7 +12,7 @@ public class TrackCarierObjectRunnerSource : TrackRunnersSourceBase
 	{
 		// The carrier stays hidden at zero scale, with its bodies off, until a runner picks it up.
 		m_CarierObjectTransform.localScale = Vector3.zero;
-		StaticRunChilds<PhysicsBody> (m_CarierObjectTransform, delegate(PhysicsBody b)
+		AdvancedMonoBehaviour.StaticRunChilds<PhysicsBody> (m_CarierObjectTransform, delegate(PhysicsBody b)
 		{
 			b.EnableBy(false, "Track");
 		});

@@ -19,7 +19,10 @@ public class TrackingManagerEntityBase
     protected bool m_Created;
     protected float m_Length;
 
-    protected void Construct(Transform root, Transform parent, float delay, float length)
+    /// <summary>
+    /// Without a length the entity lives until Kill or its subclass ends it.
+    /// </summary>
+    protected void Construct(Transform root, Transform parent, float delay, float length = float.MaxValue)
     {
         m_Root = root;
         m_Position = m_Root.position;

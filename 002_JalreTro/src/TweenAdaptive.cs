@@ -12,6 +12,11 @@ using UnityEngine;
 public class TweenAdaptive : AdvancedMonoBehaviour
 {
     /// <summary>
+    /// Seconds a channel takes when its setter gets no time.
+    /// </summary>
+    public const float DefaultTime = 0.3f;
+
+    /// <summary>
     /// Sets how fast the remaining position or scale time runs down; values below 1 keep the
     /// per-frame fraction smaller, which gives an ease-out.
     /// </summary>
@@ -129,7 +134,7 @@ public class TweenAdaptive : AdvancedMonoBehaviour
         return this;
     }
 
-    public TweenAdaptive LocalPosition(Vector3 position, float time)
+    public TweenAdaptive LocalPosition(Vector3 position, float time = DefaultTime)
     {
         m_ToPositionEnabled = true;
         m_ToPosition = position;
@@ -195,7 +200,7 @@ public class TweenAdaptive : AdvancedMonoBehaviour
         return this;
     }
 
-    public TweenAdaptive LocalRotation(Vector3 rotation, float time)
+    public TweenAdaptive LocalRotation(Vector3 rotation, float time = DefaultTime)
     {
         m_ToRotationEnabled = true;
         m_ToRotation = rotation;
@@ -214,7 +219,7 @@ public class TweenAdaptive : AdvancedMonoBehaviour
         return this;
     }
 
-    public TweenAdaptive LocalScale(Vector3 scale, float time, bool fastFlips = true)
+    public TweenAdaptive LocalScale(Vector3 scale, float time = DefaultTime, bool fastFlips = true)
     {
         m_ToScaleEnabled = true;
         m_ToScale = scale;

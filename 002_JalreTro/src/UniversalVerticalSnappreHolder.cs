@@ -20,7 +20,7 @@ public class UniversalVerticalSnappreHolder : TransformMustSnapperHolder
 		snapper.GetParentObject().RunChilds<PhysicsBody>(
 			(PhysicsBody b) =>
 			{
-				if (b.GetBodyType() != PhysicsBody.BodyType.OutDoor)
+				if (b.GetBodyType() != PhysicsBodyType.OutDoor)
 				{
 					// Keyed by this holder's hash, so the enable in Release pairs with this
 					// disable.
@@ -36,7 +36,7 @@ public class UniversalVerticalSnappreHolder : TransformMustSnapperHolder
 		snapper.GetParentObject().RunChilds<PhysicsBody>(
 			(PhysicsBody b) =>
 			{
-				if (b.GetBodyType() != PhysicsBody.BodyType.OutDoor)
+				if (b.GetBodyType() != PhysicsBodyType.OutDoor)
 				{
 					b.EnableBy(true, GetHashCode().ToString());
 				}

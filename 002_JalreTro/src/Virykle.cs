@@ -6,7 +6,7 @@
  */
 using UnityEngine;
 
-public class Virykle : FirePlace
+public class Virykle : Fireplace
 {
     [SerializeField] protected Kaitlente m_HotL;
     [SerializeField] protected Kaitlente m_HotR;

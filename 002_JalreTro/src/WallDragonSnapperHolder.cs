@@ -13,7 +13,7 @@ public class WallDragonSnapperHolder : SnapperHolder
 
         GetParentObject().RunChildsObjectScope<PhysicsBody>(delegate (PhysicsBody b)
         {
-            if (b.GetBodyType() != PhysicsBody.BodyType.bodyStaticType)
+            if (b.GetBodyType() != PhysicsBodyType.StaticInteraction)
                 b.EnableBy(false, this.GetHashCode().ToString());
         });
     }

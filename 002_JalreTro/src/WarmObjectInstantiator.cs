@@ -113,7 +113,7 @@ public class WarmObjectInstantiator : ObjectInstanceCreatorNoClick
 
             SoundManager.Instance.CreateAudio(
                 ForestSounds.Floor2.WormStart,
-                volume: 0.0f,
+                0.0f,
                 false,
                 transform,
                 true);
@@ -148,7 +148,7 @@ public class WarmObjectInstantiator : ObjectInstanceCreatorNoClick
 
             SoundManager.Instance.CreateAudio(
                 ForestSounds.Floor2.WormOut,
-                volume: 0.0f,
+                0.0f,
                 false,
                 transform,
                 true);

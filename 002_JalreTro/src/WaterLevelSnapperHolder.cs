@@ -35,7 +35,7 @@ public class WaterLevelSnapperHolder : SnapperHolderAnimation
             pos.y += o.GetOffset(ObjectBottomType.Ground).y + o.GetDrawnHeight();
         });
 
-        if (Parameters().m_Effect != ParticleType.None)
+        if (Parameters().m_Effect != ParticleType.Null)
         {
             var p = ParticleManager.CreateEffect(Parameters().m_Effect, pos - 0.1f * Vector3.forward, 2.0f);
             p.transform.parent = snapper.parent;

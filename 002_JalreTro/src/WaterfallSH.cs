@@ -35,7 +35,7 @@ public class WaterFallSH : BathtubSH
     {
 		// Side slots clear the flip before the base snap. SnapSilent then sets the facing, true
 		// for Right and false for Left, while a center slot leaves the flip as it was.
-		if (m_Direction != HorseSnapDirection.Center)
+		if (m_Direction != HorseSnapDirection.Any)
         {
             snapper.GetParentObject().Run<FlipObjectDragger>(
                 (FlipObjectDragger d) => { d.SetFlip(false); });

@@ -1,0 +1,399 @@
+// Stand-in for UnityEngine's ParticleSystem: play/emit state and particle counts advance with time (nothing is drawn); modules are structs that write through to the system like Unity's.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
+    public enum ParticleSystemGradientMode { Color = 0, Gradient = 1, TwoColors = 2, TwoGradients = 3, RandomColor = 4 }
+    public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
+    public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
+    public enum ParticleSystemScalingMode { Hierarchy = 0, Local = 1, Shape = 2 }
+    public enum ParticleSystemStopAction { None = 0, Disable = 1, Destroy = 2, Callback = 3 }
+    public enum ParticleSystemShapeType { Sphere = 0, Hemisphere = 2, Cone = 4, Box = 5, Mesh = 6, ConeVolume = 7, Circle = 10, SingleSidedEdge = 12, MeshRenderer = 13, SkinnedMeshRenderer = 14, BoxShell = 15, BoxEdge = 16, Donut = 17, Rectangle = 18, Sprite = 19, SpriteRenderer = 20 }
+
+    public sealed class ParticleSystem : Component
+    {
+        [Serializable]
+        public struct MinMaxCurve
+        {
+            public ParticleSystemCurveMode mode;
+            public float constantMin, constantMax, curveMultiplier;
+            public AnimationCurve curveMin, curveMax;
+            public MinMaxCurve(float constant) : this() { mode = ParticleSystemCurveMode.Constant; constantMax = constant; curveMultiplier = 1f; }
+            public MinMaxCurve(float min, float max) : this() { mode = ParticleSystemCurveMode.TwoConstants; constantMin = min; constantMax = max; curveMultiplier = 1f; }
+            public MinMaxCurve(float multiplier, AnimationCurve curve) : this() { mode = ParticleSystemCurveMode.Curve; curveMultiplier = multiplier; curveMax = curve; }
+            public MinMaxCurve(float multiplier, AnimationCurve min, AnimationCurve max) : this() { mode = ParticleSystemCurveMode.TwoCurves; curveMultiplier = multiplier; curveMin = min; curveMax = max; }
+            public float constant { get => constantMax; set => constantMax = value; }
+            public AnimationCurve curve { get => curveMax; set => curveMax = value; }
+            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+            public float Evaluate(float time) => Evaluate(time, 1f);
+            public float Evaluate(float time, float lerpFactor)
+            {
+                switch (mode)
+                {
+                    case ParticleSystemCurveMode.Constant: return constantMax;
+                    case ParticleSystemCurveMode.TwoConstants: return constantMin + (constantMax - constantMin) * lerpFactor;
+                    case ParticleSystemCurveMode.Curve: return curveMax != null ? curveMax.Evaluate(time) * curveMultiplier : curveMultiplier;
+                    default:
+                        float a = curveMin != null ? curveMin.Evaluate(time) : 0f, b = curveMax != null ? curveMax.Evaluate(time) : 0f;
+                        return (a + (b - a) * lerpFactor) * curveMultiplier;
+                }
+            }
+            internal float Max => Math.Max(Evaluate(0f), Evaluate(1f));
+            internal float Multiplier => mode == ParticleSystemCurveMode.Constant || mode == ParticleSystemCurveMode.TwoConstants ? constantMax : curveMultiplier;
+            internal MinMaxCurve WithMultiplier(float v)
+            {
+                var c = this;
+                if (mode == ParticleSystemCurveMode.Constant) c.constantMax = v;
+                else if (mode == ParticleSystemCurveMode.TwoConstants) { c.constantMin = constantMax != 0f ? constantMin * v / constantMax : v; c.constantMax = v; }
+                else c.curveMultiplier = v;
+                return c;
+            }
+        }
+
+        [Serializable]
+        public struct MinMaxGradient
+        {
+            public ParticleSystemGradientMode mode;
+            public Color colorMin, colorMax;
+            public MinMaxGradient(Color color) : this() { mode = ParticleSystemGradientMode.Color; colorMin = colorMax = color; }
+            public MinMaxGradient(Color min, Color max) : this() { mode = ParticleSystemGradientMode.TwoColors; colorMin = min; colorMax = max; }
+            public Color color { get => colorMax; set => colorMax = value; }
+            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+            public Color Evaluate(float time) => colorMax;
+            public Color Evaluate(float time, float lerpFactor) => mode == ParticleSystemGradientMode.TwoColors ? Color.Lerp(colorMin, colorMax, lerpFactor) : colorMax;
+        }
+
+        [Serializable]
+        public struct Burst
+        {
+            public float time, repeatInterval, probability;
+            public MinMaxCurve count;
+            public int cycleCount;
+            public Burst(float time, short count) : this(time, new MinMaxCurve(count)) { }
+            public Burst(float time, short minCount, short maxCount) : this(time, new MinMaxCurve(minCount, maxCount)) { }
+            public Burst(float time, MinMaxCurve count) : this(time, count, 1, 0.01f) { }
+            public Burst(float time, MinMaxCurve count, int cycleCount, float repeatInterval)
+            { this.time = time; this.count = count; this.cycleCount = cycleCount; this.repeatInterval = repeatInterval; probability = 1f; }
+            public short minCount { get => (short)count.constantMin; set => count.constantMin = value; }
+            public short maxCount { get => (short)count.constantMax; set => count.constantMax = value; }
+        }
+
+        [Serializable]
+        internal class ModuleData { internal object MemberwiseCloneData() => MemberwiseClone(); }
+        [Serializable]
+        internal class MainData : ModuleData
+        {
+            public float duration = 5f, simulationSpeed = 1f;
+            public bool loop = true, prewarm, playOnAwake = true, useUnscaledTime, startSize3D, startRotation3D;
+            public MinMaxCurve startDelay = 0f, startLifetime = 5f, startSpeed = 5f, startSize = 1f, startRotation = 0f, gravityModifier = 0f;
+            public MinMaxGradient startColor = new Color(1f, 1f, 1f, 1f);
+            public int maxParticles = 1000;
+            public ParticleSystemSimulationSpace simulationSpace;
+            public ParticleSystemScalingMode scalingMode = ParticleSystemScalingMode.Local;
+            public ParticleSystemStopAction stopAction;
+            public Transform customSimulationSpace;
+        }
+        [Serializable]
+        internal class EmissionData : ModuleData
+        {
+            public bool enabled = true;
+            public MinMaxCurve rateOverTime = 10f, rateOverDistance = 0f;
+            public Burst[] bursts = new Burst[0];
+        }
+        [Serializable]
+        internal class ShapeData : ModuleData
+        {
+            public bool enabled = true, alignToDirection;
+            public ParticleSystemShapeType shapeType = ParticleSystemShapeType.Cone;
+            public float radius = 1f, angle = 25f, arc = 360f, radiusThickness = 1f, length = 5f, randomDirectionAmount, sphericalDirectionAmount;
+            public Vector3 position, rotation, scale = Vector3.one;
+        }
+        [Serializable]
+        internal class TrailData : ModuleData
+        {
+            public bool enabled, dieWithParticles = true, inheritParticleColor = true, worldSpace, sizeAffectsWidth = true;
+            public MinMaxCurve lifetime = 1f, widthOverTrail = 1f;
+            public MinMaxGradient colorOverLifetime = new Color(1f, 1f, 1f, 1f), colorOverTrail = new Color(1f, 1f, 1f, 1f);
+            public float ratio = 1f, minVertexDistance = 0.2f;
+        }
+        [Serializable]
+        internal class OverLifetimeData : ModuleData
+        {
+            public bool enabled;
+            public MinMaxGradient color = new Color(1f, 1f, 1f, 1f);
+            public MinMaxCurve size = 1f;
+        }
+
+        public struct MainModule
+        {
+            readonly MainData d;
+            internal MainModule(MainData data) { d = data; }
+            public float duration { get => d.duration; set => d.duration = Math.Max(0.05f, value); }
+            public bool loop { get => d.loop; set => d.loop = value; }
+            public bool prewarm { get => d.prewarm; set => d.prewarm = value; }
+            public bool playOnAwake { get => d.playOnAwake; set => d.playOnAwake = value; }
+            public MinMaxCurve startDelay { get => d.startDelay; set => d.startDelay = value; }
+            public float startDelayMultiplier { get => d.startDelay.Multiplier; set => d.startDelay = d.startDelay.WithMultiplier(value); }
+            public MinMaxCurve startLifetime { get => d.startLifetime; set => d.startLifetime = value; }
+            public float startLifetimeMultiplier { get => d.startLifetime.Multiplier; set => d.startLifetime = d.startLifetime.WithMultiplier(value); }
+            public MinMaxCurve startSpeed { get => d.startSpeed; set => d.startSpeed = value; }
+            public float startSpeedMultiplier { get => d.startSpeed.Multiplier; set => d.startSpeed = d.startSpeed.WithMultiplier(value); }
+            public MinMaxCurve startSize { get => d.startSize; set => d.startSize = value; }
+            public float startSizeMultiplier { get => d.startSize.Multiplier; set => d.startSize = d.startSize.WithMultiplier(value); }
+            public bool startSize3D { get => d.startSize3D; set => d.startSize3D = value; }
+            public MinMaxCurve startRotation { get => d.startRotation; set => d.startRotation = value; }
+            public float startRotationMultiplier { get => d.startRotation.Multiplier; set => d.startRotation = d.startRotation.WithMultiplier(value); }
+            public bool startRotation3D { get => d.startRotation3D; set => d.startRotation3D = value; }
+            public MinMaxGradient startColor { get => d.startColor; set => d.startColor = value; }
+            public MinMaxCurve gravityModifier { get => d.gravityModifier; set => d.gravityModifier = value; }
+            public float gravityModifierMultiplier { get => d.gravityModifier.Multiplier; set => d.gravityModifier = d.gravityModifier.WithMultiplier(value); }
+            public float simulationSpeed { get => d.simulationSpeed; set => d.simulationSpeed = value; }
+            public bool useUnscaledTime { get => d.useUnscaledTime; set => d.useUnscaledTime = value; }
+            public int maxParticles { get => d.maxParticles; set => d.maxParticles = Math.Max(0, value); }
+            public ParticleSystemSimulationSpace simulationSpace { get => d.simulationSpace; set => d.simulationSpace = value; }
+            public Transform customSimulationSpace { get => d.customSimulationSpace; set => d.customSimulationSpace = value; }
+            public ParticleSystemScalingMode scalingMode { get => d.scalingMode; set => d.scalingMode = value; }
+            public ParticleSystemStopAction stopAction { get => d.stopAction; set => d.stopAction = value; }
+        }
+
+        public struct EmissionModule
+        {
+            readonly EmissionData d;
+            internal EmissionModule(EmissionData data) { d = data; }
+            public bool enabled { get => d.enabled; set => d.enabled = value; }
+            public MinMaxCurve rateOverTime { get => d.rateOverTime; set => d.rateOverTime = value; }
+            public float rateOverTimeMultiplier { get => d.rateOverTime.Multiplier; set => d.rateOverTime = d.rateOverTime.WithMultiplier(value); }
+            public MinMaxCurve rateOverDistance { get => d.rateOverDistance; set => d.rateOverDistance = value; }
+            public float rateOverDistanceMultiplier { get => d.rateOverDistance.Multiplier; set => d.rateOverDistance = d.rateOverDistance.WithMultiplier(value); }
+            public int burstCount { get => d.bursts.Length; set => Array.Resize(ref d.bursts, Math.Max(0, value)); }
+            public void SetBurst(int index, Burst burst) { if (index >= d.bursts.Length) burstCount = index + 1; d.bursts[index] = burst; }
+            public Burst GetBurst(int index) => d.bursts[index];
+            public void SetBursts(Burst[] bursts) => SetBursts(bursts, bursts.Length);
+            public void SetBursts(Burst[] bursts, int size) { d.bursts = new Burst[size]; Array.Copy(bursts, d.bursts, size); }
+            public int GetBursts(Burst[] bursts) { int n = Math.Min(bursts.Length, d.bursts.Length); Array.Copy(d.bursts, bursts, n); return n; }
+        }
+
+        public struct ShapeModule
+        {
+            readonly ShapeData d;
+            internal ShapeModule(ShapeData data) { d = data; }
+            public bool enabled { get => d.enabled; set => d.enabled = value; }
+            public ParticleSystemShapeType shapeType { get => d.shapeType; set => d.shapeType = value; }
+            public float radius { get => d.radius; set => d.radius = value; }
+            public float angle { get => d.angle; set => d.angle = value; }
+            public float arc { get => d.arc; set => d.arc = value; }
+            public float radiusThickness { get => d.radiusThickness; set => d.radiusThickness = value; }
+            public float length { get => d.length; set => d.length = value; }
+            public float randomDirectionAmount { get => d.randomDirectionAmount; set => d.randomDirectionAmount = value; }
+            public float sphericalDirectionAmount { get => d.sphericalDirectionAmount; set => d.sphericalDirectionAmount = value; }
+            public bool alignToDirection { get => d.alignToDirection; set => d.alignToDirection = value; }
+            public Vector3 position { get => d.position; set => d.position = value; }
+            public Vector3 rotation { get => d.rotation; set => d.rotation = value; }
+            public Vector3 scale { get => d.scale; set => d.scale = value; }
+        }
+
+        public struct TrailModule
+        {
+            readonly TrailData d;
+            internal TrailModule(TrailData data) { d = data; }
+            public bool enabled { get => d.enabled; set => d.enabled = value; }
+            public MinMaxCurve lifetime { get => d.lifetime; set => d.lifetime = value; }
+            public float lifetimeMultiplier { get => d.lifetime.Multiplier; set => d.lifetime = d.lifetime.WithMultiplier(value); }
+            public MinMaxCurve widthOverTrail { get => d.widthOverTrail; set => d.widthOverTrail = value; }
+            public float widthOverTrailMultiplier { get => d.widthOverTrail.Multiplier; set => d.widthOverTrail = d.widthOverTrail.WithMultiplier(value); }
+            public MinMaxGradient colorOverLifetime { get => d.colorOverLifetime; set => d.colorOverLifetime = value; }
+            public MinMaxGradient colorOverTrail { get => d.colorOverTrail; set => d.colorOverTrail = value; }
+            public float ratio { get => d.ratio; set => d.ratio = value; }
+            public float minVertexDistance { get => d.minVertexDistance; set => d.minVertexDistance = value; }
+            public bool dieWithParticles { get => d.dieWithParticles; set => d.dieWithParticles = value; }
+            public bool inheritParticleColor { get => d.inheritParticleColor; set => d.inheritParticleColor = value; }
+            public bool worldSpace { get => d.worldSpace; set => d.worldSpace = value; }
+            public bool sizeAffectsWidth { get => d.sizeAffectsWidth; set => d.sizeAffectsWidth = value; }
+        }
+
+        public struct ColorOverLifetimeModule
+        {
+            readonly OverLifetimeData d;
+            internal ColorOverLifetimeModule(OverLifetimeData data) { d = data; }
+            public bool enabled { get => d.enabled; set => d.enabled = value; }
+            public MinMaxGradient color { get => d.color; set => d.color = value; }
+        }
+
+        public struct SizeOverLifetimeModule
+        {
+            readonly OverLifetimeData d;
+            internal SizeOverLifetimeModule(OverLifetimeData data) { d = data; }
+            public bool enabled { get => d.enabled; set => d.enabled = value; }
+            public MinMaxCurve size { get => d.size; set => d.size = value; }
+            public float sizeMultiplier { get => d.size.Multiplier; set => d.size = d.size.WithMultiplier(value); }
+        }
+
+        MainData m_Main = new MainData();
+        EmissionData m_Emission = new EmissionData();
+        ShapeData m_Shape = new ShapeData();
+        TrailData m_Trails = new TrailData();
+        OverLifetimeData m_ColorOverLifetime = new OverLifetimeData(), m_SizeOverLifetime = new OverLifetimeData();
+        public uint randomSeed;
+        public bool useAutoRandomSeed = true;
+
+        public MainModule main => new MainModule(m_Main);
+        public EmissionModule emission => new EmissionModule(m_Emission);
+        public ShapeModule shape => new ShapeModule(m_Shape);
+        public TrailModule trails => new TrailModule(m_Trails);
+        public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule(m_ColorOverLifetime);
+        public SizeOverLifetimeModule sizeOverLifetime => new SizeOverLifetimeModule(m_SizeOverLifetime);
+
+        // Legacy (pre-5.5) properties, mapped onto the modules.
+        public float startDelay { get => m_Main.startDelay.constant; set => m_Main.startDelay = value; }
+        public float startLifetime { get => m_Main.startLifetime.constant; set => m_Main.startLifetime = value; }
+        public float startSpeed { get => m_Main.startSpeed.constant; set => m_Main.startSpeed = value; }
+        public float startSize { get => m_Main.startSize.constant; set => m_Main.startSize = value; }
+        public Color startColor { get => m_Main.startColor.color; set => m_Main.startColor = value; }
+        public float duration => m_Main.duration;
+        public bool loop { get => m_Main.loop; set => m_Main.loop = value; }
+        public bool playOnAwake { get => m_Main.playOnAwake; set => m_Main.playOnAwake = value; }
+        public float playbackSpeed { get => m_Main.simulationSpeed; set => m_Main.simulationSpeed = value; }
+        public int maxParticles { get => m_Main.maxParticles; set => m_Main.maxParticles = value; }
+        public bool enableEmission { get => m_Emission.enabled; set => m_Emission.enabled = value; }
+        public float emissionRate { get => m_Emission.rateOverTime.constant; set => m_Emission.rateOverTime = value; }
+
+        // Run state: remaining lifetimes of the live particles stand in for the particles.
+        LiveWatch m_Watch;
+        bool m_Playing, m_Emitting, m_Paused;
+        float m_Time, m_DelayLeft, m_RateAcc;
+        List<float> m_Particles = new List<float>();
+
+        /// <summary>Deactivation stops and clears the system; activation plays it when playOnAwake.</summary>
+        void Sync() => Apply(m_Watch.Observe(this, true));
+        internal override bool EngineEnabled { get { Apply(m_Watch.Activate(this)); return true; } }
+        void Apply(int r)
+        {
+            if (r < 0 || r == 2) { m_Playing = m_Emitting = m_Paused = false; m_Time = 0f; m_Particles.Clear(); }
+            if (r > 0 && m_Main.playOnAwake) PlaySelf();
+        }
+
+        public bool isPlaying { get { Sync(); return m_Playing && !m_Paused; } }
+        public bool isEmitting => isPlaying && m_Emitting;
+        public bool isPaused => m_Paused;
+        public bool isStopped => !m_Playing && !m_Paused && m_Particles.Count == 0;
+        public int particleCount => m_Particles.Count;
+        public float time { get => m_Time; set => m_Time = Mathf.Clamp(value, 0f, m_Main.duration); }
+        public float totalTime => m_Time;
+
+        List<ParticleSystem> Family(bool withChildren)
+        {
+            Sync();
+            var l = new List<ParticleSystem> { this };
+            if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) { p.Sync(); l.Add(p); }
+            return l;
+        }
+
+        public void Play() => Play(true);
+        public void Play(bool withChildren) { foreach (var p in Family(withChildren)) p.PlaySelf(); }
+        void PlaySelf()
+        {
+            if (m_Paused) { m_Paused = false; if (m_Playing) return; }
+            if (m_Playing && m_Emitting) return;
+            m_Playing = m_Emitting = true;
+            m_Time = 0f; m_RateAcc = 0f;
+            m_DelayLeft = m_Main.startDelay.Evaluate(0f, 0.5f);
+        }
+        public void Stop() => Stop(true);
+        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting)
+        {
+            foreach (var p in Family(withChildren))
+            {
+                p.m_Emitting = false; p.m_Paused = false; p.m_Time = 0f;
+                if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) p.m_Particles.Clear();
+                p.CheckFinished();
+            }
+        }
+        public void Pause(bool withChildren = true) { foreach (var p in Family(withChildren)) if (p.m_Playing) p.m_Paused = true; }
+        public void Clear(bool withChildren = true) { foreach (var p in Family(withChildren)) { p.m_Particles.Clear(); p.CheckFinished(); } }
+        public bool IsAlive(bool withChildren = true)
+        {
+            foreach (var p in Family(withChildren)) if (p.m_Playing || p.m_Particles.Count > 0) return true;
+            return false;
+        }
+        public void Emit(int count) { Sync(); Spawn(count); }
+        public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
+        {
+            foreach (var p in Family(withChildren))
+            {
+                if (restart) { p.m_Particles.Clear(); p.m_Playing = p.m_Emitting = false; p.m_Paused = false; }
+                if (!p.m_Playing) p.PlaySelf();
+                p.m_Paused = false;
+                p.Advance(t);
+                if (p.m_Playing) p.m_Paused = true;
+            }
+        }
+
+        void Spawn(int n)
+        {
+            n = Math.Min(n, m_Main.maxParticles - m_Particles.Count);
+            float life = m_Main.startLifetime.Max;
+            for (int i = 0; i < n; i++) m_Particles.Add(life);
+        }
+
+        void Advance(float dt)
+        {
+            for (int i = m_Particles.Count - 1; i >= 0; i--) if ((m_Particles[i] -= dt) <= 0f) m_Particles.RemoveAt(i);
+            if (m_Playing && m_Emitting)
+            {
+                if (m_DelayLeft > 0f) { m_DelayLeft -= dt; dt = m_DelayLeft < 0f ? -m_DelayLeft : 0f; if (m_DelayLeft < 0f) m_DelayLeft = 0f; }
+                float dur = Math.Max(0.05f, m_Main.duration), t0 = m_Time, t1 = m_Time + dt;
+                while (dt > 0f)
+                {
+                    float end = Math.Min(t1, dur);
+                    if (m_Emission.enabled)
+                    {
+                        m_RateAcc += m_Emission.rateOverTime.Evaluate(t0 / dur, 0.5f) * (end - t0);
+                        int n = (int)m_RateAcc; m_RateAcc -= n; Spawn(n);
+                        foreach (var b in m_Emission.bursts)
+                            if (b.time >= t0 && b.time < end) Spawn((int)Math.Round(b.count.Evaluate(0f, 0.5f)));
+                    }
+                    if (t1 < dur) { m_Time = t1; break; }
+                    if (!m_Main.loop) { m_Time = dur; m_Emitting = false; break; }
+                    t1 -= dur; t0 = 0f; dt = t1;
+                    if (t1 <= 0f) { m_Time = 0f; break; }
+                }
+            }
+            CheckFinished();
+        }
+
+        void CheckFinished()
+        {
+            if (!m_Playing || m_Emitting || m_Particles.Count > 0) return;
+            m_Playing = m_Paused = false; m_Time = 0f;
+            switch (m_Main.stopAction)
+            {
+                case ParticleSystemStopAction.Disable: gameObject.SetActive(false); break;
+                case ParticleSystemStopAction.Destroy: Destroy(gameObject); break;
+                case ParticleSystemStopAction.Callback: SendMessage("OnParticleSystemStopped", null, SendMessageOptions.DontRequireReceiver); break;
+            }
+        }
+
+        internal override void EngineTick(float deltaTime)
+        {
+            Sync();
+            if (m_Paused || (!m_Playing && m_Particles.Count == 0)) return;
+            if (m_Main.useUnscaledTime) deltaTime = Time.unscaledDeltaTime;
+            Advance(deltaTime * m_Main.simulationSpeed);
+        }
+        internal override void EngineCopyFrom(Component source, Func<Object, Object> remap)
+        {
+            base.EngineCopyFrom(source, remap);
+            var s = (ParticleSystem)source;
+            m_Main = (MainData)s.m_Main.MemberwiseCloneData(); m_Emission = (EmissionData)s.m_Emission.MemberwiseCloneData();
+            m_Emission.bursts = (Burst[])s.m_Emission.bursts.Clone();
+            m_Shape = (ShapeData)s.m_Shape.MemberwiseCloneData(); m_Trails = (TrailData)s.m_Trails.MemberwiseCloneData();
+            m_ColorOverLifetime = (OverLifetimeData)s.m_ColorOverLifetime.MemberwiseCloneData();
+            m_SizeOverLifetime = (OverLifetimeData)s.m_SizeOverLifetime.MemberwiseCloneData();
+            m_Playing = m_Emitting = m_Paused = false; m_Time = m_DelayLeft = m_RateAcc = 0f;
+            m_Particles = new List<float>();
+            m_Watch = default(LiveWatch);
+        }
+    }
+}

@@ -1,0 +1,259 @@
+// Stand-in for UnityEngine's Physics2D queries, Collider2D family (Box, Circle, Polygon, Capsule) and RaycastHit2D: real 2D geometry in world space through each collider's transform; no simulation.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum CapsuleDirection2D { Vertical = 0, Horizontal = 1 }
+
+    public struct RaycastHit2D
+    {
+        Collider2D m_Collider;
+        public Collider2D collider { get => m_Collider; set => m_Collider = value; }
+        public Vector2 point { get; set; }
+        public Vector2 normal { get; set; }
+        public Vector2 centroid { get; set; }
+        public float distance { get; set; }
+        public float fraction { get; set; }
+        public Transform transform => m_Collider != null ? m_Collider.transform : null;
+        public static implicit operator bool(RaycastHit2D hit) => hit.m_Collider != null;
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public Vector2 offset;
+        public bool isTrigger, usedByEffector, usedByComposite;
+        public float density = 1f;
+
+        /// <summary>The world shape: closed loops filled even-odd, plus circles (x, y, radius) joined to them.</summary>
+        internal virtual void Shape(List<Vector2[]> loops, List<Vector3> circles) { }
+        internal Vector2 World(Vector2 local) { Vector3 p = transform.TransformPoint(new Vector3(local.x + offset.x, local.y + offset.y, 0f)); return new Vector2(p.x, p.y); }
+        internal float ScaleMax { get { var s = transform.lossyScale; return Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
+
+        void Get(out List<Vector2[]> loops, out List<Vector3> circles) { loops = new List<Vector2[]>(); circles = new List<Vector3>(); Shape(loops, circles); }
+
+        public Bounds bounds
+        {
+            get
+            {
+                Get(out var loops, out var circles);
+                float z = transform.position.z, x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue;
+                foreach (var l in loops) foreach (var p in l) { x0 = Math.Min(x0, p.x); y0 = Math.Min(y0, p.y); x1 = Math.Max(x1, p.x); y1 = Math.Max(y1, p.y); }
+                foreach (var c in circles) { x0 = Math.Min(x0, c.x - c.z); y0 = Math.Min(y0, c.y - c.z); x1 = Math.Max(x1, c.x + c.z); y1 = Math.Max(y1, c.y + c.z); }
+                if (x0 > x1) return new Bounds(transform.position, Vector3.zero);
+                return new Bounds(new Vector3((x0 + x1) / 2f, (y0 + y1) / 2f, z), new Vector3(x1 - x0, y1 - y0, 0f));
+            }
+        }
+
+        public bool OverlapPoint(Vector2 point)
+        {
+            Get(out var loops, out var circles);
+            foreach (var c in circles) if ((point.x - c.x) * (point.x - c.x) + (point.y - c.y) * (point.y - c.y) <= c.z * c.z) return true;
+            bool inside = false;
+            foreach (var l in loops)
+                for (int i = 0, j = l.Length - 1; i < l.Length; j = i++)
+                    if ((l[i].y > point.y) != (l[j].y > point.y) && point.x < (l[j].x - l[i].x) * (point.y - l[i].y) / (l[j].y - l[i].y) + l[i].x) inside = !inside;
+            return inside;
+        }
+
+        internal bool OverlapCircle(Vector2 p, float r)
+        {
+            if (OverlapPoint(p)) return true;
+            Get(out var loops, out var circles);
+            foreach (var c in circles) if (Vector2.Distance(p, new Vector2(c.x, c.y)) <= r + c.z) return true;
+            foreach (var l in loops)
+                for (int i = 0, j = l.Length - 1; i < l.Length; j = i++) if (SegDist(p, l[j], l[i]) <= r) return true;
+            return false;
+        }
+        static float SegDist(Vector2 p, Vector2 a, Vector2 b)
+        {
+            Vector2 ab = b - a;
+            float t = ab.sqrMagnitude > 0f ? Mathf.Clamp01(Vector2.Dot(p - a, ab) / ab.sqrMagnitude) : 0f;
+            return Vector2.Distance(p, a + ab * t);
+        }
+
+        /// <summary>Distance along the unit direction to the first boundary crossing (0 when the origin is inside); false when missed.</summary>
+        internal bool Cast(Vector2 o, Vector2 d, float maxDist, out float dist, out Vector2 normal)
+        {
+            dist = float.MaxValue; normal = -d;
+            if (OverlapPoint(o)) { dist = 0f; return true; }
+            Get(out var loops, out var circles);
+            foreach (var l in loops)
+                for (int i = 0, j = l.Length - 1; i < l.Length; j = i++)
+                {
+                    Vector2 a = l[j], e = l[i] - a;
+                    float den = d.x * e.y - d.y * e.x;
+                    if (Math.Abs(den) < 1e-9f) continue;
+                    Vector2 ao = a - o;
+                    float t = (ao.x * e.y - ao.y * e.x) / den, s = (ao.x * d.y - ao.y * d.x) / den;
+                    if (t < 0f || s < 0f || s > 1f || t >= dist) continue;
+                    dist = t;
+                    var n = new Vector2(-e.y, e.x).normalized;
+                    normal = Vector2.Dot(n, d) > 0f ? -n : n;
+                }
+            foreach (var c in circles)
+            {
+                Vector2 oc = o - new Vector2(c.x, c.y);
+                float b = Vector2.Dot(oc, d), q = oc.sqrMagnitude - c.z * c.z, disc = b * b - q;
+                if (disc < 0f) continue;
+                float t = -b - (float)Math.Sqrt(disc);
+                if (t < 0f || t >= dist) continue;
+                dist = t; normal = (oc + d * t).normalized;
+            }
+            return dist <= maxDist;
+        }
+    }
+
+    public sealed class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        public float edgeRadius;
+        public bool autoTiling;
+        internal override void Shape(List<Vector2[]> loops, List<Vector3> circles)
+        {
+            float x = size.x / 2f, y = size.y / 2f;
+            loops.Add(new[] { World(new Vector2(-x, -y)), World(new Vector2(x, -y)), World(new Vector2(x, y)), World(new Vector2(-x, y)) });
+        }
+    }
+
+    public sealed class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+        internal override void Shape(List<Vector2[]> loops, List<Vector3> circles)
+        {
+            var c = World(Vector2.zero);
+            circles.Add(new Vector3(c.x, c.y, radius * ScaleMax));
+        }
+    }
+
+    public sealed class CapsuleCollider2D : Collider2D
+    {
+        public Vector2 size = new Vector2(0.5f, 1f);
+        public CapsuleDirection2D direction;
+        internal override void Shape(List<Vector2[]> loops, List<Vector3> circles)
+        {
+            var s = transform.lossyScale;
+            float w = Math.Abs(size.x * s.x), h = Math.Abs(size.y * s.y);
+            Vector3 r3 = transform.rotation * Vector3.right, u3 = transform.rotation * Vector3.up;
+            Vector2 right = new Vector2(r3.x, r3.y).normalized, up = new Vector2(u3.x, u3.y).normalized, c = World(Vector2.zero);
+            if (direction == CapsuleDirection2D.Horizontal) { var t = right; right = up; up = t; var tw = w; w = h; h = tw; }
+            float r = w / 2f, half = Math.Max(0f, h / 2f - r);
+            Vector2 a = c + up * half, b = c - up * half;
+            circles.Add(new Vector3(a.x, a.y, r)); circles.Add(new Vector3(b.x, b.y, r));
+            if (half > 0f) loops.Add(new[] { b - right * r, b + right * r, a + right * r, a - right * r });
+        }
+    }
+
+    public sealed class PolygonCollider2D : Collider2D
+    {
+        List<Vector2[]> m_Paths = new List<Vector2[]> { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
+        public bool autoTiling;
+        /// <summary>The first path's points.</summary>
+        public Vector2[] points { get => m_Paths.Count > 0 ? (Vector2[])m_Paths[0].Clone() : new Vector2[0]; set => SetPath(0, value); }
+        public int pathCount
+        {
+            get => m_Paths.Count;
+            set { while (m_Paths.Count < value) m_Paths.Add(new Vector2[0]); if (value >= 0 && m_Paths.Count > value) m_Paths.RemoveRange(value, m_Paths.Count - value); }
+        }
+        public Vector2[] GetPath(int index) => (Vector2[])m_Paths[index].Clone();
+        public void SetPath(int index, Vector2[] points) { if (index >= m_Paths.Count) pathCount = index + 1; m_Paths[index] = (Vector2[])(points ?? new Vector2[0]).Clone(); }
+        public int GetTotalPointCount() { int n = 0; foreach (var p in m_Paths) n += p.Length; return n; }
+        internal override void Shape(List<Vector2[]> loops, List<Vector3> circles)
+        {
+            foreach (var path in m_Paths)
+            {
+                if (path.Length < 3) continue;
+                var w = new Vector2[path.Length];
+                for (int i = 0; i < w.Length; i++) w[i] = World(path[i]);
+                loops.Add(w);
+            }
+        }
+    }
+
+    public static class Physics2D
+    {
+        public const int IgnoreRaycastLayer = 1 << 2;
+        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        public const int AllLayers = ~0;
+        public static bool queriesHitTriggers = true;
+        public static bool queriesStartInColliders = true;
+        public static Vector2 gravity = new Vector2(0f, -9.81f);
+
+        static List<Collider2D> Candidates(int layerMask, float minDepth, float maxDepth)
+        {
+            var r = new List<Collider2D>();
+            foreach (var c in Object.FindObjectsOfType<Collider2D>())
+            {
+                if (!c.isActiveAndEnabled || (layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
+                float z = c.transform.position.z;
+                if (z >= minDepth && z <= maxDepth) r.Add(c);
+            }
+            return r;
+        }
+
+        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
+        {
+            foreach (var c in Candidates(layerMask, minDepth, maxDepth)) if (c.OverlapPoint(point)) return c;
+            return null;
+        }
+        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
+            => Candidates(layerMask, minDepth, maxDepth).FindAll(c => c.OverlapPoint(point)).ToArray();
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
+        {
+            foreach (var c in Candidates(layerMask, minDepth, maxDepth)) if (c.OverlapCircle(point, radius)) return c;
+            return null;
+        }
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
+            => Candidates(layerMask, minDepth, maxDepth).FindAll(c => c.OverlapCircle(point, radius)).ToArray();
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
+        {
+            var all = RaycastAll(origin, direction, distance, layerMask, minDepth, maxDepth);
+            return all.Length > 0 ? all[0] : default(RaycastHit2D);
+        }
+        /// <summary>Hits sorted by distance; a collider holding the origin is hit at distance 0.</summary>
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
+        {
+            var hits = new List<RaycastHit2D>();
+            Vector2 d = direction.normalized;
+            if (d == Vector2.zero) return hits.ToArray();
+            if (distance < 0f) distance = float.PositiveInfinity;
+            foreach (var c in Candidates(layerMask, minDepth, maxDepth))
+            {
+                if (!c.Cast(origin, d, distance, out float t, out Vector2 n)) continue;
+                if (t == 0f && !queriesStartInColliders) continue;
+                hits.Add(new RaycastHit2D { collider = c, point = origin + d * t, normal = n, distance = t, fraction = float.IsInfinity(distance) ? 0f : t / distance, centroid = origin + d * t });
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
+        }
+        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
+            => Raycast(start, end - start, Vector2.Distance(start, end), layerMask, minDepth, maxDepth);
+        public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
+            => RaycastAll(start, end - start, Vector2.Distance(start, end), layerMask, minDepth, maxDepth);
+
+        public static RaycastHit2D GetRayIntersection(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            var all = GetRayIntersectionAll(ray, distance, layerMask);
+            return all.Length > 0 ? all[0] : default(RaycastHit2D);
+        }
+        /// <summary>A 3D ray against the colliders, each lying in the z plane of its transform; sorted by distance along the ray.</summary>
+        public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            var hits = new List<RaycastHit2D>();
+            Vector3 o = ray.origin, d = ray.direction.normalized;
+            foreach (var c in Candidates(layerMask, float.NegativeInfinity, float.PositiveInfinity))
+            {
+                float t;
+                if (Math.Abs(d.z) < 1e-7f) { if (Math.Abs(o.z - c.transform.position.z) > 1e-5f) continue; t = 0f; }
+                else t = (c.transform.position.z - o.z) / d.z;
+                if (t < 0f || t > distance) continue;
+                Vector3 p = o + d * t;
+                if (!c.OverlapPoint(new Vector2(p.x, p.y))) continue;
+                hits.Add(new RaycastHit2D { collider = c, point = new Vector2(p.x, p.y), normal = new Vector2(-d.x, -d.y).normalized, distance = t, fraction = float.IsInfinity(distance) ? 0f : t / distance, centroid = new Vector2(p.x, p.y) });
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
+        }
+    }
+}

@@ -1,0 +1,111 @@
+// Stand-in for Unity's uGUI (UnityEngine.UI): Graphic, Image, RawImage, Text, Selectable, Button and
+// GraphicRaycaster, plus UnityEngine.Canvas. Nothing is drawn or laid out; the components keep their state.
+// A Button is pressed by the host through ExecuteEvents (pointer click) or directly with onClick.Invoke().
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+    public sealed class Canvas : Behaviour
+    {
+        public RenderMode renderMode { get; set; }
+        public int sortingOrder { get; set; }
+        public bool overrideSorting { get; set; }
+        public Camera worldCamera { get; set; }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] private Color m_Color = Color.white;
+        [SerializeField] private bool m_RaycastTarget = true;
+        [SerializeField] protected Material m_Material;
+
+        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+        public virtual Material material { get { return m_Material; } set { m_Material = value; } }
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+
+        // Nothing is rebuilt here: there is no layout or mesh.
+        public virtual void SetAllDirty() { }
+        public virtual void SetVerticesDirty() { }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+        public bool maskable { get; set; } = true;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+
+        [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private float m_FillAmount = 1f;
+
+        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+        public Sprite overrideSprite { get; set; }
+        public Type type { get; set; }
+        public FillMethod fillMethod { get; set; }
+        public bool preserveAspect { get; set; }
+        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        [SerializeField] private Texture m_Texture;
+        [SerializeField] private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
+
+        public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
+        public Rect uvRect { get { return m_UVRect; } set { m_UVRect = value; } }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] private string m_Text = "";
+        [SerializeField] private int m_FontSize = 14;
+
+        public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+
+        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private Graphic m_TargetGraphic;
+        [SerializeField] private Transition m_Transition = Transition.ColorTint;
+
+        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
+        public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
+
+        public virtual bool IsInteractable() { return m_Interactable; }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+
+        /// <summary>A left click on an active, interactable button invokes onClick.</summary>
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable()) return;
+            m_OnClick.Invoke();
+        }
+    }
+
+    [RequireComponent(typeof(Canvas))]
+    public class GraphicRaycaster : BaseRaycaster { }
+}
