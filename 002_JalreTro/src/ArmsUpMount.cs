@@ -3,9 +3,7 @@
  * and on whether the trigger is a right hand.
  */
 using UnityEngine;
-using Core.SafeOperations;
 using Sirenix.OdinInspector;
-using DG.Tweening;
 
 public class ArmsUpMount : Mount
 {

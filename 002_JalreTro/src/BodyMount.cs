@@ -2,8 +2,6 @@
  * Mount variants that add only an inspector field for an animation state name.
  */
 using UnityEngine;
-using Core.SafeOperations;
-using DG.Tweening;
 
 public class BodyMount : Mount
 {

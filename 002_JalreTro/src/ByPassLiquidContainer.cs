@@ -4,7 +4,6 @@
  * pours with its holder's liquid. Without such a holder it reports zero fill and never gives. It
  * remembers the source of the last incoming change until a pour ends on either side.
  */
-using MatchQuest;
 using UnityEngine;
 
 public class ByPassLiquidContainer : LiquidContainer

@@ -6,7 +6,6 @@
  * standard IdlePool.
  */
 using UnityEngine;
-using AirFingers;
 
 public class CharacterBehaviourModel : StandardDynamicBehaviourModel
 {

@@ -5,7 +5,6 @@
  * reports that flag.
  */
 using UnityEngine;
-using ScionUtil.Runtime.Unity.General;
 
 public class DepartObject : AdvancedMonoBehaviour
 {

@@ -5,9 +5,6 @@
  * refreshed after each change.
  */
 using UnityEngine;
-using ScionUtil.Runtime.Unity.Collections;
-using ScionUtil.Runtime.Unity.General;
-using ExtensionMethods;
 
 public class DepartableAM : BodyMount
 {

@@ -3,7 +3,6 @@
  * as given.
  */
 using UnityEngine;
-using Core.SafeOperations;
 
 public class DraggingPlaceModelParams : PlacementModelBaseParams
 {

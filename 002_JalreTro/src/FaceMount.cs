@@ -3,7 +3,6 @@
  * other code to read, with no behaviour beyond the base mount.
  */
 using UnityEngine;
-using Core.SafeOperations;
 
 public class FaceMount : Mount
 {

@@ -7,8 +7,6 @@
  * if the parts are still in hand.
  */
 using UnityEngine;
-using ScionUtil.Runtime.Unity.Collections;
-using ExtensionMethods;
 
 public class FakyroLazdaAM : DepartableAM, InvokeGameGuiInterface
 {

@@ -8,7 +8,6 @@
  */
 using UnityEngine;
 using Sirenix.OdinInspector;
-using Sirenix.Serialization;
 
 public class FlowerFairyHolderSH : SnapperHolder
 {

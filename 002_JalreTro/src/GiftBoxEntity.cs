@@ -7,7 +7,6 @@
  * spawned object that has CharacterEmotions gets a delayed laugh. The id strings must equal the
  * spawned names after TruncateId, or GetObject returns null.
  */
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@
  * sound when removed.
  */
 using UnityEngine;
-using Core.SafeOperations;
 
 public class HatAnimatedMount : HatMount
 {

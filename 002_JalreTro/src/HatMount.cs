@@ -3,7 +3,6 @@
  * code to read.
  */
 using UnityEngine;
-using Core.SafeOperations;
 
 public class HatMount : Mount
 {

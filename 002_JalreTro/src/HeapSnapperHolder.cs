@@ -113,7 +113,7 @@ public class HeapSnapperHolder : SnapperHolderAnySnapper
 						Snapper snapper = GameObjectHelper.GetChildTransforms(c)[0].GetComponent<Snapper>();
 						// The item's behaviour models are unlocked before it is re-snapped to the
 						// chosen root.
-						snapper.Run<Behaviour.BehaviourModelBase>(b => b.UnLockForced());
+						snapper.Run<BehaviourModelBase>(b => b.UnLockForced());
 						snapper.OnSnapped(this, selectedStand, false);
 					}
 				}
@@ -140,7 +140,7 @@ public class HeapSnapperHolder : SnapperHolderAnySnapper
 						cartNotStand.Remove(selectedCart);
 
 						Snapper snapper = GameObjectHelper.GetChildTransforms(selectedCart)[0].GetComponent<Snapper>();
-						snapper.Run<Behaviour.BehaviourModelBase>(b => b.UnLockForced());
+						snapper.Run<BehaviourModelBase>(b => b.UnLockForced());
 						snapper.OnSnapped(this, s, false);
 					}
 				}
@@ -180,7 +180,7 @@ public class HeapSnapperHolder : SnapperHolderAnySnapper
 				if (selected != null)
 				{
 					Snapper snapper = GameObjectHelper.GetChildTransforms(selected)[0].GetComponent<Snapper>();
-					snapper.Run<Behaviour.BehaviourModelBase>(b => b.UnLockForced());
+					snapper.Run<BehaviourModelBase>(b => b.UnLockForced());
 					snapper.OnSnapped(this, stands[i], false);
 				}
 			}

@@ -148,7 +148,7 @@ public class InstrumentAM : DepartableAM, InvokeGameGuiInterface
 		{
 			if (m_EffectObject != null)
 			{
-				ScionUtil.Runtime.Unity.GameObjectHelper.SafeDestroyObject(m_EffectObject);
+				GameObjectHelper.SafeDestroyObject(m_EffectObject);
 				m_EffectObject = null;
 			}
 		}

@@ -2,7 +2,6 @@
  * Carries the drag direction that JellyInertedGravityPlacementModel uses as horizontal inertia.
  */
 using UnityEngine;
-using Behaviour;
 
 public class JellyInertionGravityPlacementModelParams : PlacementModelBaseParams
 {

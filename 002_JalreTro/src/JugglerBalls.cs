@@ -5,8 +5,6 @@
  * frozen while a menu is open.
  */
 using UnityEngine;
-using ScionUtil.Runtime.Unity.General;
-using ExtensionMethods;
 
 public class JugglerBalls : BodyMount, InvokeGameGuiInterface
 {

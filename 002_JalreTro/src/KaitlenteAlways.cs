@@ -3,7 +3,6 @@
  * holds anything.
  */
 using UnityEngine;
-using Game.Interface.Snappers;
 
 public class KaitlenteAlways : Kaitlente
 {

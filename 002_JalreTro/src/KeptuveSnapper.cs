@@ -3,7 +3,6 @@
  * "SHTransKabliukas" empties the inner holder and disables its holder body. Releasing it from that
  * holder enables the body again.
  */
-using Game.Interface.Snappers;
 using UnityEngine;
 
 public class KeptuveSnapper : SnapperHeating

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using Sirenix.OdinInspector;
-using Core.SafeOperations;
 
 public class LegMount : Mount
 {

@@ -9,7 +9,6 @@
  */
 using UnityEngine;
 using Sirenix.OdinInspector;
-using MatchQuest;
 using System.Collections.Generic;
 
 /// <summary>

@@ -7,7 +7,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Sirenix.OdinInspector;
-using Core.SafeOperations;
 
 public class LiquidContainerVisual : LiquidContainer
 {

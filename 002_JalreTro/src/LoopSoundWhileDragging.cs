@@ -3,7 +3,6 @@
  * is small, and its volume scales with drag speed.
  */
 using UnityEngine;
-using Core.SafeOperations;
 
 public class LoopSoundWhileDragging : AudioLoopOnDown
 {

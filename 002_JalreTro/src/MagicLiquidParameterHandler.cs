@@ -4,7 +4,6 @@
  * sign changes. The starting value of -9 counts as negative, and any parameters other than
  * MagicLiquidParameters remove the effect.
  */
-using FieldRenderingSystem;
 using UnityEngine;
 
 public class MagicLiquidParameterHandler : LiquidContainerParameterHandler

@@ -8,7 +8,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Core.SafeOperations;
 using UnityEngine.Video;
 using UnityEngine.UI;
 using Sirenix.OdinInspector;

@@ -4,7 +4,6 @@
  * its centre. Init saves each slot's starting position. Each snap stores its adjusted position in
  * m_Positions, and ResetState restores the saved ones.
  */
-using Game.Interface.Snappers;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -6,8 +6,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using ScionUtil.Runtime.Unity.Collections;
-using ExtensionMethods;
 
 public class MusicBoxSnapperHolder : SnapperHolder
 {

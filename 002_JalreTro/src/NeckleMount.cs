@@ -2,7 +2,6 @@
  * Mount that hides m_NeckleBack while mounted and shows it again when unmounted or reset.
  */
 using UnityEngine;
-using Core.SafeOperations;
 
 public class NeckleMount : Mount
 {

@@ -8,7 +8,6 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
-using CastleRaider;
 
 [System.Serializable]
 public sealed class ObjectInstanceCreatorMicroSaveData : StateMicroSaveData

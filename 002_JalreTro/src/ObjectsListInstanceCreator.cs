@@ -2,7 +2,6 @@
  * ObjectInstanceCreator with nothing added; it creates items on touch from its list.
  */
 using UnityEngine;
-using CastleRaider;
 
 public class ObjectsListInstanceCreator : ObjectInstanceCreator
 {

@@ -2,7 +2,6 @@
  * Runs a plate holder that refuses food while the plate itself sits in a PickNickBoxSnapperHolder,
  * or while m_AlternateSnapperHolder holds anything.
  */
-using Game.Interface.Snappers;
 using UnityEngine;
 
 

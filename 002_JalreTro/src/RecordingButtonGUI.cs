@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using UnityEngine.Events;
-using Scripts.Analytics.TreasureStates;
 
 
 public class RecordingButtonGUI : RecordingButtonBase {

@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 using UnityEngine.Events;
-using Scripts.Analytics.TreasureStates;
 
 
 public class RecordingButtonGame : RecordingButtonBase

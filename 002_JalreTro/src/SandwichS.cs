@@ -3,7 +3,6 @@
  * and mount bodies under the key "Sandwitch", so a stacked layer cannot be grabbed or mounted on
  * its own.
  */
-using Game.Interface.Snappers;
 using UnityEngine;
 
 public class SandwichS : Snapper

@@ -5,7 +5,6 @@
  * moved to the topmost layer, and its DynamicPosition distance is set from the stack height.
  */
 using System.Collections.Generic;
-using Game.Interface.Snappers;
 using UnityEngine;
 
 public class SandwichSH : SnapperHolder

@@ -5,9 +5,7 @@
  * the lock to this instance's hash code, so only the matching call releases it, and it also
  * switches the child physics bodies.
  */
-using Controller;
 using UnityEngine;
-using Game;
 
 public class SnakeDragonAnimationPlacementModelBase : PlacementModelBase
 {

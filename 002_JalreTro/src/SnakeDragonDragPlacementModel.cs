@@ -4,8 +4,6 @@
  * restored after the base teardown. Each movement step sends the dragging transform to the
  * pointer, held within a set radius of the centre, and outside displacement is ignored.
  */
-using Controller;
-using Game;
 using UnityEngine;
 
 public class SnakeDragonDragPlacementModel : StandardStaticdraggingPlacementModel

@@ -6,8 +6,6 @@
  * when it derives from the animation base.
  */
 using UnityEngine;
-using Controller;
-using Game;
 
 public class SnakeDragonDynamicBehaviour : StandardStaticBehaviourModel
 {

@@ -5,8 +5,6 @@
  * unmount change how the object is grabbed and checked. Give-fruit and mount reuse the
  * take-and-give flow with their own take clip, and stuck releases the object at once.
  */
-using Controller;
-using Game;
 using UnityEngine;
 
 public class SnakeDragonEarthQuakePlacementModel : SnakeDragonAnimationPlacementModelBase

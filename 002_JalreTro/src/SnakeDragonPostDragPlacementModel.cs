@@ -1,8 +1,6 @@
 /*
  * Once dragging ends, asks the dragon's logic to pick its next action.
  */
-using Controller;
-using Game;
 using UnityEngine;
 
 public class SnakeDragonPostDragPlacementModel : PlacementModelBase

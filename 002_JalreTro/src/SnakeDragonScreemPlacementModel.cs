@@ -3,9 +3,7 @@
  * clears the force flag right after. The base class unlocks the dragon and picks a new action when
  * the clip ends.
  */
-using Controller;
 using UnityEngine;
-using Game;
 
 public class SnakeDragonScreemPlacementModel : SnakeDragonAnimationPlacementModelBase
 {

@@ -5,8 +5,6 @@
  * and int.MaxValue once done. A missing object ends the action, and a missing receiver drops the
  * object and ends it.
  */
-using Controller;
-using Game;
 using UnityEngine;
 
 /// <summary>

@@ -6,8 +6,6 @@
  * this Update never calls base.Update and so never runs AnimationFinished. The dragon stays locked
  * until release, or until the object disappears.
  */
-using Controller;
-using Game;
 using UnityEngine;
 
 public class SnakeDragonTakeAndPlacePlacementModelParams : PlacementModelBaseParams

@@ -4,9 +4,6 @@
  * open. Mounting also switches the character's snake flute behaviour. ResetState stops the loop
  * and creates a new one in its place.
  */
-using Algorithms.Runtime.Unity.Logger;
-using ExtensionMethods;
-using ScionUtil.Runtime.Unity.Collections;
 using UnityEngine;
 
 public class SnakeFifeAM:DepartableAM, InvokeGameGuiInterface

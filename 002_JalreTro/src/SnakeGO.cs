@@ -3,7 +3,6 @@
  * flute is set, each frame turns the snake toward it and offsets both eyes toward it. The snake
  * registers with the scene's SnakeFluteLogic while enabled.
  */
-using Algorithms.Runtime.Unity;
 using UnityEngine;
 using UnityEngine.Events;
 

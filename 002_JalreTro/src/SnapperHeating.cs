@@ -5,7 +5,6 @@
  * when needed and destroyed when turned off.
  */
 using UnityEngine;
-using Game.Interface.Snappers;
 
 public class SnapperHeating : Snapper
 {

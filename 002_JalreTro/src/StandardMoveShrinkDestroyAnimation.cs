@@ -3,7 +3,6 @@
  * rotation while shrinking it to 5%. It then runs the end callback and destroys the object.
  */
 using UnityEngine;
-using Core.SafeOperations;
 
 public class StandardMoveShrinkDestroyPlacementModelParams : PlacementModelBaseParams
 {

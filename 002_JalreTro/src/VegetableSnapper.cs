@@ -2,7 +2,6 @@
  * Adds a fixed tilt about Z to the holder's rotation offset, and the tilt is different for each
  * instance.
  */
-using Game.Interface.Snappers;
 using UnityEngine;
 
 public class VegetableSnapper : Snapper

@@ -1,0 +1,7 @@
+/*
+ * Size class of a character.
+ */
+public enum CharacterSize
+{
+    Normal
+}
