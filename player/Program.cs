@@ -30,6 +30,8 @@ static class Program
 
         Scenes.Register();
         SceneManager.LoadScene(0);
+        EngineHost.Step(Frame);
+        EngineHost.Focus(true);   // the activity has the window, as Android tells a starting app
         Run(FramesBetweenCommands);
 
         Vector2 finger = Vector2.zero;

@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Video;
+using JalreTro;
 using ValraDex;
 
 static class Scenes
@@ -29,7 +30,7 @@ static class Scenes
         var root = Obj("AlvitroGlobal");
         root.tag = "alvitro";
         var video = Add<VideoPlayer>(root, "playOnAwake", false, "renderMode", VideoRenderMode.RenderTexture);
-        video.clip = new VideoClip("AlvitroIntro_Landscape", 4.0);
+        video.clip = new VideoClip("AlvitroIntro_Landscape", 4.0);   // AlvitroGlobal plays its url instead (not shipped)
         Add<AudioSource>(root, "playOnAwake", false);
         var camera = Add<Camera>(Obj("Camera", root.transform), "orthographic", true, "depth", 100f);
         var canvas = Obj("ValraDexUI", root.transform, true);
@@ -79,6 +80,13 @@ static class Scenes
         Add<GuiDialogsManager>(Obj("GuiDialogsManager", t));
         Add<RecordingManager>(Obj("RecordingManager", t), "m_MaxRecordingTime", 60f);
         Add<GravityManager>(Obj("GravityManager", t), "m_SelectorEdgeTransform", Obj("SelectorEdge", t).transform);
+        Add<RegistryManager>(Obj("RegistryManager", t));
+        Add<World>(Obj("World", t));
+        Add<IngameAudio>(Obj("IngameAudio", t));
+        Add<AnalyticsManager>(Obj("AnalyticsManager", t));
+        Add<HintsManager>(Obj("HintsManager", t), "m_Interval", 3, "m_MaxCount", 2);
+        Add<AchievementManager>(Obj("AchievementManager", t));
+        Add<OptimizationManager>(Obj("OptimizationManager", t));
 
         // A grid over the islands' area, in world units.
         var physics = Obj("PhysicsBroadphase", t);
@@ -105,13 +113,12 @@ static class Scenes
             "m_CharacterSelectPanel", Obj("CharacterSelectPanel", t).transform, "m_DraggingFolder", Obj("Dragging", t).transform);
 
         // The GUI: its camera, the canvas whose named children hold the GUI prefabs, services and the event system.
-        var gui = Obj("Gui", t, true);
-        Add<Canvas>(gui);
+        var gui = Obj("Gui", t, true, typeof(Canvas), typeof(GraphicRaycaster));
         var guiCamera = Add<Camera>(Obj("GuiCamera", t), "orthographic", true, "depth", 10f);
         foreach (var n in new[] { "GrownUpsIcon", "BackPanel", "MapCleanPanel" }) Obj(n, gui.transform, true);
         var services = Obj("Services", t);
-        var eventSystem = Obj("EventSystem", t);
-        Add<GlobalDestinationManager>(Obj("GlobalDestinationManager", t), "m_EventSystem", Add<EventSystem>(eventSystem),
+        var eventSystem = Obj("EventSystem", t, false, typeof(EventSystem), typeof(StandaloneInputModule));
+        Add<GlobalDestinationManager>(Obj("GlobalDestinationManager", t), "m_EventSystem", eventSystem.GetComponent<EventSystem>(),
             "m_GuiCamera", guiCamera, "m_ObjectPool", Obj("ObjectPool", t), "m_Services", services.transform, "m_Gui", gui.transform);
         Add<GuiPrefabsManager>(Obj("GuiPrefabsManager", t), "m_IslandParent", Obj("Island", gui.transform, true).transform,
             "m_MapParent", Obj("Map", gui.transform, true).transform, "m_IntroParent", Obj("Intro", gui.transform, true).transform);
@@ -129,11 +136,33 @@ static class Scenes
         var cover = Obj("Cover", faderRoot.transform);
         Add<MeshRenderer>(cover);
         Add<Fader>(faderRoot, "m_Fader", cover.transform, "m_InitialyVisible", true, "m_Logo", new GameObject[0]);
+
+        // The ads controller, a root that outlives scene loads: SDK init, banner, reward and their UI (hidden).
+        var ads = Obj("JalreTroControl");
+        var banner = Obj("BannerAd", ads.transform);
+        Add<AlvitroBannerAd>(banner, "pAdPlacement", new AdPlacement { name = jalreTroType.BannerAD, placement_id = "banner" });
+        var reward = Obj("RewardAd", ads.transform);
+        Add<AlvitroRewardAd>(reward, "pAdPlacement", new AdPlacement { name = jalreTroType.RewardAD, placement_id = "reward" });
+        var adsUi = Obj("AdsUI", ads.transform, true);
+        Add<Canvas>(adsUi);
+        GameObject Hidden(string n) { var g = Obj(n, adsUi.transform, true, typeof(Image)); g.SetActive(false); return g; }
+        Add<JalreTroControl>(ads, "alvitroInitad", Add<JalreTroInit>(Obj("Init", ads.transform)), "alvitroBannerAd", banner,
+            "alvitroRewardAd", reward, "alvitroOpenAd", Obj("OpenAd", ads.transform), "alvitroInterstitalAD", Obj("InterstitialAd", ads.transform),
+            "NetworkErrorGo", Hidden("NetworkError"), "RewardAdUI", Hidden("RewardAdUI"), "BannerAdUI", Hidden("BannerAdUI"));
     }
 
     // ---- placeholders for the art the start loads by name ----
     static void RegisterPrefabs()
     {
+        // The SDK's entry icons: one asset bundle each, as its config in streaming assets lists them.
+        var config = AlvitroLoader.LoadEnterIconConfigWWW(AlvitroLoader.GetStreamingAssetFilePath("Alvitro", "alvitroEnterIconConfig", "json", true));
+        foreach (var item in config.itemsList)
+        {
+            var bundle = new AssetBundle();
+            bundle.Add(item.assetName, Prefab(item.assetName, typeof(RectTransform), typeof(Image), typeof(Button), typeof(Animator)));
+            AssetBundle.Register(AlvitroLoader.GetStreamingAssetFilePath(item.filePath.android, item.fileName, item.fileFormat, false), bundle);
+        }
+
         Resources.Register("AlvitroPurchaseAll/free", Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)));
         Resources.Register("AlvitroPurchaseAll/buy", Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)));
 

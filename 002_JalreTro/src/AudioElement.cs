@@ -156,8 +156,8 @@ public class AudioElement
         {
             m_Created = true;
 
-            // The prefab copy is made even if no clip is found. In that case no controller is
-            // added, m_Audio stays null and IsFinished reports true.
+            // The prefab copy is made even if no clip is found. In that case it is destroyed
+            // again, m_Audio stays null and IsFinished reports true.
             var obj = GameObject.Instantiate(m_Source, m_TargetTransform);
 
             if (m_Clip == null)
@@ -239,6 +239,10 @@ public class AudioElement
                         m_Audio.Set2D();
                     }
                 }
+            }
+            else
+            {
+                GameObject.Destroy(obj);
             }
         }
     }

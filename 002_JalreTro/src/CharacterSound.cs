@@ -24,8 +24,9 @@ public class CharacterSound : InteractableObject
 	}
 
 	/// <summary>
-	/// Returns how long the caller should wait: clip length divided by m_Pitch for one-shots (a 2 s
-	/// clip at m_Pitch 2 gives 1), half of float.MaxValue for loops, and 1 when no clip is found.
+	/// Returns how long the caller should wait: clip length divided by the pitch it plays at,
+	/// m_Pitch × m_InitialPitch, for one-shots (a 2 s clip at pitch 2 gives 1), half of
+	/// float.MaxValue for loops, and 1 when no clip is found.
 	/// </summary>
 	public float PlaySound(ExpressionType type, bool loop)
 	{
@@ -57,7 +58,7 @@ public class CharacterSound : InteractableObject
 			m_AudioElement.Add(element);
 
 			if (!loop)
-				return clip.length / m_Pitch;
+				return clip.length / (m_Pitch * m_InitialPitch);
 
 			return float.MaxValue / 2f;
 		}

@@ -121,9 +121,10 @@ namespace UnityEngine
         public AnimationBlendMode blendMode;
         internal AnimationState(Animation owner, AnimationClip clip, string name) { m_Owner = owner; this.clip = clip; this.name = name; wrapMode = clip != null ? clip.wrapMode : WrapMode.Default; }
 
-        /// <summary>Enabling starts the state where its time stands; disabling pauses it.</summary>
+        /// <summary>Enabling starts the state where its time stands (events at that time fire); disabling pauses it.</summary>
         public bool enabled { get => m_Enabled; set { if (value && !m_Enabled) { m_Fresh = true; m_Version++; } m_Enabled = value; } }
-        public float time { get => m_Time; set { m_Time = value; m_Fresh = true; m_Version++; } }
+        /// <summary>Setting the time jumps there without firing the events in between.</summary>
+        public float time { get => m_Time; set { m_Time = value; m_Fresh = false; m_Version++; } }
         public float length => clip != null ? clip.length : 0f;
         public float normalizedTime { get => length > 0f ? m_Time / length : 0f; set => time = value * length; }
         public float normalizedSpeed { get => length > 0f ? speed / length : 0f; set => speed = value * length; }
@@ -218,7 +219,7 @@ namespace UnityEngine
         {
             Sync();
             var s = this[animation];
-            if (s == null) return false;
+            if (s == null || !isActiveAndEnabled) return false;
             StopOthers(s, mode);
             StartState(s, 1f, 0f);
             return true;
@@ -229,7 +230,7 @@ namespace UnityEngine
         {
             Sync();
             var s = this[animation];
-            if (s == null) return;
+            if (s == null || !isActiveAndEnabled) return;
             if (fadeLength <= 0f) { Play(animation, mode); return; }
             foreach (var o in m_States.ToArray())
                 if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer))
@@ -242,14 +243,14 @@ namespace UnityEngine
         public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f)
         {
             var s = this[animation];
-            if (s != null) StartState(s, targetWeight, fadeLength);
+            if (s != null && isActiveAndEnabled) StartState(s, targetWeight, fadeLength);
         }
 
         AnimationState Queue(string animation, float fade, QueueMode queue, PlayMode mode)
         {
             Sync();
             var src = this[animation];
-            if (src == null) return null;
+            if (src == null || !isActiveAndEnabled) return null;
             var c = new AnimationState(this, src.clip, animation + " - Queued Clone") { speed = src.speed, wrapMode = src.wrapMode, layer = src.layer, blendMode = src.blendMode };
             c.m_Clone = true; c.m_TargetWeight = 1f; c.m_FadeSpeed = fade > 0f ? 1f / fade : 0f;
             m_States.Add(c);
@@ -268,8 +269,8 @@ namespace UnityEngine
 
         public void Stop() { Sync(); foreach (var s in m_States.ToArray()) StopState(s); }
         public void Stop(string name) { Sync(); foreach (var s in m_States.ToArray()) if (s.name == name || s.name == name + " - Queued Clone") StopState(s); }
-        public void Rewind() { foreach (var s in m_States) s.time = 0f; }
-        public void Rewind(string name) { var s = this[name]; if (s != null) s.time = 0f; }
+        public void Rewind() { foreach (var s in m_States) { s.time = 0f; s.m_Fresh = true; } }
+        public void Rewind(string name) { var s = this[name]; if (s != null) { s.time = 0f; s.m_Fresh = true; } }
         public void Sample() { }
         public void SyncLayer(int layer) { }
 
@@ -299,16 +300,20 @@ namespace UnityEngine
         void Advance(AnimationState s, float delta)
         {
             int v = s.m_Version;
-            bool inclusive = s.m_Fresh;
-            s.m_Fresh = false;
             float len = s.length, t0 = s.m_Time, t1 = t0 + delta;
             var wrap = s.EffectiveWrap;
             bool loop = wrap == WrapMode.Loop || wrap == WrapMode.PingPong;
             s.m_Time = t1;
-            Func<bool> aborted = () => s.m_Version != v || !s.m_Enabled;
-            if (loop) { AnimationEvent.Sweep(this, s.clip, t0, t1, inclusive, true, s, aborted); return; }
-            AnimationEvent.Sweep(this, s.clip, Mathf.Clamp(t0, 0f, len), Mathf.Clamp(t1, 0f, len), inclusive, false, s, aborted);
-            if (aborted() || wrap == WrapMode.ClampForever) return;
+            if (delta != 0f)
+            {
+                bool inclusive = s.m_Fresh;
+                s.m_Fresh = false;
+                Func<bool> aborted = () => s.m_Version != v || !s.m_Enabled;
+                if (loop) AnimationEvent.Sweep(this, s.clip, t0, t1, inclusive, true, s, aborted);
+                else AnimationEvent.Sweep(this, s.clip, Mathf.Clamp(t0, 0f, len), Mathf.Clamp(t1, 0f, len), inclusive, false, s, aborted);
+                if (aborted()) return;
+            }
+            if (loop || wrap == WrapMode.ClampForever) return;
             if ((delta >= 0f && t1 >= len) || (delta < 0f && t1 <= 0f)) StopState(s);
         }
 

@@ -108,13 +108,9 @@ namespace UnityEngine
             l.state = stateName;
         }
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(NameOf(stateNameHash), layer, normalizedTime);
-        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity)
-            => Play(stateName, layer, float.IsNegativeInfinity(fixedTime) ? fixedTime : fixedTime / Math.Max(1e-6f, Length(stateName)));
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) => Play(stateName, layer, normalizedTimeOffset);
         public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) => Play(stateHashName, layer, normalizedTimeOffset);
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f) => PlayInFixedTime(stateName, layer, fixedTimeOffset);
         public bool IsInTransition(int layerIndex) => false;
-        public bool HasState(int layerIndex, int stateID) => Clip(NameOf(stateID)) != null;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -122,7 +118,6 @@ namespace UnityEngine
             var c = Clip(l.state);
             return new AnimatorStateInfo { m_Name = l.state, m_Time = l.time, m_Length = c != null ? c.length : 1f, m_Speed = speed, m_Loop = c != null && c.isLooping };
         }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default(AnimatorStateInfo);
 
         /// <summary>Advances every layer's state by deltaTime * speed and fires the events its clip passes.</summary>
         public void Update(float deltaTime)
@@ -135,7 +130,7 @@ namespace UnityEngine
                 float t0 = l.time, t1 = t0 + deltaTime * speed;
                 l.time = t1;
                 var c = Clip(state);
-                if (c == null || !fireEvents) continue;
+                if (c == null || !fireEvents || t1 == t0) continue;
                 Func<bool> aborted = () => l.state != state || l.time != t1;
                 if (c.isLooping) AnimationEvent.Sweep(this, c, t0, t1, t0 == 0f, true, null, aborted);
                 else AnimationEvent.Sweep(this, c, Math.Min(t0, c.length), Math.Min(t1, c.length), t0 == 0f, false, null, aborted);

@@ -12,17 +12,25 @@ namespace UnityEngine
     /// Tells a stand-in component when it becomes live (object active and component enabled) and when it stopped being
     /// so, as Unity's OnEnable/OnDisable would. Activate runs from EngineEnabled, which the core's Refresh reads just
     /// before it makes a component live: 1, or 2 when a deactivation went unseen. Observe runs at ticks and API calls:
-    /// -1 once the component is no longer live.
+    /// -1 once the component is no longer live, 1 when a script reaches it before its own Refresh made it live.
     /// </summary>
     internal struct LiveWatch
     {
-        bool m_Live;
-        internal int Activate(Component c) { if (c.m_Live) return 0; int r = m_Live ? 2 : 1; m_Live = true; return r; }
+        bool m_Live, m_Early;
+        internal int Activate(Component c)
+        {
+            if (c.m_Live) return 0;
+            if (m_Early) { m_Early = false; return 0; }
+            int r = m_Live ? 2 : 1;
+            m_Live = true;
+            return r;
+        }
         internal int Observe(Component c, bool enabled)
         {
             bool live = !c.m_Destroyed && c.gameObject != null && c.gameObject.activeInHierarchy && enabled;
+            if (live && !m_Live && !c.m_Live) { m_Live = m_Early = true; return 1; }
             if (live || !m_Live) return 0;
-            m_Live = false;
+            m_Live = m_Early = false;
             return -1;
         }
     }
@@ -53,7 +61,6 @@ namespace UnityEngine
         public static bool pause;
         public static float volume = 1f;
         public AudioVelocityUpdateMode velocityUpdateMode;
-        public static void GetOutputData(float[] samples, int channel) => Array.Clear(samples, 0, samples.Length);
     }
 
     public sealed class AudioSource : Behaviour
@@ -94,17 +101,6 @@ namespace UnityEngine
         void Halt() { m_Playing = m_Paused = false; m_Time = 0f; m_Delay = 0f; }
         public void Pause() { if (m_Playing) m_Paused = true; }
         public void UnPause() { m_Paused = false; }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
-        {
-            if (clip == null) return;
-            var go = new GameObject("One shot audio");
-            go.transform.position = position;
-            var s = go.AddComponent<AudioSource>();
-            s.clip = clip; s.volume = volume; s.Play();
-            Destroy(go, clip.length * (Time.timeScale < 0.01f ? 0.01f : Time.timeScale));
-        }
-        public void GetOutputData(float[] samples, int channel) => Array.Clear(samples, 0, samples.Length);
-        public void GetSpectrumData(float[] samples, int channel, FFTWindow window) => Array.Clear(samples, 0, samples.Length);
 
         internal override void EngineTick(float deltaTime)
         {
@@ -126,6 +122,4 @@ namespace UnityEngine
             m_Playing = m_Paused = false; m_Time = m_Delay = 0f; m_Watch = default(LiveWatch);
         }
     }
-
-    public enum FFTWindow { Rectangular = 0, Triangle = 1, Hamming = 2, Hanning = 3, Blackman = 4, BlackmanHarris = 5 }
 }

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
-
     public sealed class Mesh : Object
     {
         Vector3[] m_Vertices = new Vector3[0], m_Normals = new Vector3[0];
@@ -46,7 +44,6 @@ namespace UnityEngine
             set { while (m_Sub.Count < value) m_Sub.Add(new int[0]); if (value >= 1 && m_Sub.Count > value) m_Sub.RemoveRange(value, m_Sub.Count - value); }
         }
         public int[] GetTriangles(int submesh) => Copy(m_Sub[submesh]);
-        public int[] GetIndices(int submesh) => GetTriangles(submesh);
         public void SetTriangles(int[] triangles, int submesh, bool calculateBounds = true, int baseVertex = 0)
         {
             if (submesh >= m_Sub.Count) subMeshCount = submesh + 1;
@@ -56,7 +53,6 @@ namespace UnityEngine
             if (calculateBounds) RecalculateBounds();
         }
         public void SetTriangles(List<int> triangles, int submesh, bool calculateBounds = true, int baseVertex = 0) => SetTriangles(triangles.ToArray(), submesh, calculateBounds, baseVertex);
-        public void SetIndices(int[] indices, MeshTopology topology, int submesh, bool calculateBounds = true, int baseVertex = 0) => SetTriangles(indices, submesh, calculateBounds, baseVertex);
         public void SetVertices(List<Vector3> inVertices) => m_Vertices = inVertices.ToArray();
         public void GetVertices(List<Vector3> vertices) { vertices.Clear(); vertices.AddRange(m_Vertices); }
         public void SetNormals(List<Vector3> inNormals) => m_Normals = inNormals.ToArray();

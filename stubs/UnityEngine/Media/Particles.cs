@@ -118,13 +118,6 @@ namespace UnityEngine
             public MinMaxGradient colorOverLifetime = new Color(1f, 1f, 1f, 1f), colorOverTrail = new Color(1f, 1f, 1f, 1f);
             public float ratio = 1f, minVertexDistance = 0.2f;
         }
-        [Serializable]
-        internal class OverLifetimeData : ModuleData
-        {
-            public bool enabled;
-            public MinMaxGradient color = new Color(1f, 1f, 1f, 1f);
-            public MinMaxCurve size = 1f;
-        }
 
         public struct MainModule
         {
@@ -213,28 +206,10 @@ namespace UnityEngine
             public bool sizeAffectsWidth { get => d.sizeAffectsWidth; set => d.sizeAffectsWidth = value; }
         }
 
-        public struct ColorOverLifetimeModule
-        {
-            readonly OverLifetimeData d;
-            internal ColorOverLifetimeModule(OverLifetimeData data) { d = data; }
-            public bool enabled { get => d.enabled; set => d.enabled = value; }
-            public MinMaxGradient color { get => d.color; set => d.color = value; }
-        }
-
-        public struct SizeOverLifetimeModule
-        {
-            readonly OverLifetimeData d;
-            internal SizeOverLifetimeModule(OverLifetimeData data) { d = data; }
-            public bool enabled { get => d.enabled; set => d.enabled = value; }
-            public MinMaxCurve size { get => d.size; set => d.size = value; }
-            public float sizeMultiplier { get => d.size.Multiplier; set => d.size = d.size.WithMultiplier(value); }
-        }
-
         MainData m_Main = new MainData();
         EmissionData m_Emission = new EmissionData();
         ShapeData m_Shape = new ShapeData();
         TrailData m_Trails = new TrailData();
-        OverLifetimeData m_ColorOverLifetime = new OverLifetimeData(), m_SizeOverLifetime = new OverLifetimeData();
         public uint randomSeed;
         public bool useAutoRandomSeed = true;
 
@@ -242,8 +217,6 @@ namespace UnityEngine
         public EmissionModule emission => new EmissionModule(m_Emission);
         public ShapeModule shape => new ShapeModule(m_Shape);
         public TrailModule trails => new TrailModule(m_Trails);
-        public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule(m_ColorOverLifetime);
-        public SizeOverLifetimeModule sizeOverLifetime => new SizeOverLifetimeModule(m_SizeOverLifetime);
 
         // Legacy (pre-5.5) properties, mapped onto the modules.
         public float startDelay { get => m_Main.startDelay.constant; set => m_Main.startDelay = value; }
@@ -294,6 +267,7 @@ namespace UnityEngine
         public void Play(bool withChildren) { foreach (var p in Family(withChildren)) p.PlaySelf(); }
         void PlaySelf()
         {
+            if (!gameObject.activeInHierarchy) return;
             if (m_Paused) { m_Paused = false; if (m_Playing) return; }
             if (m_Playing && m_Emitting) return;
             m_Playing = m_Emitting = true;
@@ -317,7 +291,7 @@ namespace UnityEngine
             foreach (var p in Family(withChildren)) if (p.m_Playing || p.m_Particles.Count > 0) return true;
             return false;
         }
-        public void Emit(int count) { Sync(); Spawn(count); }
+        public void Emit(int count) { Sync(); if (gameObject.activeInHierarchy) Spawn(count); }
         public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
         {
             foreach (var p in Family(withChildren))
@@ -389,8 +363,6 @@ namespace UnityEngine
             m_Main = (MainData)s.m_Main.MemberwiseCloneData(); m_Emission = (EmissionData)s.m_Emission.MemberwiseCloneData();
             m_Emission.bursts = (Burst[])s.m_Emission.bursts.Clone();
             m_Shape = (ShapeData)s.m_Shape.MemberwiseCloneData(); m_Trails = (TrailData)s.m_Trails.MemberwiseCloneData();
-            m_ColorOverLifetime = (OverLifetimeData)s.m_ColorOverLifetime.MemberwiseCloneData();
-            m_SizeOverLifetime = (OverLifetimeData)s.m_SizeOverLifetime.MemberwiseCloneData();
             m_Playing = m_Emitting = m_Paused = false; m_Time = m_DelayLeft = m_RateAcc = 0f;
             m_Particles = new List<float>();
             m_Watch = default(LiveWatch);

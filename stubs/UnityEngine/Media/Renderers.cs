@@ -242,7 +242,6 @@ namespace UnityEngine
         Bounds? m_LocalBounds;
         public Bounds localBounds { get => m_LocalBounds ?? (sharedMesh != null ? sharedMesh.bounds : default(Bounds)); set => m_LocalBounds = value; }
         internal override Bounds? LocalBounds() => sharedMesh != null || m_LocalBounds != null ? localBounds : (Bounds?)null;
-        public void BakeMesh(Mesh mesh) { if (sharedMesh != null) mesh.CopyFrom(sharedMesh); }
     }
 
     public sealed class LineRenderer : Renderer

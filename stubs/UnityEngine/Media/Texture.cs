@@ -117,7 +117,6 @@ namespace UnityEngine
 
         public Color GetPixel(int x, int y) => Px[Wrap(y, m_Height) * m_Width + Wrap(x, m_Width)];
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) Px[y * m_Width + x] = color; }
-        public Color GetPixelBilinear(float u, float v) => GetPixel((int)Math.Floor(u * m_Width), (int)Math.Floor(v * m_Height));
         public Color[] GetPixels() => GetPixels(0, 0, m_Width, m_Height);
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
@@ -145,13 +144,6 @@ namespace UnityEngine
             m_Width = w; m_Height = h; m_Pixels = null;
             return true;
         }
-        public void LoadRawTextureData(byte[] data) { }
-        public byte[] GetRawTextureData()
-        {
-            var b = new byte[Px.Length * 4];
-            for (int i = 0; i < Px.Length; i++) { b[i * 4] = Px[i].r; b[i * 4 + 1] = Px[i].g; b[i * 4 + 2] = Px[i].b; b[i * 4 + 3] = Px[i].a; }
-            return b;
-        }
         public byte[] EncodeToPNG() => MediaUtil.EncodePng(m_Width, m_Height, Px);
     }
 
@@ -170,14 +162,10 @@ namespace UnityEngine
         public bool IsCreated() => m_Created;
         public void Release() => m_Created = false;
         public void DiscardContents() { }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) => new RenderTexture(width, height, depthBuffer);
-        public static void ReleaseTemporary(RenderTexture temp) { if (temp != null) temp.Release(); }
     }
 
     public sealed class Sprite : Object
     {
-        Vector2[] m_Vertices;
-        ushort[] m_Triangles;
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Rect textureRect => rect;
@@ -204,17 +192,16 @@ namespace UnityEngine
                 return new Bounds(new Vector3(min.x + size.x / 2f, min.y + size.y / 2f, 0f), new Vector3(size.x, size.y, 0.2f));
             }
         }
-        /// <summary>Mesh vertices in local units (a quad unless OverrideGeometry was called).</summary>
+        /// <summary>Mesh vertices in local units: the rect's quad.</summary>
         public Vector2[] vertices
         {
             get
             {
-                if (m_Vertices != null) return (Vector2[])m_Vertices.Clone();
                 var b = bounds;
                 return new[] { new Vector2(b.min.x, b.min.y), new Vector2(b.max.x, b.min.y), new Vector2(b.max.x, b.max.y), new Vector2(b.min.x, b.max.y) };
             }
         }
-        public ushort[] triangles => m_Triangles != null ? (ushort[])m_Triangles.Clone() : new ushort[] { 0, 3, 2, 2, 1, 0 };
+        public ushort[] triangles => new ushort[] { 0, 3, 2, 2, 1, 0 };
         public Vector2[] uv
         {
             get
@@ -229,13 +216,6 @@ namespace UnityEngine
                 }
                 return uv;
             }
-        }
-        /// <summary>Replaces the mesh; vertices are in pixels from the rect's lower-left corner.</summary>
-        public void OverrideGeometry(Vector2[] vertices, ushort[] triangles)
-        {
-            m_Vertices = new Vector2[vertices.Length];
-            for (int i = 0; i < vertices.Length; i++) m_Vertices[i] = new Vector2((vertices[i].x - pivot.x) / pixelsPerUnit, (vertices[i].y - pivot.y) / pixelsPerUnit);
-            m_Triangles = (ushort[])triangles.Clone();
         }
     }
 }

@@ -117,7 +117,6 @@ namespace UnityEngine.Video
         }
         public void Pause() { if (!m_Playing) Play(); m_Paused = true; }
         public void Stop() { Sync(); m_Playing = m_Paused = m_Prepared = m_PrepareDue = m_StartDue = false; m_Time = 0; m_Frame = -1; }
-        public void StepForward() { frame = m_Frame + 1; }
 
         internal override void EngineTick(float deltaTime)
         {

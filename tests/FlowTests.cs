@@ -1,0 +1,292 @@
+// J04 (intro, map and levels) and J05 (back button), and FlowScene: the objects of the game's Main scene, of the world
+// scenes and of the Map scene, as the scene files would hold them (inspector fields set before they wake).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+static class FlowScene
+{
+    public static readonly string[] Worlds = { "Pandora", "Valley" };
+    public static readonly List<string> Log = new List<string>();
+    public static GameObject BoxPrefab;
+
+    /// <summary>Fresh engine; Main is loaded on the first Step, as the engine loads the first scene.</summary>
+    public static void Boot(bool intro = true, string saveVersion = "2")
+    {
+        TestHost.Boot();
+        Log.Clear();
+        alvitroLog.cacheLogStack.Clear();
+        Application.logMessageReceived += (m, s, t) => Log.Add(t + ": " + m);
+        RegisterPrefabs();
+        EngineHost.RegisterScene("Main", () => BuildMain(intro, saveVersion), 0);
+        foreach (var w in Worlds) { string n = w; EngineHost.RegisterScene(n, () => BuildWorld(n)); }
+        EngineHost.RegisterScene("Map", BuildMap);
+        SceneManager.LoadScene("Main");
+    }
+
+    public static bool StepUntil(Func<bool> done, int frames = 600)
+    {
+        for (int i = 0; i < frames && !done(); i++) EngineHost.Step();
+        return done();
+    }
+
+    public static IEnumerable<string> Errors => Log.Where(l => l.StartsWith("Exception") || l.StartsWith("Error"));
+
+    // ---- Main: App and the managers under it ----
+    static void BuildMain(bool intro, string saveVersion)
+    {
+        var app = Obj("App");
+        Add<App>(app, "PlayMode", true, "Intro", intro, "DynamicObjectsPool", true, "DefaultWorld", "Pandora",
+            "AllWorldNames", Worlds.ToList(), "SaveFileVersion", saveVersion, "FrameControl", true);
+        var t = app.transform;
+        foreach (var type in new[] { typeof(StateManager), typeof(StartManager), typeof(BackManager), typeof(RegistryManager), typeof(World),
+            typeof(FrameManager), typeof(AdvancedTime), typeof(GuiElementsManager), typeof(GuiDialogsManager), typeof(RecordingManager),
+            typeof(InputProcess), typeof(IngameAudio), typeof(AnalyticsManager), typeof(AchievementManager), typeof(OptimizationManager),
+            typeof(PrefabsManager) })
+            Obj(type.Name, t).AddComponent(type);
+        Add<HintsManager>(Obj("HintsManager", t), "m_Interval", 3, "m_MaxCount", 2);
+        Add<GlobalPrecacheManager>(Obj("GlobalPrecacheManager", t), "m_Sprites", new Sprite[0], "m_Textures", new Texture[0],
+            "m_Prefabs", new GameObject[0], "m_DynamicObjects", new[] { BoxPrefab });
+        Add<SoundManager>(Obj("SoundManager", t), "m_Parameters", ScriptableObject.CreateInstance<DataSoundManager>(),
+            "m_AudioShot", Prefab("AudioShot", typeof(AudioSource)));
+
+        var cc = Obj("CameraControll", t);
+        var cam = Add<Camera>(Obj("Camera", cc.transform), "orthographic", true, "orthographicSize", 10f, "enabled", false);
+        cam.transform.localPosition = new Vector3(0, 0, -50);
+        Add<CameraFloorer>(cc, "m_FloorRects", new List<Rect> { new Rect(-50, 0, 100, 30), new Rect(-50, 40, 100, 30) });
+        Add<CameraControll>(cc, "m_Camera", cam, "m_MoveSpeed", 1f, "m_ButtonsParent", Obj("Buttons", cc.transform).transform,
+            "m_MomentalAutoRefreshTransforms", new Transform[0], "m_ContinuesAutoRefreshTransforms", new Transform[0]);
+        cc.AddComponent<CameraUserMover>();
+
+        var worldRoot = Obj("GameWorldRoot", t);
+        worldRoot.SetActive(false);
+        Add<DestinationManager>(Obj("DestinationManager", t), "m_GameWorldRoot", worldRoot.transform, "m_FloorDynamicObjects", new Transform[0],
+            "m_GameWorldTransform", Obj("GameWorld", worldRoot.transform).transform, "m_DraggingFolder", Obj("Dragging", t).transform);
+
+        var gui = Obj("Gui", t, true);
+        foreach (var n in new[] { "GrownUpsIcon", "BackPanel", "MapCleanPanel", "Intro", "Map" }) Obj(n, gui.transform, true);
+        var guiCam = Add<Camera>(Obj("GuiCamera", t), "orthographic", true, "depth", 10f, "cullingMask", 1 << 5);
+        Add<GlobalDestinationManager>(Obj("GlobalDestinationManager", t), "m_EventSystem", Add<EventSystem>(Obj("EventSystem", t)),
+            "m_GuiCamera", guiCam, "m_ObjectPool", Obj("ObjectPool", t), "m_Services", Obj("Services", t).transform, "m_Gui", gui.transform);
+        Add<GuiPrefabsManager>(Obj("GuiPrefabsManager", t), "m_IntroParent", gui.transform.Find("Intro"), "m_MapParent", gui.transform.Find("Map"),
+            "m_IslandParent", Obj("Island", gui.transform, true).transform);
+
+        var back = Obj("BackWindow", gui.transform, true);
+        var panel = Obj("Panel", back.transform, true);
+        panel.SetActive(false);
+        Add<BackWindow>(back, "m_CloseButton", Obj("Close", panel.transform, true, typeof(Button), typeof(BackButton)).GetComponent<Button>(),
+            "m_ConfirmButton", Obj("Confirm", panel.transform, true, typeof(Button)).GetComponent<Button>(), "m_Panel", panel);
+
+        var fader = Obj("Fader", t);
+        Add<Fader>(fader, "m_Fader", Obj("Cover", fader.transform, false, typeof(MeshRenderer)).transform, "m_InitialyVisible", true, "m_Logo", new GameObject[0]);
+
+        var ads = Obj("JalreTroControl");
+        GameObject Hidden(string n) { var g = Obj(n, ads.transform, true); g.SetActive(false); return g; }
+        Add<JalreTroControl>(ads, "alvitroInitad", Add<JalreTro.JalreTroInit>(Obj("Init", ads.transform)),
+            "alvitroBannerAd", Obj("Banner", ads.transform), "alvitroRewardAd", Obj("Reward", ads.transform),
+            "alvitroOpenAd", Obj("OpenAd", ads.transform, false, typeof(JalreTro.AlvitroNativeAD)), "alvitroInterstitalAD", Obj("Interstitial", ads.transform),
+            "NetworkErrorGo", Hidden("NetworkError"), "RewardAdUI", Hidden("RewardAdUI"), "BannerAdUI", Hidden("BannerAdUI"));
+    }
+
+    // ---- a world scene: its floors, registries and world managers ----
+    static void BuildWorld(string name)
+    {
+        var root = Obj(name).transform;
+        var floor = Obj("Floor0", root);
+        Add<FloorsManager>(Obj("FloorsManager", root), "m_FloorTransforms", new[] { floor.transform, Obj("Floor1", root).transform },
+            "m_MidFloorTransforms", new Transform[0]);
+        var reg = Obj("RegisterManager", root);
+        foreach (var type in new[] { typeof(DynamicObjectsRegistrator), typeof(StaticObjectsRegistrator), typeof(AllObjectsRegistrator),
+            typeof(ElevatorsRegistrator), typeof(RegisterManager) })
+            reg.AddComponent(type);
+        Add<TopsManager>(Obj("TopsManager", root), "m_Tops", new GameObject[0]);
+        Add<AutoDestroyObjectsManager>(Obj("AutoDestroyObjectsManager", root), "m_ObjectCountOnFloor", 20, "m_MinObjectIdleTime", 5f);
+        Add<ProjectPrecacheManager>(Obj("ProjectPrecacheManager", root), "m_Sprites", new Sprite[0], "m_Textures", new Texture[0],
+            "m_Prefabs", new GameObject[0], "m_DynamicObjects", new GameObject[0]);
+        Add<ProjectShareSaveManager>(Obj("ProjectShareSaveManager", root), "m_DestinationTransform", Obj("Shared", root).transform);
+        var physics = Obj("PhysicsBroadphase", root);
+        var min = Obj("Min", physics.transform); min.transform.position = new Vector3(-100, -50, 0);
+        var max = Obj("Max", physics.transform); max.transform.position = new Vector3(100, 100, 0);
+        Add<PhysicsBroadphase>(physics, "Min", min.transform, "Max", max.transform, "DivisionsX", 20, "DivisionsY", 15);
+        var selection = Obj("CharacterSelection", root);
+        selection.AddComponent<TweenPositionY_NoOrder>();
+        Add<CharacterSelection>(selection, "m_DynamicRows", new DynamicCharSelectionBG[0]);
+        var buttons = Obj("GameButtons", root);
+        PhysicsBody Body(string n) { var b = Obj(n, buttons.transform); return Add<PhysicsBody>(b, "m_Root", b); }
+        Add<GameButtonsAnimator>(buttons, "m_Selection", Obj("Selection", buttons.transform).transform, "m_Up", Obj("Up", buttons.transform).transform,
+            "m_Down", Obj("Down", buttons.transform).transform, "m_UpPB", Body("UpBody"), "m_DownPB", Body("DownBody"));
+    }
+
+    // ---- the Map scene (loaded by MapLoader): islands with their level buttons and ship tracks, the ship and the map camera ----
+    static void BuildMap()
+    {
+        var root = Obj("MapStart");
+        var rig = Obj("MapCamera");
+        rig.transform.localPosition = new Vector3(0, 40, -30);
+        var cam = Add<Camera>(Obj("Camera", rig.transform), "fieldOfView", 65f, "depth", 1f);
+        cam.transform.localEulerAngles = new Vector3(57, 0, 0);
+        Add<MapCameraControll>(rig, "m_Camera", cam, "m_MoveSpeed", 1f);
+        Add<MapInputProcess>(Obj("MapInput"));
+        var mb = Obj("MapBack");
+        Add<MapBack>(mb, "m_Home", Obj("Home", mb.transform, false, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>(),
+            "m_Back", Obj("Back", mb.transform, false, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>());
+        var ship = Obj("Ship", root.transform);
+        Add<MapShip>(ship, "m_ShipTopWater", Obj("Water", ship.transform).transform, "m_ShipTopAir", Obj("Air", ship.transform).transform);
+        for (int i = 0; i < Worlds.Length; i++)
+        {
+            var island = Obj("Island" + i, root.transform);
+            island.transform.position = new Vector3(40 * i, 0, 0);
+            Add<BoxCollider2D>(island, "size", new Vector2(16, 16));
+            var paths = Obj("Paths", island.transform);
+            for (int j = 0; j < Worlds.Length; j++)
+            {
+                var track = Obj("To" + j, paths.transform);
+                for (int k = 0; k < 3; k++) Obj("P" + k, track.transform).transform.position = Vector3.Lerp(new Vector3(40 * i, 0, -5), new Vector3(40 * j, 0, -5), k / 2f);
+                Add<MapTrack>(track, "m_ToProjectIndex", j);
+            }
+            Add<MapIslandButton>(island, "m_ProjectIndex", i, "m_ShipFloor", 1, "m_ShipX", 3f, "m_CenterTransform", island.transform,
+                "m_ShipTransform", paths.transform, "m_ShipPaths", paths.transform);
+            var level = Obj("Level", island.transform);
+            level.transform.position = new Vector3(40 * i, 0, 6);
+            Add<BoxCollider2D>(level, "size", new Vector2(4, 4));
+            var o = Obj("O", level.transform, false, typeof(SpriteRenderer));
+            Obj("L", o.transform, false, typeof(SpriteRenderer));
+            Add<MapLevelButton>(level, "m_ProjectIndex", i, "m_Floor", 1, "m_Side", 2f, "m_UnlockKeys", i == 0 ? new string[0] : new[] { "Area" + i },
+                "alvitroAreaID", i == 0 ? "" : "E");
+        }
+        Add<MapStartComponent>(root, "m_NormalPositionTransform", Obj("Normal", root.transform).transform,
+            "m_IntroPositionTransform", Obj("IntroPos", root.transform).transform);
+    }
+
+    // ---- prefabs the game loads by name ----
+    static void RegisterPrefabs()
+    {
+        BoxPrefab = Prefab("Box");
+        BoxPrefab.AddComponent<DynamicObject>();
+        BoxPrefab.AddComponent<CompositorObjectcolor>();
+
+        var intro = Prefab("Intro_Prefab", typeof(RectTransform));
+        var screen = Obj("Intro", intro.transform, true);
+        var play = Obj("Play", screen.transform, true, typeof(Button));
+        Add<Intro>(intro, "m_Animator", screen.AddComponent<Animator>(), "m_Intro", screen, "m_PlayButton", play.GetComponent<Button>(),
+            "m_IntroAudio", AudioClip.Create("IntroMusic", 44100, 1, 44100, false));
+        Resources.Register("LargeDataPrefabs/Intro_Prefab", intro);
+
+        var map = Prefab("Map_Prefab", typeof(RectTransform));
+        var reload = Obj("ReloadPanel", map.transform, true, typeof(AudioSource));
+        Add<ReloadPanel>(reload, "close", Obj("Close", reload.transform, true, typeof(Button)).GetComponent<Button>(),
+            "reload", Obj("Reload", reload.transform, true, typeof(Button)).GetComponent<Button>(), "audioClip", AudioClip.Create("Tip", 44100, 1, 44100, false));
+        Add<MapLoader>(map, "reloadPanel", reload.GetComponent<ReloadPanel>(), "m_OceanAudio", AudioClip.Create("Ocean", 44100, 1, 44100, false));
+        Resources.Register("LargeDataPrefabs/Map_Prefab", map);
+
+        var clean = Prefab("MapCleanPanel", typeof(RectTransform));
+        var cleanPanel = Obj("Panel", clean.transform, true);
+        cleanPanel.SetActive(false);
+        Add<MapCleanDialog>(clean, "m_Panel", cleanPanel, "m_Animation", cleanPanel.AddComponent<Animation>());
+        Resources.Register("LargeDataPrefabs/MapCleanPanel", clean);
+
+        foreach (var n in new[] { "GrownUpsIcon", "BackPanel" }) Resources.Register("LargeDataPrefabs/" + n, Prefab(n, typeof(RectTransform)));
+        Resources.Register("LargeDataPrefabs/GrownUps", GrownUpsPrefab());
+    }
+
+    // The parents' panel with its arithmetic gate, laid out as GrownUps and KidLock look their parts up.
+    static GameObject GrownUpsPrefab()
+    {
+        var g = Prefab("GrownUps", typeof(RectTransform));
+        Obj("Camera", g.transform, false, typeof(Camera));
+        var panel = Path(g, "UI/Panel");
+        Path(panel, "Back", typeof(Button));
+        var slide = Path(panel, "Scroll View/SlideContent", typeof(RectTransform));
+        foreach (var p in new[] { "Facebook/ButtonFacebook", "Instagram/ButtonInstagram", "Footer/Footer", "Settings/ButtonRestorePurchases" })
+            Path(slide, p, typeof(Button));
+        foreach (var p in new[] { "Settings/ButtonMusicToggle", "Settings/ButtonCameraToggle" }) Path(slide, p, typeof(Button), typeof(Animator));
+        foreach (Transform c in slide.transform) c.gameObject.AddComponent<RectTransform>();
+        g.AddComponent<GrownUps>();
+
+        var lockRoot = Obj("KidLock", g.transform, true);
+        for (int i = 1; i <= 9; i++) Path(lockRoot, "Panel/" + i, typeof(Button));
+        foreach (var p in new[] { "Panel/QuestionText", "Panel/AnswerText" }) Path(lockRoot, p, typeof(Text));
+        foreach (var p in new[] { "Panel/BackgroundBack", "Panel/Back" }) Path(lockRoot, p, typeof(Button));
+        Add<KidLock>(lockRoot, "m_Questions", new[] { "3 x 4" }, "m_Answers", new[] { "12" }, "m_DeniedAnimation", lockRoot.AddComponent<Animation>());
+        return g;
+    }
+
+    // ---- pointer: a tap on a world point through the finger, as the phone delivers it ----
+    public static void Tap(Camera cam, Vector3 world)
+    {
+        Vector2 p = cam.WorldToScreenPoint(world);
+        Input.SetTouch(0, p, TouchPhase.Began); EngineHost.Step();
+        Input.SetTouch(0, p, TouchPhase.Ended); EngineHost.Step();
+    }
+
+    public static void Back()
+    {
+        Input.SetKey(KeyCode.Escape, true); EngineHost.Step();
+        Input.SetKey(KeyCode.Escape, false); EngineHost.Step();
+    }
+
+    // ---- building helpers ----
+    public static GameObject Obj(string name, Transform parent = null, bool ui = false, params Type[] components)
+    {
+        var go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        foreach (var c in components) go.AddComponent(c);
+        return go;
+    }
+
+    static GameObject Path(GameObject root, string path, params Type[] components)
+    {
+        var t = root.transform;
+        foreach (var part in path.Split('/')) t = t.Find(part) ?? Obj(part, t, true).transform;
+        foreach (var c in components) if (t.GetComponent(c) == null) t.gameObject.AddComponent(c);
+        return t.gameObject;
+    }
+
+    public static GameObject Prefab(string name, params Type[] components)
+    {
+        var go = EngineHost.CreatePrefab(name);
+        foreach (var c in components) go.AddComponent(c);
+        return go;
+    }
+
+    /// <summary>Adds a component and sets its serialized fields by name, as the scene file does before it wakes.</summary>
+    public static T Add<T>(GameObject go, params object[] fields) where T : Component
+    {
+        var c = go.GetComponent<T>() ?? go.AddComponent<T>();
+        for (int i = 0; i + 1 < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
+        return c;
+    }
+
+    public static void Set(object target, string name, object value)
+    {
+        const BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var field = t.GetField(name, f);
+            if (field != null) { field.SetValue(target, value); return; }
+            var prop = t.GetProperty(name, f);
+            if (prop != null && prop.CanWrite) { prop.SetValue(target, value); return; }
+        }
+        throw new MissingFieldException(target.GetType().Name, name);
+    }
+
+    public static T Get<T>(object target, string name)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var field = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (field != null) return (T)field.GetValue(target);
+        }
+        throw new MissingFieldException(target.GetType().Name, name);
+    }
+}
+
+public class FlowTests
+{
+}

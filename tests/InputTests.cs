@@ -1,0 +1,246 @@
+// Tests of jobs J07 (touch routing) and J08 (drag and drop an object), and the shared game-world scene used by
+// SnapTests and CameraTests: the managers of the Main scene, a camera over two floors and polygon ground.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The objects a gameplay scene holds, built as the scene file would (fields set before waking).</summary>
+internal static class TestWorld
+{
+    public static readonly List<string> Errors = new List<string>();
+    public static GameObject Root;
+    public static Camera Cam;
+    public static CameraControll Control;
+    public static Transform[] Floors, Dynamic;
+    public static DataSoundManager Sounds;
+    public static DataParticleManager Particles;
+    public const int Ground = 15, Offshore = 31;
+
+    /// <summary>Builds the scene inactive, then wakes it and runs one frame. Floor 0 spans x -20..20, y 0..10; floor 1 y 12..22.</summary>
+    public static void Build(Action<GameObject> extra = null)
+    {
+        TestHost.Boot();
+        Errors.Clear();
+        Application.logMessageReceived -= OnLog;
+        Application.logMessageReceived += OnLog;
+        LayerMask.SetLayerName(Ground, "Ground");
+        LayerMask.SetLayerName(Offshore, "GroundOffshore");
+        Root = new GameObject("App");
+        Root.SetActive(false);
+        var t = Root.transform;
+        Add<App>(Obj("App", t), "FrameControl", true);
+        Add<AdvancedTime>(Obj("AdvancedTime", t));
+        Add<FrameManager>(Obj("FrameManager", t));
+        Add<GuiElementsManager>(Obj("GuiElementsManager", t));
+        Add<PhysicsButtons>(Obj("PhysicsButtons", t));
+        Add<AnalyticsManager>(Obj("AnalyticsManager", t));
+        Add<TopsManager>(Obj("TopsManager", t), "m_Tops", new GameObject[0]);
+        Add<AutoDestroyObjectsManager>(Obj("AutoDestroyObjectsManager", t));
+        Add<GravityManager>(Obj("GravityManager", t), "m_SelectorEdgeTransform", Obj("SelectorEdge", t).transform);
+        var reg = Obj("RegisterManager", t);
+        foreach (var type in new[] { typeof(RegisterManager), typeof(DynamicObjectsRegistrator), typeof(DragObjectsRegistrator),
+            typeof(ElevatorsRegistrator), typeof(ZetArrangerRegistrator), typeof(AllObjectsRegistrator), typeof(InGameCharactersRegistrator),
+            typeof(SnakeDragonRegistrator), typeof(SnakeDragonLairRegistrator), typeof(StaticObjectsRegistrator) })
+            reg.AddComponent(type);
+        var physics = Obj("PhysicsBroadphase", t);
+        var min = Obj("Min", physics.transform); min.transform.position = new Vector3(-50, -50, 0);
+        var max = Obj("Max", physics.transform); max.transform.position = new Vector3(50, 50, 0);
+        Add<PhysicsBroadphase>(physics, "Min", min.transform, "Max", max.transform, "DivisionsX", 20, "DivisionsY", 20);
+        Sounds = ScriptableObject.CreateInstance<DataSoundManager>();
+        var shot = EngineHost.CreatePrefab("AudioShot");
+        shot.AddComponent<AudioSource>();
+        Add<SoundManager>(Obj("SoundManager", t), "m_Parameters", Sounds, "m_AudioShot", shot);
+        Add<InputProcess>(Obj("InputProcess", t));
+        Particles = ScriptableObject.CreateInstance<DataParticleManager>();
+        Add<ParticleManager>(Obj("ParticleManager", t), "m_Parameters", Particles);
+
+        var level = Obj("Level", t);
+        Floors = new[] { Obj("Floor0", level.transform).transform, Obj("Floor1", level.transform).transform };
+        Dynamic = new[] { Obj("Dynamic0", Floors[0]).transform, Obj("Dynamic1", Floors[1]).transform };
+        foreach (var d in Dynamic) Add<PositionHub>(d.gameObject);
+        Add<FloorsManager>(Obj("FloorsManager", t), "m_FloorTransforms", Floors, "m_MidFloorTransforms", new Transform[0]);
+        Add<DestinationManager>(Obj("DestinationManager", t), "m_FloorDynamicObjects", Dynamic,
+            "m_DraggingFolder", Add<DragObjectsSorter>(Obj("Dragging", t)).transform);
+        Add<CharacterSelection>(Obj("CharacterSelection", t), "m_DynamicRows", new DynamicCharSelectionBG[0]);
+
+        var camRoot = Obj("CameraControll", t);
+        Cam = Add<Camera>(Obj("Camera", camRoot.transform), "orthographic", true, "orthographicSize", 5f);
+        Cam.transform.localPosition = new Vector3(0, 5, -10);
+        Control = Add<CameraControll>(camRoot, "m_Camera", Cam, "m_MoveSpeed", 1f, "m_SwitchSpeed", 1f,
+            "m_ButtonsParent", Obj("Buttons", camRoot.transform).transform,
+            "m_MomentalAutoRefreshTransforms", new Transform[0], "m_ContinuesAutoRefreshTransforms", new Transform[0]);
+        Add<CameraFloorer>(camRoot, "m_FloorRects", new List<Rect> { new Rect(-20, 0, 40, 10), new Rect(-20, 12, 40, 10) },
+            "m_SoftOffset", 1f, "m_HardOffset", 0f);
+        camRoot.AddComponent<CameraUserMover>();
+
+        GroundPolygon("Ground0", Floors[0], new Vector2(0, 0), new[] { V(-20, 0), V(20, 0), V(20, 1), V(-20, 1) });
+        GroundPolygon("Ground1", Floors[1], new Vector2(0, 12), new[] { V(-20, 0), V(20, 0), V(20, 1), V(-20, 1) });
+        extra?.Invoke(Root);
+        Root.SetActive(true);
+        EngineHost.Step();
+    }
+
+    static void OnLog(string condition, string stack, LogType type)
+    {
+        if (type == LogType.Exception || type == LogType.Error) Errors.Add(condition);
+    }
+
+    public static Vector2 V(float x, float y) { return new Vector2(x, y); }
+
+    /// <summary>A polygon ground collider on the Ground layer, its points relative to `at`.</summary>
+    public static PolygonCollider2D GroundPolygon(string name, Transform parent, Vector2 at, Vector2[] points, int layer = Ground)
+    {
+        var go = Obj(name, parent);
+        go.layer = layer;
+        go.transform.position = at;
+        var c = go.AddComponent<PolygonCollider2D>();
+        c.points = points;
+        return c;
+    }
+
+    /// <summary>A draggable object as the game's prefabs hold it: behaviour model, DynamicObject with its data,
+    /// DynamicPosition, and a Click body on a child collider (a 1x1 box).</summary>
+    public static GameObject Item(string name, Vector3 position, Transform parent = null, Type behaviour = null)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.SetParent(parent ?? Dynamic[0], false);
+        go.transform.position = position;
+        go.AddComponent(behaviour ?? typeof(StandardDynamicBehaviourModel));
+        Add<DynamicObject>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
+        go.AddComponent<DynamicPosition>();
+        Body(go, "Click", PhysicsBodyType.Click, Vector2.one);
+        go.SetActive(true);
+        return go;
+    }
+
+    public static PhysicsPolygon Body(GameObject root, string name, PhysicsBodyType type, Vector2 size, Vector2 offset = default)
+    {
+        var child = Obj(name, root.transform);
+        var box = child.AddComponent<BoxCollider2D>();
+        box.size = size;
+        box.offset = offset;
+        return Add<PhysicsPolygon>(child, "m_BodyType", type, "m_Root", root, "m_Collider", box);
+    }
+
+    /// <summary>Gives a sound id a clip (the DataSoundManager asset's table); the clip's name is the id.</summary>
+    public static void Sound(string id)
+    {
+        Sounds.m_Pick.Add(new CustomSound2 { m_SoundEnum = id, m_AudioClip = AudioClip.Create(id, 4410, 1, 44100, false) });
+    }
+
+    /// <summary>Gives a particle type its prefab (the DataParticleManager asset's table); the prefab is named after the type.</summary>
+    public static void Effect(ParticleType type)
+    {
+        var prefab = EngineHost.CreatePrefab(type.ToString());
+        prefab.AddComponent<ParticleSystem>();
+        Particles.m_Particles.Add(new EffectData { m_EffectType = type, m_Prefab = prefab });
+    }
+
+    /// <summary>Whether a sound with this id plays under `t` (an AudioShot copy renamed after the clip).</summary>
+    public static bool Plays(Transform t, string id)
+    {
+        foreach (var a in t.GetComponentsInChildren<AudioController>()) if (a.name == "Audio_" + id) return true;
+        return false;
+    }
+
+    /// <summary>The screen pixel over a world point, through the scene camera.</summary>
+    public static Vector2 Screen(Vector3 world) { return Cam.WorldToScreenPoint(world); }
+
+    /// <summary>A finger pressed over world point `from`, moved on screen to where `to` was, then lifted.</summary>
+    public static void Drag(Vector3 from, Vector3 to, int frames = 30, int finger = 0, bool lift = true)
+    {
+        Vector2 a = Screen(from), b = Screen(to);
+        Input.SetTouch(finger, a, TouchPhase.Began);
+        EngineHost.Step();
+        for (int i = 1; i <= frames; i++)
+        {
+            Input.SetTouch(finger, Vector2.Lerp(a, b, Mathf.Min(1f, 2f * i / frames)), TouchPhase.Moved);
+            EngineHost.Step();
+        }
+        if (!lift) return;
+        Input.SetTouch(finger, b, TouchPhase.Ended);
+        EngineHost.Step();
+    }
+
+    public static GameObject Obj(string name, Transform parent = null)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    /// <summary>Adds a component and sets its serialized fields (name, value pairs).</summary>
+    public static T Add<T>(GameObject go, params object[] fields) where T : Component
+    {
+        var c = go.AddComponent<T>();
+        for (int i = 0; i + 1 < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
+        return c;
+    }
+
+    public static void Set(object target, string name, object value)
+    {
+        var f = Field(target.GetType(), name);
+        if (f == null) throw new MissingFieldException(target.GetType().Name, name);
+        f.SetValue(target, value);
+    }
+
+    public static T Get<T>(object target, string name) { return (T)Field(target.GetType(), name).GetValue(target); }
+
+    static FieldInfo Field(Type t, string name)
+    {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        for (; t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, flags);
+            if (f != null) return f;
+        }
+        return null;
+    }
+
+    public static string Model(GameObject go) { return go.GetComponent<BehaviourModelBase>().GetCurModelType(); }
+}
+
+public class InputTests
+{
+    [Fact]
+    public void J07_TouchOnObjectDragsIt_TouchOnEmptyGroundPansCamera()
+    {
+        TestWorld.Build();
+        var box = TestWorld.Item("Box", new Vector3(2, 3, 0));
+        EngineHost.Step();
+
+        TestWorld.Drag(new Vector3(2, 3), new Vector3(5, 6), lift: false);
+        Assert.Equal("InputDown", TestWorld.Model(box));
+        Assert.Equal(5f, box.transform.position.x - 0f, 0.3f);
+        Assert.Equal(6.6f, box.transform.position.y, 0.3f);
+        Input.SetTouch(0, TestWorld.Screen(new Vector3(5, 6)), TouchPhase.Ended);
+        EngineHost.Step();
+
+        var camX = TestWorld.Cam.transform.localPosition.x;
+        TestWorld.Drag(new Vector3(-3, 6), new Vector3(-6, 6));
+        Assert.True(TestWorld.Cam.transform.localPosition.x > camX + 1f, "the camera follows the pan to the right");
+        Assert.Empty(TestWorld.Errors);
+    }
+
+    [Fact]
+    public void J08_DroppedObjectFallsToTheGroundWithItsSoundAndIdles()
+    {
+        TestWorld.Build();
+        TestWorld.Sound(DropSounds.Drop);
+        var box = TestWorld.Item("Box", new Vector3(2, 3, 0));
+        EngineHost.Step();
+
+        TestWorld.Drag(new Vector3(2, 3), new Vector3(6, 6));
+        Assert.Equal("PostDrag", TestWorld.Model(box));
+        EngineHost.Run(1.5f);
+        Assert.Equal("IdleGround", TestWorld.Model(box));
+        Assert.Same(TestWorld.Dynamic[0], box.transform.parent);
+        Assert.Equal(6f, box.transform.position.x, 0.3f);
+        Assert.Equal(1f, box.transform.position.y, 0.01f);
+        Assert.True(TestWorld.Plays(box.transform, DropSounds.Drop));
+        Assert.Empty(TestWorld.Errors);
+    }
+}
