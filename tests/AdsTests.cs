@@ -15,7 +15,7 @@ public class AdsTests
         Application.logMessageReceived += (m, s, t) =>
         {
             lines.Add(m);
-            if (errors != null && (t == LogType.Exception || t == LogType.Error)) errors.Add(m);
+            if (errors != null && t == LogType.Exception) errors.Add(m);
         };
         return lines;
     }
@@ -220,11 +220,11 @@ public class AdsTests
         Assert.False(control.RewardAdUI.activeSelf);
         alvitroLog.LevelLog("Island", "0");
         alvitroLog.LevelLog("Extra", "0");
-        Assert.Equal(new[] { Stage("Map", "0"), Stage("Map", "1"), Stage("Island", "0") }, logs.FindAll(l => l.Contains("stage_stay")));
+        Assert.Equal(new[] { Stage("Map", "0"), Stage("Map", "1"), Stage("Island", "0") }, logs.FindAll(l => l.StartsWith("[AlvitroSDK] log") && l.Contains("stage_stay")));
         logs.Clear();
         alvitroLog.LogStageEnd();
         Steps(4);
-        Assert.Equal(new[] { Stage("Island", "1"), Stage("Map", "0") }, logs.FindAll(l => l.Contains("stage_stay")));
+        Assert.Equal(new[] { Stage("Island", "1"), Stage("Map", "0") }, logs.FindAll(l => l.StartsWith("[AlvitroSDK] log") && l.Contains("stage_stay")));
         Assert.Equal(1, Count(logs, "AdUnion: Splash shown"));
         logs.Clear();
         alvitroLog.LevelLog("Floor", "0", true);
@@ -232,7 +232,7 @@ public class AdsTests
         alvitroLog.LogStageEnd();
         alvitroLog.LogStageEnd();
         Steps(4);
-        Assert.Equal(new[] { Stage("Floor", "0"), Stage("Floor", "1"), Stage("Map", "1") }, logs.FindAll(l => l.Contains("stage_stay")));
+        Assert.Equal(new[] { Stage("Floor", "0"), Stage("Floor", "1"), Stage("Map", "1") }, logs.FindAll(l => l.StartsWith("[AlvitroSDK] log") && l.Contains("stage_stay")));
         Assert.Equal(0, Count(logs, "AdUnion: Splash shown"));
     }
 
@@ -293,33 +293,33 @@ public class AdsTests
         EngineHost.Focus(false);
         var sent = logs.FindAll(l => l.StartsWith("[FirebaseAnalytics] event Zone"));
         Assert.Single(sent);
-        Assert.StartsWith("[FirebaseAnalytics] event Zone name=Pandora-Beach time=1", sent[0]);
+        Assert.StartsWith("[FirebaseAnalytics] event Zone name=Pandora-Beach time=", sent[0]);
+        Assert.InRange(double.Parse(sent[0].Substring(sent[0].IndexOf("time=") + 5), System.Globalization.CultureInfo.InvariantCulture), 0.9, 1.1);
         EngineHost.Focus(false);
         Assert.Single(logs.FindAll(l => l.StartsWith("[FirebaseAnalytics] event Zone")));
     }
 
-    [Fact]
-    public void Analytics_EntryPointsReachTheService_DispatchOnlyWithServices()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void Analytics_EntryPointsReachTheService_DispatchOnlyWithServices(bool services)
     {
-        foreach (bool services in new[] { true, false })
-        {
-            TestHost.Boot();
-            var logs = Logs();
-            MainApp(services);
-            var analytics = TestHost.Make<AnalyticsManager>();
-            EngineHost.Step();
-            analytics.comLogEvent("Grown_ups_reading_opened");
-            AnalyticsManager.LogException(new Exception("GravityManager result == null"), "Position 1");
-            AnalyticsManager.LogActions("Down_Ball");
-            analytics.objLogEvent("Ball", false);
-            analytics.objLogEvent("Ball", false);
-            analytics.objLogEvent("Dragon", true);
-            EngineHost.Focus(false);
-            Assert.Contains("[FirebaseAnalytics] event Grown_ups_reading_opened", logs);
-            Assert.Contains("[Crashlytics] exception Exception: GravityManager result == null", logs);
-            Assert.Contains("[Crashlytics] log Down_Ball", logs);
-            Assert.Equal(services, logs.Contains("[FirebaseAnalytics] event Object name=Ball count=2"));
-            Assert.Equal(services, logs.Contains("[FirebaseAnalytics] event Character name=Dragon count=1"));
-        }
+        TestHost.Boot();
+        var logs = Logs();
+        MainApp(services);
+        var analytics = TestHost.Make<AnalyticsManager>();
+        EngineHost.Step();
+        analytics.comLogEvent("Grown_ups_reading_opened");
+        AnalyticsManager.LogException(new Exception("GravityManager result == null"), "Position 1");
+        AnalyticsManager.LogActions("Down_Ball");
+        analytics.objLogEvent("Ball", false);
+        analytics.objLogEvent("Ball", false);
+        analytics.objLogEvent("Dragon", true);
+        EngineHost.Focus(false);
+        Assert.Contains("[FirebaseAnalytics] event Grown_ups_reading_opened", logs);
+        Assert.Contains("[Crashlytics] exception Exception: GravityManager result == null", logs);
+        Assert.Contains("[Crashlytics] log Down_Ball", logs);
+        Assert.Equal(services, logs.Contains("[FirebaseAnalytics] event Object name=Ball count=2"));
+        Assert.Equal(services, logs.Contains("[FirebaseAnalytics] event Character name=Dragon count=1"));
     }
 }

@@ -10,10 +10,23 @@ using Xunit;
 internal static class CareWorld
 {
     public static Camera Camera;
+    /// <summary>Exceptions and errors the game logged since Build.</summary>
+    public static List<string> Errors = new List<string>();
 
-    public static void Build()
+    /// <summary>Loads a level scene holding the managers and what content builds, and runs its first frame.</summary>
+    public static void Build(Action content = null)
     {
         TestHost.Boot();
+        Errors = new List<string>();
+        var errors = Errors;
+        Application.logMessageReceived += (m, st, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(m + "\n" + st); };
+        EngineHost.RegisterScene("Level", () => { Managers(); content?.Invoke(); });
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Level");
+        EngineHost.Step();
+    }
+
+    static void Managers()
+    {
         LayerMask.SetLayerName(15, "Ground");
         var app = Add<App>(Obj("App"), "FrameControl", true);
         var t = app.transform;
@@ -45,6 +58,8 @@ internal static class CareWorld
         ground.layer = 15;
         Add<BoxCollider2D>(ground, "size", new Vector2(80, 2));
     }
+
+    public static void NoErrors() => Assert.True(Errors.Count == 0, string.Join("\n----\n", Errors.GetRange(0, Math.Min(3, Errors.Count))));
 
     // ---- objects ----
     public static GameObject Obj(string name, Transform parent = null, Vector3 position = default)
@@ -228,16 +243,33 @@ public class CareTests
     [Fact]
     public void J16_DraggingADressOntoACharacter_DressesIt()
     {
-        CareWorld.Build();
-        var data = Wardrobe();
-        var boy = CareWorld.Character("Boy", new Vector3(3, 1));
-        var dress = ClothesItem("Dress", new Vector3(-3, 0.5f));
-        EngineHost.Step();
+        DataClothesManager data = null;
+        Character boy = null;
+        Clothes dress = null;
+        CareWorld.Build(() =>
+        {
+            data = Wardrobe();
+            boy = CareWorld.Character("Boy", new Vector3(3, 1));
+            dress = ClothesItem("Dress", new Vector3(-3, 0.5f));
+        });
 
-        CareWorld.Drag(dress.transform.position, new Vector3(3, 1.6f));
+        System.Console.WriteLine("DBG ray " + PhysicsBroadphase.Instance.Ray(new Vector2(-3, 0.5f), PhysicsBodyType.Click).Count + " en " + dress.GetComponentInChildren<PhysicsBody>().IsEnabled() + " ip " + (InputProcess.Instance != null) + " cc " + (CameraControll.Instance != null));
+        Input.SetTouch(0, CareWorld.Camera.WorldToScreenPoint(dress.transform.position), TouchPhase.Began);
+        System.Console.WriteLine("DBG tc " + Input.touchCount + " " + Input.GetTouch(0).phase);
+        EngineHost.Step();
+        System.Console.WriteLine("DBG ip " + InputProcess.Instance.GetTouchCount() + " " + InputProcess.Instance.enabled + " " + InputProcess.Instance.gameObject.activeInHierarchy + " " + bm.GetCurModelType());
+        var screen = CareWorld.Camera.WorldToScreenPoint(dress.transform.position);
+        CareWorld.Touch(dress.transform.position, TouchPhase.Began);
+        var bm = dress.GetComponent<BehaviourModelBase>();
+        System.Console.WriteLine("DBG screen " + screen + " ray " + CareWorld.Camera.ScreenPointToRay(screen).origin + " model " + bm.GetCurModelType() + " pos " + dress.transform.position);
+        for (int i = 1; i <= 20; i++) CareWorld.Touch(Vector3.Lerp(new Vector3(-3, 0.5f), new Vector3(3, 1.6f), i / 20f), TouchPhase.Moved);
+        System.Console.WriteLine("DBG model " + bm.GetCurModelType() + " pos " + dress.transform.position);
+        CareWorld.Touch(new Vector3(3, 1.6f), TouchPhase.Ended);
+        System.Console.WriteLine("DBG model " + bm.GetCurModelType() + " pos " + dress.transform.position);
         EngineHost.Run(0.5f);
 
         var scelet = boy.GetComponent<CharacterScelet>();
+        CareWorld.NoErrors();
         Assert.Equal(0, boy.GetComponent<CharacterClothes>().GetClothesId());
         Assert.Same(data.m_Clothes[0].m_UpperBodySprite, scelet.m_BodySprite.GetComponent<SpriteRenderer>().sprite);
         // The skirt mesh is a copy whose UVs map into the skirt sprite's rectangle (x 128..192 of 256).

@@ -49,7 +49,7 @@ static class CharWorld
     }
 
     /// <summary>Boots the engine and builds the level's managers under an inactive root, woken together like a loaded scene.</summary>
-    public static GameObject Boot()
+    public static GameObject Boot(Action<Transform> scene = null)
     {
         TestHost.Boot();
         Errors = new List<string>();
@@ -75,17 +75,79 @@ static class CharWorld
         Add<CameraFloorer>(cam, "m_FloorRects", new List<Rect> { new Rect(-50, -10, 100, 20), new Rect(-50, 30, 100, 20) });
         Add<CameraControll>(cam, "m_Camera", camera, "m_MoveSpeed", 1f, "m_MomentalAutoRefreshTransforms", new Transform[0],
             "m_ContinuesAutoRefreshTransforms", new Transform[0]);
-        var reg = Obj("RegisterManager", t, typeof(RegisterManager), typeof(DynamicObjectsRegistrator), typeof(StaticObjectsRegistrator),
-            typeof(AllObjectsRegistrator), typeof(InGameCharactersRegistrator));
+        Obj("RegisterManager", t, typeof(RegisterManager), typeof(DynamicObjectsRegistrator), typeof(StaticObjectsRegistrator),
+            typeof(AllObjectsRegistrator), typeof(InGameCharactersRegistrator), typeof(DragObjectsRegistrator), typeof(ZetArrangerRegistrator));
+        var edge = Obj("SelectorEdge", t); edge.transform.position = new Vector3(0, -3, 0);
+        Add<GravityManager>(Obj("GravityManager", t), "m_SelectorEdgeTransform", edge.transform);
+        Add<PhysicsButtons>(Obj("PhysicsButtons", t));
+        var buttons = Obj("GameButtons", t);
+        buttons.transform.position = new Vector3(-7, -4.3f, 0);
+        SelectionButton = Obj("Selection", buttons.transform, typeof(SelectionButton)).transform;
+        Add<PhysicsSingleCircle>(SelectionButton.gameObject, "m_BodyType", PhysicsBodyType.Click, "m_Radius", 0.5f);
+        Add<GameButtonsAnimator>(buttons, "m_Selection", SelectionButton,
+            "m_Up", Obj("Up", buttons.transform).transform, "m_Down", Obj("Down", buttons.transform).transform);
+        var ads = Obj("JalreTroControl", t);
+        Add<JalreTroControl>(ads, "alvitroInitad", Add<JalreTro.JalreTroInit>(Obj("Init", ads.transform)), "alvitroBannerAd", Obj("BannerAd", ads.transform),
+            "alvitroRewardAd", Obj("RewardAd", ads.transform), "alvitroOpenAd", Obj("OpenAd", ads.transform),
+            "alvitroInterstitalAD", Obj("InterstitialAd", ads.transform), "NetworkErrorGo", Obj("NetworkError", ads.transform),
+            "RewardAdUI", Obj("RewardAdUI", ads.transform), "BannerAdUI", Obj("BannerAdUI", ads.transform));
+        // An interstitial was shown a moment ago, so the panel's ad requests wait out their minute.
+        PlayerPrefs.SetString("alvitroCountDownTime", ((int)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds).ToString());
         World = Obj("GameWorld", t).transform;
-        Panel = Obj("CharacterSelectPanel", t).transform;
+        // The ground of the first floor, top at y -1, on the ground layer characters fall onto.
+        var ground = Obj("Ground", World);
+        ground.layer = 15;
+        Add<PolygonCollider2D>(ground).points = new[] { new Vector2(-20, -10), new Vector2(20, -10), new Vector2(20, -1), new Vector2(-20, -1) };
+        var selector = Obj("SelectorRoot", cam.transform);
+        selector.transform.localPosition = new Vector3(0, -5, 0);
+        Panel = Obj("CharacterSelection", selector.transform).transform;
+        Panel.localPosition = new Vector3(0, -2.2f, 0);
+        Add<TweenPositionY_NoOrder>(Panel.gameObject, "duration", 0.3f).enabled = false;
+        Add<CharacterSelection>(Panel.gameObject, "m_DynamicRows", new DynamicCharSelectionBG[0], "m_CloseTime", 5f);
+        Panel.gameObject.AddComponent<SelectorBehaviourModel>();
+        var left = Obj("Left", Panel); left.transform.localPosition = new Vector3(-20, -1.9f, 0);
+        var right = Obj("Right", Panel); right.transform.localPosition = new Vector3(20, -1.9f, 0);
+        Add<PhysicsCapsule>(Panel.gameObject, "m_BodyType", PhysicsBodyType.Click, "m_Radius", 1.2f, "m_AObject", left, "m_BObject", right);
         Add<DestinationManager>(Obj("DestinationManager", t), "m_GameWorldRoot", World, "m_GameWorldTransform", World,
-            "m_FloorDynamicObjects", new[] { World }, "m_CharacterSelectPanel", Panel, "m_DraggingFolder", Obj("Dragging", t).transform);
+            "m_FloorDynamicObjects", new[] { World }, "m_CharacterSelectPanel", Panel, "m_DraggingFolder", Obj("Dragging", t, typeof(DragObjectsSorter)).transform);
+        if (scene != null) scene(t);
         root.SetActive(true);
         return root;
     }
 
     public static Transform World, Panel;
+
+    /// <summary>Places the character prefabs in the selection panel as CharacterPreparator placeholders.</summary>
+    public static void Prepare(params GameObject[] prefabs)
+    {
+        for (int i = 0; i < prefabs.Length; i++)
+            Add<CharacterPreparator>(Obj("Preparator" + i, Panel), "m_Character", prefabs[i]).transform.localPosition = new Vector3(i, 0, 0);
+    }
+
+    public static Transform SelectionButton;
+
+    /// <summary>A finger at a world point, through the screen as the phone reports it.</summary>
+    public static void Touch(Vector3 world, TouchPhase phase, int finger = 0)
+    {
+        Input.SetTouch(finger, CameraControll.Instance.GetCamera().WorldToScreenPoint(world), phase);
+        EngineHost.Step();
+    }
+
+    public static void Tap(Vector3 world)
+    {
+        Touch(world, TouchPhase.Began);
+        Touch(world, TouchPhase.Ended);
+    }
+
+    /// <summary>Presses at from, slides to to over the given time, and lifts.</summary>
+    public static void Drag(Vector3 from, Vector3 to, float seconds = 0.5f)
+    {
+        Touch(from, TouchPhase.Began);
+        int n = (int)(seconds * 60);
+        for (int i = 1; i <= n; i++) Touch(Vector3.Lerp(from, to, i / (float)n), TouchPhase.Moved);
+        Touch(to, TouchPhase.Stationary);
+        Touch(to, TouchPhase.Ended);
+    }
 
     public static Sprite Art(string name)
     {
@@ -158,8 +220,14 @@ static class CharWorld
         go.AddComponent<CharacterSound>();
         go.AddComponent<ObjectDragger>();
         go.AddComponent<ObjectBottom>();
+        go.AddComponent<DynamicPosition>();
         Add<CharacterSnapper>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
         go.AddComponent<CharacterSelectificator>();
+        var click = Obj("Click", go.transform);
+        Add<PhysicsSingleCircle>(click, "m_BodyType", PhysicsBodyType.Click, "m_Root", go, "m_Radius", 0.6f);
+        Add<PhysicsSelectionBody>(Obj("Selection", go.transform), "m_BodyType", PhysicsBodyType.Click, "m_Root", go, "m_Radius", 0.6f);
+        var sparkles = Obj("Sparkles", go.transform).AddComponent<ParticleSystem>();
+        Add<ParticlesSelectificator>(go, "m_Systems", new List<ParticleSystem> { sparkles });
         var zzz = Obj("Zzz", go.transform);
         zzz.AddComponent<ParticleSystem>(); zzz.AddComponent<MeshRenderer>();
         zzz.AddComponent<CharacterZzz>();
@@ -169,7 +237,86 @@ static class CharWorld
 
 public class CharacterTests
 {
-    static Transform HeadBone(Character c) { return c.transform.Find("Scaler/Model/Body1/Spine1/Spine2/Spine3/Head 1"); }
+    static CharacterSelection Panel(out Character girl, out Character boy, float width = 1.5f)
+    {
+        var girlData = CharWorld.Data(); girlData.m_WidthInGUI = width;
+        var boyData = CharWorld.Data(); boyData.m_WidthInGUI = width;
+        CharWorld.Boot(t => CharWorld.Prepare(CharWorld.Prefab(girlData, false, "Girl"), CharWorld.Prefab(boyData, false, "Boy")));
+        EngineHost.Step();
+        var sel = CharacterSelection.Instance;
+        girl = (Character)sel.GetCharacters()[0];
+        boy = (Character)sel.GetCharacters()[1];
+        return sel;
+    }
+
+    static bool Registered(CharacterBase c)
+    {
+        return RegisterManager.Instance.GetComponent<InGameCharactersRegistrator>().GetObjectByKey(c.GetComponent<DynamicObject>().GetId()) == c;
+    }
+
+    [Fact]
+    public void J12_CharacterPanel_ButtonOpensIt_CharacterDraggedOutAndBack_ClosesItself()
+    {
+        var sel = Panel(out var girl, out var boy);
+        var sparkles = girl.GetComponentInChildren<ParticleSystem>();
+        Assert.False(sel.IsOpened());
+
+        CharWorld.Tap(CharWorld.SelectionButton.position);
+        EngineHost.Run(0.5f);
+        Assert.True(sel.IsOpened());
+        Assert.Equal(2f, sel.transform.localPosition.y, 3);
+        Assert.Same(sel.transform, girl.transform.parent);
+        Assert.True(girl.transform.position.x < boy.transform.position.x);
+        Assert.True(girl.IsInGui() && !Registered(girl) && sparkles.isPaused);
+
+        // A pull upwards takes the girl out of the panel: she lands on the ground at full size and joins the game.
+        CharWorld.Drag(girl.transform.position, new Vector3(girl.transform.position.x, 1, 0));
+        EngineHost.Run(1);
+        Assert.Equal(new CharacterBase[] { boy }, sel.GetCharacters());
+        Assert.False(girl.IsInGui());
+        Assert.Equal("IdleGround", girl.GetComponent<BehaviourModelBase>().GetCurModelType());
+        Assert.Equal(-1f, girl.transform.position.y, 2);
+        Assert.Equal(Vector3.one, girl.transform.localScale);
+        Assert.True(Registered(girl) && sparkles.isPlaying);
+
+        // Dragged back down, left of the boy, she takes the first slot again.
+        CharWorld.Drag(girl.transform.position, new Vector3(0, -4.5f, 0));
+        EngineHost.Run(1);
+        Assert.Equal(new CharacterBase[] { girl, boy }, sel.GetCharacters());
+        Assert.Equal("Selector", girl.GetComponent<BehaviourModelBase>().GetCurModelType());
+        Assert.Same(sel.transform, girl.transform.parent);
+        Assert.True(girl.IsInGui() && !Registered(girl) && sparkles.isPaused);
+
+        // Left alone for its close time, the panel slides away and hides.
+        EngineHost.Run(5.5f);
+        Assert.False(sel.IsOpened());
+        Assert.False(sel.gameObject.activeSelf);
+        Assert.Empty(CharWorld.Errors);
+    }
+
+    [Fact]
+    public void J12_PanelOrder_SavedAndRestoredWithScrollOffset()
+    {
+        var sel = Panel(out var girl, out var boy, 12f);
+        sel.TogglePanel();
+        EngineHost.Run(0.5f);
+        sel.WindowDisplace(2f, true);
+        EngineHost.Run(0.5f);
+        var saved = (CharacterSelectionMicroSaveData)sel.GetState();
+        Assert.Equal(new[] { girl.GetComponent<DynamicObject>().GetId(), boy.GetComponent<DynamicObject>().GetId() }, saved.Characters);
+        Assert.Equal(2f, saved.WindowPosition, 3);
+
+        // Restored in the opposite order: the panel keeps the saved order, closed, scrolled where it was.
+        sel.ResetState();
+        saved.Characters.Reverse();
+        sel.ApplyState(saved);
+        EngineHost.Step();
+        Assert.Equal(new CharacterBase[] { boy, girl }, sel.GetCharacters());
+        Assert.False(sel.IsOpened());
+        Assert.Equal("Selector", boy.GetComponent<BehaviourModelBase>().GetCurModelType());
+        Assert.Equal(2f, sel.GetWindowPosition(), 3);
+        Assert.Empty(CharWorld.Errors);
+    }
 
     [Fact]
     public void J13_CharacterInit_DressesRigAndHeadThenBlinksAndSmilesWithSound()

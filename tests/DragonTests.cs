@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using W = TestWorld;
 
 public class DragonTests
 {
@@ -25,95 +26,129 @@ public class DragonTests
     static GameObject Part(DragonViewType type, bool template)
     {
         var go = EngineHost.CreatePrefab((template ? "T" : "D") + type);
-        World.Obj("Pivot", go.transform);
-        World.Add<DragonObjectType>(go, "m_Type", type, "m_TemplatePart", template);
-        World.Add<DynamicObject>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
+        W.Obj("Pivot", go.transform);
+        W.Add<DragonObjectType>(go, "m_Type", type, "m_TemplatePart", template);
+        W.Add<DynamicObject>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
         go.AddComponent<DynamicPosition>();
         go.AddComponent<DragonCompositorObjectBehaviourModel>();
-        World.Add<CompositorSnapper>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
+        W.Add<CompositorSnapper>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
         go.AddComponent<ColorDragonPart>();
+        Serialized(go);
         return go;
+    }
+
+    /// <summary>What the serializer gives fields left empty in the inspector: empty arrays, lists and strings.</summary>
+    static void Serialized(GameObject root)
+    {
+        const System.Reflection.BindingFlags f = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+            | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+        foreach (var c in root.GetComponentsInChildren<MonoBehaviour>(true))
+            for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var fi in t.GetFields(f))
+                {
+                    if (fi.GetValue(c) != null || !(fi.IsPublic || fi.IsDefined(typeof(SerializeField), false))) continue;
+                    var ft = fi.FieldType;
+                    if (ft.IsArray) fi.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft == typeof(string)) fi.SetValue(c, "");
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) fi.SetValue(c, Activator.CreateInstance(ft));
+                }
     }
 
     static Color Grey(float v) { return new Color(v, v, v, 1f); }
 
-    static Dome BuildDome(bool loadParts = true)
+    /// <summary>The SDK's account reply: the dragon creator area ("D") paid for, or nothing paid.</summary>
+    static void Account(bool dragonCreatorPaid)
+    {
+        typeof(ValraDex.AlvitroHelper).GetMethod("OnAccountReply", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+            .Invoke(null, new object[] { dragonCreatorPaid ? "{\"areas\":[\"D\"]}" : "{\"areas\":[]}" });
+    }
+
+    static Dome BuildDome(bool loadParts = true, bool paid = true)
     {
         var d = new Dome();
-        var parts = Six.Concat(new[] { DragonViewType.Wings }).ToDictionary(t => t, t => Part(t, false));
-        var templates = Six.Concat(new[] { DragonViewType.Wings }).Select(t => Part(t, true)).ToArray();
-        // The built dragon: a model with one hook per part slot of the composition, as the save paths name them.
-        var dragon = EngineHost.CreatePrefab("ColorDragon");
-        var model = World.Obj("Model", World.Obj("Scaler", dragon.transform).transform);
-        foreach (var t in parts.Keys) World.Obj("H" + t, model.transform);
-        World.Add<DynamicObject>(dragon, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
-        dragon.AddComponent<ColorDragonBehaviourModel>();
-        World.Add<Snapper>(dragon, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
-        dragon.AddComponent<ColorDragonCharacter>();
-
-        World.Build(root =>
+        Account(paid);
+        Dictionary<DragonViewType, GameObject> parts = null;
+        W.Build(root =>
         {
+            parts = Six.Concat(new[] { DragonViewType.Wings }).ToDictionary(t => t, t => Part(t, false));
+            var templates = Six.Concat(new[] { DragonViewType.Wings }).Select(t => Part(t, true)).ToArray();
+            // The built dragon: a model with one hook per part slot of the composition, as the save paths name them.
+            var dragon = EngineHost.CreatePrefab("ColorDragon");
+            var model = W.Obj("Model", W.Obj("Scaler", dragon.transform).transform);
+            foreach (var k in parts.Keys) W.Obj("H" + k, model.transform);
+            W.Add<DynamicObject>(dragon, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
+            dragon.AddComponent<DynamicPosition>();
+            dragon.AddComponent<ColorDragonBehaviourModel>();
+            W.Add<Snapper>(dragon, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
+            dragon.AddComponent<ColorDragonCharacter>();
+            Serialized(dragon);
+
             var t = root.transform;
-            World.Add<GlobalPrecacheManager>(World.Obj("GlobalPrecache", t), "m_DynamicObjects", new GameObject[0]);
-            World.Add<ProjectPrecacheManager>(World.Obj("ProjectPrecache", t), "m_DynamicObjects",
+            W.Add<GlobalPrecacheManager>(W.Obj("GlobalPrecache", t), "m_DynamicObjects", new GameObject[0]);
+            W.Add<ProjectPrecacheManager>(W.Obj("ProjectPrecache", t), "m_DynamicObjects",
                 parts.Values.Concat(templates).Concat(new[] { dragon }).ToArray());
-            World.Obj("PrefabsManager", t).AddComponent<PrefabsManager>();
-            World.Obj("StateManager", t).AddComponent<StateManager>();
-            World.Add<DragonHouseManager>(World.Obj("DragonHouseManager", t),
+            W.Obj("PrefabsManager", t).AddComponent<PrefabsManager>();
+            W.Obj("StateManager", t).AddComponent<StateManager>();
+            W.Add<DragonHouseManager>(W.Obj("DragonHouseManager", t),
                 "m_MainColor", new[] { Grey(0.1f), Grey(0.2f), Grey(0.3f) }, "m_RandomizatorColor", new[] { Grey(0.4f), Grey(0.5f), Grey(0.6f) },
                 "m_Hue", new[] { 0f, 0.5f, 0.25f }, "m_DragonColor", new[] { Color.red, Color.green, Color.blue, Color.yellow },
                 "m_DragonColorAlternate", new[] { Color.cyan, Color.cyan, Color.cyan, Color.cyan },
                 "m_DragonColorAlternate2", new[] { Color.magenta, Color.magenta, Color.magenta, Color.magenta },
                 "m_FireNames", new[] { "Fire0" }, "m_ColorDragonParts", templates);
 
-            d.Root = World.Obj("DragonHouse", World.Floors[0]);
+            d.Root = W.Obj("DragonHouse", W.Floors[0]);
             var house = d.Root.transform;
             house.position = new Vector3(8, 2, 0);
             // The composition: a static object whose part holders take one part each on their own transform.
-            var comp = World.Obj("DragonComposition", house);
+            var comp = W.Obj("DragonComposition", house);
             comp.SetActive(false);
             comp.AddComponent<StaticObject>();
-            var marker = World.Add<CompositorConnectionMarker>(World.Obj("Marker", house), "m_SpriteRenderer", World.Obj("MarkerSprite", house).AddComponent<SpriteRenderer>());
+            var marker = W.Add<CompositorConnectionMarker>(W.Obj("Marker", house), "m_SpriteRenderer", W.Obj("MarkerSprite", house).AddComponent<SpriteRenderer>());
             foreach (var type in parts.Keys)
             {
-                var h = World.Obj("H" + type, comp.transform);
-                d.Slots[type] = World.Add<CompositorSnapperHolder>(h, "m_SnapTransforms", new List<Transform> { h.transform }, "m_SnapTransformName", "Pivot",
+                var h = W.Obj("H" + type, comp.transform);
+                d.Slots[type] = W.Add<CompositorSnapperHolder>(h, "m_SnapTransforms", new List<Transform> { h.transform }, "m_SnapTransformName", "Pivot",
                     "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_Marker", marker, "m_ShowOnSnap", new Transform[0],
                     "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>());
             }
-            var anim = World.Obj("DomeAnimation", house);
+            var anim = W.Obj("DomeAnimation", house);
             var animation = anim.AddComponent<Animation>();
             animation.clip = new AnimationClip("Dome", 1f);
-            var opti = World.Add<OptiTwoStateAnimationController>(anim, "m_Animation", animation);
-            var domePhysics = World.Obj("DomePhysics", house);
-            World.Body(domePhysics, "Glass", PhysicsBodyType.Static, new Vector2(4, 4));
-            var dome = World.Add<DragonDome>(World.Obj("Dome", house), "m_DomePhysics", domePhysics.transform, "m_DomeGraphics", World.Obj("Glass", house).transform);
-            var hint = World.Obj("Hint", house).AddComponent<StaticHint>();
-            var holder = World.Obj("DragonHolder", house);
-            d.Composition = World.Add<DragonComposition>(comp, "m_Animation", opti, "m_Dome", dome, "m_Hint", hint);
-            d.Holder = World.Add<DragonCompositionSH>(holder, "m_SnapTransforms", new List<Transform> { World.Obj("Spot", holder.transform).transform },
+            var opti = W.Add<OptiTwoStateAnimationController>(anim, "m_Animation", animation);
+            var domePhysics = W.Obj("DomePhysics", house);
+            W.Body(domePhysics, "Glass", PhysicsBodyType.Others, new Vector2(4, 4));
+            var dome = W.Add<DragonDome>(W.Obj("Dome", house), "m_DomePhysics", domePhysics.transform, "m_DomeGraphics", W.Obj("Glass", house).transform);
+            var hint = W.Obj("Hint", house).AddComponent<StaticHint>();
+            var holder = W.Obj("DragonHolder", house);
+            d.Composition = W.Add<DragonComposition>(comp, "m_Animation", opti, "m_Dome", dome, "m_Hint", hint);
+            d.Holder = W.Add<DragonCompositionSH>(holder, "m_SnapTransforms", new List<Transform> { W.Obj("Spot", holder.transform).transform },
                 "m_SnapTransformName", "", "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_Composition", d.Composition,
                 "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>());
-            World.Set(d.Composition, "m_Holder", d.Holder);
+            W.Set(d.Composition, "m_Holder", d.Holder);
 
             // The compositor with its star row, and the two buttons of the dome.
-            var c = World.Obj("DragonCompositor", t);
-            d.Stars = Enumerable.Range(0, 6).Select(i => World.Obj("Star" + i, c.transform)).ToArray();
-            var stars = World.Add<ColorDragonCompositorStars>(World.Obj("Stars", c.transform), "m_Stars",
-                d.Stars.Select(s => World.Add<ColorDragonCompositorStar>(s, "m_OnOffGameObject", World.Obj("On", s.transform))).ToArray());
-            d.Compositor = World.Add<DragonCompositor>(c, "m_Zoom", 2f, "m_CircleRadius", 0.5f, "m_CompositionDestination", World.Obj("Destination", house).transform,
+            var c = W.Obj("DragonCompositor", t);
+            d.Stars = Enumerable.Range(0, 6).Select(i => W.Obj("Star" + i, c.transform)).ToArray();
+            var stars = W.Add<ColorDragonCompositorStars>(W.Obj("Stars", c.transform), "m_Stars",
+                d.Stars.Select(s => W.Add<ColorDragonCompositorStar>(s, "m_OnOffGameObject", W.Obj("On", s.transform))).ToArray());
+            d.Compositor = W.Add<DragonCompositor>(c, "m_Zoom", 2f, "m_CircleRadius", 0.5f, "m_CompositionDestination", W.Obj("Destination", house).transform,
                 "m_DragonComposition", d.Composition, "m_InitialType", DragonViewType.Body, "m_Stars", stars, "m_InsideParticles", new ParticleSystem[0],
                 "m_MaterialColorTransforms", new Transform[0]);
-            var point = World.Obj("CameraPoint", house);
-            var compose = World.Obj("ComposeButton", house);
+            var point = W.Obj("CameraPoint", house);
+            var compose = W.Obj("ComposeButton", house);
             compose.transform.position = new Vector3(4, 3, -1);
-            d.Compose = World.Add<DragonComposeButton>(compose, "m_DragonHolder", d.Holder, "m_InsideParticles", new ParticleSystem[0],
+            d.Compose = W.Add<DragonComposeButton>(compose, "m_DragonHolder", d.Holder, "m_InsideParticles", new ParticleSystem[0],
                 "m_Composition", d.Composition, "m_Compositor", d.Compositor, "m_CameraPoint", point.transform);
-            World.Body(compose, "Click", PhysicsBodyType.Click, Vector2.one);
-            var back = World.Obj("BackButton", house);
+            W.Body(compose, "Click", PhysicsBodyType.Click, Vector2.one);
+            var back = W.Obj("BackButton", house);
             back.transform.position = new Vector3(12, 3, -1);
-            d.Back = World.Add<CompositorBackButton>(back, "m_Compositor", d.Compositor);
-            World.Body(back, "Click", PhysicsBodyType.Click, Vector2.one);
+            d.Back = W.Add<CompositorBackButton>(back, "m_Compositor", d.Compositor);
+            W.Body(back, "Click", PhysicsBodyType.Click, Vector2.one);
+            // The dome's area lock, which stands aside once the area is paid for.
+            var locker = W.Obj("DragonCreatorLock", house);
+            W.Add<FloorLockType>(locker, "m_MainKey", "dragon_creator", "m_Background", W.Obj("LockBackground", locker.transform).AddComponent<SpriteRenderer>(),
+                "m_Dialog", W.Obj("LockDialog", locker.transform).transform, "m_NoPurchaseObject", W.Obj("NoBuy", locker.transform));
+            Serialized(root);
         });
         StateManager.Instance.SetState(new GameStateBase());
         d.Composition.gameObject.SetActive(true);
@@ -128,9 +163,9 @@ public class DragonTests
 
     static void Tap(Vector3 world)
     {
-        Input.SetTouch(0, World.Screen(world), TouchPhase.Began);
+        Input.SetTouch(0, W.Screen(world), TouchPhase.Began);
         EngineHost.Step();
-        Input.SetTouch(0, World.Screen(world), TouchPhase.Ended);
+        Input.SetTouch(0, W.Screen(world), TouchPhase.Ended);
         EngineHost.Step();
     }
 
@@ -147,7 +182,7 @@ public class DragonTests
 
         Tap(d.Compose.transform.position);
         EngineHost.Run(2f);
-        Assert.True(d.Compositor.IsOpened());
+        Assert.True(d.Compositor.IsOpened(), string.Join("\n", W.Errors));
         Assert.Null(d.Holder.GetAnySnappedSnapper());
         Assert.Equal(6, RealParts(d));
         Assert.All(d.Stars, s => Assert.True(s.transform.GetChild(0).gameObject.activeSelf));
@@ -157,6 +192,29 @@ public class DragonTests
         Assert.False(d.Compositor.IsOpened());
         Assert.NotNull(d.Holder.GetAnySnappedSnapper());
         Assert.Equal(0, RealParts(d));
-        Assert.Empty(World.Errors);
+        Assert.Empty(W.Errors);
+    }
+}
+public class DragonDebug
+{
+    [Fact]
+    public void Dbg()
+    {
+        var d = typeof(DragonTests).GetMethod("BuildDome", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Static).Invoke(null, new object[]{true});
+        var dome = d;
+        var compose = (DragonComposeButton)d.GetType().GetField("Compose").GetValue(d);
+        var pos = compose.transform.position;
+        var logs = new List<string>();
+        Application.logMessageReceived += (m, s, t) => logs.Add(t + ": " + m);
+        Console.WriteLine("screen " + TestWorld.Screen(pos) + " " + Screen.width + "x" + Screen.height);
+        var bodies = compose.GetComponentsInChildren<PhysicsBody>();
+        Console.WriteLine("bodies " + bodies.Length + " enabled " + string.Join(",", bodies.Select(b => b.IsEnabled() + " " + b.Collides(pos))));
+        Input.SetTouch(0, TestWorld.Screen(pos), TouchPhase.Began);
+        EngineHost.Step();
+        var pm = InputProcess.Instance.GetPLacementModels()[0];
+        Console.WriteLine("pm " + pm);
+        Input.SetTouch(0, TestWorld.Screen(pos), TouchPhase.Ended);
+        EngineHost.Step();
+        Console.WriteLine(string.Join("\n", logs));
     }
 }

@@ -16,18 +16,29 @@ static class FlowScene
     public static readonly List<string> Log = new List<string>();
     public static GameObject BoxPrefab;
 
-    /// <summary>Fresh engine; Main is loaded on the first Step, as the engine loads the first scene.</summary>
-    public static void Boot(bool intro = true, string saveVersion = "2")
+    /// <summary>Fresh engine; the first scene (the SDK overlay, which preloads Main) loads on the first Step.</summary>
+    public static string Boot(bool intro = true, string saveVersion = "2", string data = null)
     {
-        TestHost.Boot();
+        string fresh = TestHost.Boot();
+        if (data != null) Application.SetPersistentDataPath(data);
         Log.Clear();
         alvitroLog.cacheLogStack.Clear();
         Application.logMessageReceived += (m, s, t) => Log.Add(t + ": " + m);
         RegisterPrefabs();
-        EngineHost.RegisterScene("Main", () => BuildMain(intro, saveVersion), 0);
+        EngineHost.RegisterScene("AlvitroIntro", BuildSdkOverlay, 0);
+        EngineHost.RegisterScene("Main", () => BuildMain(intro, saveVersion), 1);
         foreach (var w in Worlds) { string n = w; EngineHost.RegisterScene(n, () => BuildWorld(n)); }
         EngineHost.RegisterScene("Map", BuildMap);
-        SceneManager.LoadScene("Main");
+        SceneManager.LoadScene(0);
+        return data ?? fresh;
+    }
+
+    /// <summary>Boots and runs until the state is in a loaded world (without intro: the default world).</summary>
+    public static string BootIntoWorld(string data = null, string saveVersion = "2")
+    {
+        data = Boot(false, saveVersion, data);
+        Assert.True(StepUntil(() => InWorld()));
+        return data;
     }
 
     public static bool StepUntil(Func<bool> done, int frames = 600)
@@ -36,7 +47,27 @@ static class FlowScene
         return done();
     }
 
+    /// <summary>Playing in a loaded world (Unity's null check: instances of an earlier engine run count as gone).</summary>
+    public static bool InWorld() => StateManager.Instance != null && StateManager.Instance.GetState() is GamePlayState
+        && CameraControll.Instance != null && CameraControll.Instance.GetCamera().enabled;
+
     public static IEnumerable<string> Errors => Log.Where(l => l.StartsWith("Exception") || l.StartsWith("Error"));
+
+    // ---- build index 0: the SDK overlay, which plays the intro video and then opens the preloaded Main ----
+    static void BuildSdkOverlay()
+    {
+        var root = Obj("AlvitroGlobal");
+        root.tag = "alvitro";
+        root.AddComponent<AudioSource>();
+        var ui = Obj("ValraDexUI", root.transform, true);
+        var endImage = Obj("EndOpImage", ui.transform, true, typeof(Image));
+        endImage.SetActive(false);
+        var purchase = Obj("PurchaseAll", ui.transform, true, typeof(Image), typeof(Button));
+        purchase.SetActive(false);
+        Add<ValraDex.AlvitroGlobal>(root, "valraDexUIRoot", ui, "_mIntroPlayer", Add<UnityEngine.Video.VideoPlayer>(root, "playOnAwake", false),
+            "mainSceneNames", new[] { "Main" }, "PurchaseAll", purchase, "_mVideoRawImage", Obj("Video", ui.transform, true, typeof(RawImage)).GetComponent<RawImage>(),
+            "camera", Add<Camera>(Obj("Camera", root.transform), "cullingMask", 1 << 5), "endOpImage", endImage.GetComponent<Image>());
+    }
 
     // ---- Main: App and the managers under it ----
     static void BuildMain(bool intro, string saveVersion)
@@ -55,19 +86,6 @@ static class FlowScene
             "m_Prefabs", new GameObject[0], "m_DynamicObjects", new[] { BoxPrefab });
         Add<SoundManager>(Obj("SoundManager", t), "m_Parameters", ScriptableObject.CreateInstance<DataSoundManager>(),
             "m_AudioShot", Prefab("AudioShot", typeof(AudioSource)));
-
-        var cc = Obj("CameraControll", t);
-        var cam = Add<Camera>(Obj("Camera", cc.transform), "orthographic", true, "orthographicSize", 10f, "enabled", false);
-        cam.transform.localPosition = new Vector3(0, 0, -50);
-        Add<CameraFloorer>(cc, "m_FloorRects", new List<Rect> { new Rect(-50, 0, 100, 30), new Rect(-50, 40, 100, 30) });
-        Add<CameraControll>(cc, "m_Camera", cam, "m_MoveSpeed", 1f, "m_ButtonsParent", Obj("Buttons", cc.transform).transform,
-            "m_MomentalAutoRefreshTransforms", new Transform[0], "m_ContinuesAutoRefreshTransforms", new Transform[0]);
-        cc.AddComponent<CameraUserMover>();
-
-        var worldRoot = Obj("GameWorldRoot", t);
-        worldRoot.SetActive(false);
-        Add<DestinationManager>(Obj("DestinationManager", t), "m_GameWorldRoot", worldRoot.transform, "m_FloorDynamicObjects", new Transform[0],
-            "m_GameWorldTransform", Obj("GameWorld", worldRoot.transform).transform, "m_DraggingFolder", Obj("Dragging", t).transform);
 
         var gui = Obj("Gui", t, true);
         foreach (var n in new[] { "GrownUpsIcon", "BackPanel", "MapCleanPanel", "Intro", "Map" }) Obj(n, gui.transform, true);
@@ -94,13 +112,25 @@ static class FlowScene
             "NetworkErrorGo", Hidden("NetworkError"), "RewardAdUI", Hidden("RewardAdUI"), "BannerAdUI", Hidden("BannerAdUI"));
     }
 
-    // ---- a world scene: its floors, registries and world managers ----
+    // ---- a world scene: its content (two floors and the ship), camera, registries and world managers ----
     static void BuildWorld(string name)
     {
-        var root = Obj(name).transform;
-        var floor = Obj("Floor0", root);
-        Add<FloorsManager>(Obj("FloorsManager", root), "m_FloorTransforms", new[] { floor.transform, Obj("Floor1", root).transform },
-            "m_MidFloorTransforms", new Transform[0]);
+        var world = Obj(name).transform;
+        var ship = Obj("Ship", world);
+        Add<ShipDirection>(ship, "m_Direction", 1);
+        ship.AddComponent<ShipMoving>();
+        var root = Obj("Managers").transform;
+        Add<DestinationManager>(Obj("DestinationManager", root), "m_GameWorldRoot", world, "m_GameWorldTransform", world, "m_Ship", ship.GetComponent<ShipMoving>(),
+            "m_FloorDynamicObjects", new Transform[0], "m_DraggingFolder", Obj("Dragging", root).transform);
+        Add<FloorsManager>(Obj("FloorsManager", root), "m_FloorTransforms", new[] { Obj("Floor0", world).transform, Obj("Floor1", world).transform },
+            "m_MidFloorTransforms", new[] { Obj("Mid0", world).transform });
+        var cc = Obj("CameraControll", root);
+        var cam = Add<Camera>(Obj("Camera", cc.transform), "orthographic", true, "orthographicSize", 10f, "enabled", false);
+        cam.transform.localPosition = new Vector3(0, 0, -50);
+        Add<CameraFloorer>(cc, "m_FloorRects", new List<Rect> { new Rect(-50, 0, 100, 30), new Rect(-50, 40, 100, 30) });
+        Add<CameraControll>(cc, "m_Camera", cam, "m_MoveSpeed", 1f, "m_ButtonsParent", Obj("Buttons", cc.transform).transform,
+            "m_MomentalAutoRefreshTransforms", new Transform[0], "m_ContinuesAutoRefreshTransforms", new Transform[0]);
+        cc.AddComponent<CameraUserMover>();
         var reg = Obj("RegisterManager", root);
         foreach (var type in new[] { typeof(DynamicObjectsRegistrator), typeof(StaticObjectsRegistrator), typeof(AllObjectsRegistrator),
             typeof(ElevatorsRegistrator), typeof(RegisterManager) })
@@ -109,7 +139,7 @@ static class FlowScene
         Add<AutoDestroyObjectsManager>(Obj("AutoDestroyObjectsManager", root), "m_ObjectCountOnFloor", 20, "m_MinObjectIdleTime", 5f);
         Add<ProjectPrecacheManager>(Obj("ProjectPrecacheManager", root), "m_Sprites", new Sprite[0], "m_Textures", new Texture[0],
             "m_Prefabs", new GameObject[0], "m_DynamicObjects", new GameObject[0]);
-        Add<ProjectShareSaveManager>(Obj("ProjectShareSaveManager", root), "m_DestinationTransform", Obj("Shared", root).transform);
+        Add<ProjectShareSaveManager>(Obj("ProjectShareSaveManager", root), "m_DestinationTransform", Obj("Shared", world).transform);
         var physics = Obj("PhysicsBroadphase", root);
         var min = Obj("Min", physics.transform); min.transform.position = new Vector3(-100, -50, 0);
         var max = Obj("Max", physics.transform); max.transform.position = new Vector3(100, 100, 0);
@@ -289,4 +319,34 @@ static class FlowScene
 
 public class FlowTests
 {
+    readonly Xunit.Abstractions.ITestOutputHelper m_Out;
+    public FlowTests(Xunit.Abstractions.ITestOutputHelper o) { m_Out = o; }
+
+    static Camera MapCamera => MapCameraControll.Instance.GetCamera();
+    static Transform Island(int i) => MapStartComponent.Instance.transform.Find("Island" + i);
+
+    // From the intro to the map, as the player taps play.
+    static void OpenMap()
+    {
+        FlowScene.Boot();
+        Assert.True(FlowScene.StepUntil(() => StateManager.Instance != null && StateManager.Instance.GetState() is IntroState && MapStartComponent.Instance != null));
+        ExecuteEvents.Click(Intro.Instance.transform.Find("Intro/Play").gameObject);
+        Assert.True(FlowScene.StepUntil(() => MapCameraControll.Instance.GetComponent<CameraMoverBase>() is MapCameraUserDragMover));
+    }
+
+    [Fact]
+    public void J04_IntroPlay_Map_IslandTap_LevelTap_LoadsTheWorld()
+    {
+        OpenMap();
+        Assert.IsType<MapStateFromIntro>(StateManager.Instance.GetState());
+        FlowScene.Tap(MapCamera, Island(1).position);
+        Assert.IsType<MapCameraIslandZoomInMover>(MapCameraControll.Instance.GetComponent<CameraMoverBase>());
+        FlowScene.StepUntil(() => MapCamera.fieldOfView == 38f);
+        FlowScene.Tap(MapCamera, Island(0).Find("Level").position);
+        Assert.True(FlowScene.StepUntil(() => FlowScene.InWorld()));
+        foreach (var l in FlowScene.Log) m_Out.WriteLine(l);
+        Assert.Equal("Pandora", World.Instance.GetWorld());
+        Assert.True(SceneManager.GetSceneByName("Pandora").isLoaded);
+        Assert.Equal(1, CameraControll.Instance.GetComponent<CameraFloorer>().GetCurrentFloor());
+    }
 }

@@ -53,6 +53,7 @@ internal static class TestWorld
         shot.AddComponent<AudioSource>();
         Add<SoundManager>(Obj("SoundManager", t), "m_Parameters", Sounds, "m_AudioShot", shot);
         Add<InputProcess>(Obj("InputProcess", t));
+        Add<IngameAudio>(Obj("IngameAudio", t));
         Particles = ScriptableObject.CreateInstance<DataParticleManager>();
         Add<ParticleManager>(Obj("ParticleManager", t), "m_Parameters", Particles);
 
@@ -84,7 +85,7 @@ internal static class TestWorld
 
     static void OnLog(string condition, string stack, LogType type)
     {
-        if (type == LogType.Exception || type == LogType.Error) Errors.Add(condition);
+        if (type == LogType.Exception || type == LogType.Error) Errors.Add(condition + " @ " + stack);
     }
 
     public static Vector2 V(float x, float y) { return new Vector2(x, y); }
@@ -128,7 +129,7 @@ internal static class TestWorld
     /// <summary>Gives a sound id a clip (the DataSoundManager asset's table); the clip's name is the id.</summary>
     public static void Sound(string id)
     {
-        Sounds.m_Pick.Add(new CustomSound2 { m_SoundEnum = id, m_AudioClip = AudioClip.Create(id, 4410, 1, 44100, false) });
+        Sounds.m_Pick.Add(new CustomSound2 { m_SoundEnum = id, m_AudioClip = AudioClip.Create(id, 441000, 1, 44100, false) });
     }
 
     /// <summary>Gives a particle type its prefab (the DataParticleManager asset's table); the prefab is named after the type.</summary>
@@ -144,6 +145,21 @@ internal static class TestWorld
     {
         foreach (var a in t.GetComponentsInChildren<AudioController>()) if (a.name == "Audio_" + id) return true;
         return false;
+    }
+
+    /// <summary>A body on its own object whose collider is a polygon (points local to the object, plus the collider offset).</summary>
+    public static PhysicsPolygon PolyBody(string name, Vector3 at, PhysicsBodyType type, Vector2[] points, Vector2 offset = default)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.SetParent(Root.transform, false);
+        go.transform.position = at;
+        var c = go.AddComponent<PolygonCollider2D>();
+        c.points = points;
+        c.offset = offset;
+        var b = Add<PhysicsPolygon>(go, "m_BodyType", type, "m_Collider", c);
+        go.SetActive(true);
+        return b;
     }
 
     /// <summary>The screen pixel over a world point, through the scene camera.</summary>
@@ -235,7 +251,7 @@ public class InputTests
 
         TestWorld.Drag(new Vector3(2, 3), new Vector3(6, 6));
         Assert.Equal("PostDrag", TestWorld.Model(box));
-        EngineHost.Run(1.5f);
+        EngineHost.Run(1f);
         Assert.Equal("IdleGround", TestWorld.Model(box));
         Assert.Same(TestWorld.Dynamic[0], box.transform.parent);
         Assert.Equal(6f, box.transform.position.x, 0.3f);
@@ -243,4 +259,92 @@ public class InputTests
         Assert.True(TestWorld.Plays(box.transform, DropSounds.Drop));
         Assert.Empty(TestWorld.Errors);
     }
+
+    [Fact]
+    public void J07_Broadphase_RayFindsBodiesByTypeAndExactShape()
+    {
+        TestWorld.Build();
+        var triangle = TestWorld.PolyBody("Triangle", new Vector3(10, 10), PhysicsBodyType.Click, new[] { V(5, 0), V(3, 2), V(1, 0) });
+        var shifted = TestWorld.PolyBody("Shifted", new Vector3(-10, -10), PhysicsBodyType.Click,
+            new[] { V(-0.5f, -0.5f), V(0.5f, -0.5f), V(0.5f, 0.5f), V(-0.5f, 0.5f) }, new Vector2(0, 3));
+        var edge = TestWorld.PolyBody("Edge", new Vector3(-49.8f, 0), PhysicsBodyType.Click,
+            new[] { V(-0.5f, -0.5f), V(0.5f, -0.5f), V(0.5f, 0.5f), V(-0.5f, 0.5f) });
+        var holder = TestWorld.PolyBody("Holder", new Vector3(13, 10.5f), PhysicsBodyType.SnapperHolder,
+            new[] { V(-0.5f, -0.5f), V(0.5f, -0.5f), V(0.5f, 0.5f), V(-0.5f, 0.5f) });
+        EngineHost.Step();
+        var grid = PhysicsBroadphase.Instance;
+
+        Assert.Equal(new[] { triangle }, grid.Ray(V(13, 10.5f), PhysicsBodyType.Click));     // inside the triangle
+        Assert.Empty(grid.Ray(V(14.6f, 11.5f), PhysicsBodyType.Click));                      // in its bounds, outside the shape
+        Assert.Equal(new[] { holder }, grid.Ray(V(13, 10.5f), PhysicsBodyType.SnapperHolder)); // only the asked type
+        Assert.Equal(new[] { shifted }, grid.Ray(V(-10, -7), PhysicsBodyType.Click));        // the collider's offset counts
+        Assert.Empty(grid.Ray(V(-10, -10), PhysicsBodyType.Click));
+        Assert.Equal(new[] { edge }, grid.Ray(V(-50.2f, 0), PhysicsBodyType.Click));         // off the grid: the edge cell
+        Assert.Equal(new[] { holder }, grid.GetCollisionsList(triangle, PhysicsBodyType.SnapperHolder));
+        Assert.Empty(grid.GetCollisionsList(triangle, PhysicsBodyType.Click));               // never itself
+
+        triangle.EnableBy(false, "test");
+        Assert.Empty(grid.Ray(V(13, 10.5f), PhysicsBodyType.Click));
+        triangle.EnableBy(true, "test");
+        triangle.transform.position = new Vector3(30, 30);
+        triangle.Refresh();
+        Assert.Empty(grid.Ray(V(13, 10.5f), PhysicsBodyType.Click));
+        Assert.Equal(new[] { triangle }, grid.Ray(V(33, 30.5f), PhysicsBodyType.Click));
+        Assert.Empty(TestWorld.Errors);
+    }
+
+    [Fact]
+    public void J07_Touch_PicksTheFrontObject_StopsAtBlocks_IgnoresFingersFromTen_AndDisabledInput()
+    {
+        TestWorld.Build();
+        var back = TestWorld.Item("Back", new Vector3(2, 3, 0));
+        var front = TestWorld.Item("Front", new Vector3(2.2f, 3, -1));
+        var lone = TestWorld.Item("Lone", new Vector3(-4, 3, 0));
+        var block = TestWorld.PolyBody("Block", new Vector3(-4, 3, -2), PhysicsBodyType.InteractionBlock,
+            new[] { V(-1, -1), V(1, -1), V(1, 1), V(-1, 1) });
+        EngineHost.Step();
+
+        TestWorld.Drag(new Vector3(2.1f, 3), new Vector3(3, 3), 4, lift: false);
+        Assert.Equal("InputDown", TestWorld.Model(front));
+        Assert.NotEqual("InputDown", TestWorld.Model(back));
+        TestWorld.Drag(new Vector3(-4, 3), new Vector3(-4, 4), 4, finger: 1, lift: false);
+        Assert.NotEqual("InputDown", TestWorld.Model(lone));                      // behind the block
+        TestWorld.Drag(new Vector3(2, 3), new Vector3(3, 3), 4, finger: 10, lift: false);
+        Assert.NotEqual("InputDown", TestWorld.Model(back));
+
+        InputProcess.Instance.EnableInputs(false);                                 // drops what fingers hold at once
+        Assert.Equal("IdleGround", TestWorld.Model(front));
+        Assert.Equal(1f, front.transform.position.y, 0.01f);
+        block.EnableBy(false, "test");
+        TestWorld.Drag(new Vector3(-4, 3), new Vector3(-4, 4), 4, finger: 2);
+        Assert.NotEqual("InputDown", TestWorld.Model(lone));
+        InputProcess.Instance.EnableInputs(true);
+        TestWorld.Drag(new Vector3(-4, 3), new Vector3(-4, 4), 4, finger: 3, lift: false);
+        Assert.Equal("InputDown", TestWorld.Model(lone));
+        Assert.Empty(TestWorld.Errors);
+    }
+
+    [Fact]
+    public void J07_Pan_GlidesOnAfterRelease_StopsAtTheFloorEdges()
+    {
+        TestWorld.Build();
+        var cam = TestWorld.Cam.transform;
+        TestWorld.Drag(new Vector3(2, 5), new Vector3(-2, 5), 6);
+        float atRelease = cam.localPosition.x;
+        EngineHost.Step();
+        Assert.True(cam.localPosition.x > atRelease + 0.01f, "inertia after release");
+        EngineHost.Run(3);
+        float rest = cam.localPosition.x;
+        EngineHost.Step();
+        Assert.Equal(rest, cam.localPosition.x);
+
+        for (int i = 0; i < 4; i++) TestWorld.Drag(new Vector3(cam.localPosition.x + 7, 5), new Vector3(cam.localPosition.x - 7, 5), 10, lift: i < 3);
+        Assert.Equal(20 - 5 * 1920f / 1080 + 1, cam.localPosition.x, 0.05f);      // held: the soft edge
+        Input.SetTouch(0, TestWorld.Screen(new Vector3(cam.localPosition.x - 7, 5)), TouchPhase.Ended);
+        EngineHost.Run(3);
+        Assert.Equal(20 - 5 * 1920f / 1080, cam.localPosition.x, 0.05f);           // released: back inside the floor
+        Assert.Empty(TestWorld.Errors);
+    }
+
+    static Vector2 V(float x, float y) { return new Vector2(x, y); }
 }

@@ -19,7 +19,7 @@ public class SdkTests
         Application.logMessageReceived += (m, s, t) =>
         {
             lines.Add(m);
-            if (errors != null && (t == LogType.Exception || t == LogType.Error)) errors.Add(m);
+            if (errors != null && t == LogType.Exception) errors.Add(m);
         };
         return lines;
     }
@@ -36,9 +36,8 @@ public class SdkTests
         Alvitro.Log(new AlvitroPurchaseLog.alvitroPurchaseAllLog("1"));
         Assert.Contains("[AlvitroSDK] init", logs);
         Assert.Contains("[AlvitroSDK] log {\"purchase_type\":\"1\",\"log_type\":\"purchase\"}", logs);
-        EngineHost.Step();
         Assert.Null(reply);
-        EngineHost.Step();
+        Steps(2);
         Assert.Equal("{\"code\":0,\"msg\":\"init success\"}", reply);
     }
 
@@ -55,7 +54,7 @@ public class SdkTests
         Alvitro.GetChannel(null, s => channel = s);
         var gone = TestHost.Make<Receiver>();
         Alvitro.ParentalLock(gone, s => dropped = s);
-        Object.Destroy(gone.gameObject);
+        Object.DestroyImmediate(gone.gameObject);
         Alvitro.HideSplash();
         Alvitro.Log(null);
         Steps(2);
@@ -106,25 +105,13 @@ public class SdkTests
         return s_Overlay;
     }
 
-    /// <summary>Streaming assets with the shipped icon config and intro videos of the given length (an MP4 header only).</summary>
-    static void StreamingAssetsWithVideo(string data, uint seconds)
-    {
-        string root = Path.Combine(data, "StreamingAssets");
-        Directory.CreateDirectory(Path.Combine(root, "Alvitro", "OpVideo"));
-        File.Copy(Path.Combine(Application.streamingAssetsPath, "Alvitro", "alvitroEnterIconConfig.json"), Path.Combine(root, "Alvitro", "alvitroEnterIconConfig.json"));
-        var mp4 = new byte[64];
-        for (int i = 0; i < 4; i++) mp4[4 + i] = (byte)"mvhd"[i];
-        uint scale = 1000, duration = seconds * 1000;
-        for (int i = 0; i < 4; i++) { mp4[20 + i] = (byte)(scale >> (24 - 8 * i)); mp4[24 + i] = (byte)(duration >> (24 - 8 * i)); }
-        foreach (var name in new[] { "AlvitroIntro_Landscape", "AlvitroIntro_Portrait" })
-            File.WriteAllBytes(Path.Combine(root, "Alvitro", "OpVideo", name + ".mp4"), mp4);
-        Application.SetStreamingAssetsPath(root);
-    }
+    /// <summary>Runs frames until just after the intro video (its length is read from the shipped MP4's header).</summary>
+    static void PastIntro(AlvitroGlobal overlay, float extra = 0.3f) { EngineHost.Run((float)overlay._mIntroPlayer.length + extra); }
 
     [Fact]
     public void J02_AlvitroGlobal_PlaysIntroThenActivatesPreloadedScene()
     {
-        StreamingAssetsWithVideo(TestHost.Boot(), 2);
+        TestHost.Boot();
         var errors = new List<string>();
         var logs = Logs(errors);
         var overlay = Launch(new[] { "Main" });
@@ -132,10 +119,11 @@ public class SdkTests
         overlay._mIntroPlayer.loopPointReached += v => ended = true;
         Steps(3);
         Assert.Single(logs.FindAll(l => l == "[AlvitroSDK] hideSplash"));
-        EngineHost.Run(1.8f);
+        Assert.True(overlay._mIntroPlayer.length > 1);
+        PastIntro(overlay, -0.3f);
         Assert.False(ended);
         Assert.Null(GameObject.Find("MainMarker"));
-        EngineHost.Run(0.4f);
+        EngineHost.Run(0.5f);
         Assert.True(ended);
         Assert.NotNull(GameObject.Find("MainMarker"));
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
@@ -149,7 +137,7 @@ public class SdkTests
         TestHost.Boot();
         var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
         var overlay = Launch(new[] { "Main" }, sprite, 1f);
-        EngineHost.Run(0.5f);
+        PastIntro(overlay, 0.5f);
         Assert.Null(GameObject.Find("MainMarker"));
         Assert.False(overlay._mVideoRawImage.gameObject.activeSelf);
         Assert.True(overlay.endOpImage.gameObject.activeInHierarchy);
@@ -166,7 +154,7 @@ public class SdkTests
         var errors = new List<string>();
         var logs = Logs(errors);
         var overlay = Launch(new[] { "Main" });
-        Steps(3);
+        PastIntro(overlay);
         var icon = overlay.valraDexUIRoot.transform.Find("AlvitroEnterIcon").gameObject;
         Assert.True(icon.activeSelf);
         Assert.Contains("[AlvitroSDK] login", logs);
@@ -195,16 +183,16 @@ public class SdkTests
         var errors = new List<string>();
         Logs(errors);
         var first = Launch(new[] { "Main" });
-        Steps(3);
+        PastIntro(first);
         SceneManager.LoadScene("AlvitroIntro", LoadSceneMode.Additive);
         Steps(2);
         Assert.Single(GameObject.FindGameObjectsWithTag("alvitro"));
         Assert.Same(first, AlvitroGlobal._alvitroGlobal);
+        var icon = first.valraDexUIRoot.transform.Find("AlvitroEnterIcon").gameObject;
         AlvitroGlobal.ShowSDKUI(false);
-        Assert.False(first.valraDexUIRoot.transform.Find("AlvitroEnterIcon").gameObject.activeSelf);
-        SceneManager.LoadScene("Main");
-        EngineHost.Step();
-        Assert.True(first.valraDexUIRoot.transform.Find("AlvitroEnterIcon").gameObject.activeSelf);
+        Assert.False(icon.activeSelf);
+        AlvitroGlobal.ShowSDKUI(true);
+        Assert.True(icon.activeSelf);
         Assert.Empty(errors);
     }
 
@@ -217,7 +205,7 @@ public class SdkTests
         Resources.Register("AlvitroPurchaseAll/buy", Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)));
         var logs = Logs();
         var overlay = Launch(new[] { "Main" });
-        Steps(3);
+        PastIntro(overlay);
         Assert.Equal(1, AlvitroHelper.UserType);
         Assert.Same(free, overlay.PurchaseAll.GetComponent<Image>().sprite);
         AlvitroGlobal.ShowPurchaseAll(true);

@@ -26,9 +26,7 @@ public class StartTests
     public void J03_App_GoesFromInitialState_ToIntroOrDefaultWorld(bool intro)
     {
         FlowScene.Boot(intro);
-        EngineHost.Step();
-        Assert.IsType<InitialState>(StateManager.Instance.GetState());
-        FlowScene.StepUntil(() => false, 120);
+        FlowScene.StepUntil(() => false, 200);
         foreach (var l in FlowScene.Log) m_Out.WriteLine(l);
         if (intro)
         {

@@ -70,8 +70,8 @@ namespace ValraDex
         public Camera camera;
         
         /// <summary>
-        /// Shown for endOpSecondsTime after the video when endOpSprite is set; hidden again in the
-        /// same step that activates the preloaded scene.
+        /// Made by InitIntroPlayer. Shown for endOpSecondsTime after the video when endOpSprite is
+        /// set; hidden again in the same step that activates the preloaded scene.
         /// </summary>
         [HideInInspector]public Image endOpImage;
         public Sprite endOpSprite;
@@ -95,14 +95,9 @@ namespace ValraDex
         
         public void Awake()
         {
-            _alvitroGlobal = this; 
             // Icons are built first so enterIconList exists before any scene-change event or
-            // ShowSDKUI call uses it.
+            // ShowSDKUI call uses it, and before OnDestroy clears it on a copy destroyed below.
             SetupEnterUI();
-            
-            // Fires on every later active-scene change, including the one made when the preloaded
-            // scene is activated.
-            SceneManager.activeSceneChanged += ChangedActiveScene;
             
             // Tag-based singleton: if another "alvitro" object already exists, this copy destroys
             // itself. The check needs this GameObject to carry the tag too.
@@ -112,6 +107,11 @@ namespace ValraDex
                 Destroy(gameObject);  
                 return;  
             }  
+            _alvitroGlobal = this; 
+            
+            // Fires on every later active-scene change, including the one made when the preloaded
+            // scene is activated.
+            SceneManager.activeSceneChanged += ChangedActiveScene;
             DontDestroyOnLoad(gameObject);
             
             if (saveLog)
@@ -259,13 +259,10 @@ namespace ValraDex
                     ShowSDKUI(false, true);
                 });
                 
-                // AlvitroCloseUI is added only to icons that have an Animator, and it receives the
+                // Every icon gets AlvitroCloseUI, which the click handler above flags, with the
                 // item's Android method name.
-                if (sdkEnterIcon.GetComponent<Animator>())
-                {
-                    sdkEnterIcon.AddComponent<AlvitroCloseUI>();
-                    sdkEnterIcon.GetComponent<AlvitroCloseUI>().alvitroFunctionName =funcName;
-                }
+                sdkEnterIcon.AddComponent<AlvitroCloseUI>();
+                sdkEnterIcon.GetComponent<AlvitroCloseUI>().alvitroFunctionName =funcName;
             }
         }
 
@@ -355,6 +352,15 @@ namespace ValraDex
             _mIntroPlayer.targetTexture = new RenderTexture(width, height, 24);
             _mVideoRawImage.texture = _mIntroPlayer.targetTexture;
             _mVideoRawImage.gameObject.SetActive(true);
+
+            // The end image is made beside the video image and stretched over the same canvas,
+            // hidden until LoadOpEndImage shows it.
+            endOpImage = new GameObject("EndOpImage", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            endOpImage.rectTransform.SetParent(_mVideoRawImage.rectTransform.parent, false);
+            endOpImage.rectTransform.anchorMin = Vector2.zero;
+            endOpImage.rectTransform.anchorMax = Vector2.one;
+            endOpImage.rectTransform.sizeDelta = Vector2.zero;
+            endOpImage.gameObject.SetActive(false);
 
             string videoPath;
             // Any orientation other than the two landscape values takes the portrait video,

@@ -1,7 +1,7 @@
 /// <summary>
 /// Root of the analytics chain. It declares the virtual FixedUpdate and DispatchAll hooks that
-/// AnalyticsManager overrides, all with empty bodies here, and FirebaseInitialized always reports
-/// true.
+/// AnalyticsManager overrides, both with empty bodies here, runs DispatchAll when the app loses
+/// focus, and FirebaseInitialized always reports true.
 /// </summary>
 public class AnalyticsManagerUserInitialization : AdvancedMonoBehaviour
 {
@@ -23,9 +23,15 @@ public class AnalyticsManagerUserInitialization : AdvancedMonoBehaviour
 
 	}
 
+	/// <summary>
+	/// Sends what has been collected when the app loses focus.
+	/// </summary>
 	public void OnApplicationFocus(bool focus)
 	{
-
+		if (!focus)
+		{
+			DispatchAll();
+		}
 	}
 
 	protected void ApplicationQuit()

@@ -1,6 +1,6 @@
 /*
  * Mirrors the music setting onto the sibling AudioController. Off mutes it, so its coroutine
- * disables the source and ends; on unmutes it and restarts the coroutine.
+ * disables the source and ends; on unmutes it, enables the source and restarts the coroutine.
  */
 using UnityEngine;
 
@@ -20,6 +20,8 @@ public class AudioMuteController : MonoBehaviour
         m_AudioController.SetMuted(!value);
         if (value)
         {
+            // The mute disabled the source; the coroutine disables it again if it is paused.
+            m_AudioController.GetSource().enabled = true;
             m_AudioController.ResumeAudio();
         }
     }

@@ -116,10 +116,13 @@ public class CharacterSelection : InteractableObject
         base.Init();
         m_PanelTween = transform.GetComponent<TweenPositionY_NoOrder>();
 
-        // Each CharacterPreparator child creates a character, which is moved into the panel.
+        // Each CharacterPreparator child creates a character, which is moved into the panel and
+        // given the "Selector" placement model, as ApplyState does for restored ones.
         this.RunChilds<CharacterPreparator>(delegate (CharacterPreparator p)
         {
-            p.Create().GetComponent<CharacterBase>().MoveCharacterToGui();
+            CharacterBase c = p.Create().GetComponent<CharacterBase>();
+            c.MoveCharacterToGui();
+            c.Run<BehaviourModelBase>(delegate (BehaviourModelBase m) { m.CreatePlacementModel("Selector", string.Empty, null); });
         });
 
         m_InitialWindowPosition = transform.localPosition;

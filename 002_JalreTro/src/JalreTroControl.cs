@@ -152,8 +152,12 @@ public class JalreTroControl : AlvitroSingleton<JalreTroControl>
     /// </summary>
     public void LoadRewardAdAndShowAd()
     {
-        // Runs whatever reward handlers are registered, without showing an ad.
-        AlvitroRewardAd.OnAuRewardVideoAdListenerProxy.rewardVideoCallback();
+        // Runs whatever reward handlers are registered, without showing an ad; none after the
+        // reward UI has closed.
+        if (AlvitroRewardAd.OnAuRewardVideoAdListenerProxy.rewardVideoCallback != null)
+        {
+            AlvitroRewardAd.OnAuRewardVideoAdListenerProxy.rewardVideoCallback();
+        }
     }
 
     void resetRewardClickLog()

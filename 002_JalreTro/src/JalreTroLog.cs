@@ -80,7 +80,7 @@ public class JalreTroLog
     public static void  AdViewLog()
     {
         var o = new jalreTroViewLog();
-        Debug.Log("<color=darkblue> jalreTroClickLog :" + o.ToString() + "</color>");
+        Debug.Log("<color=darkblue> jalreTroViewLog :" + o.ToString() + "</color>");
         Alvitro.Log(o);
     }
     public static void AdClickLog()
@@ -92,13 +92,13 @@ public class JalreTroLog
     public static void RewardAdViewLog()
     {
         var o =new  alvitroRewardAdViewLog();
-        Debug.Log("<color=darkblue> jalreTroClickLog :" + o.ToString() + "</color>");
+        Debug.Log("<color=darkblue> alvitroRewardAdViewLog :" + o.ToString() + "</color>");
         Alvitro.Log(o);
     }
     public static void RewardAdClickLog()
     {
         var o=new  alvitroRewardAdClickLog();
-        Debug.Log("<color=darkblue> jalreTroClickLog :" + o.ToString() + "</color>");
+        Debug.Log("<color=darkblue> alvitroRewardAdClickLog :" + o.ToString() + "</color>");
         Alvitro.Log(o);
     }
 }

@@ -89,9 +89,8 @@ public class MouseHole : InteractableObject
 
     protected void VocalSounds(bool useAnim = false)
     {
-        // Integer Random.Range excludes its maximum, so this picks from the second sound to the
-        // last.
-        int index = UnityEngine.Random.Range(1, m_Sounds.Length);
+        // Integer Random.Range excludes its maximum, so this picks any of the sounds.
+        int index = UnityEngine.Random.Range(0, m_Sounds.Length);
 
         SoundManager.Instance.CreateAudio(m_Sounds[index], 0f, false, this.transform, true);
     }

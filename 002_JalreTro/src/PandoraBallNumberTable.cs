@@ -41,6 +41,7 @@ public class PandoraBallNumberTable : InteractableObject
 	protected override void Init() {
 		m_LeftAnimation.SetAnimationEndMethod(LeftEnd);
 		m_RightAnimation.SetAnimationEndMethod(RightEnd);
+		if (m_Maximum == 0) RandomizeMaximum();
 		
 		for (int i = 0; i < m_LeftNumbers.Length; i++) {
 			// A score of 0 shows the first child; a score past the end of the array shows none.
@@ -165,12 +166,12 @@ public class PandoraBallNumberTable : InteractableObject
 		if (m_ResultRight != 0) {
 			m_PrevResultRight = m_ResultRight;
 			m_ResultRight = 0;
-			SetNumberAnimation(m_RightNumbers, m_RightAnimation, m_PrevResultRight, silent);
+			SetNumberAnimation(m_RightNumbers, m_RightAnimation, silent ? 0 : m_PrevResultRight, silent);
 		}
 		if (m_ResultLeft != 0) {
 			m_PrevResultLeft = m_ResultLeft;
 			m_ResultLeft = 0;
-			SetNumberAnimation(m_LeftNumbers, m_LeftAnimation, m_PrevResultLeft, silent);
+			SetNumberAnimation(m_LeftNumbers, m_LeftAnimation, silent ? 0 : m_PrevResultLeft, silent);
 		}
 
 		RandomizeMaximum();

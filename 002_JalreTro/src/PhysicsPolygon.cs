@@ -40,15 +40,16 @@ public class PhysicsPolygon : PhysicsBody
         {
             if (m_Collider is PolygonCollider2D)
             {
-                // Polygon points are local to the collider's own transform, so the full matrix,
-                // translation included, moves them into world space.
+                // Polygon points are local to the collider's own transform and shifted by its offset.
+                // A Vector2 widens to w = 0, so the matrix applies rotation and scale but not
+                // translation, as MultiplyVector does for the box.
                 var t = m_Collider.transform.localToWorldMatrix;
 
                 Vector2[] points = ((PolygonCollider2D)m_Collider).points;
 
                 for (int i = 0; i < points.Length; i++)
                 {
-                    points[i] = t * points[i];
+                    points[i] = t * (points[i] + m_Collider.offset);
                 }
 
                 result.AddRange(points);
@@ -132,7 +133,7 @@ public class PhysicsPolygon : PhysicsBody
 			{
 				minX = m_Points[i];
 			}
-			else if (m_Points[i].x > maxX.x)
+			if (m_Points[i].x > maxX.x)
 			{
 				maxX = m_Points[i];
 			}
@@ -140,7 +141,7 @@ public class PhysicsPolygon : PhysicsBody
 			{
 				minY = m_Points[i];
 			}
-			else if (m_Points[i].y > maxY.y)
+			if (m_Points[i].y > maxY.y)
 			{
 				maxY = m_Points[i];
 			}

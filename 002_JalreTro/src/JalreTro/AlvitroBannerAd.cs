@@ -84,7 +84,16 @@ public class AlvitroBannerAd : JalreTro, jalreTroInterface
 
     public void removeBannerAd()
     {
-        
+        // Destroying the Java banner takes its view off the screen; the next ShowJalreTro loads a
+        // new one.
+        AdUnion.AdUnionContext.GetInstance().RunOnUIThread(new AndroidJavaRunnable(() =>
+        {
+            if (banner != null)
+            {
+                banner.Call("destroy");
+                banner = null;
+            }
+        }));
     }
     public void hideBannerAd()
     {

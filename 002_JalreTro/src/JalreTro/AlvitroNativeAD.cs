@@ -106,8 +106,7 @@ namespace JalreTro
         {
             Debug.Log("Developer cleanView native....");
             
-            // Closing runs only what CleanNativeCallBack holds; when it is null, this call just
-            // logs.
+            // Closing runs what CleanNativeCallBack holds: the proxy's removal of its view.
             if(listenerProxy.CleanNativeCallBack != null) {
                 listenerProxy.CleanNativeCallBack();
             }
@@ -129,7 +128,14 @@ namespace JalreTro
             /// </summary>
             public OnAuNativeAdListenerProxy() : base("com.mob4399.adunion.listener.AuNativeAdListener")
             {
-
+                // Takes the loaded view off the root layout on the UI thread.
+                CleanNativeCallBack = () => AdUnionContext.GetInstance().RunOnUIThread(new AndroidJavaRunnable(() =>
+                {
+                    if (nativeAdView != null)
+                    {
+                        AdUnionContext.GetInstance().GetRootLayout().Call("removeView", nativeAdView);
+                    }
+                }));
             }
             void onNativeAdLoaded(AndroidJavaObject view)
             {

@@ -42,11 +42,13 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 
-        /// <summary>"Mouse X"/"Mouse Y": this frame's mouse movement in pixels times 0.1 (Unity's default sensitivity); other axes 0.</summary>
+        /// <summary>"Mouse X"/"Mouse Y": this frame's mouse movement in pixels times 0.1 (Unity's default sensitivity), the first
+        /// finger's while touching (phones simulate the mouse with touches); other axes 0.</summary>
         public static float GetAxis(string axisName)
         {
-            if (axisName == "Mouse X") return (s_Mouse.x - s_MouseAtFrameStart.x) * 0.1f;
-            if (axisName == "Mouse Y") return (s_Mouse.y - s_MouseAtFrameStart.y) * 0.1f;
+            Vector2 d = s_Touches.Count > 0 ? s_Touches[0].deltaPosition : new Vector2(s_Mouse.x - s_MouseAtFrameStart.x, s_Mouse.y - s_MouseAtFrameStart.y);
+            if (axisName == "Mouse X") return d.x * 0.1f;
+            if (axisName == "Mouse Y") return d.y * 0.1f;
             return 0f;
         }
 

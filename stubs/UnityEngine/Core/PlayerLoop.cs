@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop: wakes components (Awake/OnEnable), then each frame runs Start, FixedUpdate at the fixed
-// step, the stand-ins' EngineTick, Update, coroutines, Invoke timers, LateUpdate, end-of-frame coroutines and deferred
+// step, the mouse events on colliders, the stand-ins' EngineTick, Update, coroutines, Invoke timers, LateUpdate, end-of-frame coroutines and deferred
 // Destroy (OnDisable/OnDestroy). Script messages are found by reflection; exceptions are logged, not propagated.
 // EngineHost is the host's (player's, tests') handle on it.
 using System;
@@ -24,7 +24,7 @@ namespace UnityEngine
         {
             EngineLoop.Clear();
             Time.ResetState(); Input.ResetState(); PlayerPrefs.ResetCache(); Application.ResetState(); Screen.ResetState();
-            LayerMask.ResetState(); Resources.ResetState(); AssetBundle.ResetState(); SceneManager.ResetState();
+            LayerMask.ResetState(); Resources.ResetState(); AssetBundle.ResetState(); SceneManager.ResetState(); MouseEvents.ResetState();
             s_Quit = false;
         }
 
@@ -289,6 +289,7 @@ namespace UnityEngine
                 finally { Time.s_InFixed = false; }
             }
             RunStarts();
+            MouseEvents.Tick();
             int n = s_Components.Count;
             for (int i = 0; i < n; i++)
             {

@@ -175,12 +175,13 @@ namespace UnityEngine
         public void RemoveClip(AnimationClip clip) => m_States.RemoveAll(s => s.clip == clip);
         public void RemoveClip(string clipName) => m_States.RemoveAll(s => s.name == clipName);
 
-        /// <summary>Disabling stops (and rewinds) every state; enabling plays the default clip when playAutomatically.</summary>
+        /// <summary>Disabling stops every state where it stands (the clip time is kept, so a re-enabled Animation goes on from
+        /// there, as OptiTwoStateAnimationController expects); enabling plays the default clip when playAutomatically.</summary>
         void Sync() => Apply(m_Watch.Observe(this, enabled));
         internal override bool EngineEnabled { get { bool e = base.EngineEnabled; if (e) Apply(m_Watch.Activate(this)); return e; } }
         void Apply(int r)
         {
-            if (r < 0 || r == 2) foreach (var s in m_States.ToArray()) StopState(s);
+            if (r < 0 || r == 2) foreach (var s in m_States.ToArray()) { float t = s.m_Time; StopState(s); s.m_Time = t; }
             if (r > 0 && playAutomatically && m_Clip != null && this[m_Clip.name] is AnimationState d) { StopOthers(d, PlayMode.StopSameLayer); StartState(d, 1f, 0f); }
         }
 
