@@ -11,6 +11,8 @@ static class CharWorld
 {
     public static List<string> Errors = new List<string>();
 
+    public static void NoErrors() { Assert.True(Errors.Count == 0, string.Join("\n", Errors)); }
+
     public static T Add<T>(GameObject go, params object[] fields) where T : Component
     {
         var c = go.AddComponent<T>();
@@ -64,7 +66,8 @@ static class CharWorld
         Add<IngameAudio>(Obj("IngameAudio", t));
         var shot = EngineHost.CreatePrefab("AudioShot");
         shot.AddComponent<AudioSource>();
-        Add<SoundManager>(Obj("SoundManager", t), "m_Parameters", ScriptableObject.CreateInstance<DataSoundManager>(), "m_AudioShot", shot);
+        Sounds = ScriptableObject.CreateInstance<DataSoundManager>();
+        Add<SoundManager>(Obj("SoundManager", t), "m_Parameters", Sounds, "m_AudioShot", shot);
         var physics = Obj("PhysicsBroadphase", t);
         var min = Obj("Min", physics.transform); min.transform.position = new Vector3(-100, -50, 0);
         var max = Obj("Max", physics.transform); max.transform.position = new Vector3(100, 50, 0);
@@ -76,7 +79,10 @@ static class CharWorld
         Add<CameraControll>(cam, "m_Camera", camera, "m_MoveSpeed", 1f, "m_MomentalAutoRefreshTransforms", new Transform[0],
             "m_ContinuesAutoRefreshTransforms", new Transform[0]);
         Obj("RegisterManager", t, typeof(RegisterManager), typeof(DynamicObjectsRegistrator), typeof(StaticObjectsRegistrator),
-            typeof(AllObjectsRegistrator), typeof(InGameCharactersRegistrator), typeof(DragObjectsRegistrator), typeof(ZetArrangerRegistrator));
+            typeof(AllObjectsRegistrator), typeof(InGameCharactersRegistrator), typeof(DragObjectsRegistrator), typeof(ZetArrangerRegistrator),
+            typeof(MusicBandLogic), typeof(SnakeFluteLogic));
+        Set(RegisterManager.Instance.GetComponent<MusicBandLogic>(), "m_MinDistanceForDance", 4f);
+        Set(RegisterManager.Instance.GetComponent<SnakeFluteLogic>(), "m_MinDistanceForFlute", 3f);
         var edge = Obj("SelectorEdge", t); edge.transform.position = new Vector3(0, -3, 0);
         Add<GravityManager>(Obj("GravityManager", t), "m_SelectorEdgeTransform", edge.transform);
         Add<PhysicsButtons>(Obj("PhysicsButtons", t));
@@ -149,6 +155,57 @@ static class CharWorld
         Touch(to, TouchPhase.Ended);
     }
 
+    /// <summary>A mount point: the trigger and the holder body mounts are tested against.</summary>
+    public static T Trigger<T>(string name, Transform parent, Vector3 local, float radius, params object[] fields) where T : CharacterTrigger
+    {
+        var go = Obj(name, parent);
+        go.transform.localPosition = local;
+        Add<PhysicsSingleCircle>(go, "m_BodyType", PhysicsBodyType.MountHolder, "m_Radius", radius);
+        return Add<T>(go, fields);
+    }
+
+    static CharacterTriggerHand Hand(Transform body, bool right)
+    {
+        var arm = Obj(right ? "RightArm3" : "LeftArm3", body);
+        arm.transform.localPosition = new Vector3(right ? 0.5f : -0.5f, 0.6f, 0);
+        Obj("H1", arm.transform);
+        var hand = Trigger<CharacterTriggerHand>(right ? "RightTrigger" : "LeftTrigger", arm.transform, Vector3.zero, 0.1f, "m_RightHand", right);
+        Add<DepartMarker>(hand.gameObject, "Name", hand.name);
+        return hand;
+    }
+
+    public static DataSoundManager Sounds;
+
+    /// <summary>A named sound of the given length in the sound table.</summary>
+    public static void Sound(string name, float seconds)
+    {
+        Sounds.m_Pick.Add(new CustomSound2 { m_SoundEnum = name, m_AudioClip = AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false) });
+    }
+
+    /// <summary>An item prefab: a dynamic object with the mount T, clickable and with a mount body.</summary>
+    public static GameObject Item<T>(string name, Type model, params object[] fields) where T : Mount
+    {
+        var go = EngineHost.CreatePrefab(name);
+        Add<DynamicObject>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
+        go.AddComponent(model);
+        var click = Obj("Click", go.transform);
+        click.transform.localPosition = new Vector3(0, 0, -0.1f);
+        Add<PhysicsSingleCircle>(click, "m_BodyType", PhysicsBodyType.Click, "m_Root", go, "m_Radius", 0.4f);
+        Add<PhysicsSingleCircle>(Obj("MountBody", go.transform), "m_BodyType", PhysicsBodyType.Mount, "m_Root", go, "m_Radius", 0.4f);
+        var all = new List<object> { "m_Sound", new SoundType(CastleSounds.Null), "m_Emotion", ExpressionType.Neutral_NoSound, "m_Effect", ParticleType.Null };
+        all.AddRange(fields);
+        Add<T>(go, all.ToArray());
+        return go;
+    }
+
+    /// <summary>Creates an item in the world from its prefab, as the object creators do.</summary>
+    public static GameObject Spawn(GameObject prefab, Vector3 position)
+    {
+        var go = ObjectInstanceCreator.StaticCreateObject(prefab, position, Quaternion.identity, 1f);
+        go.transform.SetParent(World, true);
+        return go;
+    }
+
     public static Sprite Art(string name)
     {
         var s = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
@@ -161,10 +218,16 @@ static class CharWorld
     public static GameObject Head(string name = "GirlHead")
     {
         var head = EngineHost.CreatePrefab(name);
-        foreach (var n in new[] { "HatTrigger", "FaceTrigger", "EyesMarkers", "NormalHead", "Hairs" }) Obj(n, head.transform);
+        foreach (var n in new[] { "NormalHead", "Hairs" }) Obj(n, head.transform);
+        Obj("Hat11Marker", head.transform.Find("NormalHead")).transform.localPosition = new Vector3(0, 0.5f, 0);
+        Trigger<HatTrigger>("HatTrigger", head.transform, new Vector3(0, 0.5f, 0), 0.4f);
+        Trigger<CharacterFaceTrigger>("FaceTrigger", head.transform, new Vector3(0, 0.1f, 0), 0.3f);
+        var markers = Obj("EyesMarkers", head.transform);
+        Add<EyesMarker>(Obj("Left", markers.transform), "Name", EyesMarkerType.Left).transform.localPosition = new Vector3(-0.2f, 0.1f, 0);
+        Add<EyesMarker>(Obj("Right", markers.transform), "Name", EyesMarkerType.Right).transform.localPosition = new Vector3(0.2f, 0.1f, 0);
         var mouth = Obj("Mouth", head.transform);
         var anim = Obj("MouthAnimation", mouth.transform).AddComponent<Animation>();
-        foreach (var c in new[] { "Neutral", "Smile", "Laugh", "Mad", "Drink", "Eat" }) anim.AddClip(new AnimationClip(c, 0.5f), c);
+        foreach (var c in new[] { "Neutral", "Smile", "Open", "Laugh", "Wow", "Mad", "Drink", "Eat", "Talk" }) anim.AddClip(new AnimationClip(c, 0.5f) { wrapMode = WrapMode.Loop }, c);
         mouth.SetActive(false);
         var eyes = Obj("Eyes", head.transform);
         Obj("Open", eyes.transform); Obj("Closed", eyes.transform);
@@ -174,9 +237,9 @@ static class CharWorld
 
     /// <summary>A character prefab (the rig CharacterScelet names, its behaviour, decisions, animator and face),
     /// instantiated into the world as ObjectInstanceCreator does.</summary>
-    public static Character Girl(Vector3 position, DataCharacter data = null, bool dwarf = false, string name = "Girl")
+    public static Character Girl(Vector3 position, DataCharacter data = null, bool dwarf = false, string name = "Girl", bool decisions = true)
     {
-        var go = Prefab(data ?? Data(), dwarf, name);
+        var go = Prefab(data ?? Data(), dwarf, name, decisions);
         var c = ObjectInstanceCreator.StaticCreateObject(go, position, Quaternion.identity, 1f);
         c.transform.SetParent(World, true);
         return c.GetComponent<Character>();
@@ -193,11 +256,12 @@ static class CharWorld
         return d;
     }
 
-    public static GameObject Prefab(DataCharacter data, bool dwarf = false, string name = "Girl")
+    public static GameObject Prefab(DataCharacter data, bool dwarf = false, string name = "Girl", bool decisions = true)
     {
         var go = EngineHost.CreatePrefab(name);
         var model = Obj("Model", Obj("Scaler", go.transform).transform);
         var animator = model.AddComponent<Animator>();
+        Obj("TopTransform", model.transform).transform.localPosition = new Vector3(0, 1.5f, 0);
         var body = Obj("Body1", model.transform);
         var spine3 = Obj("Spine3", Obj("Spine2", Obj("Spine1", body.transform).transform).transform);
         Obj("Head 1", spine3.transform);
@@ -206,25 +270,34 @@ static class CharWorld
             "m_ArmR1", "m_ArmR2", "m_ArmRHand" })
             Set(scelet, limb, Obj(limb.Substring(2), body.transform, typeof(SpriteRenderer)).transform);
         scelet.m_Skirt = Obj("Skirt", model.transform).transform;
+        scelet.m_ArmL1_Bone = scelet.m_ArmL1; scelet.m_ArmR1_Bone = scelet.m_ArmR1; scelet.m_LegL1_Bone = scelet.m_LegL1; scelet.m_LegR1_Bone = scelet.m_LegR1;
         scelet.m_Model = model.transform;
+        scelet.m_BodyTrigger = Trigger<CharacterTriggerBody>("BodyTrigger", body.transform, new Vector3(0, 0.8f, 0), 0.6f);
+        scelet.m_RightTrigger = Hand(body.transform, true);
+        scelet.m_LeftTrigger = Hand(body.transform, false);
+        Trigger<CharacterNeckleTrigger>("NeckTrigger", spine3.transform, new Vector3(0, 1.1f, 0), 0.3f);
+        Trigger<CharacterLegTrigger>("LegTrigger", body.transform, new Vector3(0.2f, 0.2f, 0), 0.3f);
+        go.AddComponent<CharacterTriggerAnimationCenter>();
         if (dwarf)
             Add<CharacterDwarf>(go, "m_ParameterObject", data, "m_Scelet", scelet);
         else
             Add<Character>(go, "m_ParameterObject", data);
         Add<DynamicObject>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
         go.AddComponent<CharacterBehaviourModel>();
-        go.AddComponent<CharacterBehaviourDecision>();
+        if (decisions) go.AddComponent<CharacterBehaviourDecision>();
         Add<CharacterAnimator>(go, "m_Animator", animator);
         go.AddComponent<CharacterEmotions>();
         go.AddComponent<CharacterEyes>();
         go.AddComponent<CharacterSound>();
-        go.AddComponent<ObjectDragger>();
+        Add<FlipObjectDragger>(go, "m_Model", model.transform);
         go.AddComponent<ObjectBottom>();
         go.AddComponent<DynamicPosition>();
-        Add<CharacterSnapper>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
+        var snapper = Add<CharacterSnapper>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
+        Add<SnapperHolderKeyframes>(go, "m_Snapper", snapper);
         go.AddComponent<CharacterSelectificator>();
         var click = Obj("Click", go.transform);
         Add<PhysicsSingleCircle>(click, "m_BodyType", PhysicsBodyType.Click, "m_Root", go, "m_Radius", 0.6f);
+        Add<PhysicsSingleCircle>(Obj("SnapperBody", go.transform), "m_BodyType", PhysicsBodyType.Snapper, "m_Root", go, "m_Radius", 0.5f);
         Add<PhysicsSelectionBody>(Obj("Selection", go.transform), "m_BodyType", PhysicsBodyType.Click, "m_Root", go, "m_Radius", 0.6f);
         var sparkles = Obj("Sparkles", go.transform).AddComponent<ParticleSystem>();
         Add<ParticlesSelectificator>(go, "m_Systems", new List<ParticleSystem> { sparkles });
@@ -237,13 +310,19 @@ static class CharWorld
 
 public class CharacterTests
 {
+    static Transform HeadBone(Character c) { return c.transform.Find("Scaler/Model/Body1/Spine1/Spine2/Spine3/Head 1"); }
+
     static CharacterSelection Panel(out Character girl, out Character boy, float width = 1.5f)
     {
-        var girlData = CharWorld.Data(); girlData.m_WidthInGUI = width;
-        var boyData = CharWorld.Data(); boyData.m_WidthInGUI = width;
-        CharWorld.Boot(t => CharWorld.Prepare(CharWorld.Prefab(girlData, false, "Girl"), CharWorld.Prefab(boyData, false, "Boy")));
+        CharWorld.Boot(t =>
+        {
+            var girlData = CharWorld.Data(); girlData.m_WidthInGUI = width;
+            var boyData = CharWorld.Data(); boyData.m_WidthInGUI = width;
+            CharWorld.Prepare(CharWorld.Prefab(girlData, false, "Girl"), CharWorld.Prefab(boyData, false, "Boy"));
+        });
         EngineHost.Step();
         var sel = CharacterSelection.Instance;
+        CharWorld.NoErrors();
         girl = (Character)sel.GetCharacters()[0];
         boy = (Character)sel.GetCharacters()[1];
         return sel;
@@ -291,7 +370,7 @@ public class CharacterTests
         EngineHost.Run(5.5f);
         Assert.False(sel.IsOpened());
         Assert.False(sel.gameObject.activeSelf);
-        Assert.Empty(CharWorld.Errors);
+        CharWorld.NoErrors();
     }
 
     [Fact]
@@ -300,11 +379,12 @@ public class CharacterTests
         var sel = Panel(out var girl, out var boy, 12f);
         sel.TogglePanel();
         EngineHost.Run(0.5f);
+        // A flick scrolls on with its momentum up to the end of the row (24.8 wide on a 17.8 wide screen).
         sel.WindowDisplace(2f, true);
-        EngineHost.Run(0.5f);
+        EngineHost.Run(1f);
         var saved = (CharacterSelectionMicroSaveData)sel.GetState();
         Assert.Equal(new[] { girl.GetComponent<DynamicObject>().GetId(), boy.GetComponent<DynamicObject>().GetId() }, saved.Characters);
-        Assert.Equal(2f, saved.WindowPosition, 3);
+        Assert.Equal(24.8f - 2 * 5 * 1920 / 1080f, saved.WindowPosition, 3);
 
         // Restored in the opposite order: the panel keeps the saved order, closed, scrolled where it was.
         sel.ResetState();
@@ -314,8 +394,38 @@ public class CharacterTests
         Assert.Equal(new CharacterBase[] { boy, girl }, sel.GetCharacters());
         Assert.False(sel.IsOpened());
         Assert.Equal("Selector", boy.GetComponent<BehaviourModelBase>().GetCurModelType());
-        Assert.Equal(2f, sel.GetWindowPosition(), 3);
-        Assert.Empty(CharWorld.Errors);
+        Assert.Equal(saved.WindowPosition, sel.GetWindowPosition(), 3);
+        CharWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J12_ItemStripPanel_SlidesOpenAndClosesItselfWhenLeftAlone()
+    {
+        Transform panel = null;
+        CharWorld.Boot(t =>
+        {
+            var strip = CharWorld.Obj("Strip", t);
+            panel = CharWorld.Obj("Panel", strip.transform).transform;
+            panel.localPosition = new Vector3(0, -2, 0);
+            CharWorld.Add<UniversalSelectorPanelTween>(CharWorld.Obj("Tween", strip.transform), "m_Panel", panel,
+                "m_ShowPosition", new Vector3(0, 2, 0), "m_HidePosition", new Vector3(0, -2, 0));
+            CharWorld.Add<UniversalSelectorBase>(strip, "m_CloseTime", 2f);
+        });
+        EngineHost.Step();
+        var selector = panel.GetComponentInParent<UniversalSelectorBase>();
+
+        selector.OpenPanel();
+        EngineHost.Run(0.5f);
+        Assert.True(selector.IsOpened());
+        Assert.InRange(panel.localPosition.y, -1.5f, 1.5f);
+        EngineHost.Run(0.6f);
+        Assert.Equal(2f, panel.localPosition.y, 3);
+
+        EngineHost.Run(1f);
+        Assert.False(selector.IsOpened());
+        EngineHost.Run(1.1f);
+        Assert.Equal(-2f, panel.localPosition.y, 3);
+        CharWorld.NoErrors();
     }
 
     [Fact]
@@ -354,6 +464,73 @@ public class CharacterTests
         Assert.Equal(1f, length, 3);
         EngineHost.Run(1.1f);
         Assert.True(mouth.IsPlaying("Neutral"));
-        Assert.Empty(CharWorld.Errors);
+        CharWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J13_CharacterLook_DwarfGetsDwarfArt_UnreplacedLimbsKeepTheirs()
+    {
+        CharWorld.Boot();
+        var dwarf = CharWorld.Girl(new Vector3(-2, 0, 0), null, true, "Dwarf");
+        var plain = CharWorld.Data();
+        plain.m_ReplaceHandsAndFoots = false;
+        var keeper = CharWorld.Girl(new Vector3(2, 0, 0), plain, false, "Keeper");
+        EngineHost.Run(0.1f);
+
+        var s = dwarf.GetComponent<CharacterScelet>();
+        Assert.Equal("DwarfHand", s.m_ArmRHand.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("DwarfFoot", s.m_LegL3.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal(1f, dwarf.GetComponentInChildren<Animator>().GetLayerWeight(3));
+
+        var k = keeper.GetComponent<CharacterScelet>();
+        Assert.Null(k.m_ArmRHand.GetComponent<SpriteRenderer>().sprite);
+        Assert.Equal(Color.white, k.m_LegL1.GetComponent<SpriteRenderer>().color);
+        Assert.NotNull(HeadBone(keeper).Find("Mouth(Clone)"));
+        CharWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J13_Expressions_CooldownBusyDelayedAndSleepingZzz()
+    {
+        CharWorld.Boot();
+        var girl = CharWorld.Girl(Vector3.zero);
+        EngineHost.Step();
+        var face = girl.GetComponent<CharacterEmotions>();
+        var mouth = HeadBone(girl).GetComponentInChildren<Animation>();
+
+        // The same expression may come back only after 10 s; the everyday ones never wait.
+        Assert.True(face.PlayExpression(ExpressionType.Smile) > 0f);
+        EngineHost.Run(2f);
+        Assert.Equal(0f, face.PlayExpression(ExpressionType.Smile));
+        Assert.True(face.PlayExpression(ExpressionType.Open) > 0f);
+        EngineHost.Run(9f);
+        Assert.True(face.PlayExpression(ExpressionType.Smile) > 0f);
+
+        // While an emote decision holds the face, requests are refused.
+        var emote = girl.GetComponent<BehaviourDecisionBase>().Get<EmoteDecisionType>();
+        emote.SetOn(true);
+        EngineHost.Run(2f);
+        Assert.Equal(0f, face.PlayExpression(ExpressionType.Laugh));
+        Assert.True(mouth.IsPlaying("Neutral"));
+        emote.SetOn(false);
+
+        // A delayed expression shows the default face first.
+        face.PlayExpressionDelayed(ExpressionType.Mad, 0.3f);
+        Assert.True(mouth.IsPlaying("Neutral"));
+        EngineHost.Run(0.4f);
+        Assert.True(mouth.IsPlaying("Mad"));
+
+        // Zzz starts hidden, shows when switched on and fades out 3 s after being switched off.
+        var zzz = girl.GetComponentInChildren<CharacterZzz>();
+        var zzzRenderer = zzz.GetComponent<Renderer>();
+        Assert.False(zzzRenderer.enabled);
+        zzz.Enable(true);
+        Assert.True(zzzRenderer.enabled);
+        zzz.Enable(false);
+        EngineHost.Run(2f);
+        Assert.True(zzzRenderer.enabled);
+        EngineHost.Run(1.2f);
+        Assert.False(zzzRenderer.enabled);
+        CharWorld.NoErrors();
     }
 }

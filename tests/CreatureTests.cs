@@ -10,9 +10,10 @@ using static TestWorld;
 /// <summary>Scene pieces shared by the creature and prop tests.</summary>
 internal static class Pieces
 {
-    /// <summary>TestWorld plus the managers the creature scenes hold: dragon registry, particles, play-area marker.</summary>
+    /// <summary>TestWorld plus the managers the creature scenes hold (dragon registry, particles), with a fixed random seed.</summary>
     public static void Build(Action<GameObject> extra = null)
     {
+        UnityEngine.Random.InitState(7);
         TestWorld.Build(root =>
         {
             var t = root.transform;
@@ -58,7 +59,7 @@ internal static class Pieces
         return Enumerable.Range(0, count).Select(i => Obj(name + i, p).transform).ToArray();
     }
 
-    /// <summary>A creature prefab's root: behaviour (fields set before waking), DynamicObject, DynamicPosition, a Click body
+    /// <summary>A creature prefab's root: behaviour (fields set before waking), DynamicObject, DynamicPosition, a Snapper, a Click body
     /// and the Rotator/Model children the leviathan family moves.</summary>
     public static GameObject Creature(string name, Vector3 at, Type behaviour, params object[] fields)
     {
@@ -75,9 +76,19 @@ internal static class Pieces
         for (int i = 0; i + 1 < all.Count; i += 2) Set(b, (string)all[i], all[i + 1]);
         Add<DynamicObject>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
         go.AddComponent<DynamicPosition>();
+        Add<Snapper>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
         Body(go, "Click", PhysicsBodyType.Click, Vector2.one);
         go.SetActive(true);
         return go;
+    }
+
+    public static PhysicsCapsule Capsule(string name, Transform parent, Vector3 a, Vector3 b, float radius, PhysicsBodyType type)
+    {
+        var go = Obj(name, parent);
+        go.transform.position = (a + b) / 2;
+        var ea = Obj("A", go.transform); ea.transform.position = a;
+        var eb = Obj("B", go.transform); eb.transform.position = b;
+        return Add<PhysicsCapsule>(go, "m_BodyType", type, "m_Radius", radius, "m_AObject", ea, "m_BObject", eb);
     }
 
     public static int Shown(Transform[] ts) { return Array.FindIndex(ts, x => x.gameObject.activeSelf); }
@@ -332,6 +343,271 @@ public class CreatureTests
         Assert.Equal("AutoFly", Model(p.Ball));
         EngineHost.Run(30f);
         Assert.True(Vector2.Distance(flyer.transform.position, new Vector2(-8, 6)) < 1f, "the flyer waits in the watchers' zone");
+        Assert.Empty(Errors);
+    }
+
+    // ---------------------------------------------------------------- J24 other creatures
+
+    [Fact]
+    public void J24_ThrownLeviathanCoastsOnItsThrowThenHoversAsAnAutoFlyer()
+    {
+        Pieces.Build();
+        var c = Pieces.Creature("Leviathan", new Vector3(-4, 4, 0), typeof(LeviathanInertionBehaviourModel));
+        EngineHost.Step();
+        Pieces.Throw(new Vector3(-4, 4), new Vector3(0.2f, 0.05f, 0), 8);
+        Assert.IsType<LeviathanInertionGravityPlacementModel>(c.GetComponent<BehaviourModelBase>().GetCurModel());
+        float x0 = c.transform.position.x;
+        EngineHost.Run(5f);
+        Assert.Equal("Idle", Model(c));
+        Assert.True(c.transform.position.x > x0 + 0.5f, "it drifted on along the throw");
+        Assert.True(c.transform.position.y > 3f, "it stays up in the air");
+        Assert.Contains(c.GetComponent<BehaviourModelBase>(), ColorDragonLogic.Instance.GetAutoFlyDragons());
+        var model = c.transform.Find("Rotator/Model");
+        var bob = new HashSet<float>();
+        for (int i = 0; i < 30; i++) { EngineHost.Step(); bob.Add(model.localPosition.y); }
+        Assert.True(bob.Count > 10, "the model bobs while hovering");
+        Assert.Empty(Errors);
+    }
+
+    static GameObject Brom(out SnapperHolder seat)
+    {
+        var seatGo = new GameObject("Seat");
+        seatGo.SetActive(false);
+        var anim = Pieces.Anim(seatGo, "Brom_Passive", "Brom_Active");
+        var ctl = Add<BromAnimController>(seatGo, "m_Anim", anim, "m_AnimPrefix", "Brom");
+        var slot = Obj("Slot", seatGo.transform);
+        var data = ScriptableObject.CreateInstance<DataSnapperHolderAnimation>();
+        data.m_SnapNames.Add("Girl");
+        data.m_StateName = new[] { "BromRide" };
+        seat = Add<BromSnapperHolder>(seatGo, "m_SnapTransforms", new List<Transform> { slot.transform }, "m_SnapTransformName", "",
+            "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_ParameterObject", data, "m_Model", slot.transform, "m_Rot", slot.transform,
+            "m_SnapParticles", new ParticleSystem[0]);
+        var brom = Pieces.Creature("Brom", new Vector3(0, 1.5f, 0), typeof(BromBehaviourModel), "m_AnimController", ctl, "m_Snapper", seat,
+            "m_FlyAudioType", new SoundType("BromFly"), "m_StartFlyAudioType", new SoundType("BromStart"));
+        seatGo.transform.SetParent(brom.transform, false);
+        seatGo.SetActive(true);
+        return brom;
+    }
+
+    [Fact]
+    public void J24_Brom_RunsOnItsOwnModels_EmptyItFallsToTheGround_WithARiderItTakesOffAndHovers()
+    {
+        Pieces.Build();
+        var brom = Brom(out var seat);
+        EngineHost.Step();
+        var bm = brom.GetComponent<BehaviourModelBase>();
+        TestWorld.Drag(new Vector3(0, 1.5f), new Vector3(3, 6), lift: false);
+        Assert.IsType<BromDragPlacementModel>(bm.GetCurModel());
+        Input.SetTouch(0, Screen(new Vector3(3, 6)), TouchPhase.Ended);
+        EngineHost.Step();
+        Assert.IsType<BromPostDragPlacementModel>(bm.GetCurModel());
+        EngineHost.Run(3f);
+        Assert.IsType<BromIdleGroundPlacementModel>(bm.GetCurModel());
+        Assert.Equal(1f, brom.transform.position.y, 0.6f);
+
+        var rider = ObjectInstanceCreator.StaticCreateObject(CharWorld.Prefab(CharWorld.Data()), new Vector3(3, 1.5f, 0), Quaternion.identity, 1f);
+        rider.transform.SetParent(Dynamic[0], true);
+        EngineHost.Step();
+        Assert.True(seat.CanSnap(rider.GetComponent<Snapper>()));
+        seat.Snap(rider.GetComponent<Snapper>());
+        EngineHost.Run(3f);
+        Assert.IsType<BromWorkingIdlePlacementModel>(bm.GetCurModel());
+        Assert.True(brom.GetComponentInChildren<Animation>().IsPlaying("Brom_Active"));
+        Assert.Equal(-15f, Mathf.DeltaAngle(0, brom.transform.Find("Rotator").localEulerAngles.z), 1f);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void J24_SpiderHangsOnAThreadThatStretchesLess_ClimbsBackAndBobs()
+    {
+        Pieces.Build();
+        var anchor = Obj("Branch", Floors[0]);
+        anchor.transform.position = new Vector3(5, 8, 0);
+        EngineHost.Step();
+        var spider = Pieces.Creature("Spider", new Vector3(5, 8, 0), typeof(SpiderDynamicBehaviourModel), "m_DownDistance", 1f, "m_Interval", 1f);
+        spider.transform.SetParent(anchor.transform, true);
+        EngineHost.Step();
+        TestWorld.Drag(new Vector3(5, 8), new Vector3(5, 2), lift: false);
+        Assert.Equal(4f, spider.transform.position.y, 0.2f);    // 2 free units, then the square root of the other 4
+        Input.SetTouch(0, Screen(new Vector3(5, 2)), TouchPhase.Ended);
+        EngineHost.Step();
+        Assert.Same(anchor.transform, spider.transform.parent);
+        Assert.IsType<SpiderReturnPlacementModel>(spider.GetComponent<BehaviourModelBase>().GetCurModel());
+        EngineHost.Run(1.1f);
+        Assert.IsType<SpiderIdlePlacementModel>(spider.GetComponent<BehaviourModelBase>().GetCurModel());
+        var ys = new List<float>();
+        for (int i = 0; i < 150; i++) { EngineHost.Step(); ys.Add(spider.transform.localPosition.y); }
+        Assert.Equal(-1f, ys.Min(), 0.01f);
+        Assert.Equal(0f, ys.Last(), 0.01f);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void J24_PineBugsFlyInTheirCapsuleWhileOn_AndGoHomeAfterTheDelay_BirdsCircleTheirSpot()
+    {
+        RandomZigZagReturnHub hub = null;
+        GameObject pine = null, spot = null;
+        Pieces.Build(r =>
+        {
+            var h = Obj("Bugs", Floors[0]);
+            h.transform.position = new Vector3(0, 5, 0);
+            for (int i = 0; i < 3; i++)
+            {
+                var bug = Obj("Bug" + i, h.transform);
+                bug.transform.localPosition = new Vector3(i * 0.2f, 0, 0);
+                Add<RandomZigZagEntityWithAnimation>(bug, "m_Speed", 0.05f, "m_InertionV", 0.5f, "m_InertionNormalization", 0.02f,
+                    "m_IterationsChangeTime", 50, "m_AnimationTransform", Obj("Wings", bug.transform).transform);
+            }
+            hub = Add<RandomZigZagReturnHub>(h, "m_PhysicsBody", Pieces.Capsule("Air", h.transform, new Vector3(-3, 6.5f), new Vector3(3, 6.5f), 1.5f, PhysicsBodyType.Undefined),
+                "m_PhysicsBodyLand", Pieces.Capsule("Land", h.transform, new Vector3(0, 5), new Vector3(0.4f, 5), 0.3f, PhysicsBodyType.Undefined),
+                "m_ReturnDelay", 1f, "m_ReturnSpeed", 2f, "m_FliesSound", new SoundType("Flies"));
+            pine = Obj("Pine", Floors[0]);
+            pine.SetActive(false);
+            Add<PandoraPineBugs>(pine, "m_Hub", hub);
+
+            spot = Obj("BirdsSpot", Floors[0]);
+            spot.transform.position = new Vector3(-6, 8, 0);
+            var bird = EngineHost.CreatePrefab("Bird");
+            var dirs = Enumerable.Range(0, 8).Select(i =>
+            {
+                var d = Obj("Dir" + i, bird.transform);
+                Add<BirdSpriteContainer>(d, "m_Sprites", new[] { CharWorld.Art("a"), CharWorld.Art("b") }, "m_Renderer", d.AddComponent<SpriteRenderer>());
+                return d.transform;
+            }).ToArray();
+            Add<BirdEntity>(bird, "m_Transforms", dirs);
+            Add<BirdsSpot>(spot, "m_Count", 2, "m_Prefab", bird);
+        });
+        var bugs = hub.GetComponentsInChildren<RandomZigZagEntityWithAnimation>();
+        EngineHost.Run(0.5f);
+        pine.SetActive(true);
+        EngineHost.Run(3f);
+        var air = hub.GetBody();
+        Assert.Equal("Air", air.name);
+        foreach (var b in bugs)
+        {
+            Assert.True(b.transform.Find("Wings").gameObject.activeSelf);
+            Assert.InRange(b.transform.position.y, 4.9f, 8.1f);   // inside the air capsule
+        }
+        pine.SetActive(false);
+        EngineHost.Run(5f);
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.Equal(new Vector3(i * 0.2f, 0, 0), bugs[i].transform.localPosition);
+            Assert.False(bugs[i].transform.Find("Wings").gameObject.activeSelf);
+        }
+
+        var birds = spot.GetComponentsInChildren<BirdEntity>();
+        Assert.Equal(2, birds.Length);
+        foreach (var b in birds)
+        {
+            Assert.InRange(b.transform.localPosition.magnitude, 0.01f, 2f);
+            Assert.Equal(1, b.GetComponentsInChildren<BirdSpriteContainer>().Length);   // one direction sprite shows
+        }
+        Assert.Empty(Errors);
+    }
+
+    [Theory]
+    [InlineData(60)]
+    [InlineData(120)]
+    public void J24_BabyBed_DragStraightensLandingRocks_ToyMobileSpinFadesAlikeAtAnyFrameRate(int fps)
+    {
+        float dt = 1f / fps;
+        Pieces.Build();
+        var rocker = new GameObject("Rocker");
+        Pieces.Anim(rocker, "Rock");
+        var bed = Pieces.Creature("BabyBed", new Vector3(-5, 1.5f, 0), typeof(BabyBedBehaviourModel), "m_Animation", rocker.GetComponent<Animation>());
+        rocker.transform.SetParent(bed.transform, false);
+        var mobile = Obj("Mobile", Floors[0]);
+        mobile.transform.position = new Vector3(4, 6, 0);
+        var rotor = Obj("Rotor", mobile.transform).transform;
+        Body(mobile, "Click", PhysicsBodyType.Click, new Vector2(6, 1));
+        Add<BabyBedToys>(mobile, "m_Rotator", rotor, "m_Sound", new SoundType("Mobile"));
+        EngineHost.Step(dt);
+        rocker.GetComponent<Animation>().Play();
+        TestWorld.Drag(new Vector3(-5, 1.5f), new Vector3(-2, 5), lift: false);
+        Assert.False(rocker.GetComponent<Animation>().IsPlaying("Rock"));
+        Input.SetTouch(0, Screen(new Vector3(-2, 5)), TouchPhase.Ended);
+        EngineHost.Run(2f);
+        Assert.Equal("IdleGround", Model(bed));
+        Assert.True(rocker.GetComponent<Animation>().IsPlaying("Rock"));
+
+        // A swipe at 12 units/s spins the mobile; half a second after release it still turns fast.
+        var from = new Vector3(2, 6, 0);
+        Input.SetTouch(0, Screen(from), TouchPhase.Began);
+        EngineHost.Step(dt);
+        for (int i = 1; i <= fps / 4; i++) { Input.SetTouch(0, Screen(from + new Vector3(12f * dt * i, 0, 0)), TouchPhase.Moved); EngineHost.Step(dt); }
+        Input.SetTouch(0, Screen(from + new Vector3(3f, 0, 0)), TouchPhase.Ended);
+        EngineHost.Run(0.5f, dt);
+        float turned = 0, last = rotor.localEulerAngles.z;
+        for (int i = 0; i < fps / 2; i++) { EngineHost.Step(dt); turned += Mathf.DeltaAngle(last, rotor.localEulerAngles.z); last = rotor.localEulerAngles.z; }
+        Assert.InRange(turned, 60f, 400f);
+        Assert.Empty(Errors);
+    }
+
+    // ---------------------------------------------------------------- J25 verlet soft bodies and ropes
+
+    /// <summary>A rope prefab: a pinned top atom and four hanging atoms 0.5 apart, each linked to the one above; its default
+    /// state saved with the editor button as the designer does. A handle (press pins the end atom, drag pulls it).</summary>
+    static VerletSystem Rope(Vector3 top, out Transform[] atoms, out GameObject handle, bool standBy = true)
+    {
+        var prefab = EngineHost.CreatePrefab("Rope");
+        prefab.AddComponent<StaticObject>();
+        var sys = Add<VerletSystem>(prefab, "m_Iterations", 6, "m_Gravity", new Vector3(0, -0.004f, 0), "m_UseStandBy", standBy,
+            "m_SlaveSystems", new VerletSystem[0], "m_DefaultGameState", "");
+        var list = new List<Transform>();
+        for (int i = 0; i < 5; i++)
+        {
+            var a = Obj("Atom" + i, prefab.transform);
+            a.transform.localPosition = new Vector3(0, -0.5f * i, 0);
+            Add<VerletAtom>(a, "Stable", i == 0, "TransformPositioning", i == 0, "m_Inertion", 0.98f);
+            if (i > 0) Add<VerletDistanceConstrain>(a, "m_TA", list[i - 1], "m_TB", a.transform);
+            list.Add(a.transform);
+        }
+        sys.SaveDefaultState();
+        var rope = UnityEngine.Object.Instantiate(prefab, top, Quaternion.identity);
+        rope.transform.SetParent(Floors[0], true);
+        atoms = Enumerable.Range(0, 5).Select(i => rope.transform.Find("Atom" + i)).ToArray();
+
+        handle = new GameObject("Handle");
+        handle.SetActive(false);
+        handle.transform.SetParent(Floors[0], false);
+        handle.transform.position = atoms[4].position;
+        var ctl = Add<VerletController>(handle, "m_A", atoms[4].GetComponent<VerletAtom>(), "m_System", rope.GetComponent<VerletSystem>(),
+            "m_Speed", 30f, "m_SatisfyConstrains", true, "m_SecondaryLimitation", false);
+        Add<VerletInteractableObject>(handle, "m_Controller", ctl);
+        Add<VerletDynamicBehaviourModel>(handle, "m_Origin", rope.transform, "m_Distance", 5f, "m_ControllerTransforms", new Transform[0]);
+        Add<DynamicObject>(handle, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
+        Body(handle, "Click", PhysicsBodyType.Click, Vector2.one * 0.6f);
+        handle.SetActive(true);
+        return rope.GetComponent<VerletSystem>();
+    }
+
+    static float MaxLinkError(Transform[] atoms)
+    {
+        return Enumerable.Range(1, atoms.Length - 1).Max(i => Mathf.Abs(Vector2.Distance(atoms[i].position, atoms[i - 1].position) - 0.5f));
+    }
+
+    [Fact]
+    public void J25_GrabbedRopeEndFollowsTheFingerWithLinksKept_ReleasedItSwingsBackHangsAndSleeps()
+    {
+        Pieces.Build();
+        var rope = Rope(new Vector3(0, 8, 0), out var atoms, out var handle);
+        EngineHost.Step();
+        Assert.Equal(new Vector3(0, 6, 0), atoms[4].position);
+
+        TestWorld.Drag(new Vector3(0, 6), new Vector3(1.2f, 6.6f), lift: false);
+        Assert.True(Vector2.Distance(atoms[4].position, new Vector2(1.2f, 6.6f)) < 0.2f, "the end atom is at the finger");
+        Assert.True(MaxLinkError(atoms) < 0.1f, "links keep their length");
+        Assert.Equal(new Vector3(0, 8, 0), atoms[0].position);
+        Input.SetTouch(0, Screen(new Vector3(1.2f, 6.6f)), TouchPhase.Ended);
+        EngineHost.Step();
+        for (int i = 0; i < 60; i++) { EngineHost.Step(); System.IO.File.AppendAllText("/tmp/pj.log", atoms[4].position + " " + atoms[3].position + " " + handle.transform.position + " " + Get<bool>(rope, "m_Update") + "\n"); }
+        Assert.True(atoms[4].position.x < 1.1f, "it swings back");
+        EngineHost.Run(20f);
+        Assert.True(Vector2.Distance(atoms[4].position, new Vector2(0, 6)) < 0.15f, "it hangs under its pin again");
+        var rest = atoms[4].position;
+        EngineHost.Run(1f);
+        Assert.Equal(rest, atoms[4].position);      // asleep: nothing moves any more
         Assert.Empty(Errors);
     }
 }

@@ -14,7 +14,7 @@ static class FlowScene
 {
     public static readonly string[] Worlds = { "Pandora", "Valley" };
     public static readonly List<string> Log = new List<string>();
-    public static GameObject BoxPrefab;
+    public static GameObject BoxPrefab, GiftPrefab;
 
     /// <summary>Fresh engine; the first scene (the SDK overlay, which preloads Main) loads on the first Step.</summary>
     public static string Boot(bool intro = true, string saveVersion = "2", string data = null)
@@ -51,7 +51,7 @@ static class FlowScene
     public static bool InWorld() => StateManager.Instance != null && StateManager.Instance.GetState() is GamePlayState
         && CameraControll.Instance != null && CameraControll.Instance.GetCamera().enabled;
 
-    public static IEnumerable<string> Errors => Log.Where(l => l.StartsWith("Exception") || l.StartsWith("Error"));
+    public static bool NoExceptions => !Log.Any(l => l.StartsWith("Exception"));
 
     // ---- build index 0: the SDK overlay, which plays the intro video and then opens the preloaded Main ----
     static void BuildSdkOverlay()
@@ -76,22 +76,24 @@ static class FlowScene
         Add<App>(app, "PlayMode", true, "Intro", intro, "DynamicObjectsPool", true, "DefaultWorld", "Pandora",
             "AllWorldNames", Worlds.ToList(), "SaveFileVersion", saveVersion, "FrameControl", true);
         var t = app.transform;
-        foreach (var type in new[] { typeof(StateManager), typeof(StartManager), typeof(BackManager), typeof(RegistryManager), typeof(World),
+        // The registry first: it opens its store in Start, and StartManager's Start may already wipe saves through it.
+        foreach (var type in new[] { typeof(RegistryManager), typeof(StateManager), typeof(StartManager), typeof(BackManager), typeof(World),
             typeof(FrameManager), typeof(AdvancedTime), typeof(GuiElementsManager), typeof(GuiDialogsManager), typeof(RecordingManager),
             typeof(InputProcess), typeof(IngameAudio), typeof(AnalyticsManager), typeof(AchievementManager), typeof(OptimizationManager),
             typeof(PrefabsManager) })
             Obj(type.Name, t).AddComponent(type);
         Add<HintsManager>(Obj("HintsManager", t), "m_Interval", 3, "m_MaxCount", 2);
         Add<GlobalPrecacheManager>(Obj("GlobalPrecacheManager", t), "m_Sprites", new Sprite[0], "m_Textures", new Texture[0],
-            "m_Prefabs", new GameObject[0], "m_DynamicObjects", new[] { BoxPrefab });
+            "m_Prefabs", new GameObject[0], "m_DynamicObjects", new[] { BoxPrefab, GiftPrefab });
         Add<SoundManager>(Obj("SoundManager", t), "m_Parameters", ScriptableObject.CreateInstance<DataSoundManager>(),
             "m_AudioShot", Prefab("AudioShot", typeof(AudioSource)));
 
         var gui = Obj("Gui", t, true);
         foreach (var n in new[] { "GrownUpsIcon", "BackPanel", "MapCleanPanel", "Intro", "Map" }) Obj(n, gui.transform, true);
+        var services = Obj("Services", t);
         var guiCam = Add<Camera>(Obj("GuiCamera", t), "orthographic", true, "depth", 10f, "cullingMask", 1 << 5);
         Add<GlobalDestinationManager>(Obj("GlobalDestinationManager", t), "m_EventSystem", Add<EventSystem>(Obj("EventSystem", t)),
-            "m_GuiCamera", guiCam, "m_ObjectPool", Obj("ObjectPool", t), "m_Services", Obj("Services", t).transform, "m_Gui", gui.transform);
+            "m_GuiCamera", guiCam, "m_ObjectPool", Obj("ObjectPool", t), "m_Services", services.transform, "m_Gui", gui.transform);
         Add<GuiPrefabsManager>(Obj("GuiPrefabsManager", t), "m_IntroParent", gui.transform.Find("Intro"), "m_MapParent", gui.transform.Find("Map"),
             "m_IslandParent", Obj("Island", gui.transform, true).transform);
 
@@ -100,6 +102,15 @@ static class FlowScene
         panel.SetActive(false);
         Add<BackWindow>(back, "m_CloseButton", Obj("Close", panel.transform, true, typeof(Button), typeof(BackButton)).GetComponent<Button>(),
             "m_ConfirmButton", Obj("Confirm", panel.transform, true, typeof(Button)).GetComponent<Button>(), "m_Panel", panel);
+
+        // The arithmetic gate in front of the parents' content, beside its camera.
+        var gate = Obj("KidLockRoot", services.transform);
+        Obj("Camera", gate.transform, false, typeof(Camera));
+        var kidLock = Obj("KidLock", gate.transform, true);
+        for (int i = 1; i <= 9; i++) Path(kidLock, "Panel/" + i, typeof(Button));
+        foreach (var p in new[] { "Panel/QuestionText", "Panel/AnswerText" }) Path(kidLock, p, typeof(Text));
+        foreach (var p in new[] { "Panel/BackgroundBack", "Panel/Back" }) Path(kidLock, p, typeof(Button));
+        Add<KidLock>(kidLock, "m_Questions", new[] { "3 x 4" }, "m_Answers", new[] { "12" }, "m_DeniedAnimation", kidLock.AddComponent<Animation>());
 
         var fader = Obj("Fader", t);
         Add<Fader>(fader, "m_Fader", Obj("Cover", fader.transform, false, typeof(MeshRenderer)).transform, "m_InitialyVisible", true, "m_Logo", new GameObject[0]);
@@ -161,7 +172,7 @@ static class FlowScene
         rig.transform.localPosition = new Vector3(0, 40, -30);
         var cam = Add<Camera>(Obj("Camera", rig.transform), "fieldOfView", 65f, "depth", 1f);
         cam.transform.localEulerAngles = new Vector3(57, 0, 0);
-        Add<MapCameraControll>(rig, "m_Camera", cam, "m_MoveSpeed", 1f);
+        Add<MapCameraControll>(rig, "m_Camera", cam, "m_MoveSpeed", 60f);
         Add<MapInputProcess>(Obj("MapInput"));
         var mb = Obj("MapBack");
         Add<MapBack>(mb, "m_Home", Obj("Home", mb.transform, false, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>(),
@@ -198,8 +209,10 @@ static class FlowScene
     static void RegisterPrefabs()
     {
         BoxPrefab = Prefab("Box");
+        Obj("Slot", BoxPrefab.transform);
         BoxPrefab.AddComponent<DynamicObject>();
         BoxPrefab.AddComponent<CompositorObjectcolor>();
+        GiftPrefab = Prefab("Gift", typeof(DynamicObject));
 
         var intro = Prefab("Intro_Prefab", typeof(RectTransform));
         var screen = Obj("Intro", intro.transform, true);
@@ -221,11 +234,12 @@ static class FlowScene
         Add<MapCleanDialog>(clean, "m_Panel", cleanPanel, "m_Animation", cleanPanel.AddComponent<Animation>());
         Resources.Register("LargeDataPrefabs/MapCleanPanel", clean);
 
-        foreach (var n in new[] { "GrownUpsIcon", "BackPanel" }) Resources.Register("LargeDataPrefabs/" + n, Prefab(n, typeof(RectTransform)));
+        Resources.Register("LargeDataPrefabs/GrownUpsIcon", Prefab("GrownUpsIcon", typeof(RectTransform), typeof(GrownUpsIcon)));
+        Resources.Register("LargeDataPrefabs/BackPanel", Prefab("BackPanel", typeof(RectTransform)));
         Resources.Register("LargeDataPrefabs/GrownUps", GrownUpsPrefab());
     }
 
-    // The parents' panel with its arithmetic gate, laid out as GrownUps and KidLock look their parts up.
+    // The parents' panel, laid out as GrownUps looks its parts up.
     static GameObject GrownUpsPrefab()
     {
         var g = Prefab("GrownUps", typeof(RectTransform));
@@ -238,12 +252,6 @@ static class FlowScene
         foreach (var p in new[] { "Settings/ButtonMusicToggle", "Settings/ButtonCameraToggle" }) Path(slide, p, typeof(Button), typeof(Animator));
         foreach (Transform c in slide.transform) c.gameObject.AddComponent<RectTransform>();
         g.AddComponent<GrownUps>();
-
-        var lockRoot = Obj("KidLock", g.transform, true);
-        for (int i = 1; i <= 9; i++) Path(lockRoot, "Panel/" + i, typeof(Button));
-        foreach (var p in new[] { "Panel/QuestionText", "Panel/AnswerText" }) Path(lockRoot, p, typeof(Text));
-        foreach (var p in new[] { "Panel/BackgroundBack", "Panel/Back" }) Path(lockRoot, p, typeof(Button));
-        Add<KidLock>(lockRoot, "m_Questions", new[] { "3 x 4" }, "m_Answers", new[] { "12" }, "m_DeniedAnimation", lockRoot.AddComponent<Animation>());
         return g;
     }
 
@@ -305,33 +313,31 @@ static class FlowScene
         }
         throw new MissingFieldException(target.GetType().Name, name);
     }
-
-    public static T Get<T>(object target, string name)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var field = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (field != null) return (T)field.GetValue(target);
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
-    }
 }
 
 public class FlowTests
 {
-    readonly Xunit.Abstractions.ITestOutputHelper m_Out;
-    public FlowTests(Xunit.Abstractions.ITestOutputHelper o) { m_Out = o; }
-
     static Camera MapCamera => MapCameraControll.Instance.GetCamera();
+    static CameraMoverBase MapMover => MapCameraControll.Instance != null ? MapCameraControll.Instance.GetComponent<CameraMoverBase>() : null;
     static Transform Island(int i) => MapStartComponent.Instance.transform.Find("Island" + i);
 
-    // From the intro to the map, as the player taps play.
-    static void OpenMap()
+    // From the intro to the map, as the player taps play (with the given saves on the phone); the map ends in the drag mover.
+    static string OpenMap(params string[] saves)
     {
-        FlowScene.Boot();
+        string data = FlowScene.Boot();
+        foreach (var key in saves) System.IO.File.WriteAllText(System.IO.Path.Combine(data, "keychain-" + key + ".dat"), "{\"Version\":\"2\"}");
         Assert.True(FlowScene.StepUntil(() => StateManager.Instance != null && StateManager.Instance.GetState() is IntroState && MapStartComponent.Instance != null));
         ExecuteEvents.Click(Intro.Instance.transform.Find("Intro/Play").gameObject);
-        Assert.True(FlowScene.StepUntil(() => MapCameraControll.Instance.GetComponent<CameraMoverBase>() is MapCameraUserDragMover));
+        Assert.True(FlowScene.StepUntil(() => MapMover is MapCameraUserDragMover));
+        return data;
+    }
+
+    // ... then into the first island's level.
+    static void EnterLevel()
+    {
+        OpenMap();
+        FlowScene.Tap(MapCamera, Island(0).Find("Level").position);
+        Assert.True(FlowScene.StepUntil(FlowScene.InWorld));
     }
 
     [Fact]
@@ -340,13 +346,133 @@ public class FlowTests
         OpenMap();
         Assert.IsType<MapStateFromIntro>(StateManager.Instance.GetState());
         FlowScene.Tap(MapCamera, Island(1).position);
-        Assert.IsType<MapCameraIslandZoomInMover>(MapCameraControll.Instance.GetComponent<CameraMoverBase>());
-        FlowScene.StepUntil(() => MapCamera.fieldOfView == 38f);
+        Assert.IsType<MapCameraIslandZoomInMover>(MapMover);
+        Assert.True(FlowScene.StepUntil(() => MapCamera.fieldOfView == 38f));
         FlowScene.Tap(MapCamera, Island(0).Find("Level").position);
-        Assert.True(FlowScene.StepUntil(() => FlowScene.InWorld()));
-        foreach (var l in FlowScene.Log) m_Out.WriteLine(l);
+        Assert.True(FlowScene.StepUntil(FlowScene.InWorld));
         Assert.Equal("Pandora", World.Instance.GetWorld());
         Assert.True(SceneManager.GetSceneByName("Pandora").isLoaded);
         Assert.Equal(1, CameraControll.Instance.GetComponent<CameraFloorer>().GetCurrentFloor());
+        Assert.True(FlowScene.NoExceptions);
+    }
+
+    [Fact]
+    public void J04_LevelButtons_ShowTheLock_OnUnboughtAreas()
+    {
+        OpenMap();
+        SpriteRenderer Open(int i) => Island(i).Find("Level/O").GetComponent<SpriteRenderer>();
+        SpriteRenderer Locked(int i) => Island(i).Find("Level/O/L").GetComponent<SpriteRenderer>();
+        Assert.True(Open(0).enabled && !Locked(0).enabled);
+        Assert.True(!Open(1).enabled && Locked(1).enabled);
+    }
+
+    [Theory]
+    [InlineData(60f, 0f)]
+    [InlineData(0f, 60f)]
+    public void J04_MapDrag_MovesTheCamera_AndGlidesOnAfterRelease(float dx, float dy)
+    {
+        OpenMap();
+        Vector2 p = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        Vector3 start = MapCamera.transform.localPosition;
+        Input.SetTouch(0, p, TouchPhase.Began); EngineHost.Step();
+        for (int i = 1; i <= 5; i++) { Input.SetTouch(0, p + new Vector2(dx, dy) * i / 5f, TouchPhase.Moved); EngineHost.Step(); }
+        Input.SetTouch(0, p + new Vector2(dx, dy), TouchPhase.Ended); EngineHost.Step();
+        Vector3 released = MapCamera.transform.localPosition;
+        EngineHost.Run(0.3f);
+        Vector3 glided = MapCamera.transform.localPosition;
+        Assert.True((released - start).magnitude > 1f);
+        Assert.True((glided - released).magnitude > 0.5f);
+        Assert.True(Vector3.Dot(glided - released, released - start) > 0);
+    }
+
+    [Fact]
+    public void J04_ShipVoyage_SailsToTheTappedIsland_AndLandsInItsWorld()
+    {
+        EnterLevel();
+        ((GamePlayState)StateManager.Instance.GetState()).OnShip();
+        Assert.True(FlowScene.StepUntil(() => StateManager.Instance.GetState() is MapStateShip && MapStartComponent.Instance != null && MapStartComponent.Instance.IsShip()));
+        Assert.True(FlowScene.StepUntil(() => MapMover is MapCameraUserDragMover));
+        Assert.False(SceneManager.GetSceneByName("Pandora").isLoaded);
+        Assert.True(Island(0).Find("Paths").gameObject.activeSelf);
+        FlowScene.Tap(MapCamera, Island(1).position);
+        Assert.IsType<MapCameraFollowShipMover>(MapMover);
+        Assert.True(FlowScene.StepUntil(FlowScene.InWorld));
+        Assert.Equal("Valley", World.Instance.GetWorld());
+        Assert.True(SceneManager.GetSceneByName("Valley").isLoaded && SceneManager.GetSceneByName("Main").isLoaded);
+        Assert.Equal(1, CameraControll.Instance.GetComponent<CameraFloorer>().GetCurrentFloor());
+        Assert.Equal(3f, CameraControll.Instance.GetLocalPosition().x);
+        Assert.True(FlowScene.NoExceptions);
+    }
+
+    [Fact]
+    public void J04_Reload_WaitsForTheTip_ThenWipesEverySave_AndShowsTheCleanDialog()
+    {
+        string data = OpenMap("Save_Pandora", "Save_Valley", "ProjectShare");
+        Assert.True(GuiElementsManager.Instance.GetVisualState("MapReload"));
+        MapLoader.Instance.OnReload();
+        EngineHost.Step();
+        var reload = MapLoader.Instance.reloadPanel.reload.gameObject;
+        ExecuteEvents.Click(reload);
+        Assert.True(new SaveLoadRoutineBase().HasSaves());
+        EngineHost.Run(1.1f);
+        ExecuteEvents.Click(reload);
+        Assert.False(new SaveLoadRoutineBase().HasSaves());
+        Assert.Empty(System.IO.Directory.GetFiles(data, "keychain-*"));
+        Assert.True(MapCleanDialog.Instance.IsDialogOpened());
+        Assert.False(MapLoader.Instance.reloadPanel.gameObject.activeSelf);
+        Assert.False(GuiElementsManager.Instance.GetVisualState("MapReload"));
+    }
+
+    [Fact]
+    public void J05_Escape_OnTheIntro_OpensTheSdkExitDialog()
+    {
+        FlowScene.Boot();
+        Assert.True(FlowScene.StepUntil(() => StateManager.Instance != null && StateManager.Instance.GetState() is IntroState));
+        FlowScene.Back();
+        Assert.Contains(FlowScene.Log, l => l.Contains("[AlvitroSDK] showExitDialog"));
+        Assert.IsType<IntroState>(StateManager.Instance.GetState());
+    }
+
+    [Fact]
+    public void J05_Escape_ClosesGrownUps_OrKidLock_BeforeAskingTheState()
+    {
+        FlowScene.Boot();
+        Assert.True(FlowScene.StepUntil(() => StateManager.Instance != null && StateManager.Instance.GetState() is IntroState));
+        GrownUpsIcon.Instance.OpenGrownUps();
+        EngineHost.Step();
+        Assert.True(KidLock.Instance.IsOpened());
+        FlowScene.Back();
+        Assert.False(KidLock.Instance.IsOpened());
+
+        GrownUpsIcon.Instance.OpenGrownUps();
+        EngineHost.Step();
+        foreach (var d in "12") ExecuteEvents.Click(KidLock.Instance.transform.Find("Panel/" + d).gameObject);
+        Assert.True(GrownUps.Instance.IsOpened() && !KidLock.Instance.IsOpened());
+        FlowScene.Back();
+        Assert.False(GrownUps.Instance.IsOpened());
+        Assert.DoesNotContain(FlowScene.Log, l => l.Contains("showExitDialog"));
+        FlowScene.Back();
+        Assert.Contains(FlowScene.Log, l => l.Contains("showExitDialog"));
+    }
+
+    [Fact]
+    public void J05_Escape_WalksBack_FromTheWorld_ToTheMap_ToTheIntro()
+    {
+        EnterLevel();
+        FlowScene.Back();
+        Assert.True(FlowScene.StepUntil(() => StateManager.Instance.GetState() is MapStateFromGameplay && MapMover is MapCameraUserDragMover));
+        Assert.False(SceneManager.GetSceneByName("Pandora").isLoaded);
+        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "keychain-Save_Pandora.dat")));
+        MapCleanDialog.Instance.ShowDialog(true);
+        FlowScene.Back();
+        Assert.False(MapCleanDialog.Instance.IsDialogOpened());
+        FlowScene.Tap(MapCamera, Island(1).position);
+        FlowScene.StepUntil(() => MapCamera.fieldOfView == 38f);
+        FlowScene.Back();
+        Assert.IsType<MapStateFromGameplay>(StateManager.Instance.GetState());
+        Assert.True(FlowScene.StepUntil(() => MapMover is MapCameraUserDragMover));
+        FlowScene.Back();
+        Assert.IsType<IntroState>(StateManager.Instance.GetState());
+        Assert.True(FlowScene.NoExceptions);
     }
 }

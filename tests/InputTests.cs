@@ -309,7 +309,7 @@ public class InputTests
         Assert.NotEqual("InputDown", TestWorld.Model(back));
         TestWorld.Drag(new Vector3(-4, 3), new Vector3(-4, 4), 4, finger: 1, lift: false);
         Assert.NotEqual("InputDown", TestWorld.Model(lone));                      // behind the block
-        TestWorld.Drag(new Vector3(2, 3), new Vector3(3, 3), 4, finger: 10, lift: false);
+        TestWorld.Drag(new Vector3(2, 3), new Vector3(3, 3), 4, finger: 10);
         Assert.NotEqual("InputDown", TestWorld.Model(back));
 
         InputProcess.Instance.EnableInputs(false);                                 // drops what fingers hold at once
@@ -343,6 +343,122 @@ public class InputTests
         Input.SetTouch(0, TestWorld.Screen(new Vector3(cam.localPosition.x - 7, 5)), TouchPhase.Ended);
         EngineHost.Run(3);
         Assert.Equal(20 - 5 * 1920f / 1080, cam.localPosition.x, 0.05f);           // released: back inside the floor
+        Assert.Empty(TestWorld.Errors);
+    }
+
+    [Fact]
+    public void J08_DropIntoWater_PlaysTheWatersSoundAndSplash_AndBobs()
+    {
+        TestWorld.Build(root =>
+        {
+            var sea = TestWorld.GroundPolygon("Sea", TestWorld.Floors[0], V(15, 0), new[] { V(-5, 0), V(5, 0), V(5, 1.5f), V(-5, 1.5f) });
+            TestWorld.Add<GroundSubLayer>(sea.gameObject, "m_SublayerType", SubLayerType.Ocean, "m_DropSound", new SoundType("Splash"),
+                "m_DropParticle", ParticleType.WaterSplashEffect);
+        });
+        TestWorld.Sound(DropSounds.Drop);
+        TestWorld.Sound("Splash");
+        TestWorld.Effect(ParticleType.WaterSplashEffect);
+        var box = TestWorld.Item("Box", new Vector3(2, 3, 0));
+        TestWorld.Add<ObjectBottom>(box, "m_Width", 1f);
+        EngineHost.Step();
+
+        TestWorld.Drag(new Vector3(2, 3), new Vector3(14, 5));
+        EngineHost.Run(1.5f);
+        Assert.Equal("IdleOcean", TestWorld.Model(box));
+        Assert.True(TestWorld.Plays(box.transform, "Splash"));
+        Assert.False(TestWorld.Plays(box.transform, DropSounds.Drop));
+        Assert.NotNull(TestWorld.Dynamic[0].Find("WaterSplashEffect(Clone)"));
+        var y = box.transform.position.y;
+        EngineHost.Run(0.5f);
+        Assert.NotEqual(y, box.transform.position.y);
+        Assert.Empty(TestWorld.Errors);
+    }
+    [Fact]
+    public void J08_PolygonLimitedVerletController_KeepsThePointAtTheOffsetArea()
+    {
+        TestWorld.Build();
+        var area = TestWorld.Obj("Area", TestWorld.Root.transform);
+        area.transform.position = new Vector3(0, 5);
+        var polygon = area.AddComponent<PolygonCollider2D>();
+        polygon.points = new[] { V(-1, -1), V(1, -1), V(1, 1), V(-1, 1) };
+        polygon.offset = new Vector2(3, 0);                                        // the area is x 2..4, y 4..6
+        var atom = TestWorld.Obj("Atom", TestWorld.Root.transform).AddComponent<VerletAtom>();
+        atom.transform.position = new Vector3(3, 5);
+        var handle = new GameObject("Handle");
+        handle.SetActive(false);
+        handle.transform.position = new Vector3(6, 5);                             // 2 right of the area
+        TestWorld.Add<PolygonLimitedVerletController>(handle, "m_Polygon", polygon, "m_A", atom, "m_Position", true, "m_Speed", 20f);
+        handle.SetActive(true);
+        EngineHost.Run(2);
+        Assert.Equal(4.30f, atom.Position.x, 0.02f);                               // at most m_Lim outside, eased
+        Assert.Equal(5f, atom.Position.y, 0.02f);
+        Assert.Empty(TestWorld.Errors);
+    }
+
+    [Fact]
+    public void J08_RiddenDrill_FallsAndKeepsItsFlippedBottom()
+    {
+        TestWorld.Build();
+        var drill = new GameObject("Drill");
+        drill.SetActive(false);
+        drill.transform.SetParent(TestWorld.Dynamic[0], false);
+        drill.transform.position = new Vector3(0, 4);
+        var model = TestWorld.Obj("Model", drill.transform);
+        var holder = TestWorld.Obj("Seat", drill.transform);
+        var slot = TestWorld.Obj("Slot", holder.transform);
+        var rider = TestWorld.Obj("Rider", slot.transform);
+        rider.AddComponent<ObjectBase>();
+        rider.AddComponent<Snapper>();
+        var data = ScriptableObject.CreateInstance<DataSnapperHolderAnimation>();
+        data.m_StateName = new[] { "Ride" };
+        var seat = TestWorld.Add<SnapperHolder>(holder, "m_SnapTransforms", new List<Transform> { slot.transform }, "m_ParameterObject", data);
+        TestWorld.Add<DrillBehaviourModel>(drill, "m_Displacement", new Vector3(0, 0.5f, 0), "m_Snapper", seat, "m_ModelTransform", model.transform,
+            "m_Particles", TestWorld.Obj("Particles", drill.transform).AddComponent<ParticleSystem>());
+        TestWorld.Add<DynamicObject>(drill, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
+        drill.AddComponent<DynamicPosition>();
+        var bottom = TestWorld.Add<ObjectBottom>(drill, "m_Center", new Vector3(0.3f, 0, 0), "m_Width", 1f);
+        var flip = TestWorld.Add<FlipObjectDragger>(drill, "m_Model", model.transform);
+        drill.SetActive(true);
+        EngineHost.Step();
+        flip.SetFlip(true);
+        Assert.Equal(-0.3f, bottom.GetOffset(ObjectBottomType.Ground).x, 0.001f);
+
+        drill.GetComponent<BehaviourModelBase>().CreatePlacementModel("PostDrag");
+        EngineHost.Run(1.5f);
+        Assert.Equal("DrillIdle", TestWorld.Model(drill));
+        Assert.Equal(1.5f, drill.transform.position.y, 0.05f);                     // the ground at 1 plus the displacement
+        Assert.Equal(-0.3f, bottom.GetOffset(ObjectBottomType.Ground).x, 0.001f);
+        Assert.Empty(TestWorld.Errors);
+    }
+
+    /// <summary>Floor 0's ground ends at x 10, water (GroundOffshore) lies beyond; a pillar x 3..5, y 1..3 stands on the
+    /// ground (its collider's transform at (4,1)) and hands what lands on it to a shelf.</summary>
+    [Theory]
+    [InlineData(4.8f, 6f, 1f, 4.5f, 3f, "Shelf")]     // on the pillar top, pushed in so the bottom fits
+    [InlineData(4.8f, 6f, 3f, 4f, 3f, "Shelf")]       // wider than the top: centred on it
+    [InlineData(4f, 2f, 1f, 4f, 2f, "Shelf")]         // starts inside the pillar: stays where it is
+    [InlineData(8f, 6f, 1f, 8f, 1f, "Dynamic0")]      // plain ground
+    [InlineData(-30f, 6f, 1f, -19.5f, 1f, "Dynamic0")] // beyond the floor: clamped into it first
+    [InlineData(15f, 6f, 1f, 9.5f, 0.5f, "Dynamic0")] // over water: the nearest ground beside it
+    public void J08_GravityFallPosition_OverPolygonGround(float x, float y, float width, float toX, float toY, string parent)
+    {
+        TestWorld.Build(root =>
+        {
+            TestWorld.Floors[0].Find("Ground0").GetComponent<PolygonCollider2D>().points = new[] { V(-20, 0), V(10, 0), V(10, 1), V(-20, 1) };
+            var water = TestWorld.GroundPolygon("Water", TestWorld.Floors[0], V(15, 0), new[] { V(-5, -5), V(5, -5), V(5, 0.5f), V(-5, 0.5f) }, TestWorld.Offshore);
+            water.gameObject.AddComponent<GravityOffshore>().m_Up = false;
+            var pillar = TestWorld.GroundPolygon("Pillar", TestWorld.Floors[0], V(4, 1), new[] { V(-1, 0), V(1, 0), V(1, 2), V(-1, 2) });
+            pillar.gameObject.AddComponent<GravityParentRedirect>().m_RedirectTransform = TestWorld.Obj("Shelf", pillar.transform).transform;
+        });
+        var item = TestWorld.Item("Item", new Vector3(x, y, 0));
+        TestWorld.Add<ObjectBottom>(item, "m_Width", width);
+        var model = new StandardIdlePlacementModel();
+        model.SetParent(item.GetComponent<BehaviourModelBase>());
+
+        var fall = GravityManager.Instance.GetGravityFallPosition(model, item.GetComponent<DynamicObject>().GetMask());
+        Assert.Equal(toX, fall.Position.x, 0.01f);
+        Assert.Equal(toY, fall.Position.y, 0.01f);
+        Assert.Equal(parent, fall.Parent.name);
         Assert.Empty(TestWorld.Errors);
     }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 using static SoundTests;
@@ -10,28 +11,26 @@ using static SoundTests;
 public class LockTests
 {
     readonly List<string> m_Log = new List<string>();
+    GameObject m_Cover;
 
     /// <summary>The services scene: app settings, GUI, state, sounds, analytics, locks, ads and the ad glue.</summary>
     void Services(bool services = false)
     {
         Application.logMessageReceived += (m, s, t) => m_Log.Add(m);
-        // The SDK's account state as its reply leaves it: nothing paid.
-        typeof(ValraDex.AlvitroHelper).GetMethod("OnAccountReply", BindingFlags.NonPublic | BindingFlags.Static)
-            .Invoke(null, new object[] { "{\"premium\":false,\"areas\":[]}" });
+        Account("");                                                  // the SDK's account state: nothing paid
         Scene<App>(a => a.Services = services);
         TestHost.Make<GuiElementsManager>();
         var gui = new GameObject("GuiCamera").AddComponent<Camera>();
         var events = new GameObject("EventSystem").AddComponent<EventSystem>();
-        Scene<GlobalDestinationManager>(g => { g.m_GuiCamera = gui; Set(g, "m_EventSystem", events); });
+        Scene<GlobalDestinationManager>(g => { g.m_GuiCamera = gui; g.m_EventSystem = events; g.m_Gui = new GameObject("Gui").transform; });
         TestHost.Make<StateManager>().SetState(new GameStateBase());
         Sounds();
         TestHost.Make<AnalyticsManager>();
         TestHost.Make<GlobalLocksManager>();
         TestHost.Make<LocksManager>();
         TestHost.Make<AdsInitialize>();
-        var cover = new GameObject("Cover");
-        cover.SetActive(false);
-        Scene<Loader>(l => Set(l, "m_Root", cover));
+        m_Cover = Inactive("Cover");
+        Scene<Loader>(l => Set(l, "m_Root", m_Cover));
         KidLockPanel();
         Scene<JalreTroControl>(c =>
         {
@@ -43,6 +42,10 @@ public class LockTests
             c.NetworkErrorGo = Inactive("NetworkError");
         });
     }
+
+    /// <summary>The SDK's account reply; only a test makes an area paid.</summary>
+    static void Account(string paidAreas) => typeof(ValraDex.AlvitroHelper).GetMethod("OnAccountReply", BindingFlags.NonPublic | BindingFlags.Static)
+        .Invoke(null, new object[] { "{\"premium\":false,\"areas\":[" + paidAreas + "]}" });
 
     static GameObject Inactive(string name) { var g = new GameObject(name); g.SetActive(false); return g; }
 
@@ -80,7 +83,9 @@ public class LockTests
     static void Press(string key) => KidLock.Instance.transform.Find("Panel/" + key).GetComponent<Button>().onClick.Invoke();
 
     /// <summary>An area lock as the floor holds it: the loader, its lock prefab (inactive until shown) and the SDK lock controller.</summary>
-    static LockLoader Area(string key, params string[] others)
+    static LockLoader Area(string key, params string[] others) => Area(key, null, others);
+
+    static LockLoader Area(string key, LockTime time, params string[] others)
     {
         var prefab = EngineHost.CreatePrefab("FloorLock");
         prefab.SetActive(false);
@@ -99,16 +104,19 @@ public class LockTests
         Set(l, "m_NormalObjects", new[] { normal });
         Set(l, "m_NoPurchaseObject", noBuy);
 
-        var sdkLock = new GameObject("AlvitroLock");
+        var sdkLock = new GameObject("AlvitroLocks");
+        Child(sdkLock.transform, "AlvitroLock");
         var floor = new GameObject("Floor_" + key);
         floor.SetActive(false);
         var ctrl = floor.AddComponent<AlvitroFloorLockController>();
         ctrl.floorLocks = new[] { sdkLock };
+        ctrl.alvitroIAPAreaID = new Dictionary<string, string> { ["unlock_all_floors"] = "E", ["mountain_island"] = "F", ["forest_island"] = "G", ["dragon_creator"] = "D" }[key];
         var loader = floor.AddComponent<LockLoader>();
         loader.alvitroFloorLockController = ctrl;
         Set(loader, "m_MainKey", key);
         Set(loader, "m_OtherKeys", new List<string>(others));
         Set(loader, "m_PrefabNoAds", prefab);
+        Set(loader, "m_LockTime", time);
         floor.SetActive(true);
         return loader;
     }
@@ -142,10 +150,11 @@ public class LockTests
         Assert.False(GlobalLocksManager.Instance.IsTypeUnlocked("mountain_island"));
     }
 
-    static LockTime Countdown()
+    static TextMesh Countdown(out LockTime time)
     {
         var text = new GameObject("Time", typeof(MeshRenderer)).AddComponent<TextMesh>();
-        return Scene<LockTime>(t => Set(t, "m_TextMesh", text));
+        time = Scene<LockTime>(t => Set(t, "m_TextMesh", text));
+        return text;
     }
 
     [Fact]
@@ -155,9 +164,8 @@ public class LockTests
         Services();
         var floors = Area("unlock_all_floors");
         var mountain = Area("mountain_island", "unlock_all_floors");
-        var forest = Area("forest_island");
-        var countdown = Countdown();
-        Set(forest, "m_LockTime", countdown);
+        var countdown = Countdown(out var time);
+        var forest = Area("forest_island", time);
         EngineHost.Run(2.1f);
 
         GlobalLocksManager.Instance.Unlock("unlock_all_floors");     // a purchase's receipt
@@ -168,9 +176,9 @@ public class LockTests
         Assert.True(LockOf(forest).IsLocked());
 
         GlobalLocksManager.Instance.Unlock("forest_island", 90);     // a rewarded ad's 90 s
-        EngineHost.Step();
+        EngineHost.Run(0.1f);
         Assert.False(LockOf(forest).IsLocked());
-        Assert.Equal("01:30", countdown.GetComponentInChildren<TextMesh>(true).text);
+        Assert.Equal("01:30", countdown.text);
         Assert.Contains("\"PersistentLocks\":[\"unlock_all_floors\"]", PlayerPrefs.GetString("LocksJson"));
         Assert.Contains("\"m_TempLocks\":[\"forest_island\"]", PlayerPrefs.GetString("LocksJson"));
 
@@ -179,13 +187,253 @@ public class LockTests
         Services();
         floors = Area("unlock_all_floors");
         forest = Area("forest_island");
+        mountain = Area("mountain_island");
         EngineHost.Run(2.1f);
         Assert.False(LockOf(floors).IsLocked());
         Assert.False(LockOf(forest).IsLocked());
 
         GlobalLocksManager.Instance.Unlock("mountain_island", 0);    // a timed unlock that has run out
-        EngineHost.Step();
+        Assert.False(LockOf(mountain).IsLocked());
+        EngineHost.Run(0.1f);
+        Assert.True(LockOf(mountain).IsLocked());
         Assert.False(GlobalLocksManager.Instance.IsTypeUnlocked("mountain_island"));
         Assert.False(GlobalLocksManager.Instance.IsTypeUnlocked("dragon_creator"));
+    }
+
+    [Fact]
+    public void J28_WatchAds_PassesTheKidLock_AndNoAdUnlocksNothing()
+    {
+        TestHost.Boot();
+        Services();
+        var forest = LockOf(Area("forest_island"));
+        EngineHost.Run(2.1f);
+        var kid = KidLock.Instance;
+        var dialog = forest.transform.Find("Dialog").gameObject;
+
+        forest.OnCommand("WatchAds");
+        Assert.True(kid.IsOpened());
+        Assert.False(dialog.activeSelf);
+        Press("1"); Press("3");                                       // wrong: cleared, denied
+        Assert.True(kid.GetComponent<Animation>().isPlaying);
+        Assert.Equal("", kid.transform.Find("Panel/AnswerText").GetComponent<Text>().text);
+        Press("1"); Press("2");
+        Assert.False(kid.IsOpened());
+        EngineHost.Run(6f);                                           // every provider answers: no ad
+        Assert.Contains(m_Log, m => m.Contains("ADS_1_RequestFail_SuperAwesome"));
+        Assert.Contains(m_Log, m => m.Contains("ADS_1_RequestFail_CrossPromo"));
+        Assert.DoesNotContain(m_Log, m => m.Contains("_Show_"));
+        Assert.True(forest.IsLocked());
+        Assert.True(dialog.activeSelf);
+        Assert.False(m_Cover.activeSelf);
+        Assert.False(GlobalLocksManager.Instance.GetBusy());
+
+        forest.OnCommand("WatchAds");                                 // the grown-up backs out
+        Assert.True(kid.IsOpened());
+        Press("Back");
+        Assert.False(kid.IsOpened());
+        Assert.True(forest.IsLocked() && dialog.activeSelf);
+        Assert.False(GlobalLocksManager.Instance.GetBusy());
+    }
+
+    [Fact]
+    public void J28_RewardAfterBuyLocal_HidesOnlyTheLockThatAskedForIt()
+    {
+        TestHost.Boot();
+        Services();
+        var mountain = LockOf(Area("mountain_island"));
+        var forest = LockOf(Area("forest_island"));
+        EngineHost.Run(2.1f);
+
+        forest.OnCommand("BuyLocal");
+        JalreTro.AlvitroRewardAd.OnAuRewardVideoAdListenerProxy.rewardVideoCallback();   // a reward, as only a test can give
+        EngineHost.Step();
+        Assert.False(forest.gameObject.activeSelf);
+        Assert.True(mountain.gameObject.activeSelf && mountain.IsLocked());
+    }
+
+    /// <summary>A store that has been paid: test code only. Its products hold receipts.</summary>
+    class PaidProduct : Product
+    {
+        readonly bool m_Paid;
+        public PaidProduct(string id, bool paid) : base(new ProductDefinition(id, ProductType.NonConsumable), new ProductMetadata("1.99", id, "", "EUR", 1.99m)) { m_Paid = paid; }
+        public override string receipt => m_Paid ? "paid:" + definition.id : null;
+    }
+    class PaidPurchase : PurchaseEventArgs { public PaidPurchase(Product p) : base(p) { } }
+    class PaidStore : IStoreController, IExtensionProvider
+    {
+        public ProductCollection products { get; } = new ProductCollection(new Product[] { new PaidProduct("unlock_all_floors", true), new PaidProduct("dragon_creator", false) });
+        public void InitiatePurchase(Product product) { }
+        public void InitiatePurchase(string productId) { }
+        public void ConfirmPendingPurchase(Product product) { }
+        public T GetExtension<T>() where T : IStoreExtension => default(T);
+    }
+
+    static PurchasingManager Purchaser()
+    {
+        GameObject Module<T>() where T : UnityPurchasingModule
+        {
+            var p = EngineHost.CreatePrefab(typeof(T).Name);
+            Set(p.AddComponent<T>(), "m_AllPossibleKeys", new[] { "unlock_all_floors", "dragon_creator" });
+            return p;
+        }
+        return Scene<PurchasingManager>(m => { Set(m, "m_AndroidPurchaser", Module<UnityPurchasingModule>()); Set(m, "m_IosPurchaser", Module<IosPurchasingModule>()); });
+    }
+
+    [Fact]
+    public void J28_Purchases_AnswerUnpaid_AndOnlyAPaidReceiptUnlocks()
+    {
+        TestHost.Boot();
+        Services(services: false);
+        var results = new List<LockEffectType>();
+        var shop = Purchaser();
+        EngineHost.Step();
+        shop.Buy("unlock_all_floors", results.Add);                    // no store without the services
+        Assert.Equal(new[] { LockEffectType.UnlockUnsucc }, results);
+        Assert.Equal("", shop.GetPrice("unlock_all_floors"));
+        Assert.False(shop.IsInitialized());
+
+        TestHost.Boot(RuntimePlatform.IPhonePlayer);
+        Services(services: true);
+        var floors = LockOf(Area("unlock_all_floors"));
+        shop = Purchaser();
+        EngineHost.Run(2.1f);
+        var module = shop.GetModule();
+        Assert.IsType<IosPurchasingModule>(module);
+        Assert.True(shop.IsInitialized());
+        results.Clear();
+        shop.Buy("unlock_all_floors", results.Add);                    // the store declines it a frame later
+        EngineHost.Step();
+        shop.Buy("no_such_product", results.Add);
+        Assert.Equal(new[] { LockEffectType.UnlockUnsucc, LockEffectType.UnlockUnsucc }, results);
+        Assert.True(floors.IsLocked());
+
+        try
+        {
+            var paid = new PaidStore();
+            module.OnInitialized(paid, paid);                           // a store that holds the receipt
+            Assert.False(floors.IsLocked());
+            Assert.Equal("1.99 EUR", shop.GetPrice("unlock_all_floors"));
+            results.Clear();
+            shop.Buy("unlock_all_floors", results.Add);
+            module.ProcessPurchase(new PaidPurchase(paid.products.WithID("unlock_all_floors")));
+            Assert.Equal(new[] { LockEffectType.UnlockSucc }, results);
+        }
+        finally { module.OnInitialized(null, null); }
+    }
+
+    static GameObject Ui(Transform parent, string path, params System.Type[] components)
+    {
+        var t = parent;
+        foreach (var part in path.Split('/'))
+            t = t.Find(part) ?? Child(t, part, typeof(RectTransform)).transform;
+        foreach (var c in components) t.gameObject.AddComponent(c);
+        return t.gameObject;
+    }
+
+    /// <summary>The intro screen that the parents' panel opens over: its music, fader and the SDK overlay.</summary>
+    static Intro IntroScreen()
+    {
+        Scene<ValraDex.AlvitroGlobal>(g =>
+        {
+            g.tag = "alvitro";
+            g.valraDexUIRoot = new GameObject("ValraDexUI", typeof(RectTransform), typeof(Canvas));
+            g._mIntroPlayer = g.gameObject.AddComponent<UnityEngine.Video.VideoPlayer>();
+            g._mVideoRawImage = Ui(g.valraDexUIRoot.transform, "IntroVideo", typeof(RawImage)).GetComponent<RawImage>();
+            g.PurchaseAll = Ui(g.valraDexUIRoot.transform, "PurchaseAll", typeof(Image), typeof(Button));
+        });
+        var cover = new GameObject("Cover");
+        Scene<Fader>(f => { Set(f, "m_Fader", cover.transform); Set(f, "m_Logo", new GameObject[0]); });
+        var canvas = new GameObject("IntroCanvas", typeof(RectTransform)).transform;
+        var intro = Scene<Intro>(i =>
+        {
+            Set(i, "m_PlayButton", new GameObject("Play").AddComponent<Button>());
+            Set(i, "m_Intro", Ui(canvas, "Screen"));
+            Set(i, "m_Animator", new GameObject("IntroAnimator").AddComponent<Animator>());
+            Set(i, "m_IntroAudio", Clip("intro", 30f));
+        }, canvas);
+        intro.Enable(GameStateAnimationValue.StartInAnimation);
+        return intro;
+    }
+
+    static GrownUps ParentsPanel()
+    {
+        var root = new GameObject("GrownUps");
+        root.SetActive(false);
+        Child(root.transform, "Camera", typeof(Camera));
+        var content = "UI/Panel/Scroll View/SlideContent/";
+        Ui(root.transform, "UI/Panel/Back", typeof(Button));
+        foreach (var b in new[] { "Facebook/ButtonFacebook", "Instagram/ButtonInstagram", "Footer/Footer", "Settings/ButtonRestorePurchases" })
+            Ui(root.transform, content + b, typeof(Button));
+        foreach (var b in new[] { "Settings/ButtonMusicToggle", "Settings/ButtonCameraToggle" })
+            Ui(root.transform, content + b, typeof(Button), typeof(Animator));
+        var panel = root.AddComponent<GrownUps>();
+        root.SetActive(true);
+        return panel;
+    }
+
+    static void Click(GrownUps g, string path) => g.transform.Find("UI/Panel/" + path).GetComponent<Button>().onClick.Invoke();
+
+    [Fact]
+    public void J28_ParentsPanel_OpensAfterTheKidLock_TogglesSettings_AndCloses()
+    {
+        TestHost.Boot();
+        Services();
+        TestHost.Make<AdvancedTime>();
+        TestHost.Make<RecordingManager>();
+        var intro = IntroScreen();
+        var panel = ParentsPanel();
+        var icon = TestHost.Make<GrownUpsIcon>();
+        EngineHost.Step();
+        var slide = panel.transform.Find("UI/Panel").gameObject;
+        const string settings = "Scroll View/SlideContent/Settings/";
+
+        icon.OpenGrownUps();
+        Assert.True(KidLock.Instance.IsOpened());
+        Assert.False(panel.IsOpened());
+        Press("1"); Press("2");
+        Assert.True(panel.IsOpened() && slide.activeSelf);
+        Assert.False(GuiElementsManager.Instance.GetVisualState("Dock"));      // the state's GUI hides
+        EngineHost.Run(3.5f);
+        Assert.Equal(Vector3.zero, slide.transform.localPosition);
+        Assert.False(intro.transform.parent.Find("Screen").gameObject.activeSelf);
+        Assert.Contains(m_Log, m => m.Contains("Grown_ups_reading_opened"));
+
+        Click(panel, settings + "ButtonMusicToggle");
+        Click(panel, settings + "ButtonCameraToggle");
+        Click(panel, "Scroll View/SlideContent/Footer/Footer");
+        Assert.False(SoundManager.Instance.IsMusicEnabled());
+        Assert.False(RecordingManager.Instance.IsCapturingEnabled());
+        Assert.False(panel.transform.Find("UI/Panel/" + settings + "ButtonMusicToggle").GetComponent<Animator>().GetBool("IsOn"));
+        Assert.Contains("OpenURL: https://www.studio.example", m_Log);
+
+        Click(panel, "Back");
+        Assert.False(panel.IsOpened());
+        Assert.True(intro.transform.parent.Find("Screen").gameObject.activeSelf);
+        EngineHost.Run(3.5f);
+        Assert.False(slide.activeSelf);
+        Assert.True(GuiElementsManager.Instance.GetVisualState("Dock"));
+    }
+
+    [Fact]
+    public void J28_PaidAreaHidesItsLock_AndAllFreeBuildsNone()
+    {
+        TestHost.Boot();
+        Services();
+        try
+        {
+            Account("\"F\"");
+            var mountain = Area("mountain_island");
+            var forest = Area("forest_island");
+            EngineHost.Run(2.1f);
+            Assert.False(LockOf(mountain).gameObject.activeSelf);
+            Assert.Equal(0f, LockOf(mountain).GetComponentInChildren<PhysicsCapsule>(true).GetRadius());
+            Assert.False(mountain.alvitroFloorLockController.floorLocks[0].transform.GetChild(0).gameObject.activeSelf);
+            Assert.True(LockOf(forest).gameObject.activeSelf && LockOf(forest).IsLocked());
+            Assert.True(forest.alvitroFloorLockController.floorLocks[0].transform.GetChild(0).gameObject.activeSelf);
+        }
+        finally { Account(""); }
+
+        App.Instance.AllFree = true;
+        Assert.Null(LockOf(Area("dragon_creator")));
     }
 }

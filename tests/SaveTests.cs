@@ -1,47 +1,129 @@
 // J06: save and restore the world (autosave on pause, focus loss and quit; SinglePlayerRoutine with the shared save,
-// the default world, component states, dated additions, resets).
+// the default world, component states through GetState/ApplyState, dated additions, resets).
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class SaveTests
 {
-    readonly ITestOutputHelper m_Out;
-    public SaveTests(ITestOutputHelper o) { m_Out = o; }
+    static Transform World => GameObject.Find("Pandora").transform;
+    static Transform Floor0 => World.Find("Floor0");
+    static string File(string data, string key) => Path.Combine(data, "keychain-" + key + ".dat");
+    static DynamicObject ById(string id) => RegisterManager.Instance.GetComponent<DynamicObjectsRegistrator>().GetObjectByKey(id);
+    static int Count(string prefab) => RegisterManager.Instance.GetComponent<DynamicObjectsRegistrator>().GetObjects().Keys.Count(k => RegistratorNamesAndIds.TruncateId(k) == prefab);
 
-    static Transform Floor(int i) => GameObject.Find("Pandora").transform.Find("Floor" + i);
-
-    // A box dropped on a floor, made as the game makes its objects (a deactivated copy with a fresh id), coloured.
-    static DynamicObject Drop(Transform parent, int color)
+    // An object dropped into the world, made as the game makes its objects (a deactivated copy with a fresh id).
+    static DynamicObject Drop(Transform parent, int color = 0, GameObject prefab = null)
     {
-        var go = RegistratorNamesAndIds.InstantiateObject(FlowScene.BoxPrefab, parent);
+        var go = RegistratorNamesAndIds.InstantiateObject(prefab ?? FlowScene.BoxPrefab, parent);
         go.SetActive(true);
-        go.GetComponent<CompositorObjectcolor>().SetColor(color);
+        go.GetComponent<CompositorObjectcolor>()?.SetColor(color);
         return go.GetComponent<DynamicObject>();
     }
 
-    static int Color(DynamicObject o) => o.GetComponent<CompositorObjectcolor>().GetState() is IntMicroSaveData d ? d.ValueI : -99;
+    static int Color(DynamicObject o) => ((IntMicroSaveData)o.GetComponent<CompositorObjectcolor>().GetState()).ValueI;
 
-    [Fact]
-    public void J06_PauseSavesTheWorld_AndTheNextStartRestoresIt()
+    [Theory]
+    [InlineData("pause")]
+    [InlineData("focus")]
+    [InlineData("quit")]
+    public void J06_AutoSave_OnPauseFocusLossOrQuit_AndTheNextStartRestoresTheWorld(string trigger)
     {
         string data = FlowScene.BootIntoWorld();
-        var box = Drop(Floor(1), 3);
+        var box = Drop(Floor0, 3);
         box.transform.localPosition = new Vector3(4, 2, 0);
         string id = box.GetId();
-        EngineHost.Pause(true);
-        foreach (var l in FlowScene.Log) m_Out.WriteLine(l);
-        Assert.True(File.Exists(Path.Combine(data, "keychain-Save_Pandora.dat")));
+        Assert.False(System.IO.File.Exists(File(data, "Save_Pandora")));
+        if (trigger == "pause") EngineHost.Pause(true);
+        else if (trigger == "focus") EngineHost.Focus(false);
+        else EngineHost.Quit();
+        Assert.Contains(id, System.IO.File.ReadAllText(File(data, "Save_Pandora")));
 
-        FlowScene.Log.Clear();
         FlowScene.BootIntoWorld(data);
-        foreach (var l in FlowScene.Log) m_Out.WriteLine(l);
-        var back = RegisterManager.Instance.GetComponent<DynamicObjectsRegistrator>().GetObjectByKey(id);
-        Assert.NotNull(back);
-        Assert.Equal(Floor(1), back.transform.parent);
+        var back = ById(id);
+        Assert.Equal(Floor0, back.transform.parent);
         Assert.Equal(new Vector3(4, 2, 0), back.transform.localPosition);
         Assert.Equal(3, Color(back));
+        Assert.True(System.IO.File.Exists(File(data, "Save_Pandora")));
+    }
+
+    [Fact]
+    public void J06_Load_RebuildsObjects_InTheSavedOrder_AndInsideTheirParents()
+    {
+        string data = FlowScene.BootIntoWorld();
+        var boxes = new[] { Drop(Floor0, 1), Drop(Floor0, 2), Drop(Floor0, 3) };
+        string inner = Drop(boxes[0].transform.Find("Slot"), 4).GetId();
+        var ids = boxes.Select(b => b.GetId()).ToArray();
+        EngineHost.Pause(true);
+
+        FlowScene.BootIntoWorld(data);
+        Assert.Equal(ids, Floor0.Cast<Transform>().Select(t => t.name).ToArray());
+        Assert.Equal(new[] { 1, 2, 3 }, ids.Select(i => Color(ById(i))).ToArray());
+        Assert.Equal(ById(ids[0]).transform.Find("Slot"), ById(inner).transform.parent);
+        Assert.Equal(4, Color(ById(inner)));
+    }
+
+    [Fact]
+    public void J06_SharedObjects_GoToTheSharedSave_NotTheWorldSave_AndComeBack()
+    {
+        string data = FlowScene.BootIntoWorld();
+        string shared = Drop(World.Find("Shared"), 5).GetId(), own = Drop(Floor0, 6).GetId();
+        EngineHost.Pause(true);
+        string share = System.IO.File.ReadAllText(File(data, "ProjectShare")), world = System.IO.File.ReadAllText(File(data, "Save_Pandora"));
+        Assert.Contains(shared, share);
+        Assert.DoesNotContain(own, share);
+        Assert.Contains(own, world);
+        Assert.DoesNotContain(shared, world);
+
+        FlowScene.BootIntoWorld(data);
+        Assert.Equal(World.Find("Shared"), ById(shared).transform.parent);
+        Assert.Equal(5, Color(ById(shared)));
+        Assert.Equal(6, Color(ById(own)));
+    }
+
+    [Theory]
+    [InlineData("Save_Pandora")]
+    [InlineData("ProjectShare")]
+    public void J06_BrokenSave_WipesEverySave_AndTheDefaultWorldLoads(string broken)
+    {
+        string data = FlowScene.BootIntoWorld();
+        Drop(World.Find("Shared"), 5);
+        Drop(Floor0, 6);
+        EngineHost.Pause(true);
+        System.IO.File.WriteAllText(File(data, broken), "{\"DynamicObjects\":[{\"Id\":");
+
+        FlowScene.BootIntoWorld(data);
+        Assert.False(new SaveLoadRoutineBase().HasSaves());
+        Assert.Equal(0, Count("Box"));
+        Assert.Equal(0, CameraControll.Instance.GetComponent<CameraFloorer>().GetCurrentFloor());
+    }
+
+    // The seasonal list: a gift for Pandora in date, a box for Pandora out of date, a box for another world.
+    static void RegisterAdditions()
+    {
+        Resources.Register("Save/Additionals/AdditionalsByDate", new TextAsset("{\"Objects\":[" +
+            "{\"From\":0,\"To\":99991231,\"Save\":\"Gift\",\"Project\":\"Pandora\"}," +
+            "{\"From\":1,\"To\":2,\"Save\":\"Box\",\"Project\":\"Pandora\"}," +
+            "{\"From\":0,\"To\":99991231,\"Save\":\"Box\",\"Project\":\"Valley\"}]}"));
+        foreach (var n in new[] { "Gift", "Box" })
+            Resources.Register("Save/Additionals/" + n, new TextAsset("{\"DynamicObjects\":[{\"Id\":\"" + n + "%1\",\"Path\":\"Pandora/Floor0\"," +
+                "\"Scale\":{\"x\":1,\"y\":1,\"z\":1}}],\"ObjectsStates\":[]}"));
+    }
+
+    [Fact]
+    public void J06_DatedAdditions_ComeInsideTheirDates_IntoTheirWorld_Once()
+    {
+        string data = FlowScene.Boot(false);
+        RegisterAdditions();
+        Assert.True(FlowScene.StepUntil(FlowScene.InWorld));
+        Assert.Equal(1, Count("Gift"));
+        Assert.Equal(0, Count("Box"));
+        EngineHost.Pause(true);
+
+        FlowScene.Boot(false, data: data);
+        RegisterAdditions();
+        Assert.True(FlowScene.StepUntil(FlowScene.InWorld));
+        Assert.Equal(1, Count("Gift"));
     }
 }

@@ -1,8 +1,8 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using Xunit.Abstractions;
 
 public class StartTests
 {
@@ -17,8 +17,22 @@ public class StartTests
         Assert.Equal(Application.version, PlayerPrefs.GetString("ApplicationVersion"));
     }
 
-    readonly ITestOutputHelper m_Out;
-    public StartTests(ITestOutputHelper o) { m_Out = o; }
+    [Theory]
+    [InlineData("", "1", true)]
+    [InlineData("1.0", "1", true)]
+    [InlineData("0.9", "1", false)]
+    [InlineData("0.9", "2", true)]
+    public void J03_NewBuild_WipesSaves_OnlyWhenTheirFormatIsOld(string storedBuild, string saveFormat, bool kept)
+    {
+        string data = FlowScene.Boot();
+        if (storedBuild != "") PlayerPrefs.SetString("ApplicationVersion", storedBuild);
+        foreach (var key in new[] { "Save_Pandora", "ProjectShare" })
+            File.WriteAllText(Path.Combine(data, "keychain-" + key + ".dat"), "{\"Version\":\"" + saveFormat + "\"}");
+        Assert.True(FlowScene.StepUntil(() => StateManager.Instance != null && StateManager.Instance.GetState() is IntroState));
+        Assert.Equal(kept, File.Exists(Path.Combine(data, "keychain-Save_Pandora.dat")));
+        Assert.Equal(kept, File.Exists(Path.Combine(data, "keychain-ProjectShare.dat")));
+        Assert.Equal("1.0", PlayerPrefs.GetString("ApplicationVersion"));
+    }
 
     [Theory]
     [InlineData(true)]
@@ -26,16 +40,20 @@ public class StartTests
     public void J03_App_GoesFromInitialState_ToIntroOrDefaultWorld(bool intro)
     {
         FlowScene.Boot(intro);
-        FlowScene.StepUntil(() => false, 200);
-        foreach (var l in FlowScene.Log) m_Out.WriteLine(l);
         if (intro)
         {
-            Assert.IsType<IntroState>(StateManager.Instance.GetState());
+            Assert.True(FlowScene.StepUntil(() => StateManager.Instance != null && StateManager.Instance.GetState() is IntroState));
+            Assert.True(Intro.Instance.transform.Find("Intro").gameObject.activeSelf);
+            Assert.True(GuiPrefabsManager.Instance.Contains("Map") && GuiPrefabsManager.Instance.Contains("GrownUps"));
+            Assert.True(FlowScene.StepUntil(() => !Fader.Instance.IsOn()));
         }
         else
         {
-            Assert.IsType<GamePlayState>(StateManager.Instance.GetState());
+            Assert.True(FlowScene.StepUntil(FlowScene.InWorld));
             Assert.Equal("Pandora", World.Instance.GetWorld());
+            Assert.True(SceneManager.GetSceneByName("Pandora").isLoaded);
+            Assert.False(GuiPrefabsManager.Instance.Contains("Intro"));
         }
+        Assert.True(FlowScene.NoExceptions);
     }
 }

@@ -75,6 +75,7 @@ public class AdsInitialize : AdvancedMonoBehaviour
     void Awake()
     {
         InstanceStart(ref Instance);
+        m_Data = JsonUtility.FromJson<AdsPriorityData>(m_AdPriority);
     }
 
     private void OnDestroy()
@@ -84,11 +85,21 @@ public class AdsInitialize : AdvancedMonoBehaviour
 
     public static bool CanWatchAds()
     {
-        return false;
+        return Application.internetReachability != NetworkReachability.NotReachable;
     }
 
+    /// <summary>
+    /// NOADS and unknown keys have no service.
+    /// </summary>
     public AdsServicesBase GetServiceByKey(string key)
     {
+        switch (key)
+        {
+            case "SUPERAWESOME": return GetOrCreateService<SuperAwesomeAdsServices>();
+            case "KIDOZ": return GetOrCreateService<KidozAdsServices>();
+            case "IRONSOURCE": return GetOrCreateService<IronSourceAdsServices>();
+            case "CROSSPROMO": return GetOrCreateService<CrossPromoAdsServices>();
+        }
         return null;
     }
 

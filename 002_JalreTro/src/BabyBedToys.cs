@@ -57,16 +57,15 @@ public class BabyBedToys : InteractableObject
         {
             if(m_Dif > m_IdleSpeed)
             {
-                // At 60 fps the factor is 0.975 per frame; at 120 fps the clamp gives 0.4875. The
-                // result never drops below idle speed.
-                m_Dif = m_Dif * 0.975f * Mathf.Clamp(Time.deltaTime * 60f, 0f, 1f);
+                // 0.975 per 1/60 s at any frame rate. The result never drops below idle speed.
+                m_Dif = m_Dif * Mathf.Pow(0.975f, Time.deltaTime * 60f);
                 m_Dif = Mathf.Max(m_Dif, m_IdleSpeed);
             }
             else if(m_Dif < -m_IdleSpeed)
             {
                 // Negative spins decay faster (0.95) and stop at -0.2. Speeds already between -0.2
                 // and 0.2 stay unchanged, so a drag ending at 0 leaves the toy still.
-                m_Dif = m_Dif * 0.95f * Mathf.Clamp(Time.deltaTime * 60f, 0f, 1f);
+                m_Dif = m_Dif * Mathf.Pow(0.95f, Time.deltaTime * 60f);
                 m_Dif = Mathf.Min(m_Dif, -m_IdleSpeed);
             }
             var rotation = m_Rotator.localEulerAngles;

@@ -1,7 +1,7 @@
 /*
  * Snap spot that applies a bath function, water by default, to snapped items. When the wet flag is
- * set it runs the function's snap and release hooks. Every physics step it runs the function on
- * one snapped item.
+ * set it runs the function's snap and release hooks; clearing the flag releases the items still
+ * snapped. Every physics step it runs the function on one snapped item.
  */
 using UnityEngine;
 
@@ -23,6 +23,10 @@ public class BathtubSH : SnapperHolder
         this.m_SetWet = e;
         if (e)
             this.Resnap();
+        else
+            foreach (Snapper s in this.GetSnappedSnappers())
+                if (s != null)
+                    m_Function.Release(s);
     }
 
     public void Resnap()

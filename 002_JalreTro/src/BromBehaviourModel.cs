@@ -16,6 +16,16 @@ public class BromBehaviourModel : LeviathanInertionBehaviourModel
 	[SerializeField] protected SoundType m_FlyAudioType;
 	protected AudioElement m_FlyAudio;
 
+	public BromBehaviourModel()
+	{
+		Add("InputDown", typeof(BromDragPlacementModel));
+		Add("PostDrag", typeof(BromPostDragPlacementModel));
+		Add("Gravity", typeof(BromGravityPlacementModel));
+		Add("Idle", typeof(BromWorkingIdlePlacementModel));
+		Add("IdleGround", typeof(BromIdleGroundPlacementModel));
+		Add("UnMountForced", typeof(BromUnmountForcedPlacementModel));
+	}
+
 	protected override void Init()
 	{
 		base.Init();

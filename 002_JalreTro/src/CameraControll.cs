@@ -59,15 +59,19 @@ public class CameraControll : CameraControllBase
 
 	public void SwitchFloor(int floor, float position, bool instant)
     {
-        alvitroLog.alvitroLevelLog stage = alvitroLog.cacheLogStack.Peek();
         // Reuses the first character of the current stage name and appends the new floor, so a
         // stage named A2 switched to floor 3 becomes A3. A position of int.MaxValue skips ending
-        // and restarting the log stage.
-        string stageName = stage.stage_name.Substring(0, 1) + floor.ToString();
-        if (!stageName.Equals(stage.stage_name) && position != int.MaxValue)
+        // and restarting the log stage; with no stage logged yet (a start without the intro)
+        // there is none to rename.
+        if (alvitroLog.cacheLogStack.Count > 0)
         {
-            alvitroLog.LogStageEnd(true);
-            alvitroLog.LevelLog(stageName.Substring(0, 1) + floor.ToString(), "0", true);
+            alvitroLog.alvitroLevelLog stage = alvitroLog.cacheLogStack.Peek();
+            string stageName = stage.stage_name.Substring(0, 1) + floor.ToString();
+            if (!stageName.Equals(stage.stage_name) && position != int.MaxValue)
+            {
+                alvitroLog.LogStageEnd(true);
+                alvitroLog.LevelLog(stageName.Substring(0, 1) + floor.ToString(), "0", true);
+            }
         }
 
         // ChangeMover replaces whatever mover is attached, so any drag or point movement in

@@ -525,8 +525,8 @@ public class CharacterSelection : InteractableObject
 
     protected void ResetWindowPosition()
     {
-        // Zeroes both the offset and the momentum and snaps without easing.
-        m_LastDisplace = m_WindowPosition = 0f;
+        // Clears the momentum and snaps the panel to the current offset without easing.
+        m_LastDisplace = 0f;
 
         Vector3 pos = m_InitialWindowPosition;
         pos.x = m_InitialWindowPosition.x - m_WindowPosition;
@@ -718,7 +718,7 @@ public class CharacterSelection : InteractableObject
                 m.TweenMainCameraInstant(m_Opened);
             });
 
-            // Snaps the panel to the left end, zeroing the offset just read from the save data.
+            // Snaps the panel to the offset just read from the save data.
             ResetWindowPosition();
 
             this.Run<PhysicsBody>(

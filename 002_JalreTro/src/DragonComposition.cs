@@ -114,14 +114,14 @@ public class DragonComposition : ColorComposition
 	}
 
 	/// <summary>
-	/// Turns physics on moving end off before the base stop, then plays toward the true state,
-	/// which later builds the character. A partial set keeps the visible dome. A full set of six,
-	/// or no real parts at all, gets the physics-only dome.
+	/// Turns physics on moving end off after the base stop (which switches every body off), then
+	/// plays toward the true state, which later builds the character. A partial set keeps the
+	/// visible dome. A full set of six, or no real parts at all, gets the physics-only dome.
 	/// </summary>
 	public override void StopCompositor()
 	{
-		SetPhysicsOnMovingEnd(false);
 		base.StopCompositor();
+		SetPhysicsOnMovingEnd(false);
 		m_Animation.SetSpeed(1f);
 		m_Animation.Play(true);
 		if (ContainsNotTemplateParts() && !ProperNotTemplatePartsCount())

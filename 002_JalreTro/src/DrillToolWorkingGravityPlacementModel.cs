@@ -14,6 +14,8 @@ public class DrillToolWorkingGravityPlacementModel : StandardGravityPlacementMod
         // The current ground offset is saved and restored at the end of Construct, so the negated
         // displacement is in effect only during base.Construct.
         var offset = m_Parent.GetComponent<ObjectBottom>().GetOffset(ObjectBottomType.Ground);
+        // GetOffset mirrors x for a flipped object, so it is mirrored back to the stored centre.
+        m_Parent.Run<FlipObjectDragger>(f => { if (f.GetFlip()) offset.x = -offset.x; });
         var drillParent = (DrillBehaviourModel)m_Parent;
         m_Parent.GetComponent<ObjectBottom>().SetOffset(-drillParent.GetDisplacement());
         base.Construct();

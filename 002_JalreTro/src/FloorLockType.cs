@@ -233,7 +233,7 @@ public class FloorLockType : LockBase
 			AlvitroSingleton<JalreTroControl>.Instance.ShowRewardAdUI();
 		}
 	}
-	private static bool rewardCallbackFlag = false;
+	private bool rewardCallbackFlag = false;
 
 	protected void DoWatch()
 	{

@@ -72,6 +72,9 @@ public class GameStateBase
 
 	protected void StartCalendar()
 	{
-
+		if(CalendarLoader.Instance != null)
+		{
+			CalendarLoader.Instance.LoadCalendar();
+		}
 	}
 }

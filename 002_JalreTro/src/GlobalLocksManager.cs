@@ -139,8 +139,7 @@ public class GlobalLocksManager : AdvancedMonoBehaviour
         {
             foreach(LockBase l in LocksManager.Instance.GetLockTypes())
             {
-                bool unlocked = true;
-                l.Lock(unlocked);
+                l.Lock(!l.GetKeys().Any(IsTypeUnlocked));
             }
         }
 

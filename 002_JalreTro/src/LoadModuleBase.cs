@@ -123,7 +123,8 @@ public class LoadModuleBase: SaveManagerModuleBase
             if (!it.Path.StartsWith("("))
             {
                 LoadDynamicObject(it);
-                data.DynamicObjects.RemoveAt(i);
+                // Steps back so the entry moved into slot i is visited too.
+                data.DynamicObjects.RemoveAt(i--);
             }
         }
     }

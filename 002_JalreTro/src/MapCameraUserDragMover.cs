@@ -80,7 +80,7 @@ public class MapCameraUserDragMover : CameraUserMoverBase
         if (m_InputDown == false && m_DragPower > 0.01f)
         {
             Vector3 pos = GetLocalPosition();
-            float dist = Vector2.Distance(pos, pos - m_Diference);
+            float dist = Vector3.Distance(pos, pos - m_Diference);
             DisplaceCamera(pos - m_Diference, dist * GetComponent<CameraControllBase>().GetMoveSpeed() * Time.deltaTime * m_DragPower);
         }
     }

@@ -37,7 +37,6 @@ public class MapLevelButton : MapClickCollider
 	{
 		bool flag = m_UnlockKeys.Length == 0;
 		flag |= AlvitroHelper.GetInnerIAPPremiumAccount(alvitroAreaID);
-		flag = true;
 		Transform transform = base.transform.Find("O");
 		// When there is no "O" child, the lock display is left untouched.
 		if (transform != null)

@@ -1,6 +1,6 @@
 /*
  * Runs lists of scene object checks: RuntimeFix applies only the dynamic-object name fix, and
- * DoTest runs eight checks in report-only mode.
+ * DoTest runs nine checks in report-only mode.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -43,6 +43,7 @@ public class ObjectValidityTests
 		m_Tests.Add(new CharacterTest());
 		m_Tests.Add(new InteractablesTest());
 		m_Tests.Add(new AudioControllerTest());
+		m_Tests.Add(new AnimationTest());
 		
 		Debug.Log("Validation test ...");
 

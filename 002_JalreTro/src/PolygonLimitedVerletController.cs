@@ -32,9 +32,9 @@ public class PolygonLimitedVerletController: VerletController
     {
         Vector3 orig = p3;
         Vector3 off = (Vector3)m_Polygon.offset;
-        // The polygon offset is subtracted before the point is taken into the collider transform's
-        // local space, where the points and triangles live.
-        p3 = m_Polygon.transform.worldToLocalMatrix.MultiplyPoint3x4(p3 - off);
+        // The point is taken into the collider transform's local space and the polygon offset is
+        // subtracted there, where the points and triangles live.
+        p3 = m_Polygon.transform.worldToLocalMatrix.MultiplyPoint3x4(p3) - off;
         Vector2[] po = m_Polygon.points;
         for (int i = 0; i < m_Triangles.Length; i += 3)
         {
@@ -72,6 +72,6 @@ public class PolygonLimitedVerletController: VerletController
             f2 = Mathf.Pow(f, m_Mul) - 1f;
         }
         pos = pos + v * f2;
-        return m_Polygon.transform.localToWorldMatrix.MultiplyPoint3x4(pos);
+        return m_Polygon.transform.localToWorldMatrix.MultiplyPoint3x4((Vector3)pos + off);
     }
 }

@@ -29,7 +29,7 @@ public class PurchasingManager : AdvancedMonoBehaviour
 			return;
 		}
 
-		m_Object = Instantiate(m_AndroidPurchaser);
+		m_Object = Instantiate(Application.platform == RuntimePlatform.IPhonePlayer ? m_IosPurchaser : m_AndroidPurchaser);
 		if (m_Object != null)
 		{
 			// So that PurchasingManager manages PurchasingServiceObjec destruction
@@ -44,7 +44,7 @@ public class PurchasingManager : AdvancedMonoBehaviour
 
 	public void Buy(string key, UnlockResultDelegate d)
 	{
-		UnityPurchasingModule unity = m_Object.GetComponent<UnityPurchasingModule>();
+		UnityPurchasingModule unity = m_Object != null ? m_Object.GetComponent<UnityPurchasingModule>() : null;
 		if (unity != null)
 		{
 			unity.Buy(key, d);
@@ -60,7 +60,7 @@ public class PurchasingManager : AdvancedMonoBehaviour
 
 	public string GetPrice(string key)
 	{
-		UnityPurchasingModule unity = m_Object.GetComponent<UnityPurchasingModule>();
+		UnityPurchasingModule unity = m_Object != null ? m_Object.GetComponent<UnityPurchasingModule>() : null;
 		if (unity != null)
 		{
 			return unity.GetPrice(key);
@@ -70,7 +70,7 @@ public class PurchasingManager : AdvancedMonoBehaviour
 
 	public bool IsInitialized()
 	{
-		UnityPurchasingModule unity = m_Object.GetComponent<UnityPurchasingModule>();
+		UnityPurchasingModule unity = m_Object != null ? m_Object.GetComponent<UnityPurchasingModule>() : null;
 		return (unity != null) && unity.IsInitialized();
 	}
 }

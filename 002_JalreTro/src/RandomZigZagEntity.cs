@@ -174,8 +174,9 @@ public class RandomZigZagEntity : InteractableObject
                 {
                     // A smoothed point farther than the radius from the core segment is put back
                     // at radius times pow. With the default m_Pow and an excess below one radius,
-                    // the power term is about 0, so the point lands on the capsule surface.
-                    float pow = Mathf.Pow(factor - 1f, m_Pow) + 1f;
+                    // the power term is about 0, so the point lands on the capsule surface; a
+                    // point farther out is left where it is instead of going to infinity.
+                    float pow = Mathf.Min(Mathf.Pow(factor - 1f, m_Pow), factor - 1f) + 1f;
 
                     Vector2 n = m_OPosition - r.Position;
                     n.Normalize();

@@ -4,7 +4,8 @@
  * refreshes them on each fixed step and stops the capture once the elapsed time reaches the
  * serialized maximum. It also stops a capture when the app pauses or loses focus. It owns the last
  * screenshot texture and the preview window object, opening the window from FixedUpdate and
- * destroying it on request.
+ * destroying it on request. The device's ScreenRecorder films; capture is available when it can and,
+ * on Android, from API 21 on. The screenshot is taken when a capture stops.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -44,7 +45,9 @@ public class RecordingManager : AdvancedMonoBehaviour {
     protected void OnDestroy() {
         InstanceStop(ref Instance);
     }
-    public override void Start() {        
+    public override void Start() {
+        m_AvailableFlag = ScreenRecorder.IsAvailable && (Application.platform != RuntimePlatform.Android || GetAndroidVersion() >= 21);
+        Refresh();
     }
     public float GetMaxRecordingTime() {
         return m_MaxRecordingTime;
@@ -59,7 +62,7 @@ public class RecordingManager : AdvancedMonoBehaviour {
         return m_CaptutingFlag;
     }
     public bool IsPreviewAvailable() {
-        return false;
+        return ScreenRecorder.IsRecordingAvailable;
     }
     private void OnEnable()
     {        
@@ -116,6 +119,13 @@ public class RecordingManager : AdvancedMonoBehaviour {
         return Time.time - m_StartRecordingTime;
     }
     public void StartCapture() {
+        if (!m_AvailableFlag || m_CaptutingFlag) {
+            return;
+        }
+        ScreenRecorder.StartRecording();
+        m_CaptutingFlag = true;
+        m_StartRecordingTime = Time.time;
+        Refresh();
     }
     private IEnumerator ScreenShotCapture() {
         // Waiting for the end of the frame lets the rendered frame finish, which
@@ -141,12 +151,37 @@ public class RecordingManager : AdvancedMonoBehaviour {
         return PlayerPrefs.GetInt("CapturingEnabled", 1) == 1;
     }
     public void StopCapture() {
+        if (!m_CaptutingFlag) {
+            return;
+        }
+        ScreenRecorder.StopRecording();
+        m_CaptutingFlag = false;
+        StartCoroutine(ScreenShotCapture());
+        Refresh();
     }
     public void Preview() {
+        if (IsPreviewAvailable()) {
+            ScreenRecorder.Preview();
+        }
     }
+    /// <summary>
+    /// Stores the recording in the gallery and plays the open window's save animation.
+    /// </summary>
     public void Save() {
+        if (!IsPreviewAvailable()) {
+            return;
+        }
+        ScreenRecorder.Save();
+        if (m_PreviewWindowObject != null) {
+            m_PreviewWindowObject.GetComponent<RecordingWindowBase>().PlaySaveAnimation();
+        }
     }
+    /// <summary>
+    /// Drops the finished recording and its screenshot.
+    /// </summary>
     public void Clear() {
+        ScreenRecorder.Discard();
+        DestroyScreenshot();
     }
     public void ClosePreviewWindow() {   
         if (m_PreviewWindowObject != null) {

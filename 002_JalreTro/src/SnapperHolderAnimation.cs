@@ -92,7 +92,7 @@ public class SnapperHolderAnimation : SnapperHolderCharacter
 
         // With m_ForbidEatDrinkEmotions, the drink, eat and emote decision types are switched on
         // here and switched off again in Release.
-        if (m_ForbidEatDrinkEmotions)
+        if (m_ForbidEatDrinkEmotions && db != null)
         {
             db.Get<DrinkDecisionType>()?.SetOn(true);
             db.Get<EatDecisionType>()?.SetOn(true);
@@ -143,7 +143,7 @@ public class SnapperHolderAnimation : SnapperHolderCharacter
         }
         SetSnappedObject(false);
 
-        if (m_ForbidEatDrinkEmotions)
+        if (m_ForbidEatDrinkEmotions && c != null)
         {
             c.Get<DrinkDecisionType>()?.SetOn(false);
             c.Get<EatDecisionType>()?.SetOn(false);

@@ -4,7 +4,8 @@
  * TogglePanel drives opening and closing. SelectorOpening or SelectorClosing registers a key built
  * from this object's hash code with FrameManager. Each UniversalSelectorPanelTween child then
  * tweens, and its callback runs SelectorOpened or SelectorClosed, which unregisters the key.
- * m_Opened flips when the toggle starts, not when the tween ends.
+ * m_Opened flips when the toggle starts, not when the tween ends. An open panel closes itself
+ * after m_CloseTime without a toggle or a scroll.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -105,6 +106,17 @@ public class UniversalSelectorBase : InteractableObject
         if ( m_ActiveView != null )
         {
             m_ActiveView.Process();
+        }
+
+        // An open panel closes itself once m_CloseTime passes without a toggle or a scroll; a
+        // close time of 0 keeps it open.
+        if ( m_Opened && m_CloseTime > 0f )
+        {
+            m_AutoCloseTime -= Time.deltaTime;
+            if ( m_AutoCloseTime <= 0f )
+            {
+                ClosePanel();
+            }
         }
     }
 
@@ -215,9 +227,8 @@ public class UniversalSelectorBase : InteractableObject
             SelectorClosing();
         }
 
-        // The callback runs once per tween child, and with UniversalSelectorPanelTween it runs
-        // before TweenPanel returns. With no tween child it never runs, and the panel key stays
-        // registered.
+        // The callback runs once per tween child, when its tween finishes. With no tween child it
+        // never runs, and the panel key stays registered.
         RunChilds<UniversalSelectorPanelTween>((t) => { t.TweenPanel(open, () => { if ( open ) { SelectorOpened(); } else { SelectorClosed(); } }); });
 
         RefreshTimeToClose();

@@ -19,6 +19,8 @@ namespace UnityEngine
                 down = t.phase == TouchPhase.Began;
                 held = t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled;
             }
+            // A phone has no hovering pointer: nothing to cast while no finger or button is down and nothing is hovered.
+            if (Input.touchCount == 0 && !held && !Input.GetMouseButtonUp(0) && s_Over == null && s_Pressed == null) return;
             GameObject hit = null;
             var cams = Camera.allCameras;
             System.Array.Sort(cams, (a, b) => b.depth.CompareTo(a.depth));

@@ -226,10 +226,17 @@ namespace UnityEngine
     public class MeshRenderer : Renderer
     {
         public Mesh additionalVertexStreams;
+        /// <summary>The mesh's bounds, or a TextMesh's text: one row per line, each character characterSize high and half as wide.</summary>
         internal override Bounds? LocalBounds()
         {
             var f = GetComponent<MeshFilter>();
-            return f != null && f.sharedMesh != null ? f.sharedMesh.bounds : (Bounds?)null;
+            if (f != null && f.sharedMesh != null) return f.sharedMesh.bounds;
+            var t = GetComponent<TextMesh>();
+            if (t == null || string.IsNullOrEmpty(t.text)) return null;
+            string[] lines = t.text.Split('\n');
+            int w = 0;
+            foreach (var l in lines) w = Math.Max(w, l.Length);
+            return new Bounds(Vector3.zero, new Vector3(w * 0.5f * t.characterSize, lines.Length * t.characterSize * t.lineSpacing, 0f));
         }
     }
 

@@ -1,0 +1,277 @@
+// Jobs J33 (gift calendar), J34 (recording button, capture, preview and save windows), J35 (vibration),
+// J36 (auto-destroy cap per floor, optimisation managers, frame rate) and J37 (in-game validity checks).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class HousekeepingTests
+{
+    static readonly List<string> Log = new List<string>();
+    static void OnLog(string m, string s, LogType t) { Log.Add(t + ": " + m); }
+    static void Listen() { Log.Clear(); Application.logMessageReceived -= OnLog; Application.logMessageReceived += OnLog; }
+    static IEnumerable<string> Exceptions => Log.Where(l => l.StartsWith("Exception"));
+
+    static GameObject Obj(string name, Transform parent = null, params Type[] components) => FlowScene.Obj(name, parent, false, components);
+    static T Add<T>(GameObject go, params object[] fields) where T : Component => FlowScene.Add<T>(go, fields);
+    static T Get<T>(object target, string name)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+            if (f != null) return (T)f.GetValue(target);
+        }
+        throw new MissingFieldException(target.GetType().Name, name);
+    }
+    static int Day(int offset) { var d = DateTime.Now.AddDays(offset); return d.Year * 10000 + d.Month * 100 + d.Day; }
+
+    static Animation Clips(Animation a, float length, params string[] names)
+    {
+        foreach (var n in names) a.AddClip(new AnimationClip(n, length), n);
+        a.clip = a.GetClip(names[0]);
+        a.playAutomatically = false;
+        return a;
+    }
+
+    /// <summary>Boots the game (intro or straight into the default world); `setup` gets the data folder to register art
+    /// and write saves in, and `main` and `world` run as the Main and the Pandora scenes load, adding what their scene
+    /// files hold besides FlowScene's objects.</summary>
+    static void Boot(bool intro, Action main = null, Action world = null, Action<string> setup = null)
+    {
+        string dir = FlowScene.Boot(intro);
+        Listen();
+        setup?.Invoke(dir);
+        SceneManager.sceneLoaded += (s, m) =>
+        {
+            if (s.name == "Main") main?.Invoke();
+            if (s.name == "Pandora") world?.Invoke();
+        };
+        Assert.True(FlowScene.StepUntil(() => intro ? StateManager.Instance != null && StateManager.Instance.GetState() is IntroState : FlowScene.InWorld()));
+    }
+
+    // ---------------- J33 gift calendar ----------------
+
+    /// <summary>The Main scene's calendar loader with its box looks, and the Gui slot the calendar goes in.</summary>
+    static void CalendarMain()
+    {
+        var data = ScriptableObject.CreateInstance<CalendarData>();
+        var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+        data.m_BoxPatern = data.m_CoverPaterns = data.m_Expression = new[] { sprite };
+        data.m_MainColor = data.m_SecColor = data.m_RuColor = new[] { Color.blue };
+        Add<CalendarLoader>(Obj("CalendarLoader", GameObject.Find("App").transform), "m_Data", data);
+        FlowScene.Obj("Calendar", GlobalDestinationManager.Instance.m_Gui, true);
+    }
+
+    /// <summary>The calendar art (Resources LargeDataPrefabs/Calendar_Prefab): one box per (mark name, day) going to Pandora.</summary>
+    static void CalendarPrefab(params (string mark, int day)[] boxes)
+    {
+        var root = FlowScene.Prefab("Calendar_Prefab", typeof(RectTransform));
+        var window = FlowScene.Obj("Window", root.transform, true);
+        var animations = new List<CalendarItemAnimation>();
+        foreach (var b in boxes)
+        {
+            var box = Obj(b.mark, window.transform);
+            var anim = Obj("Animated", box.transform);
+            animations.Add(Add<CalendarItemAnimation>(anim, "m_Animation", Clips(anim.AddComponent<Animation>(), 3f, "0", "1", "2", "3")));
+            Add<CalendarItem>(box, "m_MarkName", b.mark, "m_Day", b.day, "m_Project", "Pandora", "m_Floor", 1, "m_Side", 2f,
+                "m_AnimationTransform", anim.transform, "m_UnpackedTransform", Obj("Unpacked", box.transform).transform,
+                "m_Down", Obj("Down", box.transform, typeof(SpriteRenderer)).transform, "m_TopOverdraw", Obj("Top", box.transform, typeof(SpriteRenderer)).transform,
+                "m_Gui", FlowScene.Obj("Gui", box.transform, true, typeof(Image)).transform, "m_DayText", Obj("Day", box.transform).AddComponent<TextMesh>(),
+                "m_Color", Color.green, "m_UnpackedColor", Color.gray, "m_NormalDayColor", Color.white, "m_CurrientDayColor", Color.red);
+        }
+        Add<CalendarItemAnimationHandler>(root, "m_BoxList", animations);
+        Add<Calendar>(root, "m_WindowTransform", window.transform, "m_HiddenPos", new Vector3(0, -2000, 0), "m_VisiblePos", Vector3.zero);
+        Resources.Register("LargeDataPrefabs/Calendar_Prefab", root);
+    }
+
+    static void WriteSave(string dir, string key, params string[] ids)
+    {
+        string objects = string.Join(",", ids.Select(i => "{\"Id\":\"" + i + "\"}"));
+        File.WriteAllText(Path.Combine(dir, "keychain-" + key + ".dat"), "{\"Version\":\"2\",\"DynamicObjects\":[" + objects + "]}");
+    }
+
+    static CalendarItem Box(string mark) => GameObject.FindObjectsOfType<CalendarItem>().Single(i => i.GetMarkName() == mark);
+    static bool Shown(CalendarItem i, string field) => Get<Transform>(i, field).gameObject.activeSelf;
+
+    [Fact]
+    public void J33_Calendar_OpensOnTheIntro_MarksPastTodayAndUnpackedBoxes_AndABoxFadesIntoItsWorld()
+    {
+        Boot(true, CalendarMain, setup: dir =>
+        {
+            CalendarPrefab(("GiftOld", Day(-2)), ("GiftOpened", Day(-1)), ("GiftToday", Day(0)), ("GiftLater", Day(1)));
+            WriteSave(dir, "Save_Valley", "GiftOpened%1600000000_3");
+        });
+        var calendar = GlobalDestinationManager.Instance.m_Gui.Find("Calendar/Calendar_Prefab").GetComponent<Calendar>();
+        Assert.False(calendar.IsDialogOpened());
+        Assert.True(CalendarLoader.Instance.IsOpened() == false && Get<Transform>(calendar, "m_WindowTransform").localPosition.y == -2000);
+
+        CalendarItem opened = Box("GiftOpened"), today = Box("GiftToday"), later = Box("GiftLater"), old = Box("GiftOld");
+        Assert.True(Shown(opened, "m_UnpackedTransform") && !Shown(opened, "m_AnimationTransform") && !Get<Transform>(opened, "m_Gui").GetComponent<Image>().enabled);
+        Assert.Equal(Color.gray, Get<Transform>(opened, "m_Down").GetComponent<SpriteRenderer>().color);
+        foreach (var open in new[] { old, today })
+            Assert.True(!Shown(open, "m_UnpackedTransform") && Shown(open, "m_AnimationTransform") && !Shown(open, "m_TopOverdraw")
+                && Get<Transform>(open, "m_Gui").GetComponent<Image>().enabled);
+        Assert.True(Shown(later, "m_TopOverdraw") && !Get<Transform>(later, "m_Gui").GetComponent<Image>().enabled);
+        Assert.Equal(Color.red, Get<TextMesh>(today, "m_DayText").color);
+        Assert.Equal(Color.white, Get<TextMesh>(old, "m_DayText").color);
+        EngineHost.Run(0.5f);
+        var playing = GameObject.FindObjectsOfType<CalendarItemAnimation>().Where(a => a.IsPlaying()).ToList();
+        Assert.Single(playing);
+        Assert.Contains(playing[0].transform.parent.name, new[] { "GiftOld", "GiftToday" });
+
+        calendar.OnButton();
+        Assert.True(CalendarLoader.Instance.IsOpened());
+        Assert.False(GuiElementsManager.Instance.GetVisualState("Dock"));
+        today.OnClick();
+        Assert.False(calendar.IsDialogOpened());
+        Assert.True(FlowScene.StepUntil(FlowScene.InWorld));
+        Assert.Equal("Pandora", World.Instance.GetWorld());
+        Assert.Equal(1, CameraControll.Instance.GetComponent<CameraFloorer>().GetCurrentFloor());
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
+    public void J33_BoxAnimations_GoOn_WhenABoxIsUnpacked_AndTheListShrinks()
+    {
+        string saves = null;
+        Boot(true, CalendarMain, setup: dir => { saves = dir; CalendarPrefab(("A", Day(-3)), ("B", Day(-2)), ("C", Day(-1))); });
+        var calendar = GameObject.FindObjectOfType<Calendar>();
+        var handler = calendar.GetComponent<CalendarItemAnimationHandler>();
+        Assert.True(FlowScene.StepUntil(() => Get<int>(handler, "m_Index") == 2, 1000));
+        WriteSave(saves, "Save_Valley", "B%1_1");
+        calendar.OnButton();
+        Assert.True(Shown(Box("B"), "m_UnpackedTransform"));
+        EngineHost.Run(8f);
+        Console.WriteLine(string.Join("\n", Log.TakeLast(10)));
+        Assert.Empty(Exceptions);
+        Assert.Contains(GameObject.FindObjectsOfType<CalendarItemAnimation>(), a => a.IsPlaying());
+    }
+
+    [Theory]
+    [InlineData(-5, -1, 0, 5, "Second")]   // overlapping ranges: the last match wins
+    [InlineData(-5, 5, 1, 5, "First")]
+    [InlineData(-5, -1, 1, 5, null)]       // none covers today: nothing is built, a later call tries again
+    public void J33_LoadCalendar_BuildsThePrefabOfTheRangeHoldingToday_OnceUntilDestroyed(int from1, int to1, int from2, int to2, string built)
+    {
+        Boot(true, CalendarMain, setup: dir =>
+        {
+            foreach (var n in new[] { "First", "Second" }) Resources.Register("LargeDataPrefabs/" + n, FlowScene.Prefab(n, typeof(RectTransform)));
+            Resources.Register("Save/Additionals/AdditionalsByDate", new TextAsset("{\"Calendars\":[{\"From\":" + Day(from1) + ",\"To\":" + Day(to1) +
+                ",\"Prefab\":\"First\"},{\"From\":" + Day(from2) + ",\"To\":" + Day(to2) + ",\"Prefab\":\"Second\"}],\"Objects\":[]}"));
+        });
+        var slot = GlobalDestinationManager.Instance.m_Gui.Find("Calendar");
+        Assert.Equal(built == null ? 0 : 1, slot.childCount);
+        CalendarLoader.Instance.LoadCalendar();
+        Assert.Equal(built == null ? 0 : 1, slot.childCount);
+        if (built == null) return;
+        var first = slot.GetChild(0);
+        Assert.Equal(built, first.name);
+        CalendarLoader.Instance.DestroyCalendar();
+        Assert.Equal(0, slot.childCount);
+        CalendarLoader.Instance.LoadCalendar();
+        Assert.Equal(built, slot.GetChild(0).name);
+        Assert.NotSame(first, slot.GetChild(0));
+    }
+
+    // ---------------- J35 vibration ----------------
+
+    static void VibrationScene(bool on)
+    {
+        TestHost.Boot();
+        Listen();
+        Add<App>(Obj("App"), "Vibration", on);
+        Obj("VibrateManager").AddComponent<VibrateManager>();
+    }
+
+    static List<string> Calls => Log.Where(l => l.Contains("[Vibration]")).Select(l => l.Substring(l.IndexOf(']') + 2)).ToList();
+
+    [Fact]
+    public void J35_Entities_KeepTheMotorRunning_UntilTheLastOneGoes()
+    {
+        VibrationScene(true);
+        var shake = Obj("Shake").AddComponent<VibrateEntity>();
+        Assert.Equal(new[] { "Vibrate([1,900,1,900], 2)" }, Calls);
+        var timed = Obj("Timed").AddComponent<TimedVibrateEntity>();
+        timed.SetFrameCount(3);
+        shake.gameObject.SetActive(false);
+        Assert.Equal("Vibrate([1,900,1,900], 2)", Calls.Last());
+        for (int i = 0; i < 3; i++) EngineHost.Step(Time.fixedDeltaTime);
+        Assert.True(timed != null);
+        EngineHost.Step(Time.fixedDeltaTime);
+        Assert.True(timed == null);
+        Assert.Equal(new[] { "Vibrate([1,900,1,900], 2)", "Vibrate([1,900,1,900], 2)", "Vibrate([1,900,1,900], 2)", "Cancel()" }, Calls);
+    }
+
+    [Fact]
+    public void J35_VibrationOff_NeverCallsThePlugin_AndALoopEntityPulses()
+    {
+        VibrationScene(false);
+        Obj("Shake").AddComponent<VibrateEntity>().gameObject.SetActive(false);
+        Obj("Loop").AddComponent<LoopVibrateEntity>();
+        EngineHost.Run(5f);
+        Assert.Empty(Calls);
+
+        VibrationScene(true);
+        Obj("Loop").AddComponent<LoopVibrateEntity>();
+        EngineHost.Run(100 * Time.fixedDeltaTime, Time.fixedDeltaTime);
+        Assert.Equal(new[] { "Vibrate([1,900,1,900], 2)" }, Calls);
+        EngineHost.Step(Time.fixedDeltaTime);
+        Assert.Equal("Cancel()", Calls.Last());
+        EngineHost.Run(100 * Time.fixedDeltaTime, Time.fixedDeltaTime);
+        Assert.Equal(2, Calls.Count);
+        EngineHost.Step(Time.fixedDeltaTime);
+        Assert.Equal(new[] { "Vibrate([1,900,1,900], 2)", "Cancel()", "Vibrate([1,900,1,900], 2)" }, Calls);
+    }
+
+    // ---------------- J37 validity checks ----------------
+
+    [Fact]
+    public void J37_DoTest_ReportsEachBrokenObject_ThroughEveryCheck()
+    {
+        TestHost.Boot();
+        Obj("Loose", null, typeof(InteractableObject));
+        Obj("Music", null, typeof(AudioSource), typeof(AudioController));
+        var holder = Add<SnapperHolder>(Obj("Holder"), "m_SnapTransforms", new List<Transform>());
+        Obj("Wing", null, typeof(Animation));
+        var opti = Obj("Door", null, typeof(Animation));
+        Add<OptiMomentFactorAnimation>(opti);
+        EngineHost.Step();
+        Listen();
+        new ObjectValidityTests().DoTest();
+        var warnings = Log.Where(l => l.StartsWith("Warning")).ToList();
+        Assert.Contains(warnings, w => w.Contains("Interactable object on Loose"));
+        Assert.Contains(warnings, w => w.Contains("Audio controller found Music"));
+        Assert.Contains(warnings, w => w.Contains("Snapper holder dont have parameters name = Holder"));
+        Assert.Contains(warnings, w => w.Contains("Snapper holder dont have snap transforms name = Holder"));
+        Assert.Contains(warnings, w => w.Contains("Animation dont have opti name = Wing"));
+        Assert.DoesNotContain(warnings, w => w.Contains("Animation dont have opti name = Door"));
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
+    public void J37_RuntimeFix_RenamesAccentedAndUnnumberedIds_Only()
+    {
+        TestHost.Boot();
+        Obj("RegisterManager", null, typeof(RegisterManager), typeof(AllObjectsRegistrator), typeof(DynamicObjectsRegistrator), typeof(StaticObjectsRegistrator));
+        DynamicObject Item(string id)
+        {
+            var d = Add<DynamicObject>(Obj(id), "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
+            d.SetId(id);
+            return d;
+        }
+        var accented = Item("Šaldytuvas%1_2");
+        var plain = Item("Box%1_3");
+        var bare = Item("Lamp");
+        EngineHost.Step();
+        Listen();
+        new ObjectValidityTests().RuntimeFix();
+        Assert.Equal("Saldytuvas%1_2", accented.GetId());
+        Assert.Equal("Box%1_3", plain.GetId());
+        Assert.StartsWith("Lamp%", bare.GetId());
+        Assert.Contains(Log, l => l.Contains("Dynamic objects name test. 3 transforms"));
+    }
+}
