@@ -67,6 +67,7 @@ static class Scenes
             "FrameControl", true, "ShowFps", false, "Services", true, "Vibration", true);
         var t = app.transform;
 
+        Add<RegistryManager>(Obj("RegistryManager", t));   // its store must exist before StartManager.Start resets saves
         Add<StateManager>(Obj("StateManager", t));
         Add<StartManager>(Obj("StartManager", t));
         Add<BackManager>(Obj("BackManager", t));
@@ -80,7 +81,6 @@ static class Scenes
         Add<GuiDialogsManager>(Obj("GuiDialogsManager", t));
         Add<RecordingManager>(Obj("RecordingManager", t), "m_MaxRecordingTime", 60f);
         Add<GravityManager>(Obj("GravityManager", t), "m_SelectorEdgeTransform", Obj("SelectorEdge", t).transform);
-        Add<RegistryManager>(Obj("RegistryManager", t));
         Add<World>(Obj("World", t));
         Add<IngameAudio>(Obj("IngameAudio", t));
         Add<AnalyticsManager>(Obj("AnalyticsManager", t));

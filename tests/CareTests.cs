@@ -258,6 +258,13 @@ internal static class CareWorld
         return Add<Snapper>(item.gameObject, "m_ParameterObject", Asset<DataSnapper>());
     }
 
+    /// <summary>Turns a template built in the scene into a prefab asset (never woken), registered under Resources "Prefabs/".</summary>
+    public static GameObject AsPrefab(GameObject template)
+    {
+        Resources.Register("Prefabs/" + template.name, template);
+        return template;
+    }
+
     public static void Tap(Vector3 world)
     {
         Touch(world, TouchPhase.Began);

@@ -187,6 +187,7 @@ static class CharWorld
     {
         var go = EngineHost.CreatePrefab(name);
         Add<DynamicObject>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
+        go.AddComponent<DynamicPosition>();
         go.AddComponent(model);
         var click = Obj("Click", go.transform);
         click.transform.localPosition = new Vector3(0, 0, -0.1f);

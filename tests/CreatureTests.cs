@@ -601,13 +601,53 @@ public class CreatureTests
         Assert.Equal(new Vector3(0, 8, 0), atoms[0].position);
         Input.SetTouch(0, Screen(new Vector3(1.2f, 6.6f)), TouchPhase.Ended);
         EngineHost.Step();
-        for (int i = 0; i < 60; i++) { EngineHost.Step(); System.IO.File.AppendAllText("/tmp/pj.log", atoms[4].position + " " + atoms[3].position + " " + handle.transform.position + " " + Get<bool>(rope, "m_Update") + "\n"); }
-        Assert.True(atoms[4].position.x < 1.1f, "it swings back");
+        EngineHost.Run(1f);
+        Assert.True(atoms[4].position.x < 0.6f, "it swings back");
         EngineHost.Run(20f);
         Assert.True(Vector2.Distance(atoms[4].position, new Vector2(0, 6)) < 0.15f, "it hangs under its pin again");
         var rest = atoms[4].position;
         EngineHost.Run(1f);
         Assert.Equal(rest, atoms[4].position);      // asleep: nothing moves any more
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void J25_ResetRestoresTheSavedPoseAndFreesAPinnedEnd_ShipHookMovesTheRopeEndAndTightensItByDistance()
+    {
+        Pieces.Build();
+        var rope = Rope(new Vector3(0, 8, 0), out var atoms, out var handle, standBy: false);
+        var ship = Obj("ShipHook", Floors[0]); ship.transform.position = new Vector3(0, 8, 0);
+        var platform = Obj("PlatformHook", Floors[0]); platform.transform.position = new Vector3(3, 8, 0);
+        var knot = Obj("Knot", platform.transform);
+        var hook = Add<ShipHook>(Obj("Hook", Floors[0]), "m_System", rope, "m_Target", atoms[0], "m_ShipHook", ship.transform,
+            "m_PlatformHook", platform.transform, "m_PlatformKnot", knot.transform);
+        EngineHost.Step();
+        hook.SetHookOnPlatform(false, true);
+        EngineHost.Run(1f);
+        var links = rope.GetComponentsInChildren<VerletDistanceConstrain>();
+        Assert.All(links, c => Assert.Equal(0.25f, c.m_DistanceMul));     // moored at the ship: a short rope
+        Assert.False(knot.activeSelf);
+
+        hook.SetHookOnPlatform(true, false);
+        EngineHost.Run(0.5f);
+        Assert.False(knot.activeSelf);
+        EngineHost.Run(0.7f);
+        Assert.True(knot.activeSelf);
+        Assert.Equal(new Vector3(3, 8, 0), atoms[0].position);
+        Assert.All(links, c => Assert.Equal(1f, c.m_DistanceMul));
+        EngineHost.Run(5f);
+        Assert.True(Vector2.Distance(atoms[4].position, new Vector2(3, 6)) < 0.2f, "the rope hangs from the platform hook");
+
+        // Pressing the end pins it; a world reset puts every atom back to the saved pose and frees the end.
+        Input.SetTouch(0, Screen(handle.transform.position), TouchPhase.Began);
+        EngineHost.Step();
+        Assert.True(atoms[4].GetComponent<VerletAtom>().Stable);
+        rope.ResetState();
+        handle.GetComponent<VerletInteractableObject>().ResetState();
+        Input.SetTouch(0, Screen(handle.transform.position), TouchPhase.Ended);
+        EngineHost.Step();
+        Assert.False(atoms[4].GetComponent<VerletAtom>().Stable);
+        Assert.True(Vector3.Distance(new Vector3(0, -2, 0), atoms[4].localPosition) < 0.05f, "back in the saved pose");
         Assert.Empty(Errors);
     }
 }

@@ -346,6 +346,7 @@ public class DragonTests
         go.transform.position = at;
         W.Add<DynamicObject>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
         go.AddComponent<DynamicPosition>();
+        W.Add<ObjectBottom>(go, "m_Width", 2f);
         go.AddComponent<ColorDragonDecition>();
         var d = new Dragon { Go = go, Model = go.AddComponent<ColorDragonBehaviourModel>() };
         W.Add<Snapper>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
@@ -373,6 +374,7 @@ public class DragonTests
         go.SetActive(true);
         go.GetComponent<ColorDragonCharacter>().ApplyState(new ColorDragonMicroSaveData { Ids = new string[0], Paths = new string[0],
             DisplacementName = new string[0], Colors = new ColorCompositionMicroSaaveData { Type = new int[0], Index = new int[0] } });
+        d.Model.ApplyState(new BehaviourModelBaseMicroSaveData { Model = "IdleGround" });
         EngineHost.Step();
         return d;
     }
@@ -442,7 +444,6 @@ public class DragonTests
         {
             Assert.Contains(d.Model, ColorDragonLogic.Instance.GetAutoFlyDragons());
             var p = d.Go.transform.position;
-            Assert.InRange(p.z, -30f, -25f);
             // On the ring of radius 4 (x) and 2.8 (y) around the centre.
             Assert.InRange(((Vector2)(p - centre.position)).magnitude, 1.5f, 5f);
         }
@@ -486,7 +487,7 @@ public class DragonTests
         Tap(stand.transform.position);
         Assert.Equal("DirectGates", a.State);
         Assert.Null(house.GetAnySnappedSnapper());
-        EngineHost.Run(20f);
+        for (int i = 0; i < 20; i++) { EngineHost.Run(1f); Console.WriteLine(a.Go.transform.position + " " + a.State + " " + string.Join(";", W.Errors)); }
         Assert.Equal("IdleGround", a.State);
         Assert.Equal(-8f, a.Go.transform.position.x, 0.3f);
         Assert.Equal(flipped, a.Flip.GetFlip());

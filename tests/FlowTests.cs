@@ -17,7 +17,7 @@ static class FlowScene
     public static GameObject BoxPrefab, GiftPrefab;
 
     /// <summary>Fresh engine; the first scene (the SDK overlay, which preloads Main) loads on the first Step.</summary>
-    public static string Boot(bool intro = true, string saveVersion = "2", string data = null)
+    public static string Boot(bool intro = true, string data = null)
     {
         string fresh = TestHost.Boot();
         if (data != null) Application.SetPersistentDataPath(data);
@@ -26,7 +26,7 @@ static class FlowScene
         Application.logMessageReceived += (m, s, t) => Log.Add(t + ": " + m);
         RegisterPrefabs();
         EngineHost.RegisterScene("AlvitroIntro", BuildSdkOverlay, 0);
-        EngineHost.RegisterScene("Main", () => BuildMain(intro, saveVersion), 1);
+        EngineHost.RegisterScene("Main", () => BuildMain(intro), 1);
         foreach (var w in Worlds) { string n = w; EngineHost.RegisterScene(n, () => BuildWorld(n)); }
         EngineHost.RegisterScene("Map", BuildMap);
         SceneManager.LoadScene(0);
@@ -34,9 +34,9 @@ static class FlowScene
     }
 
     /// <summary>Boots and runs until the state is in a loaded world (without intro: the default world).</summary>
-    public static string BootIntoWorld(string data = null, string saveVersion = "2")
+    public static string BootIntoWorld(string data = null)
     {
-        data = Boot(false, saveVersion, data);
+        data = Boot(false, data);
         Assert.True(StepUntil(() => InWorld()));
         return data;
     }
@@ -70,11 +70,11 @@ static class FlowScene
     }
 
     // ---- Main: App and the managers under it ----
-    static void BuildMain(bool intro, string saveVersion)
+    static void BuildMain(bool intro)
     {
         var app = Obj("App");
         Add<App>(app, "PlayMode", true, "Intro", intro, "DynamicObjectsPool", true, "DefaultWorld", "Pandora",
-            "AllWorldNames", Worlds.ToList(), "SaveFileVersion", saveVersion, "FrameControl", true);
+            "AllWorldNames", Worlds.ToList(), "SaveFileVersion", "2", "FrameControl", true);
         var t = app.transform;
         // The registry first: it opens its store in Start, and StartManager's Start may already wipe saves through it.
         foreach (var type in new[] { typeof(RegistryManager), typeof(StateManager), typeof(StartManager), typeof(BackManager), typeof(World),

@@ -134,20 +134,23 @@ public class HousekeepingTests
         Assert.Empty(Exceptions);
     }
 
-    [Fact]
-    public void J33_BoxAnimations_GoOn_WhenABoxIsUnpacked_AndTheListShrinks()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void J33_BoxAnimations_GoOn_WhenABoxIsUnpacked_AndTheListShrinks(bool thePlayingOne)
     {
         string saves = null;
         Boot(true, CalendarMain, setup: dir => { saves = dir; CalendarPrefab(("A", Day(-3)), ("B", Day(-2)), ("C", Day(-1))); });
         var calendar = GameObject.FindObjectOfType<Calendar>();
         var handler = calendar.GetComponent<CalendarItemAnimationHandler>();
         Assert.True(FlowScene.StepUntil(() => Get<int>(handler, "m_Index") == 2, 1000));
-        WriteSave(saves, "Save_Valley", "B%1_1");
+        var playing = Get<CalendarItemAnimation>(handler, "m_CurrentAnimating").transform.parent.name;
+        WriteSave(saves, "Save_Valley", (thePlayingOne ? playing : new[] { "A", "B", "C" }.First(n => n != playing)) + "%1_1");
         calendar.OnButton();
-        Assert.True(Shown(Box("B"), "m_UnpackedTransform"));
-        EngineHost.Run(8f);
-        Console.WriteLine(string.Join("\n", Log.TakeLast(10)));
+        EngineHost.Run(6f);
+
         Assert.Empty(Exceptions);
+        Assert.Equal(2, GameObject.FindObjectsOfType<CalendarItemAnimation>().Length);
         Assert.Contains(GameObject.FindObjectsOfType<CalendarItemAnimation>(), a => a.IsPlaying());
     }
 
@@ -175,6 +178,141 @@ public class HousekeepingTests
         CalendarLoader.Instance.LoadCalendar();
         Assert.Equal(built, slot.GetChild(0).name);
         Assert.NotSame(first, slot.GetChild(0));
+    }
+
+    // ---------------- J34 recording ----------------
+
+    static Camera WorldCam => CameraControll.Instance.GetCamera();
+
+    /// <summary>A world-space push button: the component on `name`, a Click circle below it.</summary>
+    static T PushButton<T>(string name, Transform parent, Vector3 at, float radius = 0.3f) where T : Component
+    {
+        var go = Obj(name, parent);
+        go.transform.localPosition = at;
+        Add<PhysicsButton>(Obj("Body", go.transform), "m_BodyType", PhysicsBodyType.Click, "m_Root", go, "m_Radius", radius);
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>Main's recording manager as its scene sets it (limit, countdown and the two preview windows), and the
+    /// physics buttons registry; the GUI recording button in the Gui when `gui`.</summary>
+    static void RecordingMain(float limit, bool gui = false)
+    {
+        GameObject.Find("App").AddComponent<PhysicsButtons>();
+        var countdown = FlowScene.Prefab("Countdown");
+        Clips(Obj("Parent", countdown.transform).AddComponent<Animation>(), 0.5f, "3-2-1");
+
+        var window = FlowScene.Prefab("RecordingWindow");
+        var shot = PushButton<RecordingPreviewButton>("ScreenShot", window.transform, Vector3.zero, 0.5f).gameObject;
+        shot.AddComponent<MeshFilter>(); shot.AddComponent<MeshRenderer>();
+        var save = PushButton<RecordingSaveButton>("Save", window.transform, Vector3.zero);
+        var saved = Obj("Saved", window.transform, typeof(Animation));
+        saved.SetActive(false);
+        Add<RecordingWindow>(window, "m_ScreenShot", shot, "m_Frame", Add<SpriteRenderer>(Obj("Frame", window.transform), "drawMode", SpriteDrawMode.Sliced, "size", new Vector2(2, 2)),
+            "m_SaveButton", save.transform, "m_CloseButton", PushButton<RecordingCloseButton>("Close", window.transform, Vector3.zero).transform,
+            "m_ObjectsToHideOnAnimation", new[] { save.gameObject }, "m_SaveAnimation", saved.GetComponent<Animation>());
+
+        var windowUI = FlowScene.Prefab("RecordingWindowUI", typeof(RectTransform));
+        var image = Add<Image>(FlowScene.Obj("ScreenShot", windowUI.transform, true));
+        image.rectTransform.sizeDelta = new Vector2(0, 540);
+        Add<RecordingWindowGUI>(windowUI, "m_ScreenShot", image, "m_ObjectsToHideOnAnimation", new GameObject[0], "m_SaveAnimation", windowUI.AddComponent<Animation>());
+        FlowScene.Set(RecordingManager.Instance, "m_MaxRecordingTime", limit);
+        FlowScene.Set(RecordingManager.Instance, "m_StartRecordingAnimationPrefab", countdown);
+        FlowScene.Set(RecordingManager.Instance, "m_PreviewWindowPrefab", window);
+        FlowScene.Set(RecordingManager.Instance, "m_PreviewWindowPrefabUI", windowUI);
+        if (!gui) return;
+        var b = FlowScene.Obj("RecordingGUI", GlobalDestinationManager.Instance.m_Gui, true);
+        b.SetActive(false);
+        var rec = FlowScene.Obj("Recording", FlowScene.Obj("Button", b.transform, true).transform, true);
+        FlowScene.Obj("Text", rec.transform, true, typeof(Text));
+        FlowScene.Obj("Progress", rec.transform, true, typeof(Image));
+        b.AddComponent<RecordingButtonGUI>();
+        b.SetActive(true);
+    }
+
+    /// <summary>The world's recording button under the camera's buttons (as the world scene holds it): Idle with its fill,
+    /// Recording with the time and progress.</summary>
+    static void RecordingWorld()
+    {
+        var go = Obj("RecordButton", CameraControll.Instance.GetButtonsParent());
+        go.SetActive(false);
+        go.transform.localPosition = new Vector3(6, 4, 0);
+        var idle = Obj("Idle", go.transform);
+        Add<PhysicsButton>(idle, "m_BodyType", PhysicsBodyType.Click, "m_Root", go, "m_Radius", 1f);
+        Obj("Fill", idle.transform, typeof(MeshRenderer));
+        var rec = Obj("Recording", go.transform);
+        Add<PhysicsButtonCapsule>(rec, "m_BodyType", PhysicsBodyType.Click, "m_Root", go, "m_Radius", 1f);
+        Obj("Text", rec.transform).AddComponent<TextMesh>();
+        Obj("Progress", rec.transform, typeof(MeshRenderer));
+        rec.SetActive(false);
+        go.AddComponent<RecordingButtonGame>();
+        go.SetActive(true);
+    }
+
+    /// <summary>Into the world with the recording parts; the camera's buttons sit where the camera looks.</summary>
+    static Transform BootRecording(float limit = 60f, bool gui = false, Action<string> setup = null)
+    {
+        Boot(false, () => RecordingMain(limit, gui), RecordingWorld, setup);
+        var buttons = CameraControll.Instance.GetButtonsParent();
+        buttons.position = new Vector3(WorldCam.transform.position.x, WorldCam.transform.position.y, 0);
+        EngineHost.Step();
+        return buttons.Find("RecordButton");
+    }
+
+    static void Press(Transform t, int frames)
+    {
+        Vector2 p = WorldCam.WorldToScreenPoint(t.position);
+        Input.SetTouch(0, p, TouchPhase.Began); EngineHost.Step();
+        for (int i = 0; i < frames; i++) { Input.SetTouch(0, p, TouchPhase.Stationary); EngineHost.Step(); }
+        Input.SetTouch(0, p, TouchPhase.Ended); EngineHost.Step();
+    }
+
+    static bool Active(Transform t, string path) => t.Find(path).gameObject.activeSelf;
+    static float Fill(Transform button) => button.Find("Idle/Fill").GetComponent<MeshRenderer>().material.GetFloat("_Fill");
+
+    [Fact]
+    public void J34_HoldToRecord_CountsDown_Captures_ThenTheStopTapOpensThePreview_ThatSavesAndCloses()
+    {
+        var button = BootRecording();
+        var buttons = button.parent;
+        Assert.True(Active(button, "Idle") && !Active(button, "Recording"));
+        Vector2 p = WorldCam.WorldToScreenPoint(button.position);
+        Input.SetTouch(0, p, TouchPhase.Began); EngineHost.Step();
+        for (int i = 0; i < 30; i++) { Input.SetTouch(0, p, TouchPhase.Stationary); EngineHost.Step(); }
+        Assert.InRange(Fill(button), 0.4f, 0.6f);
+        Assert.True(FlowScene.StepUntil(() => buttons.Find("Countdown(Clone)") != null, 60));
+        Assert.False(RecordingManager.Instance.IsCapturing());
+        Assert.True(FlowScene.StepUntil(() => RecordingManager.Instance.IsCapturing(), 60));
+        Assert.Null(buttons.Find("Countdown(Clone)"));
+        Input.SetTouch(0, p, TouchPhase.Ended); EngineHost.Step();
+        Assert.Equal("StartRecording()", ScreenRecorder.LastCall);
+        Assert.True(!Active(button, "Idle") && Active(button, "Recording"));
+
+        EngineHost.Run(2.5f);
+        Assert.Equal("00:02", button.Find("Recording/Text").GetComponent<TextMesh>().text);
+        Assert.InRange(button.Find("Recording/Progress").GetComponent<MeshRenderer>().material.GetFloat("_Fill"), 2.4f / 60, 2.6f / 60);
+        Press(button, 2);
+        Assert.False(RecordingManager.Instance.IsCapturing());
+        Assert.True(Active(button, "Idle"));
+        Assert.True(FlowScene.StepUntil(() => buttons.GetComponentInChildren<RecordingWindow>() != null, 40));
+        var window = buttons.GetComponentInChildren<RecordingWindow>();
+        var picture = window.transform.Find("ScreenShot").GetComponent<MeshRenderer>().material.mainTexture;
+        Assert.Equal(Screen.width, picture.width);
+        Assert.Equal(new Vector2(2f * Screen.width / Screen.height, 2), window.transform.Find("Frame").GetComponent<SpriteRenderer>().size);
+        Assert.False(GuiElementsManager.Instance.GetVisualState("Dock"));
+
+        Press(window.transform.Find("ScreenShot"), 2);
+        Assert.Equal("Preview()", ScreenRecorder.LastCall);
+        Press(window.transform.Find("Save"), 2);
+        Assert.Equal("Save()", ScreenRecorder.LastCall);
+        Assert.True(Active(window.transform, "Saved") && !Active(window.transform, "Save"));
+        Press(window.transform.Find("Close"), 2);
+        Assert.True(window == null);
+        Assert.Equal("Discard()", ScreenRecorder.LastCall);
+        Assert.False(RecordingManager.Instance.IsPreviewAvailable());
+        Assert.True(GuiElementsManager.Instance.GetVisualState("Dock"));
+        EngineHost.Run(1f);
+        Assert.Null(buttons.GetComponentInChildren<RecordingWindow>());
+        Assert.Empty(Exceptions);
     }
 
     // ---------------- J35 vibration ----------------

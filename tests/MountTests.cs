@@ -282,6 +282,14 @@ public class MountTests
         EngineHost.Run(0.5f);
     }
 
+    /// <summary>A part of an item that goes into the character's hand (the marker named hand) while the item is worn.</summary>
+    static void Part(GameObject item, string name, string hand)
+    {
+        var part = CharWorld.Obj(name, item.transform);
+        CharWorld.Add<DepartObject>(CharWorld.Obj(name + "Depart", item.transform), "m_DepartTransform", part.transform, "m_DestinationName", hand,
+            "m_DepartScale", Vector3.one);
+    }
+
     static Vector3 Chest(Character c) { return c.GetComponent<CharacterScelet>().m_BodyTrigger.transform.position; }
 
     [Fact]
@@ -289,11 +297,9 @@ public class MountTests
     {
         CharWorld.Boot();
         CharWorld.Sound("VikingDrums", 4f);
-        var stick = new GameObject("Stick");
         var drumPrefab = CharWorld.Item<InstrumentAM>("Drum", typeof(StandardDynamicBehaviourModel), "m_Sound", new SoundType("VikingDrums"),
             "m_MusicType", InstrumentMusicType.VikingDrums);
-        stick.transform.SetParent(drumPrefab.transform, false);
-        CharWorld.Add<DepartObject>(stick, "m_DepartTransform", stick.transform, "m_DestinationName", "RightTrigger", "m_DepartScale", Vector3.one);
+        Part(drumPrefab, "Stick", "RightTrigger");
         var girl = CharWorld.Girl(new Vector3(-2, -1, 0));
         var boy = CharWorld.Girl(new Vector3(1, -1, 0), null, false, "Boy");
         var drum = CharWorld.Spawn(drumPrefab, new Vector3(5, 1, 0));
@@ -302,15 +308,15 @@ public class MountTests
         Stand(boy);
         Assert.Equal("Idle", Pose(boy));
 
-        Console.WriteLine("DBG0 " + drum.transform.position + " " + Chest(girl) + " " + girl.transform.position);
         CharWorld.Drag(drum.transform.position, Chest(girl));
-        Console.WriteLine("DBG " + drum.transform.position + " " + drum.GetComponent<BehaviourModelBase>().GetCurModelType() + " " + string.Join("|", CharWorld.Errors));
         EngineHost.Run(1);
         var body = girl.GetComponent<CharacterScelet>().m_BodyTrigger;
         var loop = drum.GetComponentInChildren<AudioSource>();
+        var stick = drum.transform.Find("StickDepart").GetComponent<DepartObject>();
         Assert.Same(drum.GetComponent<Mount>(), body.GetMounted());
         Assert.Same(body.transform, drum.transform.parent);
-        Assert.Same(girl.GetComponent<CharacterScelet>().m_RightTrigger.transform, drum.transform.Find("Stick") == null ? girl.GetComponentsInChildren<Transform>().First(t => t.name == "Stick").parent : null);
+        Assert.True(stick.IsMoved());
+        Assert.Same(girl.GetComponent<CharacterScelet>().m_RightTrigger.transform, girl.GetComponentsInChildren<Transform>().First(t => t.name == "Stick").parent);
         Assert.Equal("InstrumentVikingDrums", Pose(girl));
         Assert.Equal("Dancing", Pose(boy));
         Assert.True(loop.isPlaying);
@@ -322,7 +328,199 @@ public class MountTests
         Assert.Equal("Idle", Pose(girl));
         Assert.Equal("Idle", Pose(boy));
         Assert.False(loop.isPlaying);
-        Assert.Same(drum.transform, stick.transform.parent == null ? null : drum.GetComponentsInChildren<Transform>().First(t => t.name == "Stick").parent);
+        Assert.NotNull(drum.transform.Find("Stick"));
+        CharWorld.NoErrors();
+    }
+
+    static SnakeGO Snake(string name, Vector3 position)
+    {
+        var go = CharWorld.Obj(name, CharWorld.World);
+        go.transform.position = position;
+        var body = CharWorld.Obj("Body", go.transform);
+        var eye1 = CharWorld.Obj("Eye1", body.transform); var eye2 = CharWorld.Obj("Eye2", body.transform);
+        return CharWorld.Add<SnakeGO>(go, "m_Snake", body.transform, "m_SnakeEye1", eye1.transform, "m_SnakeEye2", eye2.transform,
+            "m_Animator", go.AddComponent<Animator>());
+    }
+
+    static bool Out(SnakeGO s) { return s.GetComponent<Animator>().GetBool("Out"); }
+
+    [Fact]
+    public void J15_FluteInHands_CharmsTheSnakesNearItOnItsFloor()
+    {
+        SnakeGO near = null, far = null, upstairs = null;
+        CharWorld.Boot(t =>
+        {
+            near = Snake("Near", new Vector3(0, -1, 0));
+            far = Snake("Far", new Vector3(9, -1, 0));
+            upstairs = Snake("Upstairs", new Vector3(-2, 39, 0));
+        });
+        CharWorld.Sound("Flute", 3f);
+        var flutePrefab = CharWorld.Item<SnakeFifeAM>("Flute", typeof(StandardDynamicBehaviourModel), "m_Sound", new SoundType("Flute"));
+        Part(flutePrefab, "Pipe", "RightTrigger");
+        var girl = CharWorld.Girl(new Vector3(-2, -1, 0));
+        var flute = CharWorld.Spawn(flutePrefab, new Vector3(5, 1, 0)).GetComponent<Mount>();
+        EngineHost.Step();
+        Stand(girl);
+        Assert.False(Out(near) || Out(far) || Out(upstairs));
+
+        var body = girl.GetComponent<CharacterScelet>().m_BodyTrigger;
+        body.Mount(flute);
+        EngineHost.Run(0.5f);
+        Assert.Equal("SnakeFlute", Pose(girl));
+        Assert.True(Out(near));
+        Assert.False(Out(far) || Out(upstairs));
+        Assert.True(near.transform.Find("Body").localScale.x < 0);
+        Assert.True(near.transform.Find("Body/Eye1").localPosition.magnitude > 0.05f);
+        Assert.True(flute.GetComponentInChildren<AudioSource>().isPlaying);
+
+        body.UnMount(flute);
+        EngineHost.Run(1f);
+        Assert.False(Out(near));
+        Assert.False(flute.GetComponentInChildren<AudioSource>().isPlaying);
+        CharWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J15_BowAndArrowInHands_AimThenTheKeyframeLoosesTheArrow()
+    {
+        CharWorld.Boot();
+        var bowPrefab = CharWorld.Item<ArmsUpMount>("Bow", typeof(StandardDynamicBehaviourModel));
+        bowPrefab.tag = "Bow";
+        bowPrefab.AddComponent<BowType>();
+        var arrowPrefab = CharWorld.Item<ArmsUpMount>("Arrow", typeof(SpearBehaviourModel));
+        arrowPrefab.tag = "Arrow";
+        CharWorld.Add<ArrowElement>(arrowPrefab, "m_ArrowVisuals", new GameObject[0]);
+        var girl = CharWorld.Girl(new Vector3(-2, -1, 0));
+        var bow = CharWorld.Spawn(bowPrefab, new Vector3(3, 1, 0)).GetComponent<Mount>();
+        var arrow = CharWorld.Spawn(arrowPrefab, new Vector3(5, 1, 0)).GetComponent<Mount>();
+        EngineHost.Step();
+        Stand(girl);
+        var scelet = girl.GetComponent<CharacterScelet>();
+        var animator = girl.GetComponentInChildren<Animator>();
+
+        scelet.m_RightTrigger.Mount(bow);
+        EngineHost.Run(0.5f);
+        Assert.Equal(1f, animator.GetLayerWeight(2));
+        scelet.m_LeftTrigger.Mount(arrow);
+        EngineHost.Run(0.5f);
+        Assert.Equal("BowShotRight", Pose(girl));
+        Assert.Equal(0f, animator.GetLayerWeight(1));
+        Assert.Equal(0f, animator.GetLayerWeight(2));
+
+        girl.gameObject.SendMessage("AnimationKeyFrame", "BowShotRight");
+        float y = arrow.transform.position.y;
+        EngineHost.Run(0.5f);
+        Assert.Null(scelet.m_LeftTrigger.GetMounted());
+        Assert.Same(bow, scelet.m_RightTrigger.GetMounted());
+        Assert.Equal("SpearFly", arrow.GetComponent<BehaviourModelBase>().GetCurModelType());
+        Assert.True(arrow.transform.position.y > y + 2f);
+        Assert.False(girl.GetComponent<BehaviourDecisionBase>().Get<BowSpearDecisionType>().IsOn());
+        Assert.Equal(1f, animator.GetLayerWeight(2));
+        Assert.Equal(0f, animator.GetLayerWeight(1));
+        CharWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J15_HatFaceNeckleLegAndHandItems_FitTheirTriggers_AndMakeRoomForEachOther()
+    {
+        CharWorld.Boot();
+        var hatPrefab = CharWorld.Item<HatMount>("Hat", typeof(StandardDynamicBehaviourModel));
+        CharWorld.Obj("MHat11Trans", hatPrefab.transform).transform.localPosition = new Vector3(0, -0.3f, 0);
+        var bigHatPrefab = CharWorld.Item<HatMount>("BigHat", typeof(StandardDynamicBehaviourModel), "m_NoGlasses", true);
+        CharWorld.Obj("MHat11Trans", bigHatPrefab.transform).transform.localPosition = new Vector3(0, -0.4f, 0);
+        var maskPrefab = CharWorld.Item<FaceMount>("Mask", typeof(StandardDynamicBehaviourModel), "m_MinScale", 0.5f, "m_MaxScale", 1.5f);
+        var l = CharWorld.Obj("L", maskPrefab.transform); l.transform.localPosition = new Vector3(-0.25f, 0, 0);
+        var r = CharWorld.Obj("R", maskPrefab.transform); r.transform.localPosition = new Vector3(0.25f, 0, 0);
+        CharWorld.Set(maskPrefab.GetComponent<FaceMount>(), "m_Left", l.transform);
+        CharWorld.Set(maskPrefab.GetComponent<FaceMount>(), "m_Right", r.transform);
+        var necklacePrefab = CharWorld.Item<NeckleMount>("Necklace", typeof(StandardDynamicBehaviourModel));
+        CharWorld.Set(necklacePrefab.GetComponent<NeckleMount>(), "m_NeckleBack", CharWorld.Obj("Back", necklacePrefab.transform));
+        var girl = CharWorld.Girl(new Vector3(-2, -1, 0));
+        var spawnAt = new Vector3(4, 1, 0);
+        var hat = CharWorld.Spawn(hatPrefab, spawnAt).GetComponent<Mount>();
+        var bigHat = CharWorld.Spawn(bigHatPrefab, spawnAt).GetComponent<Mount>();
+        var mask = CharWorld.Spawn(maskPrefab, spawnAt).GetComponent<FaceMount>();
+        var necklace = CharWorld.Spawn(necklacePrefab, spawnAt).GetComponent<Mount>();
+        var shovel = CharWorld.Spawn(CharWorld.Item<ArmsUpMount>("Shovel", typeof(StandardDynamicBehaviourModel)), spawnAt).GetComponent<Mount>();
+        var drum = CharWorld.Spawn(CharWorld.Item<BodyMount>("Box", typeof(StandardDynamicBehaviourModel)), spawnAt).GetComponent<Mount>();
+        EngineHost.Step();
+        Stand(girl);
+        var triggers = girl.GetComponentsInChildren<CharacterTrigger>();
+        var hatTrigger = triggers.OfType<HatTrigger>().Single();
+        var faceTrigger = triggers.OfType<CharacterFaceTrigger>().Single();
+        var scelet = girl.GetComponent<CharacterScelet>();
+
+        // Each item goes only on its own kind of trigger.
+        Assert.False(triggers.OfType<CharacterLegTrigger>().Single().CanMount(hat));
+        Assert.False(scelet.m_RightTrigger.CanMount(hat));
+        Assert.True(hatTrigger.CanMount(hat) && faceTrigger.CanMount(mask));
+
+        hatTrigger.Mount(hat);
+        faceTrigger.Mount(mask);
+        triggers.OfType<CharacterNeckleTrigger>().Single().Mount(necklace);
+        EngineHost.Run(0.5f);
+        var marker = girl.GetComponentsInChildren<Transform>().First(t => t.name == "Hat11Marker");
+        Assert.Equal(marker.position, hat.transform.Find("MHat11Trans").position);
+        var eyes = girl.GetComponentsInChildren<EyesMarker>();
+        Assert.Equal(eyes.First(e => e.Name == EyesMarkerType.Left).transform.position, mask.GetLeft().position);
+        Assert.Equal(eyes.First(e => e.Name == EyesMarkerType.Right).transform.position, mask.GetRight().position);
+        Assert.False(necklace.transform.Find("Back").gameObject.activeSelf);
+
+        // A hat without room for glasses drops the first hat and the mask to the ground.
+        hatTrigger.Mount(bigHat);
+        EngineHost.Run(1f);
+        Assert.Same(bigHat, hatTrigger.GetMounted());
+        Assert.Null(faceTrigger.GetMounted());
+        Assert.False(hat.IsMounted() || mask.IsMounted());
+        Assert.Same(CharWorld.World, hat.transform.parent);
+        Assert.Same(CharWorld.World, mask.transform.parent);
+        Assert.False(faceTrigger.GetComponent<PhysicsBody>().IsEnabled());
+
+        // Something held in both arms empties the hands.
+        scelet.m_RightTrigger.Mount(shovel);
+        EngineHost.Run(0.5f);
+        Assert.Same(shovel, scelet.m_RightTrigger.GetMounted());
+        scelet.m_BodyTrigger.Mount(drum);
+        EngineHost.Run(1f);
+        Assert.Null(scelet.m_RightTrigger.GetMounted());
+        Assert.Same(CharWorld.World, shovel.transform.parent);
+        Assert.True(girl.GetComponent<BehaviourDecisionBase>().Get<BothHandsDecisionType>().IsOn());
+        CharWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J15_DrummerPutInThePanel_PausesTheBandButKeepsThePose()
+    {
+        CharWorld.Boot();
+        CharWorld.Sound("VikingDrums", 4f);
+        var drumPrefab = CharWorld.Item<InstrumentAM>("Drum", typeof(StandardDynamicBehaviourModel), "m_Sound", new SoundType("VikingDrums"),
+            "m_MusicType", InstrumentMusicType.VikingDrums);
+        Part(drumPrefab, "Stick", "RightTrigger");
+        var girl = CharWorld.Girl(new Vector3(-2, -1, 0));
+        var boy = CharWorld.Girl(new Vector3(1, -1, 0), null, false, "Boy");
+        var drum = CharWorld.Spawn(drumPrefab, new Vector3(-2, 0, 0)).GetComponent<Mount>();
+        EngineHost.Step();
+        Stand(girl);
+        Stand(boy);
+        girl.GetComponent<CharacterScelet>().m_BodyTrigger.Mount(drum);
+        EngineHost.Run(0.5f);
+        var loop = drum.GetComponentInChildren<AudioSource>();
+        Assert.True(loop.isPlaying && Pose(boy) == "Dancing");
+
+        var model = girl.GetComponent<BehaviourModelBase>();
+        model.CreatePlacementModel("Selector");
+        EngineHost.Run(1f);
+        Assert.False(loop.isPlaying);
+        Assert.Equal("Idle", Pose(boy));
+        Assert.Equal("InstrumentVikingDrums", Pose(girl));
+
+        girl.transform.SetParent(CharWorld.World, false);
+        girl.transform.position = new Vector3(-2, -1, 0);
+        model.CreatePlacementModel("IdleGround");
+        EngineHost.Run(1f);
+        Console.WriteLine("DBG " + loop.isPlaying + " " + Pose(boy) + " " + Pose(girl) + " " + drum.IsMounted() + " " + drum.transform.Find("StickDepart").GetComponent<DepartObject>().IsMoved() + string.Join("|", CharWorld.Errors));
+        Assert.True(loop.isPlaying);
+        Assert.Equal("Dancing", Pose(boy));
         CharWorld.NoErrors();
     }
 }

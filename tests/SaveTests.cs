@@ -9,16 +9,16 @@ public class SaveTests
 {
     static Transform World => GameObject.Find("Pandora").transform;
     static Transform Floor0 => World.Find("Floor0");
-    static string File(string data, string key) => Path.Combine(data, "keychain-" + key + ".dat");
+    static string Key(string data, string key) => Path.Combine(data, "keychain-" + key + ".dat");
     static DynamicObject ById(string id) => RegisterManager.Instance.GetComponent<DynamicObjectsRegistrator>().GetObjectByKey(id);
     static int Count(string prefab) => RegisterManager.Instance.GetComponent<DynamicObjectsRegistrator>().GetObjects().Keys.Count(k => RegistratorNamesAndIds.TruncateId(k) == prefab);
 
     // An object dropped into the world, made as the game makes its objects (a deactivated copy with a fresh id).
-    static DynamicObject Drop(Transform parent, int color = 0, GameObject prefab = null)
+    static DynamicObject Drop(Transform parent, int color)
     {
-        var go = RegistratorNamesAndIds.InstantiateObject(prefab ?? FlowScene.BoxPrefab, parent);
+        var go = RegistratorNamesAndIds.InstantiateObject(FlowScene.BoxPrefab, parent);
         go.SetActive(true);
-        go.GetComponent<CompositorObjectcolor>()?.SetColor(color);
+        go.GetComponent<CompositorObjectcolor>().SetColor(color);
         return go.GetComponent<DynamicObject>();
     }
 
@@ -34,18 +34,18 @@ public class SaveTests
         var box = Drop(Floor0, 3);
         box.transform.localPosition = new Vector3(4, 2, 0);
         string id = box.GetId();
-        Assert.False(System.IO.File.Exists(File(data, "Save_Pandora")));
+        Assert.False(File.Exists(Key(data, "Save_Pandora")));
         if (trigger == "pause") EngineHost.Pause(true);
         else if (trigger == "focus") EngineHost.Focus(false);
         else EngineHost.Quit();
-        Assert.Contains(id, System.IO.File.ReadAllText(File(data, "Save_Pandora")));
+        Assert.Contains(id, File.ReadAllText(Key(data, "Save_Pandora")));
 
         FlowScene.BootIntoWorld(data);
         var back = ById(id);
         Assert.Equal(Floor0, back.transform.parent);
         Assert.Equal(new Vector3(4, 2, 0), back.transform.localPosition);
         Assert.Equal(3, Color(back));
-        Assert.True(System.IO.File.Exists(File(data, "Save_Pandora")));
+        Assert.True(File.Exists(Key(data, "Save_Pandora")));
     }
 
     [Fact]
@@ -70,7 +70,7 @@ public class SaveTests
         string data = FlowScene.BootIntoWorld();
         string shared = Drop(World.Find("Shared"), 5).GetId(), own = Drop(Floor0, 6).GetId();
         EngineHost.Pause(true);
-        string share = System.IO.File.ReadAllText(File(data, "ProjectShare")), world = System.IO.File.ReadAllText(File(data, "Save_Pandora"));
+        string share = File.ReadAllText(Key(data, "ProjectShare")), world = File.ReadAllText(Key(data, "Save_Pandora"));
         Assert.Contains(shared, share);
         Assert.DoesNotContain(own, share);
         Assert.Contains(own, world);
@@ -91,7 +91,7 @@ public class SaveTests
         Drop(World.Find("Shared"), 5);
         Drop(Floor0, 6);
         EngineHost.Pause(true);
-        System.IO.File.WriteAllText(File(data, broken), "{\"DynamicObjects\":[{\"Id\":");
+        File.WriteAllText(Key(data, broken), "{\"DynamicObjects\":[{\"Id\":");
 
         FlowScene.BootIntoWorld(data);
         Assert.False(new SaveLoadRoutineBase().HasSaves());
@@ -121,7 +121,7 @@ public class SaveTests
         Assert.Equal(0, Count("Box"));
         EngineHost.Pause(true);
 
-        FlowScene.Boot(false, data: data);
+        FlowScene.Boot(false, data);
         RegisterAdditions();
         Assert.True(FlowScene.StepUntil(FlowScene.InWorld));
         Assert.Equal(1, Count("Gift"));

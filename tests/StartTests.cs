@@ -1,5 +1,5 @@
+// J03: app start (StartManager first launch / new build, App -> InitialState -> IntroState or the default world).
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;

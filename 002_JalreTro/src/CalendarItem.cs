@@ -134,8 +134,9 @@ public class CalendarItem : AdvancedMonoBehaviour
 			m_DayText.color = thisDay ? m_CurrientDayColor : m_NormalDayColor;
 		});
 
-		// Only available, unopened boxes join the idle animations.
-		this.RunChilds<CalendarItemAnimation>(a => a.SetAnimationg(available && !unpacked));
+		// Only available, unopened boxes join the idle animations; the hidden animation of an opened
+		// box is told too.
+		foreach (var a in GetComponentsInChildren<CalendarItemAnimation>(true)) a.SetAnimationg(available && !unpacked);
 	}
 
 	[Sirenix.OdinInspector.Button(Name = "Generate")]

@@ -25,6 +25,12 @@ public class CalendarItemAnimationHandler : MonoBehaviour
 			}
 		}
 		m_AnimatingBoxList.Shuffle();
+		// The list may have shrunk, and a box that left it (now opened and hidden) is not waited for.
+		m_Index = 0;
+		if (!m_AnimatingBoxList.Contains(m_CurrentAnimating))
+		{
+			m_CurrentAnimating = null;
+		}
 	}
 
 	private int m_Index;

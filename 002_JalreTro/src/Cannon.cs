@@ -45,7 +45,7 @@ public class Cannon : InteractableObject
         if (m_ProjectilesNames.Contains(text))
         {
             m_Bodies.Remove(p);
-            m_Animator.EntersProjectile(p: false);
+            Refresh();
         }
     }
 

@@ -1,7 +1,8 @@
 /*
  * Shows a timed hint at one of several positions chosen by index. StartHint returns early while a
  * hint exists. Otherwise it places the hint at the stored position, or at the parent object if
- * that slot is null, and schedules its end after m_TimesToRepeat times its length.
+ * that slot is null or none was chosen yet, and schedules its end after m_TimesToRepeat times its
+ * length.
  */
 using UnityEngine;
 
@@ -31,8 +32,8 @@ public class GasStationHints : StaticHint
         {
             return;
         }
-        // Relies on ShowHint having stored a valid index first.
-        Transform transform = m_HintsPositions[m_CurrentCallID];
+        // Before ShowHint has chosen a position (a tap), the hint goes to the parent object.
+        Transform transform = m_CurrentCallID >= 0 ? m_HintsPositions[m_CurrentCallID] : null;
         if (transform == null)
         {
             transform = GetParentObject().transform;

@@ -165,7 +165,7 @@ public class RocksSplitting : InteractableObject
         int c2 = m_Clicks - 7;
         int broken = c2 / 3;
         if (c2 < 0) broken = -1;
-        for (int i = 0; i < m_Rocks.Length; ++i)
+        for (int i = 0; i < m_Crystals.Length; ++i)
         {
             m_Crystals[i].SetActive(broken < i);
         }

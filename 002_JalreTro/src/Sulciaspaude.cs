@@ -170,6 +170,7 @@ public class Sulciaspaude : SnapperHolderDestroy
     {
         SulciaspaudeMicroSaveData content = (SulciaspaudeMicroSaveData)data;
         this.m_Color = content.Color.Convert();
+        this.m_First = content.First;
 
         // The contents stay visible only when the saved flag says the first pour has not happened.
         this.ShowContent(content.First);

@@ -1,7 +1,7 @@
 // Stand-in for Unity's player loop: wakes components (Awake/OnEnable), then each frame runs Start, FixedUpdate at the fixed
-// step, the mouse events on colliders, the stand-ins' EngineTick, Update, coroutines, Invoke timers, LateUpdate, end-of-frame coroutines and deferred
-// Destroy (OnDisable/OnDestroy). Script messages are found by reflection; exceptions are logged, not propagated.
-// EngineHost is the host's (player's, tests') handle on it.
+// step, the mouse events on colliders, the stand-ins' EngineTick, Update, coroutines, Invoke timers, LateUpdate,
+// end-of-frame coroutines and deferred Destroy (OnDisable/OnDestroy). Script messages are found by reflection; exceptions
+// are logged, not propagated. EngineHost is the host's (player's, tests') handle on it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
