@@ -187,7 +187,6 @@ internal static class CareWorld
         "Scaler/Model/TopTransform", "Scaler/Model/Body0", "Scaler/Model/Skirt", "Scaler/Model/Body1/SkirtBody",
         "Scaler/Model/Body1/BodySprite/BodySpriteRoot/GameObject", "Scaler/Model/Body1/BodySprite2",
         "Scaler/Model/Body1/Spine1/Spine2/BodyCoat/BodyCoatSprite", "Scaler/Model/Body1/Spine1/Spine2/Spine3/Head 1" };
-    static readonly string[] Limbs = { "Leg", "Arm" };
 
     /// <summary>The Character prefab: skeleton (paths as CharacterScelet's editor button reads them), head, clothes,
     /// emotions, a StaticInteraction body and a mouth. The head's mouth Animation has a clip per expression.</summary>
@@ -221,9 +220,14 @@ internal static class CareWorld
         return character;
     }
 
+    /// <summary>The head prefab (also under Resources "CharactersHeads/", where magic animals copy heads from).</summary>
     static GameObject Head()
     {
-        var head = Prefab("Head_Boy", typeof(CharacterHead));
+        var head = Prefab("Head_Boy");
+        Add<CharacterHead>(head, "m_Parameters", Asset<DataCharacterBase>("m_HeadObject", head));
+        Resources.Register("CharactersHeads/Head_Boy", head);
+        foreach (var part in new[] { "HeadCenterTopMark", "AnimalHead", "FaceTrigger", "EyesMarkers", "Eyes" })
+            Obj(part, head.transform, new Vector3(0, 0.2f));
         var mouth = Obj("Mouth", head.transform, new Vector3(0, -0.3f));
         var animation = mouth.AddComponent<Animation>();
         foreach (var e in new[] { "Neutral", "Smile", "Open", "Eat", "Laugh", "Wow", "Mad", "Drink", "Talk", "Warcry", "Pleasure", "Fire", "PositiveDrink", "SucessWash" })
@@ -304,7 +308,7 @@ public class CareTests
     }
 
     /// <summary>The scene's ClothesManager with outfit 0 "Dress" (upper body, skirt) and outfit 1 "Shirt" (upper body only).</summary>
-    static DataClothesManager Wardrobe()
+    internal static DataClothesManager Wardrobe()
     {
         var mesh = new Mesh { vertices = new Vector3[4], uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(1, 1) } };
         var data = CareWorld.Asset<DataClothesManager>();

@@ -115,7 +115,7 @@ static class CharWorld
         var right = Obj("Right", Panel); right.transform.localPosition = new Vector3(20, -1.9f, 0);
         Add<PhysicsCapsule>(Panel.gameObject, "m_BodyType", PhysicsBodyType.Click, "m_Radius", 1.2f, "m_AObject", left, "m_BObject", right);
         Add<DestinationManager>(Obj("DestinationManager", t), "m_GameWorldRoot", World, "m_GameWorldTransform", World,
-            "m_FloorDynamicObjects", new[] { World }, "m_CharacterSelectPanel", Panel, "m_DraggingFolder", Obj("Dragging", t, typeof(DragObjectsSorter)).transform);
+            "m_FloorDynamicObjects", new[] { World, World }, "m_CharacterSelectPanel", Panel, "m_DraggingFolder", Obj("Dragging", t, typeof(DragObjectsSorter)).transform);
         if (scene != null) scene(t);
         root.SetActive(true);
         return root;
@@ -277,7 +277,7 @@ static class CharWorld
         scelet.m_RightTrigger = Hand(body.transform, true);
         scelet.m_LeftTrigger = Hand(body.transform, false);
         Trigger<CharacterNeckleTrigger>("NeckTrigger", spine3.transform, new Vector3(0, 1.1f, 0), 0.3f);
-        Trigger<CharacterLegTrigger>("LegTrigger", body.transform, new Vector3(0.2f, 0.2f, 0), 0.3f);
+        Trigger<CharacterLegTrigger>("LegTrigger", body.transform, new Vector3(0.2f, 0.2f, 0), 0.3f, "m_LegWidth", 1.4f);
         go.AddComponent<CharacterTriggerAnimationCenter>();
         if (dwarf)
             Add<CharacterDwarf>(go, "m_ParameterObject", data, "m_Scelet", scelet);

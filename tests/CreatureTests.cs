@@ -93,6 +93,16 @@ internal static class Pieces
 
     public static int Shown(Transform[] ts) { return Array.FindIndex(ts, x => x.gameObject.activeSelf); }
 
+    /// <summary>Moves a finger that is already down from one world point to another over `frames` frames.</summary>
+    public static void Move(int finger, Vector3 from, Vector3 to, int frames = 20)
+    {
+        for (int i = 1; i <= frames; i++)
+        {
+            Input.SetTouch(finger, Screen(Vector3.Lerp(from, to, (float)i / frames)), TouchPhase.Moved);
+            EngineHost.Step();
+        }
+    }
+
     /// <summary>A finger that moves by `step` world units each frame and is lifted while still moving (a throw).</summary>
     public static void Throw(Vector3 from, Vector3 step, int frames)
     {
@@ -111,10 +121,10 @@ internal static class Pieces
 /// <summary>The Pandora football pitch: ball, play area, start and exit points, a right gate, the table and the cup creator.</summary>
 internal class Pitch
 {
-    public GameObject Ball, Gate, Cup;
+    public GameObject Ball, Gate;
     public PandoraBallNumberTable Table;
     public PandoraCupInstanceCreator Creator;
-    public Transform[] Left, Right, Stickers;
+    public Transform[] Left, Right;
     public Transform Destination;
 
     public Pitch(Vector3 ballAt, Vector3 gateAt)
@@ -135,13 +145,11 @@ internal class Pitch
         Add<DynamicObject>(cup, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
         cup.AddComponent<DynamicPosition>();
         Body(cup, "Click", PhysicsBodyType.Click, Vector2.one);
-        Stickers = Pieces.Children("Sticker", cup.transform, 3);
-        Add<PandoraCupStickers>(cup, "m_Stickers", Stickers);
+        Add<PandoraCupStickers>(cup, "m_Stickers", Pieces.Children("Sticker", cup.transform, 3));
         var rays = Obj("Rays", cup.transform);
         Obj("Particles", cup.transform).AddComponent<ParticleSystem>();
         Add<PandoraCupAnimator>(cup, "m_FlyAnimation", Pieces.Anim(cup, "CupIdle", "CupFly"), "m_CupParticles", cup.transform.Find("Particles"),
             "m_CupRays", rays.transform);
-        Cup = cup;
 
         var tableGo = Obj("Table", world);
         var creatorGo = Obj("CupCreator", world);

@@ -62,10 +62,11 @@ public class DragonTests
     /// <summary>The managers the dragon scenes add to the game world: prefab caches, state, the dragon-house palettes.</summary>
     static void Managers(Transform t, GameObject[] prefabs, GameObject[] templates)
     {
-        W.Add<GlobalPrecacheManager>(W.Obj("GlobalPrecache", t), "m_DynamicObjects", new GameObject[0]);
+        W.Obj("GlobalPrecache", t).AddComponent<GlobalPrecacheManager>();
         W.Add<ProjectPrecacheManager>(W.Obj("ProjectPrecache", t), "m_DynamicObjects", prefabs);
         W.Obj("PrefabsManager", t).AddComponent<PrefabsManager>();
         W.Obj("StateManager", t).AddComponent<StateManager>();
+        W.Add<HintsManager>(W.Obj("HintsManager", t), "m_Interval", 3, "m_MaxCount", 2);
         W.Add<DragonHouseManager>(W.Obj("DragonHouseManager", t),
             "m_MainColor", new[] { Grey(0.1f), Grey(0.2f), Grey(0.3f) }, "m_RandomizatorColor", new[] { Grey(0.4f), Grey(0.5f), Grey(0.6f) },
             "m_Hue", new[] { 0f, 0.5f, 0.25f }, "m_DragonColor", new[] { Color.red, Color.green, Color.blue, Color.yellow },
@@ -109,15 +110,13 @@ public class DragonTests
             house.position = new Vector3(8, 2, 0);
             // The composition: a static object whose part holders take one part each on their own transform.
             var comp = W.Obj("DragonComposition", house);
-            comp.SetActive(false);
             comp.AddComponent<StaticObject>();
             var marker = W.Add<CompositorConnectionMarker>(W.Obj("Marker", house), "m_SpriteRenderer", W.Obj("MarkerSprite", house).AddComponent<SpriteRenderer>());
             foreach (var type in parts.Keys)
             {
                 var h = W.Obj("H" + type, comp.transform);
                 d.Slots[type] = W.Add<CompositorSnapperHolder>(h, "m_SnapTransforms", new List<Transform> { h.transform }, "m_SnapTransformName", "Pivot",
-                    "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_Marker", marker, "m_ShowOnSnap", new Transform[0],
-                    "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>());
+                    "m_Marker", marker, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>());
             }
             var anim = W.Obj("DomeAnimation", house);
             var animation = anim.AddComponent<Animation>();
@@ -130,8 +129,7 @@ public class DragonTests
             var holder = W.Obj("DragonHolder", house);
             d.Composition = W.Add<DragonComposition>(comp, "m_Animation", opti, "m_Dome", dome, "m_Hint", hint);
             d.Holder = W.Add<DragonCompositionSH>(holder, "m_SnapTransforms", new List<Transform> { W.Obj("Spot", holder.transform).transform },
-                "m_SnapTransformName", "", "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_Composition", d.Composition,
-                "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>());
+                "m_Composition", d.Composition, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>());
             W.Set(d.Composition, "m_Holder", d.Holder);
 
             // The compositor with its star row, and the two buttons of the dome.
@@ -140,12 +138,11 @@ public class DragonTests
             var stars = W.Add<ColorDragonCompositorStars>(W.Obj("Stars", c.transform), "m_Stars",
                 d.Stars.Select(s => W.Add<ColorDragonCompositorStar>(s, "m_OnOffGameObject", W.Obj("On", s.transform))).ToArray());
             d.Compositor = W.Add<DragonCompositor>(c, "m_Zoom", 2f, "m_CircleRadius", 0.5f, "m_CompositionDestination", W.Obj("Destination", house).transform,
-                "m_DragonComposition", d.Composition, "m_InitialType", DragonViewType.Body, "m_Stars", stars, "m_InsideParticles", new ParticleSystem[0],
-                "m_MaterialColorTransforms", new Transform[0]);
+                "m_DragonComposition", d.Composition, "m_InitialType", DragonViewType.Body, "m_Stars", stars);
             var point = W.Obj("CameraPoint", house);
             var compose = W.Obj("ComposeButton", house);
             compose.transform.position = new Vector3(4, 3, -1);
-            d.Compose = W.Add<DragonComposeButton>(compose, "m_DragonHolder", d.Holder, "m_InsideParticles", new ParticleSystem[0],
+            d.Compose = W.Add<DragonComposeButton>(compose, "m_DragonHolder", d.Holder,
                 "m_Composition", d.Composition, "m_Compositor", d.Compositor, "m_CameraPoint", point.transform);
             W.Body(compose, "Click", PhysicsBodyType.Click, Vector2.one);
             var back = W.Obj("BackButton", house);
@@ -159,9 +156,8 @@ public class DragonTests
             Serialized(root);
         });
         StateManager.Instance.SetState(new GameStateBase());
-        d.Composition.gameObject.SetActive(true);
         foreach (var type in Six.Take(loaded))
-                d.Slots[type].FastSnap(ObjectInstanceCreator.StaticCreateObject(parts[type]).GetComponent<Snapper>());
+            d.Slots[type].FastSnap(ObjectInstanceCreator.StaticCreateObject(parts[type]).GetComponent<Snapper>());
         // The world loader's last pass.
         foreach (var o in d.Root.GetComponentsInChildren<InteractableObject>()) o.PostLoad();
         EngineHost.Step();
@@ -297,7 +293,9 @@ public class DragonTests
         // The standard house colour multiplies the mesh colours; the randomizator palette shifts the hue first (0.25 here).
         Assert.Equal(Text(Grey(0.3f), new Color(0.3f, 0.15f, 0f, 1f)), Text(plain.mesh.colors));
         Assert.Equal(Text(Grey(0.6f), new Color(0f, 0.6f, 0f, 1f)), Text(shifted.mesh.colors));
-        Assert.NotEqual(Grey(0.3f), window.mesh.colors[0]);
+        // Another part keeps its own colour (index 0); the house was moved onto the editor's destination.
+        Assert.Equal(Text(Grey(0.1f), new Color(0.1f, 0.05f, 0f, 1f)), Text(window.mesh.colors));
+        Assert.Equal("Destination", window.transform.parent.parent.parent.name);
         Assert.Empty(W.Errors);
     }
 
@@ -323,7 +321,7 @@ public class DragonTests
             for (int i = 0; i < 2; i++)
             {
                 var fire = EngineHost.CreatePrefab("Fire" + i);
-                W.Obj("Flame", fire.transform).AddComponent<ColorDragonFireBase>();
+                W.Obj("Line", W.Obj("Flame", fire.transform).AddComponent<ColorDragonFireBase>().transform).AddComponent<LineRenderer>();
                 Serialized(fire);
                 Resources.Register("DragonFires/Fire" + i, fire);
             }
@@ -487,10 +485,309 @@ public class DragonTests
         Tap(stand.transform.position);
         Assert.Equal("DirectGates", a.State);
         Assert.Null(house.GetAnySnappedSnapper());
-        for (int i = 0; i < 20; i++) { EngineHost.Run(1f); Console.WriteLine(a.Go.transform.position + " " + a.State + " " + string.Join(";", W.Errors)); }
+        EngineHost.Run(20f);
         Assert.Equal("IdleGround", a.State);
         Assert.Equal(-8f, a.Go.transform.position.x, 0.3f);
         Assert.Equal(flipped, a.Flip.GetFlip());
+        Assert.Empty(W.Errors);
+    }
+
+    /// <summary>Whether the dragon's flame is showing (its line is drawn while the flame's alpha is up).</summary>
+    static bool Burns(Dragon d) { return d.Fire.GetComponentsInChildren<LineRenderer>().Any(l => l.enabled); }
+
+    static void Hold(Vector3 world, float seconds)
+    {
+        Input.SetTouch(0, W.Screen(world), TouchPhase.Stationary);
+        EngineHost.Run(seconds);
+    }
+
+    [Fact]
+    public void J21_HeldHeadBreathesFireUntilTheFuelRunsOut_ThenTheEndlessFireRelights()
+    {
+        DragonWorld();
+        var d = ColorDragonAt(new Vector3(0, 1, 0));
+        // Saved fuel of type 1 with 3 seconds left.
+        d.Fire.ApplyState(new ColorDragonFireMicroSaveData { Index = 1, Time = 3f });
+        EngineHost.Step();
+        var head = d.Head.transform.position;
+        Assert.False(Burns(d));
+
+        Input.SetTouch(0, W.Screen(head), TouchPhase.Began);
+        EngineHost.Step();
+        Hold(head, 1f);
+        Assert.True(Burns(d));
+        Assert.False(d.Model.IsMoreActiveOnAuto());
+        Assert.Equal(2f, d.Fire.GetFireTime(), 0.1f);
+        Hold(head, 2.5f);
+        // Out of fuel: back to the endless type 0, the flame out for two seconds, then lit again while held.
+        Assert.Equal(0, d.Fire.GetFireIndex());
+        Assert.False(Burns(d));
+        Hold(head, 2f);
+        Assert.True(Burns(d));
+        Input.SetTouch(0, W.Screen(head), TouchPhase.Ended);
+        EngineHost.Run(1f);
+        Assert.False(Burns(d));
+        Assert.True(d.Model.IsMoreActiveOnAuto());
+        Assert.Equal(float.MaxValue, d.Fire.GetFireTime());
+        Assert.Equal("IdleGround", d.State);
+        Assert.Empty(W.Errors);
+    }
+
+    [Fact]
+    public void J21_DragonDroppedAtTheOilStationIsFilledWithItsFuel()
+    {
+        OilStationSnapperHolder station = null;
+        DragonWorld(t =>
+        {
+            var go = W.Obj("OilStation", W.Floors[0]);
+            go.transform.position = new Vector3(8, 1, 0);
+            go.AddComponent<StaticObject>();
+            var entity = EngineHost.CreatePrefab("FuelDrop");
+            W.Add<HermiteSpriteStreamEntity>(entity, "m_Speed", 2f);
+            Serialized(entity);
+            var data = ScriptableObject.CreateInstance<DataSnapperHolder>();
+            data.m_SnapNames.Add("ColorDragon");
+            station = W.Add<OilStationSnapperHolder>(go, "m_SnapTransforms", new List<Transform> { W.Obj("Spot", go.transform).transform },
+                "m_ParameterObject", data, "m_StreamTransforms", new[] { W.Obj("Tap0", go.transform).transform, W.Obj("Tap1", go.transform).transform },
+                "m_OutStreamTransform", W.Obj("Out", go.transform).transform, "m_Hint", W.Obj("OilHint", go.transform).AddComponent<StaticHint>());
+            var stream = W.Add<HermiteSpriteStream>(W.Obj("Stream", go.transform), "m_ObjectsSources", new[] { entity }, "m_Holder", station, "m_FireIndex", 1);
+            W.Set(station, "m_Streams", new[] { stream });
+            W.Body(go, "Holder", PhysicsBodyType.SnapperHolder, new Vector2(3, 3), new Vector2(0, 1));
+        });
+        var d = ColorDragonAt(new Vector3(0, 1, 0));
+        Assert.Equal(0, d.Fire.GetFireIndex());
+
+        W.Drag(new Vector3(0, 2), new Vector3(8, 1.6f));
+        EngineHost.Run(1f);
+        Assert.Same(d.Go.GetComponent<Snapper>(), station.GetAnySnappedSnapper());
+        Assert.Equal(1, d.Fire.GetFireIndex());
+        Assert.InRange(d.Fire.GetFireTime(), 0f, 29f);
+        EngineHost.Run(10f);
+        Assert.Equal(30f, d.Fire.GetFireTime());
+        Assert.Equal(1f, d.Fire.GetProc());
+        Assert.Empty(station.GetComponentsInChildren<HermiteSpriteStreamEntity>());
+        Assert.Empty(W.Errors);
+    }
+
+    [Fact]
+    public void J21_DragonCarriesAnItemInItsHands_KeepingThemUprightWhenItTurns()
+    {
+        DragonWorld();
+        var d = ColorDragonAt(new Vector3(0, 1, 0));
+        W.Body(d.Hands.gameObject, "HandsBody", PhysicsBodyType.SnapperHolder, Vector2.one);
+        d.Hands.Parameters().m_SnapNames.Add("Apple");
+        var apple = W.Item("Apple", new Vector3(-6, 1, 0));
+        W.Add<Snapper>(apple, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
+        W.Add<ObjectBottom>(apple, "m_DrawnHeight", 0.5f);
+        W.Body(apple, "SnapBody", PhysicsBodyType.Snapper, Vector2.one);
+        EngineHost.Step();
+
+        W.Drag(new Vector3(-6, 1.5f), d.Hands.transform.position);
+        EngineHost.Run(1f);
+        Assert.Same(d.Hands.transform, apple.transform.parent);
+
+        // A quick drag to the right turns the dragon round; the hands stay upright and turn with it.
+        W.Drag(new Vector3(0, 1.5f), new Vector3(6, 1.5f), frames: 6);
+        EngineHost.Run(1f);
+        Assert.True(d.Flip.GetFlip());
+        Assert.Equal(180f, d.Hands.transform.eulerAngles.y, 0.5f);
+        Assert.Equal(0f, d.Hands.transform.eulerAngles.z, 0.5f);
+        Assert.Same(d.Hands.transform, apple.transform.parent);
+        Assert.Empty(W.Errors);
+    }
+
+    // ---- J22: the snake dragon of the island ----
+    class Snake
+    {
+        public GameObject Go;
+        public SnakeDragonDynamicBehaviour Behaviour;
+        public SnakeDragonLogic Logic;
+        public Transform Dragging, Center, Snapped;
+        public ParticleSystem NeckFire, QuakeParticles;
+        public LineRenderer Line;
+        public Transform[] LinePoints;
+        public string State { get { return Behaviour.GetCurModelType(); } }
+    }
+
+    static AnimationClip Clip(string name, float length, params (float time, string key)[] keys)
+    {
+        var c = new AnimationClip(name, length);
+        foreach (var k in keys) c.AddEvent(new AnimationEvent { time = k.time, functionName = "AnimationKeyFrame", stringParameter = k.key });
+        return c;
+    }
+
+    /// <summary>The island's snake dragon at (6, 1): its head (a Click body) hangs on a neck drawn by a line through five
+    /// points, moved within 3 of the centre; the animation list holds its clips with their key frames. Objects idling on
+    /// floor 0 count as on its island.</summary>
+    static Snake SnakeIsland()
+    {
+        var k = new Snake();
+        W.Build(root =>
+        {
+            Managers(root.transform, new GameObject[0], new GameObject[0]);
+            W.Dynamic[0].gameObject.AddComponent<SnakeDragonMarker>();
+            var go = k.Go = W.Obj("SnakeDragon", W.Floors[0]);
+            go.transform.position = new Vector3(6, 1, 0);
+            go.AddComponent<StaticObject>();
+            var t = go.transform;
+            k.Center = W.Obj("Center", t).transform;
+            k.Center.localPosition = new Vector3(0, 3, 0);
+            k.Dragging = W.Obj("Dragging", t).transform;
+            k.Dragging.localPosition = new Vector3(0, 4, 0);
+            var neck = W.Obj("Neck", t);
+            var neckPosition = W.Add<SnakeDragonNeckPosition>(neck, "m_Range", new Vector2(3, 3), "m_Animator", neck.AddComponent<Animator>(),
+                "m_HeadBackTransform", W.Obj("HeadBack", t).transform, "m_RotatorTransform", W.Obj("Rotator", t).transform,
+                "m_PassTransform", W.Obj("Pass", t).transform);
+            k.NeckFire = W.Obj("NeckFire", t).AddComponent<ParticleSystem>();
+            W.Add<SnakeDragonNeckCenter>(go, "m_AnimationTarget", W.Obj("AnimationTarget", t).transform, "m_DragTarget", k.Dragging,
+                "m_NeckPosition", neckPosition, "m_Fire", k.NeckFire, "m_MouthTransform", W.Obj("Mouth", t).transform);
+            var animation = go.AddComponent<Animation>();
+            animation.playAutomatically = false;
+            foreach (var c in new[] { Clip("Idle1", 2f), Clip("EarthQuake1", 1.5f, (0.8f, "Quake")), Clip("Screem1", 2f, (1f, "Screem")),
+                Clip("Fire", 3f, (1f, "Fire"), (2f, "NoFire"), (2.2f, "FireDestroy")), Clip("Prison", 3f), Clip("SmallTree", 3f), Clip("Lair", 3f) })
+                W.Add<OptiAnimationListClip>(go, "m_ClipName", c.name, "m_Clip", c);
+            var list = W.Add<OptiAnimationListController>(go, "m_Animation", animation);
+            k.Behaviour = W.Add<SnakeDragonDynamicBehaviour>(go, "m_DraggingTransform", k.Dragging, "m_ParentizeTransform", W.Obj("Parentize", k.Dragging).transform,
+                "m_ProcessingTransform", W.Obj("Processing", t).transform, "m_ParentizeSnapPositionTransform", W.Obj("ParentizeSnap", t).transform,
+                "m_CenterTransform", k.Center, "m_MaxDistance", 3f, "m_Animation", list);
+            k.Snapped = W.Obj("Snapped", t).transform;
+            k.QuakeParticles = W.Obj("QuakeParticles", t).AddComponent<ParticleSystem>();
+            k.Logic = W.Add<SnakeDragonLogic>(go, "m_QuakeParticles", k.QuakeParticles,
+                "m_FireParticles", new[] { W.Obj("FireParticles", t).AddComponent<ParticleSystem>() }, "m_SnappedTransform", k.Snapped, "m_Behaviour", k.Behaviour);
+            var head = W.Body(go, "Head", PhysicsBodyType.Click, Vector2.one);
+            head.transform.localPosition = new Vector3(0, 4, -1);
+            k.LinePoints = Enumerable.Range(0, 5).Select(i => W.Obj("NeckPoint" + i, t).transform).ToArray();
+            for (int i = 0; i < 5; i++) k.LinePoints[i].localPosition = new Vector3(i * 0.5f, i, 0);
+            var line = W.Obj("NeckLine", t);
+            k.Line = line.AddComponent<LineRenderer>();
+            W.Add<SnakeDragonLine>(line, "m_Tension", 0f, "m_Bias", 0f, "m_HermitePointsCount", 4, "m_Transforms", k.LinePoints, "m_Zet", -0.5f,
+                "m_LineRenderer", k.Line, "m_Head", neckPosition);
+            Serialized(root);
+        });
+        StateManager.Instance.SetState(new GameStateBase());
+        return k;
+    }
+
+    /// <summary>The world loader's last pass, which starts the snake dragon.</summary>
+    static void Load(Snake k)
+    {
+        foreach (var o in k.Go.GetComponentsInChildren<InteractableObject>()) o.PostLoad();
+        EngineHost.Step();
+    }
+
+    [Fact]
+    public void J22_PlayerDragsTheHeadWithinItsReach_BreathingFire_ThenTheDragonGoesOnByItself()
+    {
+        var k = SnakeIsland();
+        UnityEngine.Random.InitState(3);
+        Load(k);
+        Assert.Equal("IdleGround", k.State);
+        Assert.False(k.NeckFire.emission.enabled);
+        // The neck line: 4 samples on each of the two middle spans plus the end, from the second point to the fourth, flat in z.
+        Assert.Equal(9, k.Line.positionCount);
+        Assert.Equal((Vector2)k.LinePoints[1].position, (Vector2)k.Line.GetPosition(0));
+        Assert.Equal((Vector2)k.LinePoints[3].position, (Vector2)k.Line.GetPosition(8));
+        Assert.All(Enumerable.Range(0, 9), i => Assert.Equal(k.LinePoints[0].position.z - 0.5f, k.Line.GetPosition(i).z));
+
+        var head = k.Dragging.position;
+        var far = k.Center.position + new Vector3(-10, 0, 0);
+        W.Drag(head, far, lift: false);
+        Assert.Equal("InputDown", k.State);
+        Assert.True(k.NeckFire.emission.enabled);
+        // Held 3 from the centre, and raised 1.2.
+        Assert.Equal(k.Center.position.x - 3f, k.Dragging.position.x, 0.05f);
+        Assert.Equal(k.Center.position.y + 1.2f, k.Dragging.position.y, 0.05f);
+        Input.SetTouch(0, W.Screen(far), TouchPhase.Ended);
+        EngineHost.Run(0.5f);
+        Assert.NotEqual("InputDown", k.State);
+        Assert.False(k.NeckFire.emission.enabled);
+        Assert.Empty(W.Errors);
+    }
+
+    /// <summary>An object idling on the island, as loaded (its idle model registers it with the island).</summary>
+    static GameObject Idling(string name, Vector3 at)
+    {
+        var go = W.Item(name, at);
+        go.GetComponent<BehaviourModelBase>().ApplyState(new BehaviourModelBaseMicroSaveData { Model = "IdleGround" });
+        return go;
+    }
+
+    [Fact]
+    public void J22_StuckObjectIsDroppedFirst_ThenACharacterSeatedOnTheIslandIsShakenOffByAQuake()
+    {
+        var k = SnakeIsland();
+        var bench = Idling("Bench", new Vector3(-6, 1, 0));
+        var seat = W.Obj("Seat", bench.transform).transform;
+        var holder = W.Add<SnapperHolder>(W.Obj("SeatHolder", bench.transform), "m_SnapTransforms", new List<Transform> { seat },
+            "m_SnapTransformName", "", "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>());
+        var kid = W.Item("Kid", new Vector3(-3, 1, 0));
+        W.Add<Snapper>(kid, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
+        W.Add<CharacterBase>(kid, "m_ParameterObject", ScriptableObject.CreateInstance<DataCharacterBase>());
+        holder.FastSnap(kid.GetComponent<Snapper>());
+        var apple = W.Item("Apple", k.Snapped.position, k.Snapped);
+        Assert.Same(seat, kid.transform.parent);
+
+        Load(k);
+        // The stuck apple is let fall; with a character seated on the island, a quake is all that is left to do.
+        Assert.Equal("PostDrag", W.Model(apple));
+        Assert.Equal("EarthQuake", k.State);
+        EngineHost.Run(1f);
+        Assert.Equal("IdleGround", W.Model(apple));
+        Assert.NotSame(k.Snapped, apple.transform.parent);
+        Assert.True(k.QuakeParticles.emission.enabled);
+        Assert.Null(kid.GetComponent<Snapper>().GetSnapperHolder());
+        EngineHost.Run(1f);
+        Assert.NotSame(seat, kid.transform.parent);
+        Assert.False(k.QuakeParticles.emission.enabled);
+        Assert.NotEqual("EarthQuake", k.State);
+        Assert.Empty(W.Errors);
+    }
+
+    [Fact]
+    public void J22_PrisonCharacterIsFetchedByTheHead_ShutAway_AndLetGo()
+    {
+        var k = SnakeIsland();
+        var kid = W.Item("Kid", new Vector3(2, 1, 0));
+        W.Add<CharacterBase>(kid, "m_ParameterObject", ScriptableObject.CreateInstance<DataCharacterBase>());
+        W.Add<ObjectBottom>(kid, "m_DrawnHeight", 1f);
+        kid.AddComponent<SnakeDragonPrisonMarker>();
+        kid.GetComponent<BehaviourModelBase>().ApplyState(new BehaviourModelBaseMicroSaveData { Model = "IdleGround" });
+        UnityEngine.Random.InitState(3);
+        Load(k);
+        Assert.Equal("Prison", k.State);
+
+        EngineHost.Run(2f);
+        Assert.Same(k.Behaviour.GetParentizeTransform(), kid.transform.parent);
+        Assert.Equal("Prison", k.State);
+        EngineHost.Run(3f);
+        // Let go with PostDrag, and not fetched again at once: the next choice skips the object just handled.
+        Assert.NotSame(k.Behaviour.GetParentizeTransform(), kid.transform.parent);
+        Assert.Equal("IdleGround", W.Model(kid));
+        Assert.NotEqual("Prison", k.State);
+        Assert.Empty(W.Errors);
+    }
+
+    [Fact]
+    public void J22_FireBreathBurnsHalfOfWhatCanBurnOnTheIsland()
+    {
+        var k = SnakeIsland();
+        var boxes = Enumerable.Range(0, 3).Select(i =>
+        {
+            var b = Idling("Crate" + i, new Vector3(-8 + 2 * i, 1, 0));
+            W.Set(b.GetComponent<DynamicObject>(), "m_CanRecycle", true);
+            return b;
+        }).ToArray();
+        UnityEngine.Random.InitState(10);
+        Load(k);
+        Assert.Equal("Fire", k.State);
+        EngineHost.Run(1.2f);
+        Assert.True(k.NeckFire.emission.enabled);
+        Assert.False(k.Logic.CanDoFire());
+        EngineHost.Run(1.1f);
+        Assert.False(k.NeckFire.emission.enabled);
+        Assert.Equal(1, boxes.Count(b => W.Model(b) == "ShrinkDestroy"));
+        EngineHost.Run(2f);
+        Assert.Equal(2, boxes.Count(b => b != null));
         Assert.Empty(W.Errors);
     }
 }

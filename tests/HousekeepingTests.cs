@@ -151,7 +151,7 @@ public class HousekeepingTests
 
         Assert.Empty(Exceptions);
         Assert.Equal(2, GameObject.FindObjectsOfType<CalendarItemAnimation>().Length);
-        Assert.Contains(GameObject.FindObjectsOfType<CalendarItemAnimation>(), a => a.IsPlaying());
+        Assert.True(FlowScene.StepUntil(() => GameObject.FindObjectsOfType<CalendarItemAnimation>().Any(a => a.IsPlaying()), 5));
     }
 
     [Theory]
@@ -249,9 +249,10 @@ public class HousekeepingTests
     }
 
     /// <summary>Into the world with the recording parts; the camera's buttons sit where the camera looks.</summary>
-    static Transform BootRecording(float limit = 60f, bool gui = false, Action<string> setup = null)
+    static Transform BootRecording(float limit = 60f, bool gui = false, Action<string> setup = null, bool intro = false)
     {
-        Boot(false, () => RecordingMain(limit, gui), RecordingWorld, setup);
+        Boot(intro, () => RecordingMain(limit, gui), RecordingWorld, setup);
+        if (intro) return null;
         var buttons = CameraControll.Instance.GetButtonsParent();
         buttons.position = new Vector3(WorldCam.transform.position.x, WorldCam.transform.position.y, 0);
         EngineHost.Step();
@@ -315,6 +316,61 @@ public class HousekeepingTests
         Assert.Empty(Exceptions);
     }
 
+    [Theory]
+    [InlineData("limit", false)]
+    [InlineData("pause", false)]
+    [InlineData("focus", true)]
+    public void J34_ACapture_StopsAtItsLimit_OrWhenTheAppLeaves_TheGuiButtonShowingItsTime_ThenThePreviewOpens(string end, bool intro)
+    {
+        BootRecording(3f, true, intro: intro);
+        var gui = GlobalDestinationManager.Instance.m_Gui.Find("RecordingGUI");
+        Assert.False(Active(gui, "Button"));
+        RecordingManager.Instance.StartCapture();
+        EngineHost.Run(1.5f);
+        Assert.True(Active(gui, "Button"));
+        Assert.Equal("00:01", gui.Find("Button/Recording/Text").GetComponent<Text>().text);
+        Assert.InRange(gui.Find("Button/Recording/Progress").GetComponent<Image>().fillAmount, 0.45f, 0.55f);
+        var hiders = Get<Dictionary<string, HashSet<string>>>(GuiElementsManager.Instance, "m_Permissions");
+        Assert.True(hiders["MapReload"].Contains("Recording") && hiders["MapHome"].Contains("Recording"));
+        if (end == "pause") EngineHost.Pause(true);
+        if (end == "focus") EngineHost.Focus(false);
+        if (end == "limit") EngineHost.Run(1.6f);
+        Assert.False(RecordingManager.Instance.IsCapturing());
+        Assert.Equal("StopRecording()", ScreenRecorder.LastCall);
+        Assert.False(Active(gui, "Button"));
+        Assert.False(hiders["MapReload"].Contains("Recording") || hiders["MapHome"].Contains("Recording"));
+        EngineHost.Pause(false);
+        EngineHost.Focus(true);
+        Assert.True(FlowScene.StepUntil(() => GameObject.FindObjectOfType<RecordingWindowBase>() != null, 40));
+        var window = GameObject.FindObjectOfType<RecordingWindowBase>();
+        Assert.Equal(intro, window is RecordingWindowGUI);
+        if (intro)
+        {
+            Assert.Same(GuiPrefabsManager.Instance.transform, window.transform.parent);
+            var image = window.transform.Find("ScreenShot").GetComponent<Image>();
+            Assert.Equal(960f, image.rectTransform.sizeDelta.x, 0.01f);
+            Assert.Equal(2f, image.sprite.pixelsPerUnit, 0.01f);
+        }
+        Assert.Empty(Exceptions);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void J34_AShortHold_DrainsTheFill_AndNothingStarts_NorWhenParentsTurnedRecordingOff(bool allowed)
+    {
+        var button = BootRecording(setup: dir => { if (!allowed) PlayerPrefs.SetInt("CapturingEnabled", 0); });
+        Assert.Equal(allowed, Active(button, "Idle"));
+        Assert.False(Active(button, "Recording"));
+        Press(button, allowed ? 30 : 120);
+        if (allowed) Assert.InRange(Fill(button), 0.4f, 0.6f);
+        EngineHost.Run(1f);
+        Assert.Equal(0f, Fill(button));
+        Assert.False(RecordingManager.Instance.IsCapturing());
+        Assert.Null(button.parent.Find("Countdown(Clone)"));
+        Assert.NotEqual("StartRecording()", ScreenRecorder.LastCall);
+    }
+
     // ---------------- J35 vibration ----------------
 
     static void VibrationScene(bool on)
@@ -363,6 +419,146 @@ public class HousekeepingTests
         Assert.Equal(2, Calls.Count);
         EngineHost.Step(Time.fixedDeltaTime);
         Assert.Equal(new[] { "Vibrate([1,900,1,900], 2)", "Cancel()", "Vibrate([1,900,1,900], 2)" }, Calls);
+    }
+
+    // ---------------- J36 housekeeping ----------------
+
+    /// <summary>The game's floor buttons group, which a floor switch refreshes, and the piece between the two floors.</summary>
+    static void FloorButtons(GameObject root)
+    {
+        TestWorld.Set(root.GetComponentInChildren<FloorsManager>(true), "m_MidFloorTransforms", new[] { Obj("Mid0", root.transform).transform });
+        var g = Obj("GameButtons", root.transform);
+        PhysicsBody Body(string n) { var b = Obj(n, g.transform); return Add<PhysicsBody>(b, "m_Root", b); }
+        Add<GameButtonsAnimator>(g, "m_Selection", Obj("Selection", g.transform).transform, "m_Up", Obj("Up", g.transform).transform,
+            "m_Down", Obj("Down", g.transform).transform, "m_UpPB", Body("UpBody"), "m_DownPB", Body("DownBody"));
+    }
+
+    [Fact]
+    public void J36_LeavingAFloor_DestroysItsDroppedObjectsOverTheCap_EachPickADifferentOne()
+    {
+        TestWorld.Build(root =>
+        {
+            var m = root.GetComponentInChildren<AutoDestroyObjectsManager>(true);
+            TestWorld.Set(m, "m_ObjectCountOnFloor", 1);
+            TestWorld.Set(m, "m_MinObjectIdleTime", 0f);
+            FloorButtons(root);
+        });
+        var items = Enumerable.Range(0, 8).Select(i => TestWorld.Item("Item" + i, new Vector3(-14 + 4 * i, 3, 0))).ToList();
+        var never = TestWorld.Item("NeverDropped", new Vector3(16, 3, 0));
+        foreach (var go in items.Append(never)) go.AddComponent<AutoDestroyComponent>();
+        EngineHost.Step();
+        foreach (var go in items) TestWorld.Drag(go.transform.position, go.transform.position + Vector3.up, 4);
+        EngineHost.Run(1.5f);
+        Assert.All(items, go => Assert.Equal("IdleGround", TestWorld.Model(go)));
+        Assert.Equal(8, Get<Dictionary<int, List<AutoDestroyComponent>>>(AutoDestroyObjectsManager.Instance, "m_Objects")[0].Count);
+
+        CameraControll.Instance.SwitchFloor(1, 0, false);
+        Assert.Equal(9, items.Append(never).Count(go => go != null && go.activeInHierarchy));
+        EngineHost.Run(5f);
+        Assert.Equal(1, CameraControll.Instance.GetComponent<CameraFloorer>().GetCurrentFloor());
+        Assert.True(never != null);
+        Assert.Single(items, go => go != null);
+        Assert.Empty(TestWorld.Errors);
+    }
+
+    [Fact]
+    public void J36_OptimizationManager_GivesSkinnedPartsOneSharedAtlasMaterial_AndRebuildsItAfterAReset()
+    {
+        TestHost.Boot();
+        Listen();
+        var atlas = new Texture2D(64, 64);
+        var art = EngineHost.CreatePrefab("BodyAndSkirt_Material");
+        Add<SpriteRenderer>(art, "sprite", Sprite.Create(atlas, new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f)));
+        Resources.Register("OptimizationMaterials/BodyAndSkirt_Material", art);
+        var manager = Obj("OptimizationManager");
+        manager.SetActive(false);
+        Add<OptimizationManagerType>(Obj("Body", manager.transform), "m_Type", OptimizedSpriteMaterialType.BodyAndSkirt_Material);
+        manager.AddComponent<OptimizationManager>();
+        manager.SetActive(true);
+
+        var mesh = new Mesh { vertices = new Vector3[3], uv = new[] { new Vector2(0, 0), new Vector2(1, 1), new Vector2(0.5f, 0) } };
+        var parts = new[] { new Rect(16, 32, 16, 16), new Rect(0, 0, 32, 64) }.Select(r =>
+        {
+            var go = Obj("Part", null, typeof(SkinnedMeshRenderer));
+            go.GetComponent<SkinnedMeshRenderer>().sharedMesh = mesh;
+            Add<Convert_Sprite_SkinedBodyMesh>(go, "m_Sprite", Sprite.Create(atlas, r, new Vector2(0.5f, 0.5f)));
+            return go.GetComponent<SkinnedMeshRenderer>();
+        }).ToArray();
+        EngineHost.Step();
+        var material = parts[0].sharedMaterial;
+        Assert.Same(material, parts[1].sharedMaterial);
+        Assert.Same(atlas, material.mainTexture);
+        Assert.Equal(new[] { new Vector2(0.25f, 0.5f), new Vector2(0.5f, 0.75f), new Vector2(0.375f, 0.5f) }, parts[0].sharedMesh.uv);
+        Assert.Equal(new[] { new Vector2(0, 0), new Vector2(0.5f, 1), new Vector2(0.25f, 0) }, parts[1].sharedMesh.uv);
+        Assert.Equal(new Vector2(1, 1), mesh.uv[1]);
+
+        OptimizationManager.Instance.Reset();
+        Assert.True(material == null);
+        var rebuilt = OptimizationManager.Instance.GetMaterial(OptimizedSpriteMaterialType.BodyAndSkirt_Material);
+        Assert.True(rebuilt != null && rebuilt != material && rebuilt.mainTexture == atlas);
+        Assert.Throws<KeyNotFoundException>(() => OptimizationManager.Instance.GetMaterial(OptimizedSpriteMaterialType.Svg_Material));
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
+    public void J36_OptiCharacterAnimator_RunsFastAfterWaking_ThenOnlyWhileSeen_AndStopsAfterTheSelectorLetsGo()
+    {
+        TestHost.Boot();
+        Listen();
+        var cam = Add<Camera>(Obj("Camera"), "orthographic", true, "orthographicSize", 5f);
+        cam.transform.position = new Vector3(0, 0, -10);
+        var character = Obj("Character");
+        character.SetActive(false);
+        var animator = character.AddComponent<Animator>();
+        var opti = Add<OptiCharacterAnimator>(character, "m_CAnimator", Add<CharacterAnimatorBase>(character, "m_Animator", animator), "m_Animator", animator);
+        var body = Obj("Body", character.transform);
+        Add<SpriteRenderer>(body, "sprite", Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)));
+        Add<OptiCharacterAnimationPass>(body, "m_Animator", opti);
+        character.SetActive(true);
+        Assert.True(animator.enabled);
+        Assert.InRange(animator.speed, 10f, 30f);
+        EngineHost.Run(0.5f);
+        Assert.True(animator.enabled);
+        Assert.Equal(1f, animator.speed);
+
+        cam.transform.position = new Vector3(30, 0, -10);
+        EngineHost.Step();
+        Assert.False(animator.enabled);
+        Assert.Equal(0f, animator.speed);
+        cam.transform.position = new Vector3(0.8f, 0, -10);
+        EngineHost.Step();
+        Assert.True(animator.enabled);
+
+        opti.EnableBySelector(false);
+        Assert.True(animator.enabled);
+        Assert.Equal(1f, animator.speed);
+        EngineHost.Run(0.5f);
+        Assert.False(animator.enabled);
+        opti.EnableBySelector(true);
+        Assert.True(animator.enabled);
+        character.SetActive(false);
+        Assert.False(animator.enabled);
+        Assert.Empty(Exceptions);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void J36_FrameRate_Is30AtRest_And300WhileAFingerPans_UnlessFrameControlIsOff(bool control)
+    {
+        TestWorld.Build(root => TestWorld.Set(root.GetComponentInChildren<App>(true), "FrameControl", control));
+        int rest = control ? 30 : 300;
+        EngineHost.Run(1f);
+        Assert.Equal(rest, Application.targetFrameRate);
+        TestWorld.Drag(new Vector3(-3, 6), new Vector3(-6, 6), 10, lift: false);
+        Assert.Equal(300, Application.targetFrameRate);
+        Input.SetTouch(0, TestWorld.Screen(new Vector3(-6, 6)), TouchPhase.Ended);
+        EngineHost.Run(2f);
+        Assert.Equal(rest, Application.targetFrameRate);
+        FrameManager.Instance.Register("panel");
+        FrameManager.Instance.Register("panel");
+        FrameManager.Instance.Unregister("panel");
+        Assert.Equal(rest, Application.targetFrameRate);
     }
 
     // ---------------- J37 validity checks ----------------

@@ -61,17 +61,35 @@ internal static class TestWorld
         Floors = new[] { Obj("Floor0", level.transform).transform, Obj("Floor1", level.transform).transform };
         Dynamic = new[] { Obj("Dynamic0", Floors[0]).transform, Obj("Dynamic1", Floors[1]).transform };
         foreach (var d in Dynamic) Add<PositionHub>(d.gameObject);
-        Add<FloorsManager>(Obj("FloorsManager", t), "m_FloorTransforms", Floors, "m_MidFloorTransforms", new Transform[0]);
+        Add<FloorsManager>(Obj("FloorsManager", t), "m_FloorTransforms", Floors, "m_MidFloorTransforms", new[] { Obj("Mid0", level.transform).transform });
         Add<DestinationManager>(Obj("DestinationManager", t), "m_FloorDynamicObjects", Dynamic,
             "m_DraggingFolder", Add<DragObjectsSorter>(Obj("Dragging", t)).transform);
         Add<CharacterSelection>(Obj("CharacterSelection", t), "m_DynamicRows", new DynamicCharSelectionBG[0]);
 
         var camRoot = Obj("CameraControll", t);
-        Cam = Add<Camera>(Obj("Camera", camRoot.transform), "orthographic", true, "orthographicSize", 5f);
+        Cam = Add<Camera>(Obj("Camera", Obj("CameraParent", camRoot.transform).transform), "orthographic", true, "orthographicSize", 5f);
         Cam.transform.localPosition = new Vector3(0, 5, -10);
-        Control = Add<CameraControll>(camRoot, "m_Camera", Cam, "m_MoveSpeed", 1f, "m_SwitchSpeed", 1f,
-            "m_ButtonsParent", Obj("Buttons", camRoot.transform).transform,
-            "m_MomentalAutoRefreshTransforms", new Transform[0], "m_ContinuesAutoRefreshTransforms", new Transform[0]);
+        Cam.gameObject.tag = "MainCamera";
+        // The floor buttons ride with the camera, in its lower right corner.
+        var buttons = Obj("Buttons", Cam.transform);
+        buttons.transform.localPosition = new Vector3(7, -3, 10);
+        var up = Obj("Up", buttons.transform);
+        var down = Obj("Down", buttons.transform);
+        down.transform.localPosition = new Vector3(0, -1.2f, 0);
+        var upButton = Obj("FloorUp", up.transform).AddComponent<FloorUpButton>();
+        var downButton = Obj("FloorDown", down.transform).AddComponent<FloorDownButton>();
+        Add<GameButtonsAnimator>(buttons, "m_Selection", Obj("Selection", buttons.transform).transform, "m_Up", up.transform, "m_Down", down.transform,
+            "m_UpPB", Body(upButton.gameObject, "Click", PhysicsBodyType.Click, Vector2.one),
+            "m_DownPB", Body(downButton.gameObject, "Click", PhysicsBodyType.Click, Vector2.one));
+        Control = Add<CameraControll>(camRoot, "m_Camera", Cam, "m_MoveSpeed", 1f, "m_SwitchSpeed", 1f, "m_ButtonsParent", buttons.transform,
+            "m_MomentalAutoRefreshTransforms", new[] { buttons.transform }, "m_ContinuesAutoRefreshTransforms", new Transform[0]);
+        Add<CameraParentSelectorMover>(camRoot);
+        var ads = Obj("JalreTroControl", t);
+        Add<JalreTroControl>(ads, "alvitroInitad", Add<JalreTro.JalreTroInit>(Obj("Init", ads.transform)), "alvitroBannerAd", Obj("BannerAd", ads.transform),
+            "alvitroRewardAd", Obj("RewardAd", ads.transform), "alvitroOpenAd", Obj("OpenAd", ads.transform),
+            "alvitroInterstitalAD", Obj("InterstitialAd", ads.transform), "NetworkErrorGo", Obj("NetworkError", ads.transform),
+            "RewardAdUI", Obj("RewardAdUI", ads.transform), "BannerAdUI", Obj("BannerAdUI", ads.transform));
+        Add<StateManager>(Obj("StateManager", t));
         Add<CameraFloorer>(camRoot, "m_FloorRects", new List<Rect> { new Rect(-20, 0, 40, 10), new Rect(-20, 12, 40, 10) },
             "m_SoftOffset", 1f, "m_HardOffset", 0f);
         camRoot.AddComponent<CameraUserMover>();
@@ -80,6 +98,9 @@ internal static class TestWorld
         GroundPolygon("Ground1", Floors[1], new Vector2(0, 12), new[] { V(-20, 0), V(20, 0), V(20, 1), V(-20, 1) });
         extra?.Invoke(Root);
         Root.SetActive(true);
+        StateManager.Instance.SetState(new GameStateBase());
+        alvitroLog.cacheLogStack.Clear();
+        alvitroLog.LevelLog("A0", "0");                                            // the level's first floor is open
         EngineHost.Step();
     }
 
@@ -89,6 +110,9 @@ internal static class TestWorld
     }
 
     public static Vector2 V(float x, float y) { return new Vector2(x, y); }
+
+    /// <summary>No exception or error was logged (the engine logs what scripts throw in their callbacks).</summary>
+    public static void NoErrors() { Assert.True(Errors.Count == 0, string.Join("\n", Errors)); }
 
     /// <summary>A polygon ground collider on the Ground layer, its points relative to `at`.</summary>
     public static PolygonCollider2D GroundPolygon(string name, Transform parent, Vector2 at, Vector2[] points, int layer = Ground)
@@ -109,12 +133,25 @@ internal static class TestWorld
         go.SetActive(false);
         go.transform.SetParent(parent ?? Dynamic[0], false);
         go.transform.position = position;
+        Equip(go, behaviour);
+        go.SetActive(true);
+        return go;
+    }
+
+    /// <summary>The same item as a prefab asset, for the creators to copy.</summary>
+    public static GameObject ItemPrefab(string name, Type behaviour = null)
+    {
+        var go = EngineHost.CreatePrefab(name);
+        Equip(go, behaviour);
+        return go;
+    }
+
+    static void Equip(GameObject go, Type behaviour)
+    {
         go.AddComponent(behaviour ?? typeof(StandardDynamicBehaviourModel));
         Add<DynamicObject>(go, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
         go.AddComponent<DynamicPosition>();
         Body(go, "Click", PhysicsBodyType.Click, Vector2.one);
-        go.SetActive(true);
-        return go;
     }
 
     public static PhysicsPolygon Body(GameObject root, string name, PhysicsBodyType type, Vector2 size, Vector2 offset = default)
@@ -238,7 +275,7 @@ public class InputTests
         var camX = TestWorld.Cam.transform.localPosition.x;
         TestWorld.Drag(new Vector3(-3, 6), new Vector3(-6, 6));
         Assert.True(TestWorld.Cam.transform.localPosition.x > camX + 1f, "the camera follows the pan to the right");
-        Assert.Empty(TestWorld.Errors);
+        TestWorld.NoErrors();
     }
 
     [Fact]
@@ -257,7 +294,7 @@ public class InputTests
         Assert.Equal(6f, box.transform.position.x, 0.3f);
         Assert.Equal(1f, box.transform.position.y, 0.01f);
         Assert.True(TestWorld.Plays(box.transform, DropSounds.Drop));
-        Assert.Empty(TestWorld.Errors);
+        TestWorld.NoErrors();
     }
 
     [Fact]
@@ -290,7 +327,7 @@ public class InputTests
         triangle.Refresh();
         Assert.Empty(grid.Ray(V(13, 10.5f), PhysicsBodyType.Click));
         Assert.Equal(new[] { triangle }, grid.Ray(V(33, 30.5f), PhysicsBodyType.Click));
-        Assert.Empty(TestWorld.Errors);
+        TestWorld.NoErrors();
     }
 
     [Fact]
@@ -321,7 +358,7 @@ public class InputTests
         InputProcess.Instance.EnableInputs(true);
         TestWorld.Drag(new Vector3(-4, 3), new Vector3(-4, 4), 4, finger: 3, lift: false);
         Assert.Equal("InputDown", TestWorld.Model(lone));
-        Assert.Empty(TestWorld.Errors);
+        TestWorld.NoErrors();
     }
 
     [Fact]
@@ -343,7 +380,7 @@ public class InputTests
         Input.SetTouch(0, TestWorld.Screen(new Vector3(cam.localPosition.x - 7, 5)), TouchPhase.Ended);
         EngineHost.Run(3);
         Assert.Equal(20 - 5 * 1920f / 1080, cam.localPosition.x, 0.05f);           // released: back inside the floor
-        Assert.Empty(TestWorld.Errors);
+        TestWorld.NoErrors();
     }
 
     [Fact]
@@ -371,7 +408,7 @@ public class InputTests
         var y = box.transform.position.y;
         EngineHost.Run(0.5f);
         Assert.NotEqual(y, box.transform.position.y);
-        Assert.Empty(TestWorld.Errors);
+        TestWorld.NoErrors();
     }
     [Fact]
     public void J08_PolygonLimitedVerletController_KeepsThePointAtTheOffsetArea()
@@ -392,7 +429,7 @@ public class InputTests
         EngineHost.Run(2);
         Assert.Equal(4.30f, atom.Position.x, 0.02f);                               // at most m_Lim outside, eased
         Assert.Equal(5f, atom.Position.y, 0.02f);
-        Assert.Empty(TestWorld.Errors);
+        TestWorld.NoErrors();
     }
 
     [Fact]
@@ -428,7 +465,7 @@ public class InputTests
         Assert.Equal("DrillIdle", TestWorld.Model(drill));
         Assert.Equal(1.5f, drill.transform.position.y, 0.05f);                     // the ground at 1 plus the displacement
         Assert.Equal(-0.3f, bottom.GetOffset(ObjectBottomType.Ground).x, 0.001f);
-        Assert.Empty(TestWorld.Errors);
+        TestWorld.NoErrors();
     }
 
     /// <summary>Floor 0's ground ends at x 10, water (GroundOffshore) lies beyond; a pillar x 3..5, y 1..3 stands on the
@@ -459,7 +496,7 @@ public class InputTests
         Assert.Equal(toX, fall.Position.x, 0.01f);
         Assert.Equal(toY, fall.Position.y, 0.01f);
         Assert.Equal(parent, fall.Parent.name);
-        Assert.Empty(TestWorld.Errors);
+        TestWorld.NoErrors();
     }
 
     static Vector2 V(float x, float y) { return new Vector2(x, y); }

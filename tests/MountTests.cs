@@ -518,9 +518,67 @@ public class MountTests
         girl.transform.position = new Vector3(-2, -1, 0);
         model.CreatePlacementModel("IdleGround");
         EngineHost.Run(1f);
-        Console.WriteLine("DBG " + loop.isPlaying + " " + Pose(boy) + " " + Pose(girl) + " " + drum.IsMounted() + " " + drum.transform.Find("StickDepart").GetComponent<DepartObject>().IsMoved() + string.Join("|", CharWorld.Errors));
         Assert.True(loop.isPlaying);
         Assert.Equal("Dancing", Pose(boy));
+        CharWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J15_StiltsJugglingBallsAndLegWeight_SetThePose_AndKeepTheCharacterOffSeats()
+    {
+        CharWorld.Boot();
+        var stiltsPrefab = CharWorld.Item<KojukaiAM>("Stilts", typeof(StandardDynamicBehaviourModel));
+        Part(stiltsPrefab, "LeftStilt", "LeftTrigger");
+        Part(stiltsPrefab, "RightStilt", "RightTrigger");
+        var ballsPrefab = CharWorld.Item<JugglerBalls>("Balls", typeof(StandardDynamicBehaviourModel));
+        var shortBody = CharWorld.Obj("Short", ballsPrefab.transform); var longBody = CharWorld.Obj("Long", ballsPrefab.transform);
+        CharWorld.Add<PhysicsSingleCircle>(shortBody, "m_BodyType", PhysicsBodyType.Click, "m_Root", ballsPrefab, "m_Radius", 0.3f);
+        CharWorld.Add<PhysicsSingleCircle>(longBody, "m_BodyType", PhysicsBodyType.Click, "m_Root", ballsPrefab, "m_Radius", 0.8f);
+        var balls = ballsPrefab.GetComponent<JugglerBalls>();
+        CharWorld.Set(balls, "m_Animator", ballsPrefab.AddComponent<Animator>());
+        CharWorld.Set(balls, "m_ColliderShort", shortBody.transform);
+        CharWorld.Set(balls, "m_ColliderLong", longBody.transform);
+        var weightPrefab = CharWorld.Item<LegWeight>("Weight", typeof(StandardDynamicBehaviourModel));
+        var chain = CharWorld.Obj("Chain", weightPrefab.transform);
+        chain.AddComponent<Animation>().AddClip(new AnimationClip("Struggle", 1f), "Struggle");
+        chain.GetComponent<Animation>().clip = chain.GetComponent<Animation>().GetClip("Struggle");
+        CharWorld.Set(weightPrefab.GetComponent<LegWeight>(), "m_Animation", CharWorld.Add<OptiTwoStateAnimationController>(chain, "m_Animation", chain.GetComponent<Animation>()));
+        CharWorld.Set(weightPrefab.GetComponent<LegWeight>(), "m_MountTransformOff", CharWorld.Obj("Loose", weightPrefab.transform).transform);
+        CharWorld.Set(weightPrefab.GetComponent<LegWeight>(), "m_ScaleTransforms", new[] { chain.transform });
+
+        var girl = CharWorld.Girl(new Vector3(-2, -1, 0));
+        var at = new Vector3(4, 1, 0);
+        var stilts = CharWorld.Spawn(stiltsPrefab, at).GetComponent<Mount>();
+        var juggling = CharWorld.Spawn(ballsPrefab, at).GetComponent<JugglerBalls>();
+        var weight = CharWorld.Spawn(weightPrefab, at).GetComponent<LegWeight>();
+        var bench = Seat<SnapperHolderAnimation>("Bench", new Vector3(6, 0, 0), "Sit");
+        EngineHost.Step();
+        Stand(girl);
+        var body = girl.GetComponent<CharacterScelet>().m_BodyTrigger;
+        var snapper = girl.GetComponent<Snapper>();
+
+        body.Mount(stilts);
+        EngineHost.Run(0.5f);
+        Assert.Equal("WalkingStilts", Pose(girl));
+        Assert.False(bench.CanSnap(snapper));
+
+        body.Mount(juggling);
+        EngineHost.Run(1f);
+        Assert.False(stilts.IsMounted());
+        Assert.Equal("JugglingBalls", Pose(girl));
+        Assert.True(juggling.GetComponent<Animator>().GetBool("Mounted"));
+        Assert.True(juggling.transform.Find("Long").GetComponent<PhysicsBody>().IsEnabled());
+        Assert.False(juggling.transform.Find("Short").GetComponent<PhysicsBody>().IsEnabled());
+        Assert.False(bench.CanSnap(snapper));
+        body.UnMountForcedAll();
+        EngineHost.Run(1f);
+        Assert.True(bench.CanSnap(snapper));
+
+        girl.GetComponentInChildren<CharacterLegTrigger>().Mount(weight);
+        EngineHost.Run(0.5f);
+        Assert.Equal("Chained", Pose(girl));
+        Assert.False(weight.transform.Find("Loose").gameObject.activeSelf);
+        Assert.Equal(1.4f, weight.transform.Find("Chain").localScale.x);
         CharWorld.NoErrors();
     }
 }

@@ -94,11 +94,319 @@ public class PropTests
         Drag(new Vector3(-4, 3), new Vector3(4.6f, 3.6f), finger: 0, lift: false);
         Assert.True(anim.IsReadyToFire());
         Drag(new Vector3(-1, 3), new Vector3(5.4f, 3.6f), finger: 1, lift: false);
-        System.IO.File.WriteAllText("/tmp/pj.log", Get<HashSet<PhysicsBody>>(cannon, "m_Bodies").Count + " " + a.transform.position + b.transform.position + Model(b) + anim.IsReadyToFire());
-        Drag(new Vector3(4.6f, 3.6f), new Vector3(-3, 3.6f), finger: 0, lift: false);   // the first ball is taken out again
-        Assert.True(anim.IsReadyToFire(), "the second ball is still in the barrel");
-        Drag(new Vector3(5.4f, 3.6f), new Vector3(-6, 3.6f), finger: 1, lift: false);
+        bool closed = false;
+        for (int i = 1; i <= 20; i++)    // the first ball is taken out again
+        {
+            Pieces.Move(0, Vector3.Lerp(new Vector3(4.6f, 3.6f), new Vector3(-3, 3.6f), (i - 1) / 20f), Vector3.Lerp(new Vector3(4.6f, 3.6f), new Vector3(-3, 3.6f), i / 20f), 1);
+            closed |= !anim.IsReadyToFire();
+        }
+        Assert.False(closed, "the second ball is still in the barrel");
+        Pieces.Move(1, new Vector3(5.4f, 3.6f), new Vector3(-6, 3.6f));
         Assert.False(anim.IsReadyToFire());
+        Assert.Empty(Errors);
+    }
+
+    static float Volume(AudioElement e) { return Get<List<AudioParameter>>(e, "m_Parameters").OfType<Volume>().Last().Value; }
+
+    [Fact]
+    public void J26_ClockTapOpensDoorsChimesAndSpinsHands_TickVolumeComesBackAfterTheChime()
+    {
+        ClockClick clock = null;
+        Transform door = null, minutes = null;
+        Pieces.Build(r =>
+        {
+            Sounds.m_Castle.Add(new CustomSound2 { m_SoundEnum = CastleSounds.Floor3.ClockDingDong, m_AudioClip = AudioClip.Create("DingDong", 88200, 1, 44100, false) });
+            var go = Obj("Clock", Floors[0]);
+            go.transform.position = new Vector3(3, 5, 0);
+            Body(go, "Click", PhysicsBodyType.Click, new Vector2(2, 2));
+            TweenLocalRotation Door(string n)
+            {
+                var t = Add<TweenLocalRotation>(Obj(n, go.transform), "m_To", new Vector3(0, 0, 90), "duration", 0.5f);
+                t.enabled = false;
+                return t;
+            }
+            var left = Door("LeftDoor");
+            door = left.transform;
+            var hands = Obj("Hands", go.transform);
+            minutes = Obj("Minutes", hands.transform).transform;
+            var time = Add<ClockTime>(hands, "m_Hours", Obj("Hours", hands.transform).transform, "m_Minutes", minutes);
+            var fairy = Obj("FairyHolder", go.transform);
+            var sh = Add<SnapperHolder>(fairy, "m_SnapTransforms", new List<Transform> { Obj("Slot", fairy.transform).transform }, "m_SnapTransformName", "",
+                "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>());
+            clock = Add<ClockClick>(go, "m_LeftDoorTween", left, "m_RightDoorTween", Door("RightDoor"), "m_ClockTime", time, "m_FairySH", sh,
+                "m_FaceAnimator", Pieces.Anim(Obj("Face", go.transform), "Face"), "m_Animation", Pieces.TwoState("Fairy", go.transform));
+            Set(time, "m_Clock", clock);
+        });
+        var tick = Get<AudioElement>(clock, "m_TickSound");
+        Assert.Equal(0.2f, Volume(tick));
+
+        Input.SetTouch(0, Screen(new Vector3(3, 5)), TouchPhase.Began);
+        EngineHost.Step();
+        Input.SetTouch(0, Screen(new Vector3(3, 5)), TouchPhase.Ended);
+        var angle = minutes.localEulerAngles.z;
+        EngineHost.Run(1f);
+        Assert.True(clock.IsOn());
+        Assert.Equal(90f, door.localEulerAngles.z, 1f);
+        Assert.NotEqual(angle, minutes.localEulerAngles.z);     // the hands spin for show
+        Assert.Equal(0.1f, Volume(tick));                        // the tick quiets under the chime...
+        EngineHost.Run(2f);
+        Assert.Equal(0.2f, Volume(tick));                        // ...and comes back after it
+
+        Input.SetTouch(0, Screen(new Vector3(3, 5)), TouchPhase.Began);
+        EngineHost.Step();
+        Input.SetTouch(0, Screen(new Vector3(3, 5)), TouchPhase.Ended);
+        EngineHost.Run(1f);
+        Assert.False(clock.IsOn());
+        Assert.Equal(0f, door.localEulerAngles.z, 1f);
+        Assert.Empty(Errors);
+    }
+
+    static void Tap(Vector3 at)
+    {
+        Input.SetTouch(0, Screen(at), TouchPhase.Began);
+        EngineHost.Step();
+        Input.SetTouch(0, Screen(at), TouchPhase.Ended);
+        EngineHost.Step();
+    }
+
+    static Diamond NewDiamond(GameObject prefab, Vector3 at, int shape, Diamond.DiamondColors color, Diamond.DiamondSize size)
+    {
+        var d = ObjectInstanceCreator.StaticCreateObject(prefab, at, Quaternion.identity, 1f).GetComponent<Diamond>();
+        d.transform.SetParent(Dynamic[0], true);
+        d.CreateDiamond(shape, color);
+        d.ChangeSize(size);
+        return d;
+    }
+
+    [Fact]
+    public void J26_ColourVatTakesOneBottleAtATime_SaveMidChangeFinishesIt()
+    {
+        DiamondColorChanger vat = null;
+        GameObject prefab = null;
+        Pieces.Build(r =>
+        {
+            prefab = DiamondPrefab();
+            var go = Obj("Vat", Floors[0]);
+            go.AddComponent<StaticObject>();
+            go.transform.position = new Vector3(0, 4, 0);
+            var anim = go.AddComponent<Animation>();
+            anim.AddClip(new AnimationClip("IdleAnimation", 1f) { wrapMode = WrapMode.Loop }, "IdleAnimation");
+            anim.AddClip(new AnimationClip("SnapChangeAnimation", 1f), "SnapChangeAnimation");
+            var change = new AnimationClip("ChangeAnimation", 1.5f);
+            change.AddEvent(new AnimationEvent { time = 0.2f, functionName = "TweenColors" });
+            change.AddEvent(new AnimationEvent { time = 1f, functionName = "Change" });
+            anim.AddClip(change, "ChangeAnimation");
+            MeshRenderer Water(string n) { var m = Obj(n, go.transform).AddComponent<MeshRenderer>(); m.material = new Material(Shader.Find("Sprites/Default")); return m; }
+            vat = Add<DiamondColorChanger>(go, "m_SnapTransforms", new List<Transform> { Obj("Slot", go.transform).transform }, "m_SnapTransformName", "",
+                "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>(),
+                "m_FrontWater", Water("Front"), "m_BackWater1", Water("Back1"), "m_BackWater2", Water("Back2"),
+                "m_Bubbles", Obj("Bubbles", go.transform).AddComponent<ParticleSystem>(), "m_Steam", Obj("Steam", go.transform).AddComponent<ParticleSystem>(),
+                "m_Animation", anim);
+            foreach (var (n, x, c) in new[] { ("RedBottle", -4f, Diamond.DiamondColors.Red), ("GreenBottle", 4f, Diamond.DiamondColors.Green) })
+            {
+                var b = Obj(n, Floors[0]);
+                b.transform.position = new Vector3(x, 4, 0);
+                Body(b, "Click", PhysicsBodyType.Click, Vector2.one);
+                Add<DiamondColorChangerBottle>(b, "m_Changer", vat, "m_FrontColor", Color.white, "m_BackColor", Color.white, "m_ColorType", c,
+                    "m_Animation", Pieces.Anim(b, "WaterFlowIdle", "WaterFlowStart"));
+            }
+        });
+        var diamond = NewDiamond(prefab, new Vector3(0, 4, 0), 3, Diamond.DiamondColors.Blue, Diamond.DiamondSize.Normal);
+        vat.Snap(diamond.GetComponent<Snapper>());
+        EngineHost.Step();
+
+        Tap(new Vector3(-4, 4));
+        Tap(new Vector3(4, 4));          // the vat is busy: the green bottle is ignored
+        EngineHost.Run(2f);
+        Assert.Equal(Diamond.DiamondColors.Red, diamond.GetColor());
+        Assert.Equal(3, diamond.GetShape());
+
+        Tap(new Vector3(4, 4));
+        vat.PreSave();                   // an autosave in the middle of the change completes it
+        Assert.Equal(Diamond.DiamondColors.Green, diamond.GetColor());
+        Assert.Equal(Diamond.DiamondColors.Green, (Diamond.DiamondColors)((DiamondColorMicroSaveData)vat.GetState()).EnumColor);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void J26_RandomDiamondsTakeEveryShape_LockTakesOnlyItsShapeSizeAndColourAndLightsUp()
+    {
+        Diamond_Lock lockSh = null;
+        SpriteRenderer lamp = null;
+        GameObject prefab = null;
+        Pieces.Build(r =>
+        {
+            prefab = DiamondPrefab();
+            Add<MultiDiamondMeshExporter>(Obj("DiamondColors", r.transform), "m_ColorsRed", new Color32[] { Color.black, Color.red });
+            var go = Obj("Lock", Floors[0]);
+            go.AddComponent<StaticObject>();
+            lamp = Obj("Lamp", go.transform).AddComponent<SpriteRenderer>();
+            lockSh = Add<Diamond_Lock>(go, "m_SnapTransforms", new List<Transform> { Obj("Slot", go.transform).transform }, "m_SnapTransformName", "",
+                "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>(),
+                "m_Shape", 3, "m_Color", Diamond.DiamondColors.Red, "m_Size", Diamond.DiamondSize.Normal,
+                "m_LightFlickering", lamp.gameObject.AddComponent<SpriteAlphaFlickering>());
+            Get<DataSnapperHolder>(lockSh, "m_ParameterObject").m_SnapNames.Add("Diamond");
+        });
+        var any = NewDiamond(prefab, Vector3.zero, 1, Diamond.DiamondColors.Blue, Diamond.DiamondSize.Small);
+        var shapes = new HashSet<int>();
+        for (int i = 0; i < 400; i++) { any.CreateRandomDiamond(); shapes.Add(any.GetShape()); }
+        Assert.Equal(Enumerable.Range(1, Diamond.Size_Count), shapes.OrderBy(x => x));
+        EngineHost.Step();
+
+        foreach (var (shape, color, size) in new[] { (4, Diamond.DiamondColors.Red, Diamond.DiamondSize.Normal),
+            (3, Diamond.DiamondColors.Blue, Diamond.DiamondSize.Normal), (3, Diamond.DiamondColors.Red, Diamond.DiamondSize.Big) })
+            Assert.False(lockSh.CanSnap(NewDiamond(prefab, Vector3.zero, shape, color, size).GetComponent<Snapper>()));
+        var key = NewDiamond(prefab, Vector3.zero, 3, Diamond.DiamondColors.Red, Diamond.DiamondSize.Normal).GetComponent<Snapper>();
+        Assert.True(lockSh.CanSnap(key));
+        lockSh.Snap(key);
+        Assert.Equal(Color.red, lamp.color);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void J26_TrackRunnersTapStartsAsManyRunnersAsSet_IdleSparksReturnWhenAllArrived()
+    {
+        TrackRunners runners = null;
+        ParticleSystem idle = null;
+        Pieces.Build(r =>
+        {
+            var go = Obj("Crater", Floors[0]);
+            go.transform.position = new Vector3(0, 3, 0);
+            Body(go, "Click", PhysicsBodyType.Click, new Vector2(2, 2));
+            var track = Obj("Track", go.transform);
+            Obj("P0", track.transform).transform.position = new Vector3(0, 3, 0);
+            Obj("P1", track.transform).transform.position = new Vector3(4, 3, 0);
+            Add<TrackRunnersSource>(go, "m_Track", track.transform, "m_Speed", 1f);
+            var runner = EngineHost.CreatePrefab("Runner");
+            runner.AddComponent<TrackRunner>();
+            idle = Obj("Idle", go.transform).AddComponent<ParticleSystem>();
+            runners = Add<TrackRunners>(go, "m_Prefabs", new[] { runner }, "m_Count", 3, "m_Intervals", 0.2f, "m_IdleParticles", new[] { idle },
+                "m_AudioType", new SoundType("Rays"), "m_AudioApearance", new[] { new SoundType("Ray") });
+        });
+        Tap(new Vector3(0, 3));
+        Assert.Equal(3, runners.GetComponentsInChildren<TrackRunner>().Length);
+        Assert.False(idle.emission.enabled);
+        EngineHost.Run(5f);
+        Assert.Empty(runners.GetComponentsInChildren<TrackRunner>());
+        Assert.True(idle.emission.enabled);
+        Assert.Empty(Errors);
+    }
+
+    /// <summary>A tips screen (mirror or TV): MagicTips with one video tip, and the screen's Animation whose opening clip calls Open.</summary>
+    static (GameObject, UnityEngine.Video.VideoPlayer) TipsScreen(string name, Vector3 at, string openClip, params string[] clips)
+    {
+        var go = Obj(name, Floors[0]);
+        go.transform.position = at;
+        Body(go, "Click", PhysicsBodyType.Click, new Vector2(2, 2));
+        var tipsGo = Obj("Tips", go.transform);
+        var video = tipsGo.AddComponent<UnityEngine.Video.VideoPlayer>();
+        Add<MagicTips>(tipsGo, "m_Scene", tipsGo.transform, "m_Scenes", new[] { "video_tip" }, "m_Camera", tipsGo.AddComponent<Camera>(),
+            "m_DelayTime", 1f, "m_VideoPlayer", video);
+        var anim = go.AddComponent<Animation>();
+        var open = new AnimationClip(openClip, 1f);
+        open.AddEvent(new AnimationEvent { time = 0.9f, functionName = "Open" });
+        anim.AddClip(open, openClip);
+        foreach (var c in clips) anim.AddClip(new AnimationClip(c, 0.5f), c);
+        return (go, video);
+    }
+
+    [Fact]
+    public void J26_TipVideoStopsWhenMirrorCurtainsOrTheShopTVClose_AndAResetStopsAPendingStart()
+    {
+        MagicMirror mirror = null;
+        ShopTV tv = null;
+        UnityEngine.Video.VideoPlayer mirrorVideo = null, tvVideo = null;
+        Pieces.Build(r =>
+        {
+            Resources.Register("AlvitroTipsVideo/video_tip", new UnityEngine.Video.VideoClip("video_tip", 3));
+            PlayerPrefs.SetInt("mirrorFlash", 1);    // hints already seen: their wall-clock flashes would block taps
+            PlayerPrefs.SetInt("tvFlashing", 1);
+            var (m, mv) = TipsScreen("Mirror", new Vector3(2, 5, 0), "Veidrodis_Open", "Veidrodis_Closed", "mirrorFlash");
+            mirror = Add<MagicMirror>(m, "m_MagicTips", m.GetComponentInChildren<MagicTips>(true), "m_Animator", m.GetComponent<Animation>());
+            var (t, tvv) = TipsScreen("TV", new Vector3(-4, 5, 0), "TvScreen_Start", "TvScreen_Stop", "tvFlashing");
+            tv = Add<ShopTV>(t, "m_MagicTips", t.GetComponentInChildren<MagicTips>(true), "m_Animator", t.GetComponent<Animation>());
+            (mirrorVideo, tvVideo) = (mv, tvv);
+        });
+        EngineHost.Run(1.5f);
+        Tap(new Vector3(2, 5));
+        Tap(new Vector3(-4, 5));
+        EngineHost.Run(2.5f);
+        Assert.True(mirrorVideo.isPlaying && tvVideo.isPlaying);
+        EngineHost.Run(3f);              // 3 s clip + 0.3: the curtains close
+        Assert.False(mirror.IsOn());
+        Assert.False(mirrorVideo.isPlaying, "the tip video stops behind the closed curtains");
+        EngineHost.Run(2f);              // the TV switches off after 6 s
+        Assert.False(tv.IsOn());
+        Assert.False(tvVideo.isPlaying);
+
+        EngineHost.Run(1.5f);
+        Tap(new Vector3(2, 5));
+        EngineHost.Run(1.2f);            // the tip is due to start 1 s after the curtains opened
+        mirror.PostLoad();               // a load resets the mirror first
+        EngineHost.Run(2f);
+        Assert.False(mirrorVideo.isPlaying);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void J26_EnigmaButtonsLightOneAtATime_DiamondPaysTheShopOpenOnceAndTheStateSurvivesALoad()
+    {
+        EnigmaButton[] buttons = null;
+        DShopManager shop = null;
+        DShopPayBox pay = null;
+        PhysicsBody shelf = null;
+        OptiTwoStateAnimationController glass = null;
+        GameObject prefab = null;
+        Pieces.Build(r =>
+        {
+            var manager = Add<EnigmaButtonsManager>(Obj("Enigma", Floors[0]));
+            buttons = new[] { -4f, 0f, 4f }.Select(x =>
+            {
+                var b = Obj("Key" + x, Floors[0]);
+                b.transform.position = new Vector3(x, 7, 0);
+                Body(b, "Click", PhysicsBodyType.Click, Vector2.one);
+                return Add<EnigmaButton>(b, "m_Animation", Pieces.TwoState("KeyPress", b.transform), "m_Glow", Obj("Glow", b.transform).AddComponent<MeshRenderer>(),
+                    "m_Particles", Obj("Sparks", b.transform).AddComponent<ParticleSystem>(), "m_Highlight", Obj("Light", b.transform).AddComponent<SpriteRenderer>(),
+                    "m_Parent", manager);
+            }).ToArray();
+            Set(manager, "m_Buttons", buttons);
+
+            prefab = DiamondPrefab();
+            var shopGo = Obj("DiamondShop", Floors[0]);
+            shopGo.AddComponent<StaticObject>();
+            var shelves = Obj("Shelves", shopGo.transform);
+            shelf = Body(shelves, "ShelfSlot", PhysicsBodyType.SnapperHolder, Vector2.one);
+            glass = Pieces.TwoState("Glass", shopGo.transform);
+            shop = Add<DShopManager>(shopGo, "m_GlassAnim", glass, "m_SnapperHoldersRoot", shelves.transform);
+            var box = Obj("PayBox", shopGo.transform);
+            box.transform.position = new Vector3(0, 2, 0);
+            pay = Add<DShopPayBox>(box, "m_SnapTransforms", new List<Transform> { Obj("Slot", box.transform).transform }, "m_SnapTransformName", "",
+                "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>(), "m_ShopManager", shop);
+        });
+        Tap(new Vector3(-4, 7));
+        Tap(new Vector3(0, 7));
+        EngineHost.Run(1f);
+        Assert.Equal(new[] { false, true, false }, buttons.Select(b => b.IsOn()));
+        Tap(new Vector3(0, 7));
+        EngineHost.Run(1f);
+        Assert.All(buttons, b => Assert.False(b.IsOn()));
+
+        shop.ApplyState(new BoolMicroSaveData { ValueB = false });
+        shop.PostLoad();                     // a loaded closed shop: the shelves cannot be reached
+        Assert.False(shelf.IsEnabled());
+        var coin = NewDiamond(prefab, new Vector3(0, 2.5f, 0), 2, Diamond.DiamondColors.Turq, Diamond.DiamondSize.Small).GetComponent<Snapper>();
+        Assert.True(pay.CanSnap(coin));
+        pay.Snap(coin);
+        EngineHost.Run(1f);
+        Assert.True(shop.IsOpen() && shelf.IsEnabled() && glass.GetLastState());
+        Assert.True(coin == null, "the diamond is spent");
+        Assert.False(pay.CanSnap(NewDiamond(prefab, new Vector3(0, 2.5f, 0), 2, Diamond.DiamondColors.Turq, Diamond.DiamondSize.Small).GetComponent<Snapper>()));
+
+        var saved = shop.GetState();
+        shop.CloseShop(true);
+        shop.ApplyState(saved);
+        shop.PostLoad();
+        Assert.True(shop.IsOpen() && shelf.IsEnabled() && glass.GetLastState());
         Assert.Empty(Errors);
     }
 }

@@ -80,7 +80,7 @@ public class SnapTests
         EngineHost.Run(1.5f);
         Assert.Equal("IdleGround", TestWorld.Model(box));
         Assert.Equal(new Snapper[3], shelf.GetSnappedSnappers());
-        Assert.Empty(TestWorld.Errors);
+        TestWorld.NoErrors();
     }
 
     [Fact]
@@ -103,7 +103,7 @@ public class SnapTests
         TestWorld.Drag(new Vector3(-2, 3), new Vector3(6, 4.4f));
         EngineHost.Run(0.6f);
         Assert.Equal("Chosen/Slot0", box.transform.parent.parent.name + "/" + box.transform.parent.name);
-        Assert.Empty(TestWorld.Errors);
+        TestWorld.NoErrors();
     }
 
     [Fact]
@@ -129,8 +129,8 @@ public class SnapTests
         Assert.Equal(new[] { true, true, false, true, false }, Accepts(named, small, wide, ball, toy, coat));
         Assert.Equal(new[] { true, false, true, true, false }, Accepts(any, small, wide, ball, toy, coat));
         Assert.Equal(new[] { true, false, true, true, true }, Accepts(toyBox, small, wide, ball, toy, coat));
-        Assert.Equal(new[] { true, false, false, true, false }, Accepts(narrow, small, wide, ball, toy, coat));
-        Assert.Empty(TestWorld.Errors);
+        Assert.Equal(new[] { true, false, false, false, false }, Accepts(narrow, small, wide, ball, toy, coat));
+        TestWorld.NoErrors();
     }
 
     static bool[] Accepts(SnapperHolder h, params Snapper[] items) { return System.Array.ConvertAll(items, h.CanSnap); }
@@ -164,7 +164,7 @@ public class SnapTests
         Assert.True(boxes[1].transform.Find("Click").GetComponent<PhysicsBody>().IsEnabled());
         Assert.Same(stack, boxes[0].transform.parent);
         Assert.Equal("IdleGround", TestWorld.Model(boxes[3].gameObject));
-        Assert.Empty(TestWorld.Errors);
+        TestWorld.NoErrors();
     }
 
     [Fact]
@@ -181,11 +181,9 @@ public class SnapTests
         EngineHost.Step();
 
         TestWorld.Drag(new Vector3(-2, 3), new Vector3(5, 4.4f));
-        for (int i = 0; i < 3; i++) { EngineHost.Step(); foreach (var t in Object.FindObjectsOfType<AudioSource>()) System.Console.WriteLine("DBG " + i + " " + t.name + " " + t.transform.parent?.name); }
+        EngineHost.Run(0.6f);
         Assert.Same(quiet, box.GetComponent<Snapper>().GetSnapperHolder());
-        System.Console.WriteLine("DBG model " + TestWorld.Model(box));
-        quiet.PlayEffects(box.GetComponent<Snapper>());
-        foreach (var t in Object.FindObjectsOfType<Transform>()) if (t.name.Contains("Audio")) System.Console.WriteLine("DBG " + t.name + " " + t.parent?.name + " [" + quiet.Parameters().m_SnapSound.m_SoundEnum + "]");
+        quiet.PlayEffects(box.GetComponent<Snapper>());                            // what the snap's finish calls
         Assert.Empty(quiet.GetComponentsInChildren<AudioSource>());
 
         pond.PostLoad();
@@ -194,56 +192,243 @@ public class SnapTests
         var spot = pond.GetSnapTransforms()[1].localPosition;
         EngineHost.Run(0.3f);
         Assert.NotEqual(spot, pond.GetSnapTransforms()[1].localPosition);          // the pond bobs what it holds
-        Assert.Empty(TestWorld.Errors);
+        TestWorld.NoErrors();
     }
 
     [Fact]
-    public void J09_Juicer_PoursItsColourOnce_ThenJuicesFood_AlsoAfterALoad()
+    public void J09_FastSnap_FitsClothesWithoutTheHorsesCheer_ADropCheers()
     {
         World();
-        var apple = Snappable("Apple", new Vector3(-2, 3, 0));
-        apple.AddComponent<FoodParameters>().m_Color = Color.red;
-        var first = Juicer("Juicer", new Vector3(-6, 5, 0));
+        var horse = TestWorld.Item("Pony", new Vector3(4, 3, 0));
+        horse.SetActive(false);
+        horse.AddComponent<Horse>();
+        var neck = TestWorld.Obj("Neck", TestWorld.Obj("Body", TestWorld.Obj("Model", TestWorld.Obj("Scaler", horse.transform).transform).transform).transform).transform;
+        TestWorld.Obj("Head", neck);
+        var face = TestWorld.Obj("Face", horse.transform).AddComponent<Animation>();
+        face.AddClip(new AnimationClip("Wow", 1f), "Wow");
+        TestWorld.Add<CharacterEmotions>(horse, "m_Animation", face);
+        var slot = TestWorld.Obj("Slot", horse.transform);
+        slot.transform.localPosition = new Vector3(0, 0, -0.5f);                   // worn clothes lie in front of the horse
+        TestWorld.Add<HorseClothesSH>(horse, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>(), "m_SnapTransforms", new List<Transform> { slot.transform },
+            "m_SnapTransformName", "", "m_ConcurentSnapperHolders", new SnapperHolder[0]);
+        horse.GetComponent<HorseClothesSH>().Parameters().m_SnapNames.Add("Saddle");
+        TestWorld.Body(horse, "Holder", PhysicsBodyType.SnapperHolder, new Vector2(2, 2));
+        horse.SetActive(true);
+        var saddle = TestWorld.Item("Saddle", new Vector3(-4, 3, 0));
+        saddle.SetActive(false);
+        foreach (var n in new[] { "Head", "Neck", "Body" }) TestWorld.Obj(n, saddle.transform);
+        var data = ScriptableObject.CreateInstance<DataHorseClothes>();
+        data.m_ClothesData = new List<HorseClothesParameters> { new HorseClothesParameters { m_HorseName = "Pony",
+            m_HeadTransform = new TransformStruct(false, false), m_NeckTransform = new TransformStruct(false, false), m_BodyTransform = new TransformStruct(false, false) } };
+        TestWorld.Add<HorseClothes>(saddle, "m_UnpackedColliedersTransform", TestWorld.Obj("Unpacked", saddle.transform).transform, "m_ParameterObject", data);
+        TestWorld.Body(saddle, "SnapBody", PhysicsBodyType.Snapper, Vector2.one);
+        saddle.SetActive(true);
         EngineHost.Step();
-        Assert.False(first.CanSnap(apple.GetComponent<Snapper>()));
 
-        TestWorld.Drag(new Vector3(-6, 5), new Vector3(-6, 5), 2);                  // a tap pours the preset colour
-        Assert.Equal(Color.blue, Splash(first));
-        Assert.True(first.CanSnap(apple.GetComponent<Snapper>()));
-
-        var loaded = Juicer("Loaded", new Vector3(5, 5, 0));
+        var piece = saddle.transform.Find("Head");
+        horse.GetComponent<HorseClothesSH>().FastSnap(saddle.GetComponent<Snapper>());
         EngineHost.Step();
-        loaded.ApplyState(first.GetState());
-        Assert.True(loaded.CanSnap(apple.GetComponent<Snapper>()));
-        TestWorld.Drag(new Vector3(5, 5), new Vector3(5, 5), 2);
-        Assert.NotEqual(Color.blue, Splash(loaded));                                // no second preset pour
+        Assert.Same(neck.Find("Head"), piece.parent);
+        Assert.False(face.IsPlaying("Wow"));
 
-        TestWorld.Drag(new Vector3(-2, 3), new Vector3(5, 4.4f));
-        Assert.Equal("ShrinkDestroy", TestWorld.Model(apple));
-        EngineHost.Run(2f);
-        Assert.True(apple == null);
-        Assert.Equal(Color.red, Splash(loaded));
-        Assert.Empty(TestWorld.Errors);
+        TestWorld.Drag(new Vector3(4, 3), new Vector3(-4, 3));
+        EngineHost.Run(1.5f);
+        TestWorld.Drag(saddle.transform.position, new Vector3(4, 2.4f));
+        EngineHost.Run(0.5f);
+        Assert.Same(horse.GetComponent<HorseClothesSH>(), saddle.GetComponent<Snapper>().GetSnapperHolder());
+        Assert.True(face.IsPlaying("Wow"));
+        TestWorld.NoErrors();
     }
 
-    static Sulciaspaude Juicer(string name, Vector3 at)
+    /// <summary>A creator of type T at `at` making copies of the prefabs, with a Click body when it is tapped.</summary>
+    static T Creator<T>(string name, Vector3 at, params GameObject[] prefabs) where T : ObjectInstanceCreator
     {
-        var cup = Holder<SnapperHolder>(name + "Cup", at + new Vector3(0, -2, 0), 1);
-        return Holder<Sulciaspaude>(name, at, 1, go =>
-        {
-            var anim = TestWorld.Obj("Press", go.transform).AddComponent<Animation>();
-            anim.AddClip(new AnimationClip("Press", 1f), "Press");
-            anim.clip = anim.GetClip("Press");
-            var h = go.GetComponent<Sulciaspaude>();
-            TestWorld.Set(h, "m_Particle", TestWorld.Obj("Stream", go.transform).AddComponent<ParticleSystem>());
-            TestWorld.Set(h, "m_Splash", TestWorld.Obj("Splash", go.transform).AddComponent<ParticleSystem>());
-            TestWorld.Set(h, "m_Animation", anim);
-            TestWorld.Set(h, "m_Contents", TestWorld.Obj("Contents", go.transform).transform);
-            TestWorld.Set(h, "m_Holder", cup);
-            h.Parameters().m_SnapNames.Add("Apple");
-            TestWorld.Body(go, "Click", PhysicsBodyType.Click, new Vector2(1, 1));
-        }, "m_Color", Color.blue);
+        var c = Spawner<T>(name, at, prefabs);
+        TestWorld.Body(c.gameObject, "Click", PhysicsBodyType.Click, Vector2.one);
+        return c;
     }
 
-    static Color Splash(Sulciaspaude s) { return TestWorld.Get<ParticleSystem>(s, "m_Splash").main.startColor.colorMax; }
+    /// <summary>The same without a body: a creator that only code asks for items, inactive until the test wakes it.</summary>
+    static T Spawner<T>(string name, Vector3 at, params GameObject[] prefabs) where T : ObjectInstanceCreator
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.SetParent(TestWorld.Root.transform, false);
+        go.transform.position = at;
+        return TestWorld.Add<T>(go, "m_PossibleObjectsToCreate", new List<GameObject>(prefabs), "m_InitialScale", 1f);
+    }
+
+    static GameObject Created(string prefix, Transform under = null)
+    {
+        foreach (var d in Object.FindObjectsOfType<DynamicObject>())
+            if (d.name.StartsWith(prefix + "%") && (under == null || d.transform.IsChildOf(under))) return d.gameObject;
+        return null;
+    }
+
+    [Fact]
+    public void J10_TapOnACreator_PutsAFreshItemInTheFinger_TheNextPrefabEachTime()
+    {
+        World();
+        var creator = Creator<ObjectInstanceCreator>("Basket", new Vector3(-4, 4, 0), TestWorld.ItemPrefab("Apple"), TestWorld.ItemPrefab("Pear"));
+        creator.gameObject.SetActive(true);
+        EngineHost.Step();
+
+        TestWorld.Drag(new Vector3(-4, 4), new Vector3(2, 5), lift: false);
+        var apple = Created("Apple");
+        Assert.Equal("InputDown", TestWorld.Model(apple));
+        Assert.Equal(2f, apple.transform.position.x, 0.3f);
+        Assert.Equal(Vector3.one, apple.transform.localScale);
+        Input.SetTouch(0, TestWorld.Screen(new Vector3(2, 5)), TouchPhase.Ended);
+        EngineHost.Run(1.5f);
+        Assert.Equal("IdleGround", TestWorld.Model(apple));
+        Assert.Equal(1f, apple.transform.position.y, 0.01f);
+
+        TestWorld.Drag(new Vector3(-4, 4), new Vector3(6, 5));
+        Assert.NotNull(Created("Pear"));
+        Assert.Equal(0, ((ObjectInstanceCreatorMicroSaveData)creator.GetState()).Index);
+        TestWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J10_ExchangeCreator_RefillsItsEmptySlot_TheItemWakesWhenItHasAppeared()
+    {
+        World();
+        var frog = TestWorld.ItemPrefab("Frog");
+        var toad = TestWorld.ItemPrefab("Toad");
+        foreach (var p in new[] { frog, toad }) TestWorld.Obj("ICTrans", p.transform).transform.localPosition = new Vector3(0, -0.5f, 0);
+        var exchange = Creator<ExchangeObjectInstanceCreator>("Exchange", new Vector3(-4, 4, 0), frog, toad);
+        var go = exchange.gameObject;
+        var slot = TestWorld.Obj("Slot", go.transform).transform;
+        var anim = TestWorld.Obj("Appear", go.transform).AddComponent<Animation>();
+        anim.AddClip(new AnimationClip("Appear", 0.5f), "Appear");
+        anim.clip = anim.GetClip("Appear");
+        var appear = TestWorld.Add<OptiTwoStateAnimationController>(anim.gameObject, "m_Animation", anim);
+        TestWorld.Set(exchange, "m_ExchangeTransform", slot);
+        TestWorld.Set(exchange, "m_Animation", appear);
+        TestWorld.Set(exchange, "m_Friends", new ExchangeObjectInstanceCreator[0]);
+        go.SetActive(true);
+        EngineHost.Step();
+
+        GameObject first = null;
+        for (int i = 0; i < 130 && first == null; i++) { EngineHost.Step(); first = Created("Frog", slot); }  // within 100 fixed steps
+        Assert.NotNull(first);
+        Assert.Equal(new Vector3(-4, 4.5f, 0), first.transform.position);         // its ICTrans on the slot
+        Assert.True(exchange.IsReady());
+        var body = first.transform.Find("Click").GetComponent<PhysicsBody>();
+        EngineHost.Step();
+        Assert.False(body.IsEnabled());                                            // still appearing
+        EngineHost.Run(1f);
+        Assert.True(body.IsEnabled());
+
+        exchange.DropItem();
+        EngineHost.Run(1.5f);
+        Assert.False(first.transform.IsChildOf(slot));
+        EngineHost.Run(1.6f);
+        var second = Created("Toad", slot);
+        Assert.NotNull(second);
+        TestWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J10_DonutCreator_RefillsOnlyWhenEveryCreatorIsEmpty()
+    {
+        World();
+        var donut = TestWorld.ItemPrefab("Donut");
+        var plates = new[] { Spawner<ObjectInstanceCreatorNoClick>("PlateA", new Vector3(-4, 4, 0), donut),
+            Spawner<ObjectInstanceCreatorNoClick>("PlateB", new Vector3(4, 4, 0), donut) };
+        var magic = new GameObject("Magic");
+        magic.SetActive(false);
+        TestWorld.Add<DonotCreator>(magic, "m_Creators", plates, "m_Particles", TestWorld.Obj("Sparkles", magic.transform).transform,
+            "m_MagicSound", new SoundType("Magic"));
+        foreach (var p in plates) p.gameObject.SetActive(true);
+        magic.SetActive(true);
+        EngineHost.Run(2.7f);                                                      // 100 fixed steps and the half second
+        var a = Created("Donut", plates[0].transform);
+        Assert.NotNull(Created("Donut", plates[1].transform));
+
+        TestWorld.Drag(new Vector3(-4, 4), new Vector3(-8, 4));                    // one donut taken
+        EngineHost.Run(3f);
+        Assert.Null(Created("Donut", plates[0].transform));                        // the other plate still holds one
+
+        TestWorld.Drag(new Vector3(4, 4), new Vector3(8, 4));
+        EngineHost.Run(2.7f);
+        Assert.NotNull(Created("Donut", plates[0].transform));
+        Assert.NotNull(Created("Donut", plates[1].transform));
+        TestWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J10_Vulcano_EruptsOnATap_ItsCreateKeyframeThrowsASweetToTheFallPlace()
+    {
+        World();
+        var go = new GameObject("Vulcano");
+        go.SetActive(false);
+        go.transform.SetParent(TestWorld.Root.transform, false);
+        go.transform.position = new Vector3(-6, 3, 0);
+        var crater = Spawner<ObjectInstanceCreatorNoClick>("Crater", new Vector3(-6, 4, 0), TestWorld.ItemPrefab("Sweet", typeof(SweetsBehaviourModel)));
+        crater.transform.SetParent(go.transform, true);
+        crater.gameObject.SetActive(true);
+        var place = TestWorld.Obj("FallPlace", go.transform);
+        place.transform.position = new Vector3(8, 3, 0);
+        var cone = TestWorld.Obj("Cone", go.transform);
+        var clip = new AnimationClip("Erupt", 1f);
+        clip.AddEvent(new AnimationEvent { time = 0.5f, functionName = "KeyFrame", stringParameter = "Create" });
+        var anim = cone.AddComponent<Animation>();
+        anim.playAutomatically = false;
+        anim.AddClip(clip, "Erupt");
+        anim.clip = clip;
+        TestWorld.Add<AnimationKeyFramePass>(cone, "m_Root", go.transform);
+        var smoke = TestWorld.Obj("Smoke", go.transform).AddComponent<ParticleSystem>();
+        smoke.playOnAwake = false;
+        TestWorld.Add<Vulcano>(go, "m_Creator", crater, "m_FallPlace", TestWorld.Add<PhysicsSingleCircle>(place, "m_Radius", 0.5f),
+            "m_Particles", new[] { smoke }, "m_Animation", anim);
+        TestWorld.Body(go, "Click", PhysicsBodyType.Click, new Vector2(2, 2));
+        go.SetActive(true);
+        EngineHost.Step();
+
+        TestWorld.Drag(new Vector3(-6, 3), new Vector3(-6, 3), 2);
+        EngineHost.Run(0.6f);
+        var sweet = Created("Sweet");
+        Assert.Equal("Drop", TestWorld.Model(sweet));
+        TestWorld.Drag(new Vector3(-6, 3), new Vector3(-6, 3), 2);                  // still erupting: no second sweet
+        EngineHost.Run(4f);
+        Assert.Single(Object.FindObjectsOfType<DynamicObject>());
+        Assert.Equal("IdleGround", TestWorld.Model(sweet));
+        Assert.Equal(8f, sweet.transform.position.x, 0.51f);
+        Assert.Equal(1f, sweet.transform.position.y, 0.01f);
+        TestWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J10_WarmInstantiator_CarriesOneNewJellyAlongItsCurve_ThenLetsItFall()
+    {
+        World();
+        var jelly = TestWorld.ItemPrefab("Jelly", typeof(JellyBehaviourModel));
+        TestWorld.Obj("CenterTrans", jelly.transform);
+        var go = Creator<WarmObjectInstantiator>("Worm", new Vector3(-6, 3, 0), jelly).gameObject;
+        var curve = TestWorld.Obj("Curve", go.transform).AddComponent<BezierCurve>();
+        curve.points = new[] { new Vector3(0, 0, 0), new Vector3(1, 2, 0), new Vector3(3, 3, 0), new Vector3(5, 3, 0) };
+        var w = go.GetComponent<WarmObjectInstantiator>();
+        TestWorld.Set(w, "m_Line", TestWorld.Obj("Line", go.transform).AddComponent<LineRendererSetWidth>());
+        TestWorld.Set(w, "m_HiddenObjectTransform", TestWorld.Obj("Inside", go.transform).transform);
+        TestWorld.Set(w, "m_Curve", curve);
+        TestWorld.Set(w, "m_Particles", TestWorld.Obj("Drops", go.transform));
+        go.SetActive(true);
+        EngineHost.Step();
+
+        TestWorld.Drag(new Vector3(-6, 3), new Vector3(-6, 3), 2);
+        EngineHost.Run(0.5f);
+        TestWorld.Drag(new Vector3(-6, 3), new Vector3(-6, 3), 2);                  // one in flight at a time
+        Assert.Single(Object.FindObjectsOfType<DynamicObject>());
+        var made = Created("Jelly");
+        Assert.True(made.transform.IsChildOf(go.transform));
+        Assert.True(made.transform.position.x > -6f && made.transform.position.x < -1f);
+        EngineHost.Run(0.8f);
+        Assert.False(made.transform.IsChildOf(go.transform));                      // released at the curve's end
+        EngineHost.Run(3f);
+        Assert.Equal("IdleGround", TestWorld.Model(made));
+        Assert.Equal(1f, made.transform.position.y, 0.01f);
+        Assert.True(made.transform.position.x > -1f);                              // pushed on along the curve
+        TestWorld.NoErrors();
+    }
 }

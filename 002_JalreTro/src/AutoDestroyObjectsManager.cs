@@ -108,8 +108,10 @@ public class AutoDestroyObjectsManager : AdvancedMonoBehaviourWithInit
 				for(var i = 0; i < realDestroyCount; ++i)
 				{
 					// The object's parent GameObject is destroyed, not the component's own
-					// GameObject.
-					GameObjectHelper.SafeDestroyObject(toDestroy[UnityEngine.Random.Range(0, 100000) % toDestroy.Count].GetParentObject().gameObject);
+					// GameObject. A pick leaves the list, so no object is chosen twice.
+					var pick = UnityEngine.Random.Range(0, 100000) % toDestroy.Count;
+					GameObjectHelper.SafeDestroyObject(toDestroy[pick].GetParentObject().gameObject);
+					toDestroy.RemoveAt(pick);
 				}
 			}
 		}

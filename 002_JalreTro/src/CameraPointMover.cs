@@ -10,7 +10,7 @@ public class CameraPointMover : CameraMoverBase
 {
     protected float m_Delay = 0;
     protected Vector3 m_Position;
-    protected CameraPointMoverType m_Moving;
+    protected CameraPointMoverType m_Moving = CameraPointMoverType.ToBase;
     protected float m_Zet;
     
     protected float m_SetBackToGameXOffset;

@@ -65,7 +65,7 @@ public class CameraSetResolution : MonoBehaviour
         rtCam.y = Mathf.Clamp(m_CameraWorldRect.y + m_CameraWorldRect.height, lb.y, rt.y);
         m_CurRightTop = rtCam;
 
-        Vector3 lbCam = m_RightTop.position;
+        Vector3 lbCam = m_LeftBottom.position;
         lbCam.x = Mathf.Clamp(m_CameraWorldRect.x, lb.x, rt.x);
         lbCam.y = Mathf.Clamp(m_CameraWorldRect.y, lb.y, rt.y);
         m_CurLeftBottom = lbCam;

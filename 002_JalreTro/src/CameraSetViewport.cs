@@ -72,7 +72,7 @@ public class CameraSetViewport : MonoBehaviour
         m_Camera.orthographicSize = m_Size * Mathf.Abs(uvInitiantHeight);
 
         float offsetX = (1.0f - Mathf.Abs(uvInitiantWidth)) * m_Aspect * Mathf.Sign(uvInitiantWidth) * m_Mul; 
-        float offsetY = (1.0f - Mathf.Abs(uvInitiantHeight)) * m_Aspect * Mathf.Sign(uvInitiantHeight) * m_Mul; 
+        float offsetY = (1.0f - Mathf.Abs(uvInitiantHeight)) * Mathf.Sign(uvInitiantHeight) * m_Mul; 
         transform.position = m_InitialPosition + new Vector3(offsetX, offsetY, 0.0f);
         
         m_Camera.rect = r;

@@ -129,12 +129,11 @@ public class CharacterTrigger : InteractableObject
 	}
 
 	/// <summary>
-	/// True when the trigger belongs to a character, so a mounted item can switch on the
-	/// character's behaviour.
+	/// Whether a mounted item may switch on the character's behaviour; the body trigger can refuse.
 	/// </summary>
-	public bool IsInteractable()
+	public virtual bool IsInteractable()
 	{
-		return GetParentCharacter() != null;
+		return true;
 	}
 
 	/// <summary>

@@ -13,7 +13,7 @@ public class CharacterTriggerBody : CharacterTrigger
 
     protected HashSet<Mount> m_HandTargets = new HashSet<Mount>(); //hands
 
-    public bool IsInteractable()
+    public override bool IsInteractable()
     {
         return !m_NoInteration;
     }

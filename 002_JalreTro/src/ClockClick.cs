@@ -1,8 +1,8 @@
 /*
  * A two-state clock whose SetOn opens or closes its doors. Each press also chimes and spins the
- * hands through ClockTime. A looping tick sound is created in Init and lowered to volume 0.1 on
- * each chime. Opening with a fairy snapped in m_FairySH plays its animation, and both the
- * animation's end callback and a press while open force-release the fairy. FejaSH calls
+ * hands through ClockTime. A looping tick sound is created in Init and lowered to volume 0.1 for
+ * the length of each chime. Opening with a fairy snapped in m_FairySH plays its animation, and
+ * both the animation's end callback and a press while open force-release the fairy. FejaSH calls
  * BeforeSnap, PostRelease and AfterSnap around snapping, and AfterSnap also closes the doors.
  */
 using UnityEngine;
@@ -66,6 +66,8 @@ public class ClockClick : Simple2StateObjectWithActionDown
             m_DingDongAudio.Stop();
         }
         m_DingDongAudio = SoundManager.Instance.CreateAudio(CastleSounds.Floor3.ClockDingDong, 0f, loop: false, base.transform, fade: true);
+        AudioClip chime = SoundManager.Instance.GetClip(CastleSounds.Floor3.ClockDingDong);
+        m_TimeToReturnTick = chime != null ? chime.length : 1f;
         m_ClockTime.RotateArrows();
     }
 

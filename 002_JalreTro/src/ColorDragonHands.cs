@@ -66,7 +66,8 @@ public class ColorDragonHands : SnapperHolder
     {
         Vector3 e = transform.eulerAngles;
         e.z = 0f;
-        // World rotation is forced back to zero every frame after animation has run.
-        transform.eulerAngles = Vector3.zero;          
+        // The world tilt is forced back to zero every frame after animation has run; the facing
+        // (x and y) stays, so the hands turn with a flipped dragon.
+        transform.eulerAngles = e;
     }
 }

@@ -59,9 +59,8 @@ public class Diamond : InteractableObject
         var arr = (DiamondColors[])Enum.GetValues(typeof(DiamondColors));
         // Modulo over the enum values array lets any colour be picked.
         DiamondColors randomColor = arr[UnityEngine.Random.Range(0, 1000000) % arr.Length];
-        // Int Range excludes the maximum, so random shapes run 1 to 9, while CreateDiamond accepts
-        // up to 10.
-        int randomShape = UnityEngine.Random.Range(1, Size_Count);
+        // Int Range excludes the maximum, so random shapes run 1 to Size_Count.
+        int randomShape = UnityEngine.Random.Range(1, Size_Count + 1);
 
         CreateDiamond(randomShape, randomColor);
 

@@ -70,6 +70,7 @@ public class DiamondColorChanger : DiamondSnapperHolder
     {
         SoundManager.Instance.CreateAudio(MountainSounds.Floor1.LabAlchemy, 0, false, transform);
 
+        m_InProcess = true;
         m_ColorEnum = colorEnum;
         m_ColorFront = colorFront;
         m_ColorBack = colorBack;
@@ -89,6 +90,7 @@ public class DiamondColorChanger : DiamondSnapperHolder
 
     public void Change()
     {
+        m_InProcess = false;
         if (CanChange())
         {
             ChangeDiamond();

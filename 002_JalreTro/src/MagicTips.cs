@@ -163,6 +163,8 @@ public class MagicTips : InteractableObject
     public void FinishScene()
     {
         m_Camera.enabled = false;
+        StopAllCoroutines();
+        m_VideoPlayer.Stop();
         DestructObject();
     }
 
@@ -170,8 +172,6 @@ public class MagicTips : InteractableObject
     {
         if (m_SceneObject != null)
         {
-            // Pending video and animation coroutines are stopped too, but only when a prefab scene
-            // exists.
             StopAllCoroutines();
             m_SceneObject.GetComponent<MagicTipsContainer>().Destruct();
             Destroy(m_SceneObject);

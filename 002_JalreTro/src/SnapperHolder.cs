@@ -160,7 +160,7 @@ public class SnapperHolder : InteractableObjectWithParameters
 
     protected virtual AudioElement PlayDefaultSound(Transform snapper = null)
     {
-        if (Parameters().m_SnapSound.m_SoundEnum != CastleSounds.Null)
+        if (!Parameters().m_SnapSound.IsNull())
         {
             return SoundManager.Instance.CreateAudio(Parameters().m_SnapSound.m_SoundEnum, 0, false, transform);
         }
@@ -228,14 +228,14 @@ public class SnapperHolder : InteractableObjectWithParameters
     }
 
     /// <summary>
-    /// Same as Snap, but passes false to OnSnapped and finishes every behaviour model at once, so
-    /// the item lands without a transition.
+    /// Same as Snap, but goes through OnFastSnapped without effects and finishes every behaviour
+    /// model at once, so the item lands without a transition.
     /// </summary>
     public virtual void FastSnap(Snapper snapper)
     {
         int index = GetFreeSpotIndex(snapper);
 
-        snapper.OnSnapped(this, m_SnapTransforms[index], false);
+        snapper.OnFastSnapped(this, m_SnapTransforms[index], false);
         SnapSilent(snapper);
         snapper.GetParentObject().RunChilds((BehaviourModelBase b) => b.InstantFinalization());
     }

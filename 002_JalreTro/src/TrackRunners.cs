@@ -50,8 +50,7 @@ public class TrackRunners : InteractableObject
 			}
 
 			// Sources take turns, and each round is delayed by m_Intervals more than the last. The
-			// wave stops when count drops below zero, so m_Count 2 with two sources starts three
-			// runners.
+			// wave stops after m_Count runners.
 			int count = m_Count;
 			TrackRunnersSource[] runners = GetComponents<TrackRunnersSource> ();
 			float delay = 0.0f;
@@ -59,7 +58,7 @@ public class TrackRunners : InteractableObject
 			{
 				foreach (TrackRunnersSource r in runners)
 				{
-					if (count < 0)
+					if (count <= 0)
 					{
 						return;
 					}

@@ -1,7 +1,7 @@
 /*
  * A toy box holder. At start it orders its snap points from highest to lowest and shifts each
  * lower one a further 0.01 toward negative local z, which fixes the overlap order. It only accepts
- * objects narrower than the parent's body width, and it fills a random free spot.
+ * objects whose body is narrower than m_ObjectWidth, and it fills a random free spot.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -31,14 +31,14 @@ public class XMassToyBoxSnapperHolder : SnapperHolder
 
     protected override bool CanSnapOnlyObjectTest(Snapper snapper)
     {
-        // Starting at MaxValue means a parent without ObjectBottom accepts an object of any width.
-        float width = float.MaxValue;
-        GetParentObject().Run<ObjectBottom>(b =>
+        // Starting at 0 means an object without ObjectBottom counts as narrow enough.
+        float width = 0f;
+        snapper.GetParentObject().Run<ObjectBottom>(b =>
         {
             width = b.GetWidth(ObjectBottomType.Body);
         });
 
-        return m_ObjectWidth < width;
+        return width < m_ObjectWidth;
     }
 
     public override int GetFreeSpotIndex(Snapper snapper = null)

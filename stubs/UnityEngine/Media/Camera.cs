@@ -66,6 +66,20 @@ namespace UnityEngine
         Vector3 ToCamera(Vector3 world) => Quaternion.Inverse(transform.rotation) * (world - transform.position);
         Vector3 FromCamera(Vector3 local) => transform.position + transform.rotation * local;
 
+        /// <summary>Whether some of the world-space box lies in the view, between the clip planes.</summary>
+        internal bool Sees(Bounds b)
+        {
+            Vector3 mn = b.min, mx = b.max;
+            float x0 = float.MaxValue, x1 = float.MinValue, y0 = float.MaxValue, y1 = float.MinValue;
+            for (int i = 0; i < 8; i++)
+            {
+                var v = WorldToViewportPoint(new Vector3((i & 1) == 0 ? mn.x : mx.x, (i & 2) == 0 ? mn.y : mx.y, (i & 4) == 0 ? mn.z : mx.z));
+                if (v.z < nearClipPlane || v.z > farClipPlane) continue;
+                x0 = Math.Min(x0, v.x); x1 = Math.Max(x1, v.x); y0 = Math.Min(y0, v.y); y1 = Math.Max(y1, v.y);
+            }
+            return x0 <= 1f && x1 >= 0f && y0 <= 1f && y1 >= 0f;
+        }
+
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 c = ToCamera(position);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Renderer family (Renderer, SpriteRenderer, MeshRenderer, SkinnedMeshRenderer, LineRenderer, TrailRenderer), Material, Shader, TextMesh, Gizmos and the rendering enums: state only, nothing is drawn.
+// Stand-in for UnityEngine's Renderer family (Renderer, SpriteRenderer, MeshRenderer, SkinnedMeshRenderer, LineRenderer, TrailRenderer), Material, Shader, TextMesh, Gizmos and the rendering enums: state only, nothing is drawn; renderers send OnBecameVisible/OnBecameInvisible as cameras start or stop seeing them.
 using System;
 using System.Collections.Generic;
 
@@ -123,6 +123,21 @@ namespace UnityEngine
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
         public string sortingLayerName { get => sortingLayerID == 0 ? "Default" : "Layer" + sortingLayerID; set => sortingLayerID = value == "Default" || string.IsNullOrEmpty(value) ? 0 : (value.StartsWith("Layer") && int.TryParse(value.Substring(5), out int n) ? n : value.GetHashCode() & 0xFFFF); }
+
+        bool m_Seen;
+        static int s_CamerasFrame = -1;
+        static Camera[] s_Cameras;
+        /// <summary>As the engine does after culling: OnBecameVisible/OnBecameInvisible to the object's scripts when an
+        /// enabled camera whose culling mask holds the layer starts or stops seeing the bounds.</summary>
+        internal override void EngineTick(float deltaTime)
+        {
+            if (s_CamerasFrame != Time.frameCount) { s_CamerasFrame = Time.frameCount; s_Cameras = Camera.allCameras; }
+            bool seen = false;
+            if (m_Enabled) foreach (var c in s_Cameras) if (c != null && (c.cullingMask & (1 << gameObject.layer)) != 0 && c.Sees(bounds)) { seen = true; break; }
+            if (seen == m_Seen) return;
+            m_Seen = seen;
+            SendMessage(seen ? "OnBecameVisible" : "OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
+        }
 
         internal virtual Material DefaultMaterial => s_Default ??= new Material(Shader.Find("Standard")) { name = "Default-Material" };
         Material[] Slots => m_Materials ??= new[] { DefaultMaterial };
