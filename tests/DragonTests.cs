@@ -59,9 +59,12 @@ public class DragonTests
 
     static Color Grey(float v) { return new Color(v, v, v, 1f); }
 
-    /// <summary>The managers the dragon scenes add to the game world: prefab caches, state, the dragon-house palettes.</summary>
-    static void Managers(Transform t, GameObject[] prefabs, GameObject[] templates)
+    /// <summary>The managers the dragon scenes add to the game world: prefab caches, state, hints, the dragon-house palettes.</summary>
+    static void Managers(Transform root, GameObject[] prefabs, GameObject[] templates)
     {
+        // Woken first, as the project's script order has the managers before the objects that use them.
+        var t = W.Obj("DragonManagers", root).transform;
+        t.SetAsFirstSibling();
         W.Obj("GlobalPrecache", t).AddComponent<GlobalPrecacheManager>();
         W.Add<ProjectPrecacheManager>(W.Obj("ProjectPrecache", t), "m_DynamicObjects", prefabs);
         W.Obj("PrefabsManager", t).AddComponent<PrefabsManager>();
@@ -72,7 +75,7 @@ public class DragonTests
             "m_Hue", new[] { 0f, 0.5f, 0.25f }, "m_DragonColor", new[] { Color.red, Color.green, Color.blue, Color.yellow },
             "m_DragonColorAlternate", new[] { Color.cyan, Color.cyan, Color.cyan, Color.cyan },
             "m_DragonColorAlternate2", new[] { Color.magenta, Color.magenta, Color.magenta, Color.magenta },
-            "m_FireNames", new[] { "Fire0" }, "m_ColorDragonParts", templates);
+            "m_FireNames", new[] { "Fire0", "Fire1" }, "m_ColorDragonParts", templates);
     }
 
     /// <summary>The SDK's account reply: the dragon creator area ("D") paid for, or nothing paid.</summary>
@@ -156,6 +159,8 @@ public class DragonTests
             Serialized(root);
         });
         StateManager.Instance.SetState(new GameStateBase());
+        // The lock has read the account; the account is global, so it goes back to unpaid for whatever runs next.
+        Account(false);
         foreach (var type in Six.Take(loaded))
             d.Slots[type].FastSnap(ObjectInstanceCreator.StaticCreateObject(parts[type]).GetComponent<Snapper>());
         // The world loader's last pass.
@@ -325,14 +330,11 @@ public class DragonTests
                 Serialized(fire);
                 Resources.Register("DragonFires/Fire" + i, fire);
             }
-            W.Set(DragonHouseManagerOf(root), "m_FireNames", new[] { "Fire0", "Fire1" });
             extra?.Invoke(root.transform);
             Serialized(root);
         });
         StateManager.Instance.SetState(new GameStateBase());
     }
-
-    static DragonHouseManager DragonHouseManagerOf(GameObject root) { return root.GetComponentInChildren<DragonHouseManager>(true); }
 
     /// <summary>A composed dragon standing at `at`, rebuilt from (empty) save data as the world loader does, so its
     /// post-creation setup runs: body on the ground (2 high), head at the front top, hands, fire with its folder.</summary>

@@ -362,10 +362,19 @@ public class InputTests
     }
 
     [Fact]
-    public void J07_Pan_GlidesOnAfterRelease_StopsAtTheFloorEdges()
+    public void J07_Pan_GlidesOnAfterRelease_StopsAtTheFloorEdges_FollowsAnObjectHeldAtTheScreenEdge()
     {
         TestWorld.Build();
         var cam = TestWorld.Cam.transform;
+        TestWorld.Item("Box", new Vector3(2, 3, 0));
+        EngineHost.Step();
+        TestWorld.Drag(new Vector3(2, 3), new Vector3(-8.7f, 3), 10, lift: false);  // held near the left edge
+        EngineHost.Run(0.5f);
+        Assert.True(cam.localPosition.x < -0.5f, "the view scrolls toward the held object");
+        Input.SetTouch(0, TestWorld.Screen(new Vector3(-8.7f, 3)), TouchPhase.Ended);
+        EngineHost.Run(3);
+        TestWorld.Control.SetLocalPosition(new Vector3(0, 5, 0));
+
         TestWorld.Drag(new Vector3(2, 5), new Vector3(-2, 5), 6);
         float atRelease = cam.localPosition.x;
         EngineHost.Step();
@@ -465,6 +474,29 @@ public class InputTests
         Assert.Equal("DrillIdle", TestWorld.Model(drill));
         Assert.Equal(1.5f, drill.transform.position.y, 0.05f);                     // the ground at 1 plus the displacement
         Assert.Equal(-0.3f, bottom.GetOffset(ObjectBottomType.Ground).x, 0.001f);
+        TestWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J08_ReleasedCloud_WandersWhereItWasLeft_InsteadOfFalling()
+    {
+        TestWorld.Build();
+        var cloud = TestWorld.Item("Cloud", new Vector3(-2, 3, 0), behaviour: typeof(CloudBehaviourModel));
+        EngineHost.Step();
+
+        TestWorld.Drag(new Vector3(-2, 3), new Vector3(3, 7.4f));
+        var left = cloud.transform.position;
+        EngineHost.Run(1f);
+        var moved = cloud.transform.position;
+        EngineHost.Run(2f);
+        Assert.NotEqual(left, moved);
+        Assert.NotEqual(moved, cloud.transform.position);
+        Assert.InRange(Vector2.Distance(left, cloud.transform.position), 0.001f, 1f);
+        Assert.NotNull(cloud.GetComponent<RandomZigZagEntity>());
+
+        TestWorld.Drag(cloud.transform.position, new Vector3(-6, 6), lift: false);   // picked again: it stops wandering
+        EngineHost.Step();
+        Assert.Null(cloud.GetComponent<RandomZigZagEntity>());
         TestWorld.NoErrors();
     }
 

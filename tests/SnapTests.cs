@@ -18,7 +18,7 @@ public class SnapTests
     }
 
     /// <summary>A static object holding a holder of type T with `slots` spots 1 apart (left to right from `at`), and a
-    /// SnapperHolder body around them. The holder's data accepts the names given.</summary>
+    /// SnapperHolder body around them. Its data takes items named Box; `fields` sets more of its inspector fields.</summary>
     static T Holder<T>(string name, Vector3 at, int slots, params object[] fields) where T : SnapperHolder
     {
         return Holder<T>(name, at, slots, null, fields);
@@ -65,7 +65,7 @@ public class SnapTests
         var box = Snappable("Box", new Vector3(-2, 3, 0));
         EngineHost.Step();
 
-        TestWorld.Drag(new Vector3(-2, 3), new Vector3(6.2f, 4.4f));              // the box hangs 0.6 under the finger
+        TestWorld.Drag(new Vector3(-2, 3), new Vector3(6.2f, 4.4f));              // the box rides 0.6 above the finger
         Assert.Equal("Snap", TestWorld.Model(box));
         EngineHost.Run(0.6f);
         Assert.Equal("IdleAfterSnap", TestWorld.Model(box));

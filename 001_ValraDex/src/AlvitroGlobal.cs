@@ -17,7 +17,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using UnityEngine.SceneManagement;
-using UnityEngine.Networking;
 
 namespace ValraDex
 {

@@ -5,7 +5,6 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Assertions;
 
 public class ReloadPanel : MonoBehaviour
 {

@@ -2,7 +2,6 @@
  * Micro save data that holds one flag for whether the flame is on.
  */
 using UnityEngine;
-using UnityEngine.Networking;
  
 
  

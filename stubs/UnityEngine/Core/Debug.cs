@@ -28,8 +28,3 @@ namespace UnityEngine
     }
 }
 
-namespace UnityEngine.Assertions
-{
-    // The game only imports this namespace (a using); no assertion is called.
-    public static class Assert { }
-}

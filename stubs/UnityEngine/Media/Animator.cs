@@ -157,8 +157,3 @@ namespace UnityEngine
     }
 }
 
-namespace UnityEngine.Animations
-{
-    // Only named by a using directive in the game; Unity keeps its constraint/playable types here.
-    public enum Axis { None = 0, X = 1, Y = 2, Z = 4 }
-}

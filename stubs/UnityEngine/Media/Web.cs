@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's WWW, WWWForm, ScreenCapture and UnityEngine.Networking.UnityWebRequest: local files (file:// or plain paths) are read for real, every other URL fails as offline; requests complete at once.
+// Stand-in for UnityEngine's WWW, WWWForm and ScreenCapture: local files (file:// or plain paths) are read for real, every other URL fails as offline; requests complete at once.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -98,92 +98,5 @@ namespace UnityEngine
             if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
             File.WriteAllBytes(path, CaptureScreenshotAsTexture(superSize).EncodeToPNG());
         }
-    }
-}
-
-namespace UnityEngine.Networking
-{
-    public class DownloadHandler : IDisposable
-    {
-        internal byte[] m_Data = new byte[0];
-        public byte[] data => m_Data;
-        public string text => LocalFetch.Text(m_Data);
-        public bool isDone { get; internal set; }
-        public void Dispose() { }
-    }
-    public sealed class DownloadHandlerBuffer : DownloadHandler { }
-    public class UploadHandler : IDisposable
-    {
-        public byte[] data { get; protected set; }
-        public string contentType { get; set; }
-        public void Dispose() { }
-    }
-    public sealed class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { this.data = data; } }
-
-    public sealed class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
-
-    public class UnityWebRequest : IDisposable
-    {
-        public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
-        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbHEAD = "HEAD", kHttpVerbDELETE = "DELETE";
-        readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
-
-        public UnityWebRequest() { }
-        public UnityWebRequest(string url) { this.url = url; }
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
-        { this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler; }
-
-        public string url { get; set; }
-        public string method { get; set; } = kHttpVerbGET;
-        public DownloadHandler downloadHandler { get; set; }
-        public UploadHandler uploadHandler { get; set; }
-        public int timeout { get; set; }
-        public bool chunkedTransfer { get; set; }
-        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
-        public Result result { get; private set; }
-        public string error { get; private set; }
-        public bool isDone { get; private set; }
-        public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
-        public long responseCode { get; private set; }
-        public float downloadProgress => isDone ? 1f : 0f;
-        public float uploadProgress => isDone ? 1f : 0f;
-        public ulong downloadedBytes => (ulong)(downloadHandler?.data?.Length ?? 0);
-
-        public void SetRequestHeader(string name, string value) => m_Headers[name] = value;
-        public string GetRequestHeader(string name) => m_Headers.TryGetValue(name, out var v) ? v : null;
-        public string GetResponseHeader(string name) => null;
-        public Dictionary<string, string> GetResponseHeaders() => new Dictionary<string, string>();
-
-        /// <summary>Runs the request at once: a local file is read, any other URL fails as a connection error.</summary>
-        public UnityWebRequestAsyncOperation SendWebRequest()
-        {
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
-            if (!isDone)
-            {
-                var bytes = LocalFetch.Read(url, out string err);
-                if (downloadHandler != null) { downloadHandler.m_Data = bytes; downloadHandler.isDone = true; }
-                error = err;
-                result = err == null ? Result.Success : Result.ConnectionError;
-                responseCode = err == null ? 200 : 0;
-                isDone = true;
-            }
-            op.Complete();
-            return op;
-        }
-        public void Abort() { }
-        public void Dispose() { }
-
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        public static UnityWebRequest Head(string uri) => new UnityWebRequest(uri, kHttpVerbHEAD);
-        public static UnityWebRequest Delete(string uri) => new UnityWebRequest(uri, kHttpVerbDELETE);
-        public static UnityWebRequest Post(string uri, string postData) => new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")));
-        public static UnityWebRequest Post(string uri, WWWForm formData) => new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(formData?.data));
-        public static UnityWebRequest Put(string uri, byte[] bodyData) => new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-        public static UnityWebRequest Put(string uri, string bodyData) => Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
     }
 }
