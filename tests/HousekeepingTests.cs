@@ -148,7 +148,6 @@ public class HousekeepingTests
         WriteSave(saves, "Save_Valley", (thePlayingOne ? playing : new[] { "A", "B", "C" }.First(n => n != playing)) + "%1_1");
         calendar.OnButton();
         EngineHost.Run(6f);
-
         Assert.Empty(Exceptions);
         Assert.Equal(2, GameObject.FindObjectsOfType<CalendarItemAnimation>().Length);
         Assert.True(FlowScene.StepUntil(() => GameObject.FindObjectsOfType<CalendarItemAnimation>().Any(a => a.IsPlaying()), 5));
