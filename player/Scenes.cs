@@ -1,7 +1,8 @@
-// The objects of the game's first scenes, as the engine would load them from the scene files (which are not in the
-// repo): the ValraDex intro overlay (build index 0), the Preloader with its loading cover, which loads the Main scene,
-// and Main with App and the managers under it. Inspector values are set the way the serializer does, field by name.
-// Art the game loads by name is a blank placeholder with the components the code reads.
+// The objects of the game's scenes, as the engine would load them from the scene files (which are not in the repo):
+// the ValraDex intro overlay (build index 0), the Preloader with its loading cover, which loads Main beside it, Main with
+// App and the managers under it, the world scenes and the Map scene that MapLoader opens. Inspector values are set the
+// way the serializer does, field by name, before the objects wake. Art the game loads by name is a blank placeholder
+// with the components the code reads. The tests build the same scenes through Register (tests/FlowTests.cs, FlowScene).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -12,16 +13,22 @@ using UnityEngine.Video;
 using JalreTro;
 using ValraDex;
 
-static class Scenes
+public static class Scenes
 {
     public const string Main = "Main";
+    public static readonly string[] Worlds = { "Pandora", "Valley" };
+    public static GameObject BoxPrefab, GiftPrefab;
 
-    public static void Register()
+    /// <summary>Registers the scenes and the art loaded by name; `intro` is App's Intro flag (off: straight into the
+    /// default world).</summary>
+    public static void Register(bool intro = true)
     {
         RegisterPrefabs();
         EngineHost.RegisterScene("AlvitroIntro", BuildAlvitroIntro, 0);
         EngineHost.RegisterScene("Preloader", BuildPreloader, 1);
-        EngineHost.RegisterScene(Main, BuildMain, 2);
+        EngineHost.RegisterScene(Main, () => BuildMain(intro), 2);
+        foreach (var w in Worlds) { string n = w; EngineHost.RegisterScene(n, () => BuildWorld(n)); }
+        EngineHost.RegisterScene("Map", BuildMap);
     }
 
     // ---- build index 0: the SDK's overlay that plays the intro video while index 1 preloads ----
@@ -30,128 +37,188 @@ static class Scenes
         var root = Obj("AlvitroGlobal");
         root.tag = "alvitro";
         var video = Add<VideoPlayer>(root, "playOnAwake", false, "renderMode", VideoRenderMode.RenderTexture);
-        video.clip = new VideoClip("AlvitroIntro_Landscape", 4.0);   // AlvitroGlobal plays its url instead (not shipped)
         Add<AudioSource>(root, "playOnAwake", false);
-        var camera = Add<Camera>(Obj("Camera", root.transform), "orthographic", true, "depth", 100f);
-        var canvas = Obj("ValraDexUI", root.transform, true);
-        Add<Canvas>(canvas);
-        var raw = Add<RawImage>(Obj("IntroVideo", canvas.transform, true));
-        raw.gameObject.SetActive(false);
-        var endImage = Add<Image>(Obj("EndOpImage", canvas.transform, true));
-        endImage.gameObject.SetActive(false);
-        var purchaseAll = Obj("AlvitroPurchaseAll", canvas.transform, true, typeof(Image), typeof(Button));
+        var camera = Add<Camera>(Obj("Camera", root.transform), "orthographic", true, "depth", 100f, "cullingMask", 1 << 5);
+        var ui = Obj("ValraDexUI", root.transform, true, typeof(Canvas));
+        var raw = Obj("IntroVideo", ui.transform, true, typeof(RawImage));
+        raw.SetActive(false);
+        var endImage = Obj("EndOpImage", ui.transform, true, typeof(Image));
+        endImage.SetActive(false);
+        var purchaseAll = Obj("AlvitroPurchaseAll", ui.transform, true, typeof(Image), typeof(Button));
         purchaseAll.SetActive(false);
-        Add<AlvitroGlobal>(root, "valraDexUIRoot", canvas, "_mIntroPlayer", video, "mainSceneNames", new[] { Main },
-            "PurchaseAll", purchaseAll, "saveLog", false, "_mVideoRawImage", raw, "camera", camera,
-            "endOpImage", endImage, "endOpSprite", null, "endOpSecondsTime", 0f);
+        Add<AlvitroGlobal>(root, "valraDexUIRoot", ui, "_mIntroPlayer", video, "mainSceneNames", new[] { Main },
+            "PurchaseAll", purchaseAll, "saveLog", false, "_mVideoRawImage", raw.GetComponent<RawImage>(), "camera", camera,
+            "endOpImage", endImage.GetComponent<Image>(), "endOpSprite", null, "endOpSecondsTime", 0f);
     }
 
-    // ---- build index 1: the loading cover that loads Main beside it; IntroState fades it out and unloads it ----
+    // ---- build index 1: the loading cover that loads Main beside it; GlobalFader.FadeOutAndDestroy unloads it ----
     static void BuildPreloader()
     {
         var root = Obj("Preloader");
         var cover = Obj("Cover", root.transform);
-        Add<MeshRenderer>(Obj("Background", cover.transform));
-        var logo = Obj("Logo", cover.transform);
-        Add<MeshRenderer>(logo);
+        Obj("Background", cover.transform, false, typeof(MeshRenderer));
+        var logo = Obj("Logo", cover.transform, false, typeof(MeshRenderer));
         Add<GlobalFader>(root, "m_Fader", cover.transform, "m_InitialyVisible", true, "m_Logo", new[] { logo });
         Add<LevelLoader>(root, "m_SceneName", Main);
     }
 
-    // ---- Main: App and the managers ----
-    static void BuildMain()
+    // ---- Main: App and the managers under it ----
+    static void BuildMain(bool intro)
     {
         var app = Obj("App");
-        Add<App>(app, "PlayMode", true, "Intro", true, "DynamicObjectsPool", true, "DefaultWorld", "Pandora",
-            "AllWorldNames", new List<string> { "Pandora" }, "AllFree", false, "DisableAds", false, "SaveFileVersion", "1",
-            "FrameControl", true, "ShowFps", false, "Services", true, "Vibration", true);
+        Add<App>(app, "PlayMode", true, "Intro", intro, "DynamicObjectsPool", true, "DefaultWorld", Worlds[0],
+            "AllWorldNames", new List<string>(Worlds), "AllFree", false, "DisableAds", false, "SaveFileVersion", "2", "FrameControl", true);
         var t = app.transform;
-
-        Add<RegistryManager>(Obj("RegistryManager", t));   // its store must exist before StartManager.Start resets saves
-        Add<StateManager>(Obj("StateManager", t));
-        Add<StartManager>(Obj("StartManager", t));
-        Add<BackManager>(Obj("BackManager", t));
-        Add<InputProcess>(Obj("InputProcess", t));
-        Add<AdvancedTime>(Obj("AdvancedTime", t));
-        Add<FrameManager>(Obj("FrameManager", t));
-        Add<LanguageManager>(Obj("LanguageManager", t));
-        Add<GlobalLocksManager>(Obj("GlobalLocksManager", t));
-        Add<PrefabsManager>(Obj("PrefabsManager", t));
-        Add<GuiElementsManager>(Obj("GuiElementsManager", t));
-        Add<GuiDialogsManager>(Obj("GuiDialogsManager", t));
-        Add<RecordingManager>(Obj("RecordingManager", t), "m_MaxRecordingTime", 60f);
-        Add<GravityManager>(Obj("GravityManager", t), "m_SelectorEdgeTransform", Obj("SelectorEdge", t).transform);
-        Add<World>(Obj("World", t));
-        Add<IngameAudio>(Obj("IngameAudio", t));
-        Add<AnalyticsManager>(Obj("AnalyticsManager", t));
+        // The registry first: it opens its store in Start, and StartManager's Start may already wipe saves through it.
+        foreach (var type in new[] { typeof(RegistryManager), typeof(StateManager), typeof(StartManager), typeof(BackManager), typeof(World),
+            typeof(FrameManager), typeof(AdvancedTime), typeof(LanguageManager), typeof(GlobalLocksManager), typeof(GuiElementsManager),
+            typeof(GuiDialogsManager), typeof(RecordingManager), typeof(InputProcess), typeof(IngameAudio), typeof(AnalyticsManager),
+            typeof(AchievementManager), typeof(OptimizationManager), typeof(PrefabsManager) })
+            Obj(type.Name, t).AddComponent(type);
         Add<HintsManager>(Obj("HintsManager", t), "m_Interval", 3, "m_MaxCount", 2);
-        Add<AchievementManager>(Obj("AchievementManager", t));
-        Add<OptimizationManager>(Obj("OptimizationManager", t));
+        Add<GravityManager>(Obj("GravityManager", t), "m_SelectorEdgeTransform", Obj("SelectorEdge", t).transform);
+        Add<GlobalPrecacheManager>(Obj("GlobalPrecacheManager", t), "m_Sprites", new Sprite[0], "m_Textures", new Texture[0],
+            "m_Prefabs", new GameObject[0], "m_DynamicObjects", new[] { BoxPrefab, GiftPrefab });
+        Add<SoundManager>(Obj("SoundManager", t), "m_Parameters", ScriptableObject.CreateInstance<DataSoundManager>(),
+            "m_AudioShot", Prefab("AudioShot", typeof(AudioSource)));
+        Add<CalendarLoader>(Obj("CalendarLoader", t), "m_Data", ScriptableObject.CreateInstance<CalendarData>());
 
-        // A grid over the islands' area, in world units.
-        var physics = Obj("PhysicsBroadphase", t);
-        var min = Obj("Min", physics.transform); min.transform.position = new Vector3(-100, -50, 0);
-        var max = Obj("Max", physics.transform); max.transform.position = new Vector3(300, 100, 0);
-        Add<PhysicsBroadphase>(physics, "Min", min.transform, "Max", max.transform, "DivisionsX", 40, "DivisionsY", 15);
-
-        var sound = ScriptableObject.CreateInstance<DataSoundManager>();
-        Add<SoundManager>(Obj("SoundManager", t), "m_Parameters", sound, "m_AudioShot", Prefab("AudioShot", typeof(AudioSource)));
-
-        // The world camera (orthographic, as the ortho-size maths in CameraControllBase expects).
-        var cameraControl = Obj("CameraControll", t);
-        var worldCamera = Add<Camera>(Obj("Camera", cameraControl.transform), "orthographic", true, "orthographicSize", 10f);
-        worldCamera.transform.localPosition = new Vector3(0, 0, -50);
-        worldCamera.enabled = false;
-        Add<CameraControll>(cameraControl, "m_Camera", worldCamera, "m_MoveSpeed", 1f, "m_SwitchSpeed", 1f,
-            "m_ButtonsParent", Obj("Buttons", cameraControl.transform).transform,
-            "m_MomentalAutoRefreshTransforms", new Transform[0], "m_ContinuesAutoRefreshTransforms", new Transform[0]);
-
-        var worldRoot = Obj("GameWorldRoot", t);
-        worldRoot.SetActive(false);
-        Add<DestinationManager>(Obj("DestinationManager", t), "m_GameWorldRoot", worldRoot.transform,
-            "m_GameWorldTransform", Obj("GameWorld", worldRoot.transform).transform, "m_FloorDynamicObjects", new Transform[0],
-            "m_CharacterSelectPanel", Obj("CharacterSelectPanel", t).transform, "m_DraggingFolder", Obj("Dragging", t).transform);
-
-        // The GUI: its camera, the canvas whose named children hold the GUI prefabs, services and the event system.
-        var gui = Obj("Gui", t, true, typeof(Canvas), typeof(GraphicRaycaster));
-        var guiCamera = Add<Camera>(Obj("GuiCamera", t), "orthographic", true, "depth", 10f);
-        foreach (var n in new[] { "GrownUpsIcon", "BackPanel", "MapCleanPanel" }) Obj(n, gui.transform, true);
+        // The GUI: a canvas over the whole screen drawn by the GUI camera (one world unit a pixel), with the named slots
+        // the GUI prefabs go in; the services beside it and the event system (both turned on and off by the states).
+        var guiCam = Add<Camera>(Obj("GuiCamera", t), "orthographic", true, "orthographicSize", Screen.height / 2f, "depth", 10f, "cullingMask", 1 << 5);
+        guiCam.transform.localPosition = new Vector3(0, 0, -100);
+        var gui = Obj("Gui", t, true);
+        Add<Canvas>(gui, "renderMode", RenderMode.ScreenSpaceCamera, "worldCamera", guiCam);
+        ((RectTransform)gui.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+        foreach (var n in new[] { "GrownUpsIcon", "BackPanel", "MapCleanPanel", "Intro", "Map", "Calendar" }) Obj(n, gui.transform, true);
         var services = Obj("Services", t);
         var eventSystem = Obj("EventSystem", t, false, typeof(EventSystem), typeof(StandaloneInputModule));
         Add<GlobalDestinationManager>(Obj("GlobalDestinationManager", t), "m_EventSystem", eventSystem.GetComponent<EventSystem>(),
-            "m_GuiCamera", guiCamera, "m_ObjectPool", Obj("ObjectPool", t), "m_Services", services.transform, "m_Gui", gui.transform);
-        Add<GuiPrefabsManager>(Obj("GuiPrefabsManager", t), "m_IslandParent", Obj("Island", gui.transform, true).transform,
-            "m_MapParent", Obj("Map", gui.transform, true).transform, "m_IntroParent", Obj("Intro", gui.transform, true).transform);
+            "m_GuiCamera", guiCam, "m_ObjectPool", Obj("ObjectPool", t), "m_Services", services.transform, "m_Gui", gui.transform);
+        Add<GuiPrefabsManager>(Obj("GuiPrefabsManager", t), "m_IntroParent", gui.transform.Find("Intro"), "m_MapParent", gui.transform.Find("Map"),
+            "m_IslandParent", Obj("Island", gui.transform, true).transform);
 
         // The exit dialog: closed until the back key asks for it.
         var back = Obj("BackWindow", gui.transform, true);
         var panel = Obj("Panel", back.transform, true);
-        var close = Obj("Close", panel.transform, true, typeof(Image), typeof(Button), typeof(BackButton));
-        var confirm = Obj("Confirm", panel.transform, true, typeof(Image), typeof(Button));
         panel.SetActive(false);
-        Add<BackWindow>(back, "m_CloseButton", close.GetComponent<Button>(), "m_ConfirmButton", confirm.GetComponent<Button>(), "m_Panel", panel);
+        Add<BackWindow>(back, "m_CloseButton", Obj("Close", panel.transform, true, typeof(Image), typeof(Button), typeof(BackButton)).GetComponent<Button>(),
+            "m_ConfirmButton", Obj("Confirm", panel.transform, true, typeof(Image), typeof(Button)).GetComponent<Button>(), "m_Panel", panel);
+
+        // The arithmetic gate in front of the parents' content, beside its camera.
+        var gate = Obj("KidLockRoot", services.transform);
+        Obj("Camera", gate.transform, false, typeof(Camera));
+        var kidLock = Obj("KidLock", gate.transform, true);
+        for (int i = 1; i <= 9; i++) Path(kidLock, "Panel/" + i, typeof(Button));
+        foreach (var p in new[] { "Panel/QuestionText", "Panel/AnswerText" }) Path(kidLock, p, typeof(Text));
+        foreach (var p in new[] { "Panel/BackgroundBack", "Panel/Back" }) Path(kidLock, p, typeof(Button));
+        Add<KidLock>(kidLock, "m_Questions", new[] { "3 x 4" }, "m_Answers", new[] { "12" }, "m_DeniedAnimation", kidLock.AddComponent<Animation>());
 
         // The scene fader in front of the GUI: opaque at start, the intro fades it out.
-        var faderRoot = Obj("Fader", t);
-        var cover = Obj("Cover", faderRoot.transform);
-        Add<MeshRenderer>(cover);
-        Add<Fader>(faderRoot, "m_Fader", cover.transform, "m_InitialyVisible", true, "m_Logo", new GameObject[0]);
+        var fader = Obj("Fader", t);
+        Add<Fader>(fader, "m_Fader", Obj("Cover", fader.transform, false, typeof(MeshRenderer)).transform, "m_InitialyVisible", true, "m_Logo", new GameObject[0]);
 
-        // The ads controller, a root that outlives scene loads: SDK init, banner, reward and their UI (hidden).
+        // The ads controller, a root that outlives scene loads: SDK init, banner, reward, app-open ad and their UI (hidden).
         var ads = Obj("JalreTroControl");
         var banner = Obj("BannerAd", ads.transform);
         Add<AlvitroBannerAd>(banner, "pAdPlacement", new AdPlacement { name = jalreTroType.BannerAD, placement_id = "banner" });
         var reward = Obj("RewardAd", ads.transform);
         Add<AlvitroRewardAd>(reward, "pAdPlacement", new AdPlacement { name = jalreTroType.RewardAD, placement_id = "reward" });
-        var adsUi = Obj("AdsUI", ads.transform, true);
-        Add<Canvas>(adsUi);
+        var adsUi = Obj("AdsUI", ads.transform, true, typeof(Canvas));
         GameObject Hidden(string n) { var g = Obj(n, adsUi.transform, true, typeof(Image)); g.SetActive(false); return g; }
         Add<JalreTroControl>(ads, "alvitroInitad", Add<JalreTroInit>(Obj("Init", ads.transform)), "alvitroBannerAd", banner,
-            "alvitroRewardAd", reward, "alvitroOpenAd", Obj("OpenAd", ads.transform), "alvitroInterstitalAD", Obj("InterstitialAd", ads.transform),
+            "alvitroRewardAd", reward, "alvitroOpenAd", Obj("OpenAd", ads.transform, false, typeof(AlvitroNativeAD)),
+            "alvitroInterstitalAD", Obj("InterstitialAd", ads.transform),
             "NetworkErrorGo", Hidden("NetworkError"), "RewardAdUI", Hidden("RewardAdUI"), "BannerAdUI", Hidden("BannerAdUI"));
     }
 
-    // ---- placeholders for the art the start loads by name ----
+    // ---- a world scene: its content (two floors and the ship), camera, registries and world managers ----
+    static void BuildWorld(string name)
+    {
+        var world = Obj(name).transform;
+        var ship = Obj("Ship", world);
+        Add<ShipDirection>(ship, "m_Direction", 1);
+        ship.AddComponent<ShipMoving>();
+        var root = Obj("Managers").transform;
+        Add<DestinationManager>(Obj("DestinationManager", root), "m_GameWorldRoot", world, "m_GameWorldTransform", world, "m_Ship", ship.GetComponent<ShipMoving>(),
+            "m_FloorDynamicObjects", new Transform[0], "m_DraggingFolder", Obj("Dragging", root).transform);
+        Add<FloorsManager>(Obj("FloorsManager", root), "m_FloorTransforms", new[] { Obj("Floor0", world).transform, Obj("Floor1", world).transform },
+            "m_MidFloorTransforms", new[] { Obj("Mid0", world).transform });
+        // The world camera (orthographic, as the ortho-size maths in CameraControllBase expects).
+        var cc = Obj("CameraControll", root);
+        var cam = Add<Camera>(Obj("Camera", cc.transform), "orthographic", true, "orthographicSize", 10f, "enabled", false);
+        cam.transform.localPosition = new Vector3(0, 0, -50);
+        Add<CameraFloorer>(cc, "m_FloorRects", new List<Rect> { new Rect(-50, 0, 100, 30), new Rect(-50, 40, 100, 30) });
+        Add<CameraControll>(cc, "m_Camera", cam, "m_MoveSpeed", 1f, "m_ButtonsParent", Obj("Buttons", cc.transform).transform,
+            "m_MomentalAutoRefreshTransforms", new Transform[0], "m_ContinuesAutoRefreshTransforms", new Transform[0]);
+        cc.AddComponent<CameraUserMover>();
+        var reg = Obj("RegisterManager", root);
+        foreach (var type in new[] { typeof(DynamicObjectsRegistrator), typeof(StaticObjectsRegistrator), typeof(AllObjectsRegistrator),
+            typeof(ElevatorsRegistrator), typeof(DragObjectsRegistrator), typeof(InGameCharactersRegistrator), typeof(ZetArrangerRegistrator),
+            typeof(SnakeDragonRegistrator), typeof(SnakeDragonLairRegistrator), typeof(RegisterManager) })
+            reg.AddComponent(type);
+        Obj("PhysicsButtons", root, false, typeof(PhysicsButtons));
+        Add<TopsManager>(Obj("TopsManager", root), "m_Tops", new GameObject[0]);
+        Add<AutoDestroyObjectsManager>(Obj("AutoDestroyObjectsManager", root), "m_ObjectCountOnFloor", 20, "m_MinObjectIdleTime", 5f);
+        Add<ProjectPrecacheManager>(Obj("ProjectPrecacheManager", root), "m_Sprites", new Sprite[0], "m_Textures", new Texture[0],
+            "m_Prefabs", new GameObject[0], "m_DynamicObjects", new GameObject[0]);
+        Add<ProjectShareSaveManager>(Obj("ProjectShareSaveManager", root), "m_DestinationTransform", Obj("Shared", world).transform);
+        // A grid over the island's area, in world units.
+        var physics = Obj("PhysicsBroadphase", root);
+        var min = Obj("Min", physics.transform); min.transform.position = new Vector3(-100, -50, 0);
+        var max = Obj("Max", physics.transform); max.transform.position = new Vector3(100, 100, 0);
+        Add<PhysicsBroadphase>(physics, "Min", min.transform, "Max", max.transform, "DivisionsX", 20, "DivisionsY", 15);
+        var selection = Obj("CharacterSelection", root);
+        selection.AddComponent<TweenPositionY_NoOrder>();
+        Add<CharacterSelection>(selection, "m_DynamicRows", new DynamicCharSelectionBG[0]);
+        var buttons = Obj("GameButtons", root);
+        PhysicsBody Body(string n) { var b = Obj(n, buttons.transform); return Add<PhysicsBody>(b, "m_Root", b); }
+        Add<GameButtonsAnimator>(buttons, "m_Selection", Obj("Selection", buttons.transform).transform, "m_Up", Obj("Up", buttons.transform).transform,
+            "m_Down", Obj("Down", buttons.transform).transform, "m_UpPB", Body("UpBody"), "m_DownPB", Body("DownBody"));
+    }
+
+    // ---- the Map scene (loaded by MapLoader): islands with their level buttons and ship tracks, the ship and the map camera ----
+    static void BuildMap()
+    {
+        var root = Obj("MapStart");
+        var rig = Obj("MapCamera");
+        rig.transform.localPosition = new Vector3(0, 40, -30);
+        var cam = Add<Camera>(Obj("Camera", rig.transform), "fieldOfView", 65f, "depth", 1f);
+        cam.transform.localEulerAngles = new Vector3(57, 0, 0);
+        Add<MapCameraControll>(rig, "m_Camera", cam, "m_MoveSpeed", 60f);
+        Add<MapInputProcess>(Obj("MapInput"));
+        var mb = Obj("MapBack");
+        Add<MapBack>(mb, "m_Home", Obj("Home", mb.transform, false, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>(),
+            "m_Back", Obj("Back", mb.transform, false, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>());
+        var ship = Obj("Ship", root.transform);
+        Add<MapShip>(ship, "m_ShipTopWater", Obj("Water", ship.transform).transform, "m_ShipTopAir", Obj("Air", ship.transform).transform);
+        for (int i = 0; i < Worlds.Length; i++)
+        {
+            var island = Obj("Island" + i, root.transform);
+            island.transform.position = new Vector3(40 * i, 0, 0);
+            Add<BoxCollider2D>(island, "size", new Vector2(16, 16));
+            var paths = Obj("Paths", island.transform);
+            for (int j = 0; j < Worlds.Length; j++)
+            {
+                var track = Obj("To" + j, paths.transform);
+                for (int k = 0; k < 3; k++) Obj("P" + k, track.transform).transform.position = Vector3.Lerp(new Vector3(40 * i, 0, -5), new Vector3(40 * j, 0, -5), k / 2f);
+                Add<MapTrack>(track, "m_ToProjectIndex", j);
+            }
+            Add<MapIslandButton>(island, "m_ProjectIndex", i, "m_ShipFloor", 1, "m_ShipX", 3f, "m_CenterTransform", island.transform,
+                "m_ShipTransform", paths.transform, "m_ShipPaths", paths.transform);
+            var level = Obj("Level", island.transform);
+            level.transform.position = new Vector3(40 * i, 0, 6);
+            Add<BoxCollider2D>(level, "size", new Vector2(4, 4));
+            var o = Obj("O", level.transform, false, typeof(SpriteRenderer));
+            Obj("L", o.transform, false, typeof(SpriteRenderer));
+            Add<MapLevelButton>(level, "m_ProjectIndex", i, "m_Floor", 1, "m_Side", 2f, "m_UnlockKeys", i == 0 ? new string[0] : new[] { "Area" + i },
+                "alvitroAreaID", i == 0 ? "" : "E");
+        }
+        Add<MapStartComponent>(root, "m_NormalPositionTransform", Obj("Normal", root.transform).transform,
+            "m_IntroPositionTransform", Obj("IntroPos", root.transform).transform);
+    }
+
+    // ---- placeholders for the art the game loads by name ----
     static void RegisterPrefabs()
     {
         // The SDK's entry icons: one asset bundle each, as its config in streaming assets lists them.
@@ -162,32 +229,67 @@ static class Scenes
             bundle.Add(item.assetName, Prefab(item.assetName, typeof(RectTransform), typeof(Image), typeof(Button), typeof(Animator)));
             AssetBundle.Register(AlvitroLoader.GetStreamingAssetFilePath(item.filePath.android, item.fileName, item.fileFormat, false), bundle);
         }
+        foreach (var n in new[] { "free", "buy" })
+            Resources.Register("AlvitroPurchaseAll/" + n, Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)));
 
-        Resources.Register("AlvitroPurchaseAll/free", Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)));
-        Resources.Register("AlvitroPurchaseAll/buy", Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)));
+        // The dynamic objects the game saves and loads by name.
+        BoxPrefab = Prefab("Box");
+        Obj("Slot", BoxPrefab.transform);
+        BoxPrefab.AddComponent<DynamicObject>();
+        BoxPrefab.AddComponent<CompositorObjectcolor>();
+        GiftPrefab = Prefab("Gift", typeof(DynamicObject));
 
-        // The intro screen: an animated panel with the play button and its music.
-        var intro = EngineHost.CreatePrefab("Intro_Prefab");
-        intro.AddComponent<RectTransform>();
-        var screen = Obj("Intro", intro.transform, true);
-        var play = Obj("Play", screen.transform, true);
-        var animator = screen.AddComponent<Animator>();
-        screen.AddComponent<ValraDexIntro>();
-        play.AddComponent<Image>(); play.AddComponent<Button>();
-        var music = AudioClip.Create("IntroMusic", 44100 * 30, 1, 44100, false);
-        Add<Intro>(intro, "m_Animator", animator, "m_Intro", screen, "m_PlayButton", play.GetComponent<Button>(), "m_IntroAudio", music);
+        // The intro screen: an animated panel with its music and the play button in the middle of the screen.
+        var intro = Prefab("Intro_Prefab", typeof(RectTransform));
+        var screen = Obj("Intro", intro.transform, true, typeof(ValraDexIntro));
+        var play = Obj("Play", screen.transform, true, typeof(Image), typeof(Button));
+        ((RectTransform)play.transform).sizeDelta = new Vector2(400, 200);
+        Add<Intro>(intro, "m_Animator", screen.AddComponent<Animator>(), "m_Intro", screen, "m_PlayButton", play.GetComponent<Button>(),
+            "m_IntroAudio", AudioClip.Create("IntroMusic", 44100 * 30, 1, 44100, false));
         Resources.Register("LargeDataPrefabs/Intro_Prefab", intro);
 
-        foreach (var n in new[] { "Map_Prefab", "GrownUpsIcon", "GrownUps", "BackPanel", "MapCleanPanel" })
-        {
-            var p = EngineHost.CreatePrefab(n);
-            p.AddComponent<RectTransform>();
-            Resources.Register("LargeDataPrefabs/" + n, p);
-        }
+        // The map's GUI, which loads the Map scene, with its reload dialog (closed).
+        var map = Prefab("Map_Prefab", typeof(RectTransform));
+        var reload = Obj("ReloadPanel", map.transform, true, typeof(AudioSource));
+        Add<ReloadPanel>(reload, "close", Obj("Close", reload.transform, true, typeof(Button)).GetComponent<Button>(),
+            "reload", Obj("Reload", reload.transform, true, typeof(Button)).GetComponent<Button>(), "audioClip", AudioClip.Create("Tip", 44100, 1, 44100, false));
+        Add<MapLoader>(map, "reloadPanel", reload.GetComponent<ReloadPanel>(), "m_OceanAudio", AudioClip.Create("Ocean", 44100, 1, 44100, false));
+        Resources.Register("LargeDataPrefabs/Map_Prefab", map);
+
+        var clean = Prefab("MapCleanPanel", typeof(RectTransform));
+        var cleanPanel = Obj("Panel", clean.transform, true);
+        cleanPanel.SetActive(false);
+        Add<MapCleanDialog>(clean, "m_Panel", cleanPanel, "m_Animation", cleanPanel.AddComponent<Animation>());
+        Resources.Register("LargeDataPrefabs/MapCleanPanel", clean);
+
+        // The gift calendar (the shipped AdditionalsByDate names it): its window, hidden below the screen, with no boxes.
+        var calendar = Prefab("Calendar_Prefab", typeof(RectTransform), typeof(CalendarItemAnimationHandler));
+        Add<Calendar>(calendar, "m_WindowTransform", Obj("Window", calendar.transform, true).transform, "m_HiddenPos", new Vector3(0, -2000, 0), "m_VisiblePos", Vector3.zero);
+        Resources.Register("LargeDataPrefabs/Calendar_Prefab", calendar);
+
+        Resources.Register("LargeDataPrefabs/GrownUpsIcon", Prefab("GrownUpsIcon", typeof(RectTransform), typeof(GrownUpsIcon)));
+        Resources.Register("LargeDataPrefabs/BackPanel", Prefab("BackPanel", typeof(RectTransform)));
+        Resources.Register("LargeDataPrefabs/GrownUps", GrownUpsPrefab());
+    }
+
+    // The parents' panel, laid out as GrownUps looks its parts up.
+    static GameObject GrownUpsPrefab()
+    {
+        var g = Prefab("GrownUps", typeof(RectTransform));
+        Obj("Camera", g.transform, false, typeof(Camera));
+        var panel = Path(g, "UI/Panel");
+        Path(panel, "Back", typeof(Button));
+        var slide = Path(panel, "Scroll View/SlideContent", typeof(RectTransform));
+        foreach (var p in new[] { "Facebook/ButtonFacebook", "Instagram/ButtonInstagram", "Footer/Footer", "Settings/ButtonRestorePurchases" })
+            Path(slide, p, typeof(Button));
+        foreach (var p in new[] { "Settings/ButtonMusicToggle", "Settings/ButtonCameraToggle" }) Path(slide, p, typeof(Button), typeof(Animator));
+        foreach (Transform c in slide.transform) c.gameObject.AddComponent<RectTransform>();
+        g.AddComponent<GrownUps>();
+        return g;
     }
 
     // ---- helpers ----
-    static GameObject Obj(string name, Transform parent = null, bool ui = false, params Type[] components)
+    public static GameObject Obj(string name, Transform parent = null, bool ui = false, params Type[] components)
     {
         var go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
         if (parent != null) go.transform.SetParent(parent, false);
@@ -195,22 +297,31 @@ static class Scenes
         return go;
     }
 
-    static GameObject Prefab(string name, params Type[] components)
+    // The object at a path of names under root, made (as UI objects) where missing.
+    static GameObject Path(GameObject root, string path, params Type[] components)
+    {
+        var t = root.transform;
+        foreach (var part in path.Split('/')) t = t.Find(part) ?? Obj(part, t, true).transform;
+        foreach (var c in components) if (t.GetComponent(c) == null) t.gameObject.AddComponent(c);
+        return t.gameObject;
+    }
+
+    public static GameObject Prefab(string name, params Type[] components)
     {
         var go = EngineHost.CreatePrefab(name);
         foreach (var c in components) go.AddComponent(c);
         return go;
     }
 
-    // Adds a component and sets its serialized fields (name, value pairs) before it wakes.
-    static T Add<T>(GameObject go, params object[] fields) where T : Component
+    /// <summary>Adds a component (or takes the one there) and sets its serialized fields (name, value pairs) before it wakes.</summary>
+    public static T Add<T>(GameObject go, params object[] fields) where T : Component
     {
-        var c = go.AddComponent<T>();
+        var c = go.GetComponent<T>() ?? go.AddComponent<T>();
         for (int i = 0; i + 1 < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
         return c;
     }
 
-    static void Set(object target, string name, object value)
+    public static void Set(object target, string name, object value)
     {
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         for (var t = target.GetType(); t != null; t = t.BaseType)

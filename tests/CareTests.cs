@@ -648,4 +648,47 @@ public class CareTests
         Assert.False(spots[0].GetComponent<SpriteRenderer>().enabled);
         CareWorld.NoErrors();
     }
+
+    [Fact]
+    public void J17_TowelPickedUpOnAWetBather_AndHeldStill_DoesNotDryIt()
+    {
+        Character boy = null;
+        Towel towel = null;
+        CareWorld.Build(() =>
+        {
+            boy = CareWorld.Character("Boy", new Vector3(12, 1));
+            CareWorld.Bathable(boy);
+            towel = CareWorld.Tool<Towel>("Towel", new Vector3(12.8f, 1.2f));
+            CareWorld.Set(towel, "m_OpenedTransform", CareWorld.Obj("Opened", towel.transform).transform);
+            CareWorld.Set(towel, "m_ClosedTransform", CareWorld.Obj("Closed", towel.transform).transform);
+        });
+        var wet = boy.GetComponent<WetEffect>();
+        wet.Set();
+        EngineHost.Run(0.5f);
+        var at = towel.transform.position;
+        CareWorld.Touch(at, TouchPhase.Began);
+        for (int i = 0; i < 30; i++) CareWorld.Touch(at, TouchPhase.Stationary);
+        Assert.True(wet.IsOn());                                // no rubbing yet
+        CareWorld.Rub(boy.transform.position + new Vector3(0, 0.2f), 4);
+        Assert.False(wet.IsOn());
+        CareWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J16_ClothesHangers_LeanAsMirrorImages_EasingAtOneRateWhateverTheirNumber()
+    {
+        Transform left = null, right = null;
+        CareWorld.Build(() =>
+        {
+            var rail = CareWorld.Obj("HangRail", null, new Vector3(0, 5));
+            left = CareWorld.Obj("HangerL", rail.transform, new Vector3(-2, 0)).transform;
+            right = CareWorld.Obj("HangerR", rail.transform, new Vector3(2, 0)).transform;
+            CareWorld.Add<ClothesHangRotator>(rail, "m_Rotator", CareWorld.Obj("Rotor", rail.transform).transform, "m_Sound", new SoundType("Rail"),
+                "m_Transforms", new[] { left, right }, "m_Center", rail.transform);
+        });
+        // After the first frame (1/60 s) the lean has eased 5/60 toward the idle spin: 2 x 5/60 x 2 = 1/3 degree each way.
+        Assert.Equal(-1f / 3f, Mathf.DeltaAngle(0, left.localEulerAngles.z), 3);
+        Assert.Equal(1f / 3f, Mathf.DeltaAngle(0, right.localEulerAngles.z), 3);
+        CareWorld.NoErrors();
+    }
 }

@@ -534,4 +534,28 @@ public class CharacterTests
         Assert.False(zzzRenderer.enabled);
         CharWorld.NoErrors();
     }
+
+    [Fact]
+    public void J12_DraggedAgainAfterAFall_TheShakeIsMeasuredFromTheNewTouch()
+    {
+        CharWorld.Boot();
+        var prefab = CharWorld.Prefab(CharWorld.Data());
+        prefab.AddComponent<CharacterDragger>();
+        var girl = ObjectInstanceCreator.StaticCreateObject(prefab, new Vector3(0, -1, 0), Quaternion.identity, 1f);
+        girl.transform.SetParent(CharWorld.World, true);
+        EngineHost.Run(1f);
+        var animator = girl.GetComponentInChildren<Animator>();
+
+        // Lifted and let go in the air, she falls back to the ground.
+        CharWorld.Drag(new Vector3(0, -0.5f, 0), new Vector3(0, 4, 0));
+        EngineHost.Run(2f);
+        Assert.Equal(-1f, girl.transform.position.y, 2);
+
+        // Held still where she landed, she is not shaken by the fall that came between the two drags.
+        CharWorld.Touch(new Vector3(0, -0.5f, 0), TouchPhase.Began);
+        for (int i = 0; i < 5; i++) CharWorld.Touch(new Vector3(0, -0.5f, 0), TouchPhase.Stationary);
+        Assert.Equal(0f, animator.GetFloat("DragY"), 3);
+        CharWorld.Touch(new Vector3(0, -0.5f, 0), TouchPhase.Ended);
+        CharWorld.NoErrors();
+    }
 }

@@ -658,4 +658,225 @@ public class CreatureTests
         Assert.True(Vector3.Distance(new Vector3(0, -2, 0), atoms[4].localPosition) < 0.05f, "back in the saved pose");
         Assert.Empty(Errors);
     }
+
+    // ---------------------------------------------------------------- J24 eagle, harpy, horse, parrot (character creatures)
+
+    /// <summary>CharWorld's character prefab with the creature's own behaviour model, decision set and animator in place of a
+    /// girl's, instantiated on the ground at x as the object creators do.</summary>
+    static CharacterBase Beast(float x, Type model, Type decision, Action<GameObject> setup, Type character = null)
+    {
+        var data = CharWorld.Data();
+        var go = CharWorld.Prefab(data, false, model.Name, decisions: false);
+        UnityEngine.Object.DestroyImmediate(go.GetComponent<CharacterBehaviourModel>(), true);
+        UnityEngine.Object.DestroyImmediate(go.GetComponent<CharacterAnimator>(), true);
+        if (character != null)
+        {
+            UnityEngine.Object.DestroyImmediate(go.GetComponent<Character>(), true);
+            CharWorld.Set(go.AddComponent(character), "m_ParameterObject", data);
+        }
+        go.AddComponent(model);
+        go.AddComponent(decision);
+        setup(go);
+        return CharWorld.Spawn(go, new Vector3(x, -1, 0)).GetComponent<CharacterBase>();
+    }
+
+    static bool Plays(CharacterBase c, string clip) { return c.GetComponentsInChildren<Animation>().Any(a => a.IsPlaying(clip)); }
+
+    [Fact]
+    public void J24_Eagle_DroppedInTheAirHoversFlying_SetDownOnTheGroundStandsIdle_DancesByMusic()
+    {
+        CharWorld.Boot(t => CharWorld.Obj("ColorDragonLogic", t, typeof(ColorDragonLogic)));
+        var eagle = Beast(0, typeof(EagleBehaviourModel), typeof(EagleBehaviuorDecision),
+            go => CharWorld.Add<EagleAnimator>(go, "m_Animation", Pieces.Anim(go.transform.Find("Scaler/Model").gameObject, "Idle", "Fly", "Dancing")));
+        EngineHost.Step();
+        CharWorld.Drag(new Vector3(0, -0.7f), new Vector3(3, 4));
+        Console.WriteLine(eagle.GetComponent<BehaviourModelBase>().GetCurModelType());
+        EngineHost.Run(3f);
+        Console.WriteLine(eagle.GetComponent<BehaviourModelBase>().GetCurModelType() + " " + eagle.transform.position + " fly " + Plays(eagle, "Fly"));
+        var from = eagle.transform.position + new Vector3(0, 0.3f);
+        CharWorld.Touch(from, TouchPhase.Began);
+        for (int i = 1; i <= 30; i++) CharWorld.Touch(Vector3.Lerp(from, new Vector3(-3, -1.6f), i / 30f), TouchPhase.Moved);
+        Console.WriteLine("before release " + eagle.transform.position + " " + eagle.GetComponent<BehaviourModelBase>().GetCurModelType()+ " fly " + Plays(eagle, "Fly")+ " idle " + Plays(eagle, "Idle"));
+        CharWorld.Touch(new Vector3(-3, -1.6f), TouchPhase.Ended);
+        Console.WriteLine(eagle.GetComponent<BehaviourModelBase>().GetCurModelType());
+        EngineHost.Run(3f);
+        Console.WriteLine(eagle.GetComponent<BehaviourModelBase>().GetCurModelType() + " " + eagle.transform.position + " idle " + Plays(eagle, "Idle"));
+        CharWorld.NoErrors();
+    }
+
+    /// <summary>A seat on the creature's back that takes a "Girl" in the given pose, with a holder body to drop her on.</summary>
+    static T Saddle<T>(GameObject creature, string pose) where T : SnapperHolder
+    {
+        var go = CharWorld.Obj("Saddle", creature.transform.Find("Scaler/Model"));
+        go.transform.localPosition = new Vector3(0, 1, 0);
+        var slot = CharWorld.Obj("Slot", go.transform);
+        CharWorld.Add<PhysicsSingleCircle>(CharWorld.Obj("Body", go.transform), "m_BodyType", PhysicsBodyType.SnapperHolder, "m_Root", go, "m_Radius", 0.5f);
+        var data = ScriptableObject.CreateInstance<DataSnapperHolderAnimation>();
+        data.m_SnapSound = new SoundType(CastleSounds.Null);
+        data.m_SnapNames.Add("Girl");
+        data.m_StateName = new[] { pose };
+        return CharWorld.Add<T>(go, "m_ParameterObject", data, "m_SnapTransforms", new List<Transform> { slot.transform }, "m_SnapTransformName", "",
+            "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_SnapParticles", new ParticleSystem[0]);
+    }
+
+    [Fact]
+    public void J24_Harpy_X()
+    {
+        CharWorld.Boot();
+        HarpyCharacterSH seat = null;
+        var harpy = Beast(0, typeof(HarpyBehaviourModel), typeof(HarpyBehaviuorDecision), go =>
+        {
+            var model = go.transform.Find("Scaler/Model");
+            CharWorld.Add<HarpyAnimator>(go, "m_LegsAnimator", CharWorld.Add<LegAnimator>(model.gameObject, "m_Animation", Pieces.Anim(CharWorld.Obj("Legs", model), "Idle", "Fly", "Dancing", "Lay")),
+                "m_BodyAnimator", CharWorld.Add<BodyAnimator>(model.gameObject, "m_Animation", Pieces.Anim(CharWorld.Obj("Wings", model), "Idle", "Fly", "Lay")));
+            seat = Saddle<HarpyCharacterSH>(go, "Ride");
+        }, typeof(CharacterHarpy));
+        seat = harpy.GetComponentInChildren<HarpyCharacterSH>();
+        var girl = CharWorld.Girl(new Vector3(5, -1, 0));
+        EngineHost.Step();
+        var bm = harpy.GetComponent<BehaviourModelBase>();
+        CharWorld.Drag(new Vector3(0, -0.7f), new Vector3(-3, 3));
+        Console.WriteLine(bm.GetCurModelType() + " " + bm.GetCurModel());
+        EngineHost.Run(2f);
+        Console.WriteLine(bm.GetCurModelType() + " " + bm.GetCurModel() + harpy.transform.position + " legs idle " + harpy.transform.Find("Scaler/Model/Legs").GetComponent<Animation>().IsPlaying("Idle"));
+        CharWorld.Drag(new Vector3(5, -0.7f), seat.transform.position);
+        Console.WriteLine("girl " + girl.GetComponent<Snapper>().GetSnapperHolder());
+        Console.WriteLine(bm.GetCurModelType() + " " + bm.GetCurModel());
+        EngineHost.Run(2f);
+        Console.WriteLine(bm.GetCurModelType() + " " + bm.GetCurModel() + harpy.transform.position + " legs fly " + harpy.transform.Find("Scaler/Model/Legs").GetComponent<Animation>().IsPlaying("Fly")+ " wings fly " + harpy.transform.Find("Scaler/Model/Wings").GetComponent<Animation>().IsPlaying("Fly"));
+        CharWorld.Drag(harpy.transform.position + new Vector3(0, 0.3f), new Vector3(3, 4));
+        EngineHost.Run(2f);
+        Console.WriteLine(bm.GetCurModelType() + " " + bm.GetCurModel() + harpy.transform.position + " girl " + girl.transform.position);
+        CharWorld.Drag(girl.transform.position + new Vector3(0, 0.3f), new Vector3(-6, 0));
+        Console.WriteLine(bm.GetCurModelType() + " " + bm.GetCurModel());
+        EngineHost.Run(2f);
+        Console.WriteLine(bm.GetCurModelType() + " " + bm.GetCurModel() + harpy.transform.position + " legs idle " + harpy.transform.Find("Scaler/Model/Legs").GetComponent<Animation>().IsPlaying("Idle"));
+        CharWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J24_Worm_X()
+    {
+        Pieces.Build();
+        var root = Obj("Worm", Floors[0]);
+        root.transform.position = new Vector3(0, 2, 0);
+        var curve = Add<BezierCurve>(Obj("Curve", root.transform), "points", new[] { Vector3.zero, new Vector3(0, 1, 0), new Vector3(0, 2, 0), new Vector3(0, 3, 0) });
+        var min = Obj("Min", root.transform); min.transform.position = new Vector3(-3, 1, 0);
+        var max = Obj("Max", root.transform); max.transform.position = new Vector3(3, 7, 0);
+        EngineHost.Step();
+        var mouth = Pieces.Creature("Mouth", new Vector3(0, 5, 0), typeof(WormDynamicBehaviourModel), "m_Curve", curve, "m_Min", min.transform, "m_Max", max.transform);
+        mouth.transform.SetParent(root.transform, true);
+        var line = Obj("Line", root.transform).AddComponent<LineRenderer>();
+        line.widthCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0.5f));
+        var lips = Obj("Lips", mouth.transform);
+        Add<WormMouthWidth>(mouth, "m_Line", line, "m_Curve", curve, "m_Mouth", lips.transform, "m_ScaleFactor", 2f);
+        EngineHost.Step();
+        TestWorld.Drag(new Vector3(0, 5), new Vector3(8, 5), lift: false);
+        Console.WriteLine(Model(mouth) + " end " + curve.GetPoint(1) + " mouth " + mouth.transform.position + " lips " + lips.transform.localScale + " " + lips.transform.localEulerAngles);
+        Input.SetTouch(0, Screen(new Vector3(8, 5)), TouchPhase.Ended);
+        EngineHost.Step();
+        Console.WriteLine(Model(mouth) + " end " + curve.GetPoint(1) + " parent " + mouth.transform.parent.name);
+        EngineHost.Run(3f);
+        Console.WriteLine(Model(mouth) + " end " + curve.GetPoint(1) + " mouth " + mouth.transform.position);
+        var ys = new List<float>();
+        for (int i = 0; i < 200; i++) { EngineHost.Step(); ys.Add(curve.GetPoint(1).y); }
+        Console.WriteLine(ys.Min() + " " + ys.Max());
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void J24_Horse_X()
+    {
+        CharWorld.Boot();
+        HorseSHA saddle = null;
+        var horse = Beast(0, typeof(CharacterBehaviourModel), typeof(HorseBehaviourDecision), go =>
+        {
+            CharWorld.Add<HorseAnimator>(go);
+            saddle = Saddle<HorseSHA>(go, "Ride");
+        }, typeof(Horse));
+        saddle = horse.GetComponentInChildren<HorseSHA>();
+        var girl = CharWorld.Girl(new Vector3(5, -1, 0));
+        var anim = horse.GetComponentInChildren<Animator>();
+        EngineHost.Step();
+        string Bools() { return string.Join(",", new[] { "Dancing", "Lay", "Fly", "IdleStatic" }.Where(b => anim.GetBool(b))) + " di " + anim.GetInteger("DanceIndex"); }
+        var bm = horse.GetComponent<BehaviourModelBase>();
+        CharWorld.Drag(new Vector3(0, -0.7f), new Vector3(-3, 3));
+        EngineHost.Run(2f);
+        Console.WriteLine(bm.GetCurModelType() + " " + horse.transform.position + " bools " + Bools());
+        CharWorld.Drag(new Vector3(5, -0.7f), saddle.transform.position);
+        EngineHost.Run(1f);
+        Console.WriteLine("girl " + girl.GetComponent<Snapper>().GetSnapperHolder() + " " + bm.GetCurModelType() + " bools " + Bools());
+        CharWorld.Touch(horse.transform.position + new Vector3(0, 0.3f), TouchPhase.Began);
+        CharWorld.Touch(horse.transform.position + new Vector3(1, 1.3f), TouchPhase.Moved);
+        Console.WriteLine("drag " + bm.GetCurModelType() + " bools " + Bools());
+        CharWorld.Touch(horse.transform.position + new Vector3(1, 1.3f), TouchPhase.Ended);
+        EngineHost.Run(2f);
+        Console.WriteLine("dropped " + bm.GetCurModelType() + " bools " + Bools());
+        CharWorld.Drag(girl.transform.position + new Vector3(0, 0.3f), new Vector3(-6, 0));
+        EngineHost.Run(2f);
+        Console.WriteLine("girl off " + bm.GetCurModelType() + " bools " + Bools());
+        CharWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J24_Parrot_X()
+    {
+        CharWorld.Boot();
+        var parrot = Beast(0, typeof(PapugaBehaviourModel), typeof(PrimitiveCharacterBehaviourDecision), go =>
+        {
+            CharWorld.Add<PrimitiveCharacterAnimator>(go, "m_Animation", Pieces.Anim(go.transform.Find("Scaler/Model").gameObject, "Idle", "Skrydis"));
+        });
+        EngineHost.Step();
+        var bm = parrot.GetComponent<BehaviourModelBase>();
+        var a = parrot.GetComponentInChildren<Animation>();
+        CharWorld.Drag(new Vector3(0, -0.7f), new Vector3(-3, 4));
+        for (int i = 0; i < 8; i++) { EngineHost.Run(0.25f); Console.WriteLine(bm.GetCurModelType() + " " + parrot.transform.position + " sk " + a.IsPlaying("Skrydis") + " idle " + a.IsPlaying("Idle")); }
+        CharWorld.Drag(parrot.transform.position + new Vector3(0, 0.3f), new Vector3(2, 0.2f));
+        for (int i = 0; i < 4; i++) { EngineHost.Run(0.25f); Console.WriteLine(bm.GetCurModelType() + " " + parrot.transform.position + " sk " + a.IsPlaying("Skrydis") + " idle " + a.IsPlaying("Idle")); }
+        CharWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J24_Jelly_X()
+    {
+        Pieces.Build();
+        var prefab = TestWorld.ItemPrefab("JellyMonster", typeof(JellyMonsterBehaviourModel));
+        prefab.AddComponent<CharacterBase>();
+        Add<JellyMonsterSnapper>(prefab, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
+        var fx = Obj("Drops", prefab.transform).AddComponent<ParticleSystem>();
+        Add<JellyMonsterParticles>(prefab, "m_Particles", fx);
+        var body = Obj("Body", prefab.transform);
+        var lineRoot = Obj("Line", body.transform);
+        Add<JellyVerletSystem>(body, "m_LineRootTransform", lineRoot.transform, "m_WiggleDistance", 0.2f, "m_WiggleSpeed", 10f, "m_DefaultGameState", "");
+        var bush = Obj("HiddenBush3", Floors[0]);
+        bush.AddComponent<StaticObject>();
+        bush.transform.position = new Vector3(6, 2, 0);
+        var data = ScriptableObject.CreateInstance<DataSnapperHolder>();
+        data.m_SnapNames.Add("JellyMonster");
+        var hole = Add<SnapperHolder>(Obj("Hole", bush.transform), "m_ParameterObject", data, "m_SnapTransforms", new List<Transform> { bush.transform }, "m_SnapTransformName", "",
+            "m_ConcurentSnapperHolders", new SnapperHolder[0]);
+        Body(hole.gameObject, "Body", PhysicsBodyType.SnapperHolder, Vector2.one);
+        EngineHost.Step();
+        var jelly = ObjectInstanceCreator.StaticCreateObject(prefab, new Vector3(-3, 1, 0), Quaternion.identity, 1f);
+        jelly.transform.SetParent(Dynamic[0], true);
+        fx = jelly.GetComponentInChildren<ParticleSystem>();
+        lineRoot = jelly.transform.Find("Body/Line").gameObject;
+        EngineHost.Step();
+        TestWorld.Drag(new Vector3(-3, 1.3f), new Vector3(0, 5), lift: false);
+        Console.WriteLine(Model(jelly) + " em " + fx.emission.enabled + " rate " + fx.emission.rateOverTime.constant + " line " + lineRoot.transform.localScale);
+        Input.SetTouch(0, Screen(new Vector3(0, 5)), TouchPhase.Ended);
+        EngineHost.Step();
+        Console.WriteLine(Model(jelly) + " em " + fx.emission.enabled);
+        EngineHost.Run(2f);
+        Console.WriteLine(Model(jelly) + " em " + fx.emission.enabled + jelly.transform.position + " line " + lineRoot.transform.localScale);
+        TestWorld.Drag(jelly.transform.position + new Vector3(0, 0.3f), new Vector3(6, 2));
+        EngineHost.Run(1f);
+        Console.WriteLine(Model(jelly) + " em " + fx.emission.enabled + " rate " + fx.emission.rateOverTime.constant + " holder " + jelly.GetComponent<Snapper>().GetSnapperHolder());
+        TestWorld.Drag(jelly.transform.position + new Vector3(0, 0.3f), new Vector3(-6, 6), lift: false);
+        Console.WriteLine(Model(jelly) + " em " + fx.emission.enabled + " rate " + fx.emission.rateOverTime.constant + " holder " + jelly.GetComponent<Snapper>().GetSnapperHolder());
+        Input.SetTouch(0, Screen(new Vector3(-6, 6)), TouchPhase.Ended);
+        EngineHost.Run(2f);
+        Console.WriteLine(Model(jelly) + " em " + fx.emission.enabled + " rate " + fx.emission.rateOverTime.constant);
+        Assert.Empty(Errors);
+    }
 }

@@ -436,4 +436,20 @@ public class LockTests
         App.Instance.AllFree = true;
         Assert.Null(LockOf(Area("dragon_creator")));
     }
+
+    [Fact]
+    public void J28_AlvitroLocks_StayShownUntilAreaDIsBought()
+    {
+        foreach (bool paid in new[] { false, true })
+        {
+            TestHost.Boot();
+            Account(paid ? "\"D\"" : "");
+            var root = new GameObject("Creator");
+            var lockObject = Child(root.transform, "AlvitroLock");
+            root.AddComponent<AlvitroLockController>().alvitroLocks = new List<GameObject>();
+            EngineHost.Step();
+            Assert.Equal(!paid, lockObject.activeSelf);
+        }
+        Account("");
+    }
 }

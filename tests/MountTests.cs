@@ -581,4 +581,24 @@ public class MountTests
         Assert.Equal(1.4f, weight.transform.Find("Chain").localScale.x);
         CharWorld.NoErrors();
     }
+
+    [Fact]
+    public void J15_PooledInstrument_AfterItsReset_StillPlaysWithItsPan()
+    {
+        CharWorld.Boot();
+        CharWorld.Sound("VikingDrums", 4f);
+        var drumPrefab = CharWorld.Item<InstrumentAM>("Drum", typeof(StandardDynamicBehaviourModel), "m_Sound", new SoundType("VikingDrums"),
+            "m_MusicType", InstrumentMusicType.VikingDrums, "m_Panning", -0.6f);
+        Part(drumPrefab, "Stick", "RightTrigger");
+        var girl = CharWorld.Girl(new Vector3(-2, -1, 0));
+        var drum = CharWorld.Spawn(drumPrefab, new Vector3(-2, 0, 0)).GetComponent<Mount>();
+        EngineHost.Step();
+        Stand(girl);
+        drum.ResetState();                                      // as the save loader resets a pooled object
+        girl.GetComponent<CharacterScelet>().m_BodyTrigger.Mount(drum);
+        EngineHost.Run(0.5f);
+        var loop = drum.GetComponentsInChildren<AudioSource>().Single(a => a.isPlaying);
+        Assert.Equal(-0.6f, loop.panStereo);
+        CharWorld.NoErrors();
+    }
 }

@@ -409,4 +409,167 @@ public class PropTests
         Assert.True(shop.IsOpen() && shelf.IsEnabled() && glass.GetLastState());
         Assert.Empty(Errors);
     }
+
+    /// <summary>What an autosave would write now: the routine's PreSave, the world's save data, then its PostSave.</summary>
+    static string SaveJson()
+    {
+        var routine = new SaveLoadRoutineBase();
+        routine.GetType().GetMethod("PreSave", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(routine, null);
+        var json = new FullSaveModule().BuilSaveJson();
+        routine.GetType().GetMethod("PostSave", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(routine, null);
+        return json;
+    }
+
+    /// <summary>The character panel's tween the save routine hides the panel with.</summary>
+    static void SaveReady(GameObject root) { root.transform.Find("CharacterSelection").gameObject.AddComponent<TweenPositionY_NoOrder>(); }
+
+    static DynamicObject[] Spawned(string prefab)
+    {
+        return UnityEngine.Object.FindObjectsOfType<DynamicObject>().Where(d => RegistratorNamesAndIds.TruncateId(d.GetId()) == prefab).ToArray();
+    }
+
+    [Fact]
+    public void J26_GiftTapUnpacksItsContentsAfterTheDelay_ASaveDuringTheDelayKeepsTheContentsWithoutTheBox()
+    {
+        Pieces.Build(SaveReady);
+        var teddy = ItemPrefab("Teddy");
+        GameObject Gift(string n, Vector3 at)
+        {
+            var g = Item(n, at);
+            Add<GiftBox>(g, "m_Animation", Pieces.Anim(g, "GiftIdle", "GiftUnpack"));
+            Add<GiftBoxEntity>(g, "m_Prefab", new[] { teddy }, "m_MainObject", "", "m_SnapObjects", new string[0]);
+            return g;
+        }
+        var first = Gift("GiftA", new Vector3(-3, 1.5f, 0));
+        var second = Gift("GiftB", new Vector3(3, 1.5f, 0));
+        EngineHost.Step();
+
+        Tap(new Vector3(-3, 1.5f));
+        Assert.Empty(Spawned("Teddy"));
+        EngineHost.Run(1f);
+        Assert.True(first == null);
+        Assert.Single(Spawned("Teddy"));
+        Assert.Same(Dynamic[0], Spawned("Teddy")[0].transform.parent);
+
+        Tap(new Vector3(3, 1.5f));
+        var json = SaveJson();
+        Assert.Equal(2, Spawned("Teddy").Length);
+        Assert.DoesNotContain("GiftB", json);
+        Assert.All(Spawned("Teddy"), t => Assert.Contains(t.GetId(), json));
+        EngineHost.Run(1f);
+        Assert.True(second == null);
+        Assert.Equal(2, Spawned("Teddy").Length);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J26_EggReleasedOverTheHenHatchesIntoItsCharacter_ASaveMidHatchKeepsTheCharacterWithoutTheEgg()
+    {
+        HatchingHen hen = null;
+        Animator hatcher = null;
+        Pieces.Build(r =>
+        {
+            SaveReady(r);
+            Add<HintsManager>(Obj("HintsManager", r.transform), "m_Interval", 3, "m_MaxCount", 2);
+            var go = Obj("Hen", Floors[0]);
+            go.transform.position = new Vector3(4, 3, 0);
+            go.AddComponent<StaticObject>();
+            go.AddComponent<Animator>();
+            Obj("RollStart", go.transform);
+            Obj("RollEnd", go.transform);
+            hatcher = Obj("Hatcher", go.transform).AddComponent<Animator>();
+            Body(go, "Nest", PhysicsBodyType.DynamicInteraction, new Vector2(2, 2));
+            Body(go, "Seat", PhysicsBodyType.StaticInteraction, new Vector2(2, 2));
+            hen = Add<HatchingHen>(go, "m_AnimatorsCurtains", new Animator[0]);
+            Add<HenHatcher>(hatcher.gameObject, "m_Hen", hen);
+        });
+        var chick = ItemPrefab("Chick");
+        GameObject Egg(string n, Vector3 at)
+        {
+            var e = Item(n, at);
+            e.tag = "HatchableEgg";
+            Body(e, "Edge", PhysicsBodyType.DynamicInteraction, Vector2.one * 0.5f);
+            Body(e, "Drop", PhysicsBodyType.StaticInteraction, Vector2.one * 0.5f);
+            Add<ObjectInstanceCreatorNoClick>(e, "m_PossibleObjectsToCreate", new List<GameObject> { chick }, "m_InitialScale", 1f);
+            return e;
+        }
+        var egg = Egg("EggA", new Vector3(-3, 1.5f, 0));
+        var second = Egg("EggB", new Vector3(-6, 1.5f, 0));
+        EngineHost.Step();
+
+        Drag(new Vector3(-3, 1.5f), new Vector3(4, 3));
+        Assert.Same(hatcher.transform, egg.transform.parent);
+        Assert.True(hen.GetComponent<Animator>().GetBool("Hatch"));
+        hen.SendMessage("RollDownEgg");          // the events of the hen's and the hatcher's clips
+        hatcher.SendMessage("HatchEgg");
+        EngineHost.Run(1f);
+        Assert.True(egg == null);
+        Assert.Single(Spawned("Chick"));
+
+        Drag(new Vector3(-6, 1.5f), new Vector3(4, 3));
+        Assert.Same(hatcher.transform, second.transform.parent);
+        var json = SaveJson();
+        Assert.Equal(2, Spawned("Chick").Length);
+        Assert.DoesNotContain("EggB", json);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J26_HookDroppedIntoTheWaterSplashesAndGetsACatch()
+    {
+        FishingLineDynamicBehaviour line = null;
+        Transform end = null;
+        SnapperHolder hook = null;
+        Pieces.Build(r =>
+        {
+            var rope = Obj("Rope", Floors[0]);
+            rope.transform.position = new Vector3(6, 7, 0);
+            rope.AddComponent<StaticObject>();
+            var sys = Add<DynamicVerletSystem>(rope, "m_Iterations", 6, "m_Gravity", new Vector3(0, -0.004f, 0), "m_UseStandBy", false,
+                "m_SlaveSystems", new VerletSystem[0], "m_DefaultGameState", "", "m_Compensation", 1f);
+            Transform prev = null;
+            for (int i = 0; i < 5; i++)
+            {
+                var a = Obj("Atom" + i, rope.transform);
+                a.transform.localPosition = new Vector3(0, -0.5f * i, 0);
+                Add<VerletAtom>(a, "Stable", i == 0, "TransformPositioning", i == 0, "m_Inertion", 0.98f);
+                if (prev != null) Add<VerletDistanceConstrain>(a, "m_TA", prev, "m_TB", a.transform);
+                prev = end = a.transform;
+            }
+            var handle = Obj("Line", Floors[0]);
+            handle.transform.position = new Vector3(4.6f, 5.5f, 0);
+            var hookGo = Obj("Hook", end);
+            hook = Add<SnapperHolder>(hookGo, "m_SnapTransforms", new List<Transform> { Obj("Slot", hookGo.transform).transform }, "m_SnapTransformName", "",
+                "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>());
+            var edge = Body(hookGo, "HookEdge", PhysicsBodyType.Others, Vector2.one * 0.5f);
+            Set(edge, "m_Root", handle);
+            var ctl = Add<VerletController>(handle, "m_A", end.GetComponent<VerletAtom>(), "m_System", sys, "m_Speed", 30f, "m_SatisfyConstrains", true,
+                "m_SecondaryLimitation", false);
+            Add<VerletInteractableObject>(handle, "m_Controller", ctl);
+            var fish = ItemPrefab("Fish");
+            Add<Snapper>(fish, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
+            Add<FishingLogic>(handle, "m_Behaviour", null, "m_Creator", Add<ObjectInstanceCreatorNoClick>(Obj("Creator", handle.transform),
+                "m_PossibleObjectsToCreate", new List<GameObject> { fish }), "m_SnapperHolder", hook,
+                "m_HookAnimation", Pieces.Anim(hookGo, "HookIdle", "HookWave", "HookAnimation1", "HookAnimation2"));
+            Transform Mark(string n, Vector3 at) { var m = Obj(n, Floors[0]); m.transform.position = at; return m.transform; }
+            line = Add<FishingLineDynamicBehaviour>(handle, "m_Origin", rope.transform, "m_Distance", 5f, "m_ControllerTransforms", new Transform[0],
+                "m_WaterLevel", Mark("WaterLevel", new Vector3(6, 4.8f, 0)), "m_GroundLevel", Mark("GroundLevel", new Vector3(4.6f, 5.5f, 0)),
+                "m_System", sys, "m_Collider", edge);
+            Set(handle.GetComponent<FishingLogic>(), "m_Behaviour", line);
+            Body(handle, "Click", PhysicsBodyType.Click, Vector2.one * 0.6f);
+            Body(Obj("Pond", Floors[0]), "Water", PhysicsBodyType.Others, new Vector2(7, 5.2f), new Vector2(8.8f, 2.6f));
+        });
+        line.PostLoad();                                  // a world load lays the line on the ground
+        EngineHost.Run(1f);
+        Assert.Equal("GroundIdle", line.GetCurModelType());
+        Assert.True(Vector2.Distance(end.position, new Vector2(4.6f, 5.5f)) < 0.05f);
+
+        Drag(new Vector3(4.6f, 5.5f), new Vector3(7, 6.2f));
+        EngineHost.Run(1f);
+        Assert.Equal("WaterIdle", line.GetCurModelType());
+        EngineHost.Run(6f);
+        Assert.Equal("SnappedFish", line.GetCurModelType());
+        Assert.NotNull(hook.GetAnySnappedSnapper());
+        NoErrors();
+    }
 }

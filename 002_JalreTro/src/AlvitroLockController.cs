@@ -1,6 +1,6 @@
 /*
  * At Start, collects every active transform under this object, itself included, whose name is
- * exactly "AlvitroLock", and deactivates all of them.
+ * exactly "AlvitroLock", and hides them when the account has bought area "D"; unbought, they stay shown.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -29,7 +29,7 @@ public class AlvitroLockController : MonoBehaviour {
         flag = ValraDex.AlvitroHelper.GetInnerIAPPremiumAccount("D");
         foreach (var alvitroLock in alvitroLocks)
         {
-            alvitroLock.SetActive(false);
+            alvitroLock.SetActive(!flag);
         }
     }
 }

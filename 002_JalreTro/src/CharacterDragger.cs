@@ -2,8 +2,8 @@
  * Turns pointer drag motion into a smoothed two-axis drag power for the character animator. Each
  * ActionStay measures the movement since the previous call and keeps the last ten samples per
  * axis. It averages them and eases the stored power toward that average before handing it to
- * CharacterAnimatorBase. ActionDown clears the samples and the power, and ActionUp zeroes the
- * animator's power only when self release is set.
+ * CharacterAnimatorBase. ActionDown clears the samples, the last position and the power, and
+ * ActionUp zeroes the animator's power only when self release is set.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -136,6 +136,7 @@ public class CharacterDragger : ObjectDragger
 		FillDragSpeed(0f, ref m_HorizontalValues);
 		FillDragSpeed(0f, ref m_VertivalValues);
 		
+		m_LastPosition = Vector2.zero;
 		m_AnimationDragPower = Vector2.zero;
 	}
 	

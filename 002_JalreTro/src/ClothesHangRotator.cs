@@ -18,14 +18,14 @@ public class ClothesHangRotator : BabyBedToys
     {
         base.UpdateMade(dif);
 
+        m_NormDif = Mathf.MoveTowards(m_NormDif, dif, Time.deltaTime * 5f);
+
         foreach (Transform t in m_Transforms)
         {
             Vector3 pos = t.position;
             Vector3 center = m_Center.position;
 
             float x = pos.x - center.x;
-
-            m_NormDif = Mathf.MoveTowards(m_NormDif, dif, Time.deltaTime * 5f);
 
             // Example: an eased value of 0.5 and an offset of 3 give 2 × 0.5 × 3 = 3 degrees.
             t.localEulerAngles = new Vector3(0f, 0f, 2f * Mathf.Abs(m_NormDif) * x);

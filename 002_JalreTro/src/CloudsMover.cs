@@ -55,10 +55,10 @@ public class CloudsMover : AdvancedMonoBehaviourWithInit
 			}
 			else
 			{
-				// The mirror rule for negative speed: a cloud past the right marker restarts from
-				// the left one.
-				if (cloudWidth + pos.x > m_RPosition.x)
-					pos.x = m_LPosition.x + cloudWidth;
+				// The mirror rule for negative speed: a cloud whose left edge passes the right
+				// marker restarts just left of the left one.
+				if (pos.x - cloudWidth > m_RPosition.x)
+					pos.x = m_LPosition.x - cloudWidth;
 			}
 
 			rend.transform.position = pos;

@@ -16,6 +16,8 @@ public class LoopSoundWhileDragging : AudioLoopOnDown
     public override void ActionDown(Vector3 mousePosition, int index)
     {
         base.ActionDown(mousePosition, index);
+        // A drag measures from where it starts, not from where the last one ended.
+        m_LastPosition = transform.position;
         m_Audio?.Pause(false);
     }
 

@@ -45,9 +45,10 @@ public class LoopingShelfButton : PushUpInsideDoubleImageButton
 
         m_Audio.Pause(false);
 
+        // The shelf's bodies are off while it turns; Update turns them on again where it stops.
         StaticRunChilds<PhysicsBody>(m_SnapperHoldersRoot, delegate (PhysicsBody b)
         {
-            b.EnableBy(true, this.GetHashCode().ToString());
+            b.EnableBy(false, this.GetHashCode().ToString());
         });
     }
 

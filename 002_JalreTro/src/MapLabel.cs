@@ -24,7 +24,8 @@ public class MapLabel : CoroutineMonoBehaviour
 
 	public void Enable(bool e)
 	{
-		StartCoroutine(AlphaMethod((!e) ? 0f : 1f));
+		// Keyed, so a new fade replaces one still running.
+		StartCoroutine("Alpha", AlphaMethod((!e) ? 0f : 1f));
 	}
 
 	protected IEnumerator AlphaMethod(float alphaTarget)

@@ -13,6 +13,7 @@ public class MusicBandAudioClass
 	protected InstrumentMusicType m_MusicType;
 	protected Transform m_Transform;
 	protected SoundType m_Sound;
+	protected float m_Panning;
 
 	public InstrumentMusicType GetMusicType()
 	{
@@ -29,6 +30,7 @@ public class MusicBandAudioClass
 		m_Transform = t;
 		m_Sound = s;
 		m_MusicType = mt;
+		m_Panning = panning;
 		m_Audio = SoundManager.Instance.CreateAudioLoop(m_Sound.m_SoundEnum, m_Transform, true, new PauseStopTime(0.2f), new AudioPan(panning));
 	}
 
@@ -52,7 +54,7 @@ public class MusicBandAudioClass
 	{
 		// Stops the old loop and creates a fresh one, leaving this band unregistered.
 		m_Audio.Stop();
-		m_Audio = SoundManager.Instance.CreateAudioLoop(m_Sound.m_SoundEnum, m_Transform, true, new PauseStopTime(0.2f));
+		m_Audio = SoundManager.Instance.CreateAudioLoop(m_Sound.m_SoundEnum, m_Transform, true, new PauseStopTime(0.2f), new AudioPan(m_Panning));
 
 		if (RegisterManager.Instance != null && RegisterManager.Instance.GetComponent<MusicBandLogic>() != null)
 			RegisterManager.Instance.GetComponent<MusicBandLogic>().Unregister(this);

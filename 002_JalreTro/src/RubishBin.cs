@@ -46,7 +46,7 @@ public class RubishBin : TrashCan {
 	protected override AudioElement PlayDefaultSound(Transform snapper){
 		// Nothing plays and null is returned when the snap sound is Null. Otherwise the sound is
 		// created twice with arguments 0.3 and 0, and the second element is returned.
-		if (Parameters().m_SnapSound.m_SoundEnum != CastleSounds.Null) {
+		if (!Parameters().m_SnapSound.IsNull()) {
 			SoundManager.Instance.CreateAudio(Parameters().m_SnapSound.m_SoundEnum, 0.3f, false, transform);
 			return SoundManager.Instance.CreateAudio(Parameters().m_SnapSound.m_SoundEnum, 0f, false, transform);
 		}

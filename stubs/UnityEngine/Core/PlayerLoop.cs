@@ -411,7 +411,8 @@ namespace UnityEngine
         {
             var m = Find(mb.GetType(), name, value);
             if (m == null) return false;
-            Invoke(mb, m, value);
+            // A method returning IEnumerator runs as a coroutine, as Unity runs it from SendMessage and animation events.
+            if (Invoke(mb, m, value) is IEnumerator routine) mb.StartCoroutine(routine);
             return true;
         }
 

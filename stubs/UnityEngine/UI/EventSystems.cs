@@ -1,7 +1,8 @@
 // Stand-in for Unity's UnityEngine.EventSystems (uGUI event system): UIBehaviour, EventSystem, the pointer
 // event data, the handler interfaces, ExecuteEvents, EventTrigger, the input module and raycaster bases.
-// Nothing is raycast: the host decides what the pointer is over (EventSystem.pointerOverUI) and delivers
-// pointer events to an object with ExecuteEvents.Execute (e.g. ExecuteEvents.Click(button.gameObject)).
+// StandaloneInputModule hit-tests the first touch against the rectangles of the UI under canvases with a
+// GraphicRaycaster and sends pointer down/up/click; a host may also set EventSystem.pointerOverUI itself and
+// deliver events with ExecuteEvents.Execute (e.g. ExecuteEvents.Click(button.gameObject)).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -22,7 +23,7 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; set; }
         public int pixelDragThreshold = 10;
-        /// <summary>Host-set: whether the pointer is over a UI element now (nothing is raycast here).</summary>
+        /// <summary>Whether the pointer is over a UI element now: set by the input module while a finger is down, or by a host.</summary>
         public bool pointerOverUI;
         public GameObject currentSelectedGameObject { get; private set; }
 
@@ -107,6 +108,22 @@ namespace UnityEngine.EventSystems
             return any;
         }
 
+        /// <summary>The nearest object from root up the hierarchy with an active handler T.</summary>
+        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        {
+            for (var t = root != null ? root.transform : null; t != null; t = t.parent)
+                foreach (Component c in t.GetComponents<Component>())
+                    if (c is T && !(c is Behaviour b && !b.isActiveAndEnabled)) return t.gameObject;
+            return null;
+        }
+
+        /// <summary>Executes on the nearest handler from root up; returns the object that handled it, or null.</summary>
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            var go = GetEventHandler<T>(root);
+            return go != null && Execute(go, eventData, functor) ? go : null;
+        }
+
         /// <summary>Host helper: a full tap on target (pointer down, up, then click), as a touch would give.</summary>
         public static void Click(GameObject target, Vector2 position = default(Vector2))
         {
@@ -164,6 +181,73 @@ namespace UnityEngine.EventSystems
 
     public abstract class BaseInputModule : UIBehaviour { }
     public abstract class PointerInputModule : BaseInputModule { }
-    public class StandaloneInputModule : PointerInputModule { }
+
+    /// <summary>Each frame, for the first touch: the topmost UI object under the finger sets the event system's pointer
+    /// flag; Began sends pointer down, Ended pointer up and, when released over what it pressed, a click (up the hierarchy).</summary>
+    public class StandaloneInputModule : PointerInputModule
+    {
+        PointerEventData m_Data;
+        bool m_Touching;
+
+        internal override void EngineTick(float deltaTime)
+        {
+            var es = GetComponent<EventSystem>();
+            if (!enabled || es == null || !es.enabled) return;
+            if (Input.touchCount == 0) { if (m_Touching) es.pointerOverUI = false; m_Touching = false; m_Data = null; return; }
+            Touch touch = Input.GetTouch(0);
+            GameObject over = Raycast(touch.position);
+            es.pointerOverUI = over != null;
+            m_Touching = true;
+            if (touch.phase == TouchPhase.Began)
+            {
+                var hit = new RaycastResult { gameObject = over, screenPosition = touch.position };
+                m_Data = new PointerEventData(es) { position = touch.position, pressPosition = touch.position, clickCount = 1, pointerCurrentRaycast = hit, pointerPressRaycast = hit };
+                m_Data.pointerPress = ExecuteEvents.ExecuteHierarchy(over, m_Data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
+            }
+            else if ((touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) && m_Data != null)
+            {
+                var data = m_Data;
+                m_Data = null;
+                data.position = touch.position;
+                data.pointerCurrentRaycast = new RaycastResult { gameObject = over, screenPosition = touch.position };
+                ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
+                if (data.pointerPress != null && data.pointerPress == ExecuteEvents.GetEventHandler<IPointerClickHandler>(over))
+                    ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerClickHandler);
+            }
+        }
+
+        // The topmost raycast target whose screen rectangle holds p: canvases by camera depth (overlay above all) and
+        // sorting order, within a canvas the later in the hierarchy (drawn later).
+        static GameObject Raycast(Vector2 p)
+        {
+            GameObject best = null;
+            float bestOrder = float.MinValue;
+            var corners = new Vector3[4];
+            foreach (var raycaster in Object.FindObjectsOfType<UI.GraphicRaycaster>())
+            {
+                var canvas = raycaster.GetComponent<Canvas>();
+                if (!raycaster.isActiveAndEnabled || canvas == null || !canvas.isActiveAndEnabled) continue;
+                Camera cam = canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera;
+                float order = (cam != null ? cam.depth : 1e6f) * 1e4f + canvas.sortingOrder;
+                foreach (var rt in canvas.GetComponentsInChildren<RectTransform>())
+                {
+                    if (order < bestOrder || !IsTarget(rt.gameObject)) continue;
+                    rt.GetWorldCorners(corners);
+                    Vector3 a = cam != null ? cam.WorldToScreenPoint(corners[0]) : corners[0], b = cam != null ? cam.WorldToScreenPoint(corners[2]) : corners[2];
+                    if (p.x < Mathf.Min(a.x, b.x) || p.x > Mathf.Max(a.x, b.x) || p.y < Mathf.Min(a.y, b.y) || p.y > Mathf.Max(a.y, b.y)) continue;
+                    best = rt.gameObject;
+                    bestOrder = order;
+                }
+            }
+            return best;
+        }
+
+        static bool IsTarget(GameObject go)
+        {
+            foreach (Component c in go.GetComponents<Component>())
+                if ((c is UI.Graphic g && g.raycastTarget && g.isActiveAndEnabled) || ((c is EventTrigger || c is UI.Selectable) && ((Behaviour)c).isActiveAndEnabled)) return true;
+            return false;
+        }
+    }
     public abstract class BaseRaycaster : UIBehaviour { }
 }
