@@ -67,7 +67,7 @@ public static class Scenes
     {
         var app = Obj("App");
         Add<App>(app, "PlayMode", true, "Intro", intro, "DynamicObjectsPool", true, "DefaultWorld", Worlds[0],
-            "AllWorldNames", new List<string>(Worlds), "AllFree", false, "DisableAds", false, "SaveFileVersion", "2", "FrameControl", true);
+            "AllWorldNames", new List<string>(Worlds), "AllFree", false, "DisableAds", false, "SaveFileVersion", "2", "FrameControl", true, "Services", true, "Vibration", true);
         var t = app.transform;
         // The registry first: it opens its store in Start, and StartManager's Start may already wipe saves through it.
         foreach (var type in new[] { typeof(RegistryManager), typeof(StateManager), typeof(StartManager), typeof(BackManager), typeof(World),

@@ -556,7 +556,7 @@ public class CreatureTests
 
     /// <summary>A rope prefab: a pinned top atom and four hanging atoms 0.5 apart, each linked to the one above; its default
     /// state saved with the editor button as the designer does. A handle (press pins the end atom, drag pulls it).</summary>
-    static VerletSystem Rope(Vector3 top, out Transform[] atoms, out GameObject handle, bool standBy = true)
+    static VerletSystem Rope(Vector3 top, out Transform[] atoms, out GameObject handle, bool standBy = true, Action<GameObject, VerletController> end = null)
     {
         var prefab = EngineHost.CreatePrefab("Rope");
         prefab.AddComponent<StaticObject>();
@@ -582,7 +582,7 @@ public class CreatureTests
         handle.transform.position = atoms[4].position;
         var ctl = Add<VerletController>(handle, "m_A", atoms[4].GetComponent<VerletAtom>(), "m_System", rope.GetComponent<VerletSystem>(),
             "m_Speed", 30f, "m_SatisfyConstrains", true, "m_SecondaryLimitation", false);
-        Add<VerletInteractableObject>(handle, "m_Controller", ctl);
+        if (end == null) Add<VerletInteractableObject>(handle, "m_Controller", ctl); else end(handle, ctl);
         Add<VerletDynamicBehaviourModel>(handle, "m_Origin", rope.transform, "m_Distance", 5f, "m_ControllerTransforms", new Transform[0]);
         Add<DynamicObject>(handle, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
         Body(handle, "Click", PhysicsBodyType.Click, Vector2.one * 0.6f);
@@ -663,10 +663,10 @@ public class CreatureTests
 
     /// <summary>CharWorld's character prefab with the creature's own behaviour model, decision set and animator in place of a
     /// girl's, instantiated on the ground at x as the object creators do.</summary>
-    static CharacterBase Beast(float x, Type model, Type decision, Action<GameObject> setup, Type character = null)
+    static CharacterBase Beast(string name, Vector3 at, Transform parent, Type model, Type decision, Action<GameObject> setup, Type character = null)
     {
         var data = CharWorld.Data();
-        var go = CharWorld.Prefab(data, false, model.Name, decisions: false);
+        var go = CharWorld.Prefab(data, false, name, decisions: false);
         UnityEngine.Object.DestroyImmediate(go.GetComponent<CharacterBehaviourModel>(), true);
         UnityEngine.Object.DestroyImmediate(go.GetComponent<CharacterAnimator>(), true);
         if (character != null)
@@ -677,30 +677,32 @@ public class CreatureTests
         go.AddComponent(model);
         go.AddComponent(decision);
         setup(go);
-        return CharWorld.Spawn(go, new Vector3(x, -1, 0)).GetComponent<CharacterBase>();
+        var c = ObjectInstanceCreator.StaticCreateObject(go, at, Quaternion.identity, 1f);
+        c.transform.SetParent(parent, true);
+        return c.GetComponent<CharacterBase>();
     }
 
-    static bool Plays(CharacterBase c, string clip) { return c.GetComponentsInChildren<Animation>().Any(a => a.IsPlaying(clip)); }
+    static bool Shows(CharacterBase c, string clip) { return c.GetComponentsInChildren<Animation>().Any(a => a.IsPlaying(clip)); }
 
     [Fact]
     public void J24_Eagle_DroppedInTheAirHoversFlying_SetDownOnTheGroundStandsIdle_DancesByMusic()
     {
         CharWorld.Boot(t => CharWorld.Obj("ColorDragonLogic", t, typeof(ColorDragonLogic)));
-        var eagle = Beast(0, typeof(EagleBehaviourModel), typeof(EagleBehaviuorDecision),
+        var eagle = Beast("Eagle", new Vector3(0, -1, 0), CharWorld.World, typeof(EagleBehaviourModel), typeof(EagleBehaviuorDecision),
             go => CharWorld.Add<EagleAnimator>(go, "m_Animation", Pieces.Anim(go.transform.Find("Scaler/Model").gameObject, "Idle", "Fly", "Dancing")));
         EngineHost.Step();
         CharWorld.Drag(new Vector3(0, -0.7f), new Vector3(3, 4));
         Console.WriteLine(eagle.GetComponent<BehaviourModelBase>().GetCurModelType());
         EngineHost.Run(3f);
-        Console.WriteLine(eagle.GetComponent<BehaviourModelBase>().GetCurModelType() + " " + eagle.transform.position + " fly " + Plays(eagle, "Fly"));
+        Console.WriteLine(eagle.GetComponent<BehaviourModelBase>().GetCurModelType() + " " + eagle.transform.position + " fly " + Shows(eagle, "Fly"));
         var from = eagle.transform.position + new Vector3(0, 0.3f);
         CharWorld.Touch(from, TouchPhase.Began);
         for (int i = 1; i <= 30; i++) CharWorld.Touch(Vector3.Lerp(from, new Vector3(-3, -1.6f), i / 30f), TouchPhase.Moved);
-        Console.WriteLine("before release " + eagle.transform.position + " " + eagle.GetComponent<BehaviourModelBase>().GetCurModelType()+ " fly " + Plays(eagle, "Fly")+ " idle " + Plays(eagle, "Idle"));
+        Console.WriteLine("before release " + eagle.transform.position + " " + eagle.GetComponent<BehaviourModelBase>().GetCurModelType()+ " fly " + Shows(eagle, "Fly")+ " idle " + Shows(eagle, "Idle"));
         CharWorld.Touch(new Vector3(-3, -1.6f), TouchPhase.Ended);
         Console.WriteLine(eagle.GetComponent<BehaviourModelBase>().GetCurModelType());
         EngineHost.Run(3f);
-        Console.WriteLine(eagle.GetComponent<BehaviourModelBase>().GetCurModelType() + " " + eagle.transform.position + " idle " + Plays(eagle, "Idle"));
+        Console.WriteLine(eagle.GetComponent<BehaviourModelBase>().GetCurModelType() + " " + eagle.transform.position + " idle " + Shows(eagle, "Idle"));
         CharWorld.NoErrors();
     }
 
@@ -724,7 +726,7 @@ public class CreatureTests
     {
         CharWorld.Boot();
         HarpyCharacterSH seat = null;
-        var harpy = Beast(0, typeof(HarpyBehaviourModel), typeof(HarpyBehaviuorDecision), go =>
+        var harpy = Beast("Harpy", new Vector3(0, -1, 0), CharWorld.World, typeof(HarpyBehaviourModel), typeof(HarpyBehaviuorDecision), go =>
         {
             var model = go.transform.Find("Scaler/Model");
             CharWorld.Add<HarpyAnimator>(go, "m_LegsAnimator", CharWorld.Add<LegAnimator>(model.gameObject, "m_Animation", Pieces.Anim(CharWorld.Obj("Legs", model), "Idle", "Fly", "Dancing", "Lay")),
@@ -789,7 +791,7 @@ public class CreatureTests
     {
         CharWorld.Boot();
         HorseSHA saddle = null;
-        var horse = Beast(0, typeof(CharacterBehaviourModel), typeof(HorseBehaviourDecision), go =>
+        var horse = Beast("Horse", new Vector3(0, -1, 0), CharWorld.World, typeof(CharacterBehaviourModel), typeof(HorseBehaviourDecision), go =>
         {
             CharWorld.Add<HorseAnimator>(go);
             saddle = Saddle<HorseSHA>(go, "Ride");
@@ -822,7 +824,7 @@ public class CreatureTests
     public void J24_Parrot_X()
     {
         CharWorld.Boot();
-        var parrot = Beast(0, typeof(PapugaBehaviourModel), typeof(PrimitiveCharacterBehaviourDecision), go =>
+        var parrot = Beast("Parrot", new Vector3(0, -1, 0), CharWorld.World, typeof(PapugaBehaviourModel), typeof(PrimitiveCharacterBehaviourDecision), go =>
         {
             CharWorld.Add<PrimitiveCharacterAnimator>(go, "m_Animation", Pieces.Anim(go.transform.Find("Scaler/Model").gameObject, "Idle", "Skrydis"));
         });
@@ -843,11 +845,13 @@ public class CreatureTests
         var prefab = TestWorld.ItemPrefab("JellyMonster", typeof(JellyMonsterBehaviourModel));
         prefab.AddComponent<CharacterBase>();
         Add<JellyMonsterSnapper>(prefab, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
+        Body(prefab, "SnapperBody", PhysicsBodyType.Snapper, Vector2.one);
         var fx = Obj("Drops", prefab.transform).AddComponent<ParticleSystem>();
         Add<JellyMonsterParticles>(prefab, "m_Particles", fx);
         var body = Obj("Body", prefab.transform);
         var lineRoot = Obj("Line", body.transform);
-        Add<JellyVerletSystem>(body, "m_LineRootTransform", lineRoot.transform, "m_WiggleDistance", 0.2f, "m_WiggleSpeed", 10f, "m_DefaultGameState", "");
+        Add<JellyVerletSystem>(body, "m_LineRootTransform", lineRoot.transform, "m_WiggleDistance", 0.2f, "m_WiggleSpeed", 10f, "m_DefaultGameState", "",
+            "m_SlaveSystems", new VerletSystem[0]).SaveDefaultState();
         var bush = Obj("HiddenBush3", Floors[0]);
         bush.AddComponent<StaticObject>();
         bush.transform.position = new Vector3(6, 2, 0);
@@ -877,6 +881,46 @@ public class CreatureTests
         Input.SetTouch(0, Screen(new Vector3(-6, 6)), TouchPhase.Ended);
         EngineHost.Run(2f);
         Console.WriteLine(Model(jelly) + " em " + fx.emission.enabled + " rate " + fx.emission.rateOverTime.constant);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void J24_Fairy_X()
+    {
+        Pieces.Build();
+        Sound(ForestSounds.Floor1.BushActionDown);
+        FlowerFairyHolderSH flower = null;
+        var rope = Rope(new Vector3(4, 8, 0), out var atoms, out var bud, true, (h, ctl) =>
+        {
+            var petals = Pieces.TwoState("Petals", h.transform, 0.5f);
+            var anim = Add<FlowerFairyHolderAnimation>(h, "m_Controller", ctl, "m_Animation", petals);
+            var data = ScriptableObject.CreateInstance<DataSnapperHolder>();
+            data.m_SnapNames.Add("Fairy");
+            flower = Add<FlowerFairyHolderSH>(h, "m_Animations", anim, "m_CollisionTransform", h.transform.Find("Click"), "m_ParameterObject", data,
+                "m_SnapTransforms", new List<Transform> { Obj("Slot", h.transform).transform }, "m_SnapTransformName", "", "m_ConcurentSnapperHolders", new SnapperHolder[0]);
+            Body(h, "Hold", PhysicsBodyType.SnapperHolder, Vector2.one);
+        });
+        var fairy = Beast("Fairy", new Vector3(-4, 1, 0), Dynamic[0], typeof(FairyBehaviourModel), typeof(CharacterBehaviourDecision), go => CharWorld.Add<CharacterAnimator>(go));
+        EngineHost.Step();
+        var petalsAnim = bud.transform.Find("Petals").GetComponent<Animation>();
+        string Petals() { return petalsAnim["Petals"].time.ToString("0.00"); }
+        Console.WriteLine("bud " + bud.transform.position + " petals " + Petals());
+        CharWorld.Touch(new Vector3(-4, 1.3f), TouchPhase.Began);
+        var at = new Vector3(-4, 1.3f);
+        for (int i = 1; i <= 30; i++) CharWorld.Touch(Vector3.Lerp(at, bud.transform.position - new Vector3(0, 0.3f), i / 30f), TouchPhase.Moved);
+        EngineHost.Run(0.6f);
+        Console.WriteLine("over " + Model(fairy.gameObject) + fairy.transform.position + " petals " + Petals() + " bush " + Plays(bud.transform, ForestSounds.Floor1.BushActionDown));
+        CharWorld.Touch(bud.transform.position - new Vector3(0, 0.3f), TouchPhase.Ended);
+        EngineHost.Run(1f);
+        Console.WriteLine("dropped " + Model(fairy.gameObject) + fairy.transform.position + " petals " + Petals() + " holder " + fairy.GetComponent<Snapper>().GetSnapperHolder() + " click " + fairy.transform.Find("Click").GetComponent<PhysicsBody>().IsEnabled());
+        CharWorld.Touch(bud.transform.position, TouchPhase.Began);
+        EngineHost.Run(0.3f);
+        Console.WriteLine("pressed " + Model(fairy.gameObject) + " petals " + Petals() + " holder " + fairy.GetComponent<Snapper>().GetSnapperHolder());
+        EngineHost.Run(0.5f);
+        Console.WriteLine("pressed " + Model(fairy.gameObject) + " petals " + Petals() + " holder " + fairy.GetComponent<Snapper>().GetSnapperHolder()+ " click " + fairy.transform.Find("Click").GetComponent<PhysicsBody>().IsEnabled());
+        CharWorld.Touch(bud.transform.position, TouchPhase.Ended);
+        EngineHost.Run(3f);
+        Console.WriteLine("after " + Model(fairy.gameObject) + fairy.transform.position + " petals " + Petals());
         Assert.Empty(Errors);
     }
 }

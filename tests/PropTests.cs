@@ -536,6 +536,7 @@ public class PropTests
                 if (prev != null) Add<VerletDistanceConstrain>(a, "m_TA", prev, "m_TB", a.transform);
                 prev = end = a.transform;
             }
+            sys.SaveDefaultState();
             var handle = Obj("Line", Floors[0]);
             handle.transform.position = new Vector3(4.6f, 5.5f, 0);
             var hookGo = Obj("Hook", end);
@@ -565,8 +566,11 @@ public class PropTests
         Assert.True(Vector2.Distance(end.position, new Vector2(4.6f, 5.5f)) < 0.05f);
 
         Drag(new Vector3(4.6f, 5.5f), new Vector3(7, 6.2f));
-        EngineHost.Run(1f);
-        Assert.Equal("WaterIdle", line.GetCurModelType());
+        var at = end.position;
+        var log = "";
+        for (int k = 0; k < 10; k++) { EngineHost.Run(0.1f); log += end.position + "," + end.parent.Find("Atom2").position + " " + end.GetComponent<VerletAtom>().Stable + ";"; }
+
+        Assert.True("WaterIdle" == line.GetCurModelType(), log + at + " " + end.position + " " + end.Find("Hook/HookEdge").position);
         EngineHost.Run(6f);
         Assert.Equal("SnappedFish", line.GetCurModelType());
         Assert.NotNull(hook.GetAnySnappedSnapper());

@@ -431,4 +431,34 @@ public class SnapTests
         Assert.True(made.transform.position.x > -1f);                              // pushed on along the curve
         TestWorld.NoErrors();
     }
+
+    [Fact]
+    public void J10_JumpingFish_CanBeCaughtHighInItsJump()
+    {
+        World();
+        TestWorld.Sound("Splash");
+        var pond = new GameObject("Pond");
+        pond.SetActive(false);
+        pond.transform.SetParent(TestWorld.Root.transform, false);
+        pond.transform.position = new Vector3(0, 2, 0);
+        pond.AddComponent<Animator>();
+        foreach (var n in new[] { "JumpStartParticle", "JumpEndParticle" }) TestWorld.Obj(n, pond.transform).AddComponent<ParticleSystem>();
+        var fish = TestWorld.Obj("Fish", pond.transform);
+        var box = fish.AddComponent<BoxCollider2D>();
+        box.size = Vector2.one;
+        var body = TestWorld.Add<PhysicsPolygon>(fish, "m_BodyType", PhysicsBodyType.Click, "m_Root", fish, "m_Collider", box);
+        var jumping = TestWorld.Add<FishJumping>(pond, "m_JumpingSounds", new[] { new SoundType("Splash") }, "m_PhysicsBody", body,
+            "m_FishTransforms", new[] { fish.transform });
+        TestWorld.Add<FishJumpingIC>(fish, "m_PossibleObjectsToCreate", new List<GameObject> { TestWorld.ItemPrefab("Trout") }, "m_InitialScale", 1f,
+            "m_FishJumping", jumping);
+        pond.SetActive(true);
+        EngineHost.Step();
+
+        jumping.StartParticle();                                // the jump's animation events
+        for (int i = 1; i <= 30; i++) { fish.transform.localPosition = new Vector3(0, 0.2f * i, 0); EngineHost.Step(); }
+        Input.SetTouch(0, TestWorld.Screen(new Vector3(0, 8)), TouchPhase.Began);
+        EngineHost.Step();
+        Assert.NotNull(Created("Trout"));
+        TestWorld.NoErrors();
+    }
 }

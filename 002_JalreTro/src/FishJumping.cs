@@ -36,7 +36,8 @@ public class FishJumping : InteractableObject
         SwapFish();
         
         m_PhysicsBody.EnableBy(false, GetHashCode().ToString());
-
+        // The animated fish moves, so its body's broadphase cells follow it every frame.
+        StartCoroutine(PhysicsRefreshMethod());
     }
 
     public void StartParticle()
@@ -65,6 +66,7 @@ public class FishJumping : InteractableObject
         // Cancels any pending FishJump, so repeated clicks don't queue several "Start" triggers.
         StopAllCoroutines();
         SwapFish();
+        StartCoroutine(PhysicsRefreshMethod());
         StartCoroutine(FishJump());
     }
 

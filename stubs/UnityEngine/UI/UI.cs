@@ -1,6 +1,7 @@
 // Stand-in for Unity's uGUI (UnityEngine.UI): Graphic, Image, RawImage, Text, Selectable, Button and
 // GraphicRaycaster, plus UnityEngine.Canvas. Nothing is drawn or laid out; the components keep their state.
-// A Button is pressed by the host through ExecuteEvents (pointer click) or directly with onClick.Invoke().
+// A Button is pressed by a touch (EventSystems' StandaloneInputModule), by the host through ExecuteEvents (pointer
+// click) or directly with onClick.Invoke().
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
