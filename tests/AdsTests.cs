@@ -6,22 +6,10 @@ using AdUnion;
 using JalreTro;
 using UnityEngine;
 using Xunit;
+using static SdkTests;
 
 public class AdsTests
 {
-    static List<string> Logs(List<string> errors = null)
-    {
-        var lines = new List<string>();
-        Application.logMessageReceived += (m, s, t) =>
-        {
-            lines.Add(m);
-            if (errors != null && t == LogType.Exception) errors.Add(m);
-        };
-        return lines;
-    }
-
-    static void Steps(int n) { for (int i = 0; i < n; i++) EngineHost.Step(); }
-
     static int Count(List<string> logs, string line) { return logs.FindAll(l => l == line).Count; }
 
     /// <summary>Ad views on the Android root layout.</summary>

@@ -896,7 +896,7 @@ public class CreatureTests
             var anim = Add<FlowerFairyHolderAnimation>(h, "m_Controller", ctl, "m_Animation", petals);
             var data = ScriptableObject.CreateInstance<DataSnapperHolder>();
             data.m_SnapNames.Add("Fairy");
-            flower = Add<FlowerFairyHolderSH>(h, "m_Animations", anim, "m_CollisionTransform", h.transform.Find("Click"), "m_ParameterObject", data,
+            flower = Add<FlowerFairyHolderSH>(h, "m_Animations", anim, "m_CollisionTransform", h.transform, "m_ParameterObject", data,
                 "m_SnapTransforms", new List<Transform> { Obj("Slot", h.transform).transform }, "m_SnapTransformName", "", "m_ConcurentSnapperHolders", new SnapperHolder[0]);
             Body(h, "Hold", PhysicsBodyType.SnapperHolder, Vector2.one);
         });

@@ -560,8 +560,12 @@ public class PropTests
             Body(handle, "Click", PhysicsBodyType.Click, Vector2.one * 0.6f);
             Body(Obj("Pond", Floors[0]), "Water", PhysicsBodyType.Others, new Vector2(7, 5.2f), new Vector2(8.8f, 2.6f));
         });
+        string Pose() { var r = end.parent; return string.Join(" ", Enumerable.Range(0, 5).Select(k => (Vector2)r.Find("Atom" + k).position)) + " | "; }
+        var pose0 = Pose();
+        for (int k = 0; k < 8; k++) { EngineHost.Run(0.05f); pose0 += Pose(); }
         line.PostLoad();                                  // a world load lays the line on the ground
         EngineHost.Run(1f);
+        Assert.True(false, pose0 + Pose());
         Assert.Equal("GroundIdle", line.GetCurModelType());
         Assert.True(Vector2.Distance(end.position, new Vector2(4.6f, 5.5f)) < 0.05f);
 

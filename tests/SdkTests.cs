@@ -13,7 +13,7 @@ public class SdkTests
 {
     class Receiver : MonoBehaviour { }
 
-    static List<string> Logs(List<string> errors = null)
+    internal static List<string> Logs(List<string> errors = null)
     {
         var lines = new List<string>();
         Application.logMessageReceived += (m, s, t) =>
@@ -24,7 +24,7 @@ public class SdkTests
         return lines;
     }
 
-    static void Steps(int n) { for (int i = 0; i < n; i++) EngineHost.Step(); }
+    internal static void Steps(int n) { for (int i = 0; i < n; i++) EngineHost.Step(); }
 
     [Fact]
     public void J01_Alvitro_AndroidCallReachesNativeSdkAndReplyComesBack()
