@@ -659,10 +659,10 @@ public class CreatureTests
         Assert.Empty(Errors);
     }
 
-    // ---------------------------------------------------------------- J24 eagle, harpy, horse, parrot (character creatures)
+    // ---------------------------------------------------------------- J24 eagle, harpy, horse, parrot, fairy, worm, jelly, snakes
 
     /// <summary>CharWorld's character prefab with the creature's own behaviour model, decision set and animator in place of a
-    /// girl's, instantiated on the ground at x as the object creators do.</summary>
+    /// girl's (and its own character class if given), created at `at` under `parent` as the object creators do.</summary>
     static CharacterBase Beast(string name, Vector3 at, Transform parent, Type model, Type decision, Action<GameObject> setup, Type character = null)
     {
         var data = CharWorld.Data();
@@ -682,82 +682,242 @@ public class CreatureTests
         return c.GetComponent<CharacterBase>();
     }
 
-    static bool Shows(CharacterBase c, string clip) { return c.GetComponentsInChildren<Animation>().Any(a => a.IsPlaying(clip)); }
-
-    [Fact]
-    public void J24_Eagle_DroppedInTheAirHoversFlying_SetDownOnTheGroundStandsIdle_DancesByMusic()
+    /// <summary>A holder on `parent` that takes objects named `takes` in the given pose, with a holder body to drop them on.</summary>
+    static T Seat<T>(Transform parent, Vector3 local, string takes, string pose, params object[] fields) where T : SnapperHolder
     {
-        CharWorld.Boot(t => CharWorld.Obj("ColorDragonLogic", t, typeof(ColorDragonLogic)));
-        var eagle = Beast("Eagle", new Vector3(0, -1, 0), CharWorld.World, typeof(EagleBehaviourModel), typeof(EagleBehaviuorDecision),
-            go => CharWorld.Add<EagleAnimator>(go, "m_Animation", Pieces.Anim(go.transform.Find("Scaler/Model").gameObject, "Idle", "Fly", "Dancing")));
-        EngineHost.Step();
-        CharWorld.Drag(new Vector3(0, -0.7f), new Vector3(3, 4));
-        Console.WriteLine(eagle.GetComponent<BehaviourModelBase>().GetCurModelType());
-        EngineHost.Run(3f);
-        Console.WriteLine(eagle.GetComponent<BehaviourModelBase>().GetCurModelType() + " " + eagle.transform.position + " fly " + Shows(eagle, "Fly"));
-        var from = eagle.transform.position + new Vector3(0, 0.3f);
-        CharWorld.Touch(from, TouchPhase.Began);
-        for (int i = 1; i <= 30; i++) CharWorld.Touch(Vector3.Lerp(from, new Vector3(-3, -1.6f), i / 30f), TouchPhase.Moved);
-        Console.WriteLine("before release " + eagle.transform.position + " " + eagle.GetComponent<BehaviourModelBase>().GetCurModelType()+ " fly " + Shows(eagle, "Fly")+ " idle " + Shows(eagle, "Idle"));
-        CharWorld.Touch(new Vector3(-3, -1.6f), TouchPhase.Ended);
-        Console.WriteLine(eagle.GetComponent<BehaviourModelBase>().GetCurModelType());
-        EngineHost.Run(3f);
-        Console.WriteLine(eagle.GetComponent<BehaviourModelBase>().GetCurModelType() + " " + eagle.transform.position + " idle " + Shows(eagle, "Idle"));
-        CharWorld.NoErrors();
-    }
-
-    /// <summary>A seat on the creature's back that takes a "Girl" in the given pose, with a holder body to drop her on.</summary>
-    static T Saddle<T>(GameObject creature, string pose) where T : SnapperHolder
-    {
-        var go = CharWorld.Obj("Saddle", creature.transform.Find("Scaler/Model"));
-        go.transform.localPosition = new Vector3(0, 1, 0);
+        var go = CharWorld.Obj(pose + "Seat", parent);
+        go.transform.localPosition = local;
         var slot = CharWorld.Obj("Slot", go.transform);
         CharWorld.Add<PhysicsSingleCircle>(CharWorld.Obj("Body", go.transform), "m_BodyType", PhysicsBodyType.SnapperHolder, "m_Root", go, "m_Radius", 0.5f);
         var data = ScriptableObject.CreateInstance<DataSnapperHolderAnimation>();
         data.m_SnapSound = new SoundType(CastleSounds.Null);
-        data.m_SnapNames.Add("Girl");
+        data.m_SnapNames.Add(takes);
         data.m_StateName = new[] { pose };
-        return CharWorld.Add<T>(go, "m_ParameterObject", data, "m_SnapTransforms", new List<Transform> { slot.transform }, "m_SnapTransformName", "",
-            "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_SnapParticles", new ParticleSystem[0]);
+        var all = new List<object> { "m_ParameterObject", data, "m_SnapTransforms", new List<Transform> { slot.transform }, "m_SnapTransformName", "",
+            "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_SnapParticles", new ParticleSystem[0] };
+        all.AddRange(fields);
+        return CharWorld.Add<T>(go, all.ToArray());
+    }
+
+    /// <summary>Picks a creature up just above its feet, carries its feet to `to` (a picked object rides DynamicObject's pick offset, 0.6,
+    /// above the finger) and holds it there until it has caught up, then lets go.</summary>
+    static void Carry(Component c, Vector3 to)
+    {
+        Vector3 from = c.transform.position + Vector3.up * 0.2f, end = to - Vector3.up * 0.4f;
+        CharWorld.Touch(from, TouchPhase.Began);
+        for (int i = 1; i <= 60; i++) CharWorld.Touch(Vector3.Lerp(from, end, Mathf.Min(1f, i / 30f)), i <= 30 ? TouchPhase.Moved : TouchPhase.Stationary);
+        CharWorld.Touch(end, TouchPhase.Ended);
+    }
+
+    static bool Shows(Component c, string clip) { return c.GetComponentsInChildren<Animation>().Any(a => a.IsPlaying(clip)); }
+
+    /// <summary>A band instrument playing at a point (MusicBandLogic makes characters near it dance).</summary>
+    static MusicBandAudioClass Music(Vector3 at)
+    {
+        var m = new MusicBandAudioClass(CharWorld.Obj("Drums", CharWorld.World).transform, new SoundType("Drums"), InstrumentMusicType.VikingDrums, 0f);
+        m.GetTransform().position = at;
+        m.On();
+        return m;
     }
 
     [Fact]
-    public void J24_Harpy_X()
+    public void J24_Eagle_DroppedInTheAirItHoversFlying_SetDownItStands_OnlyTheStandingEagleDancesToMusic()
     {
-        CharWorld.Boot();
-        HarpyCharacterSH seat = null;
-        var harpy = Beast("Harpy", new Vector3(0, -1, 0), CharWorld.World, typeof(HarpyBehaviourModel), typeof(HarpyBehaviuorDecision), go =>
-        {
-            var model = go.transform.Find("Scaler/Model");
-            CharWorld.Add<HarpyAnimator>(go, "m_LegsAnimator", CharWorld.Add<LegAnimator>(model.gameObject, "m_Animation", Pieces.Anim(CharWorld.Obj("Legs", model), "Idle", "Fly", "Dancing", "Lay")),
-                "m_BodyAnimator", CharWorld.Add<BodyAnimator>(model.gameObject, "m_Animation", Pieces.Anim(CharWorld.Obj("Wings", model), "Idle", "Fly", "Lay")));
-            seat = Saddle<HarpyCharacterSH>(go, "Ride");
-        }, typeof(CharacterHarpy));
-        seat = harpy.GetComponentInChildren<HarpyCharacterSH>();
-        var girl = CharWorld.Girl(new Vector3(5, -1, 0));
+        CharWorld.Boot(t => CharWorld.Obj("ColorDragonLogic", t, typeof(ColorDragonLogic)));
+        var eagle = Beast("Eagle", new Vector3(0, -1, 0), CharWorld.World, typeof(EagleBehaviourModel), typeof(EagleBehaviuorDecision),
+            go => CharWorld.Add<EagleAnimator>(go, "m_Animation", Pieces.Anim(go.transform.Find("Scaler/Model").gameObject, "Idle", "Fly", "Dancing")));
+        var bm = eagle.GetComponent<BehaviourModelBase>();
+        var air = eagle.GetComponent<BehaviourDecisionBase>().Get<AirFlyDecisionType>();
         EngineHost.Step();
-        var bm = harpy.GetComponent<BehaviourModelBase>();
-        CharWorld.Drag(new Vector3(0, -0.7f), new Vector3(-3, 3));
-        Console.WriteLine(bm.GetCurModelType() + " " + bm.GetCurModel());
-        EngineHost.Run(2f);
-        Console.WriteLine(bm.GetCurModelType() + " " + bm.GetCurModel() + harpy.transform.position + " legs idle " + harpy.transform.Find("Scaler/Model/Legs").GetComponent<Animation>().IsPlaying("Idle"));
-        CharWorld.Drag(new Vector3(5, -0.7f), seat.transform.position);
-        Console.WriteLine("girl " + girl.GetComponent<Snapper>().GetSnapperHolder());
-        Console.WriteLine(bm.GetCurModelType() + " " + bm.GetCurModel());
-        EngineHost.Run(2f);
-        Console.WriteLine(bm.GetCurModelType() + " " + bm.GetCurModel() + harpy.transform.position + " legs fly " + harpy.transform.Find("Scaler/Model/Legs").GetComponent<Animation>().IsPlaying("Fly")+ " wings fly " + harpy.transform.Find("Scaler/Model/Wings").GetComponent<Animation>().IsPlaying("Fly"));
-        CharWorld.Drag(harpy.transform.position + new Vector3(0, 0.3f), new Vector3(3, 4));
-        EngineHost.Run(2f);
-        Console.WriteLine(bm.GetCurModelType() + " " + bm.GetCurModel() + harpy.transform.position + " girl " + girl.transform.position);
-        CharWorld.Drag(girl.transform.position + new Vector3(0, 0.3f), new Vector3(-6, 0));
-        Console.WriteLine(bm.GetCurModelType() + " " + bm.GetCurModel());
-        EngineHost.Run(2f);
-        Console.WriteLine(bm.GetCurModelType() + " " + bm.GetCurModel() + harpy.transform.position + " legs idle " + harpy.transform.Find("Scaler/Model/Legs").GetComponent<Animation>().IsPlaying("Idle"));
+        Carry(eagle, new Vector3(3, 4));
+        EngineHost.Run(3f);
+        Assert.IsType<LeviathanInertionCharacterIdlePlacementModel>(bm.GetCurModel());
+        Assert.True(eagle.transform.position.y > 3.5f, "it stays up where it was dropped");
+        Assert.Contains(bm, ColorDragonLogic.Instance.GetAutoFlyDragons());
+        var music = Music(new Vector3(3, 1, 0));
+        EngineHost.Run(0.5f);
+        Assert.True(Shows(eagle, "Fly") && !Shows(eagle, "Dancing"), "flying wins over dancing");
+
+        // Set down on the ground (a drop under 0.1) the air-fly flag goes off: it stands and dances; the music stopped, it idles.
+        Carry(eagle, new Vector3(3, -1));
+        EngineHost.Run(1f);
+        Assert.IsType<LeviathanInertionStandPlacementModel>(bm.GetCurModel());
+        Assert.False(air.IsOn());
+        Assert.Contains(bm, ColorDragonLogic.Instance.GetStanding());
+        Assert.DoesNotContain(bm, ColorDragonLogic.Instance.GetAutoFlyDragons());
+        Assert.True(Shows(eagle, "Dancing") && !Shows(eagle, "Fly"));
+        music.Off();
+        EngineHost.Run(0.5f);
+        Assert.True(Shows(eagle, "Idle") && !Shows(eagle, "Dancing"));
         CharWorld.NoErrors();
     }
 
     [Fact]
-    public void J24_Worm_X()
+    public void J24_Harpy_WithARiderItFliesWhereDropped_WithoutOneItFallsAndStands_ItsLegsDanceAndWingsRest()
+    {
+        CharWorld.Boot();
+        var harpy = Beast("Harpy", new Vector3(0, -1, 0), CharWorld.World, typeof(HarpyBehaviourModel), typeof(HarpyBehaviuorDecision), go =>
+        {
+            var model = go.transform.Find("Scaler/Model");
+            CharWorld.Add<HarpyAnimator>(go, "m_LegsAnimator", CharWorld.Add<LegAnimator>(model.gameObject, "m_Animation",
+                Pieces.Anim(CharWorld.Obj("Legs", model), "Idle", "Fly", "Dancing", "Lay")), "m_BodyAnimator", CharWorld.Add<BodyAnimator>(model.gameObject,
+                "m_Animation", Pieces.Anim(CharWorld.Obj("Wings", model), "Idle", "Fly", "Lay")));
+            Seat<HarpyCharacterSH>(model, new Vector3(0, 1, 0), "Girl", "Ride");
+        }, typeof(CharacterHarpy));
+        var legs = harpy.transform.Find("Scaler/Model/Legs").GetComponent<Animation>();
+        var wings = harpy.transform.Find("Scaler/Model/Wings").GetComponent<Animation>();
+        var seat = harpy.GetComponentInChildren<HarpyCharacterSH>();
+        var bm = harpy.GetComponent<BehaviourModelBase>();
+        var girl = CharWorld.Girl(new Vector3(5, -1, 0));
+        EngineHost.Step();
+        Music(new Vector3(-4, -1, 0));
+        Carry(harpy, new Vector3(-3, 3));
+        EngineHost.Run(2f);
+        Assert.IsType<HarpyGroundIdleStandingPlacementModel>(bm.GetCurModel());
+        Assert.Equal(-1f, harpy.transform.position.y, 0.01f);
+        Assert.True(legs.IsPlaying("Dancing") && wings.IsPlaying("Idle") && !wings.IsPlaying("Dancing"));
+
+        Carry(girl, seat.transform.position);
+        EngineHost.Run(1f);
+        Assert.Same(seat, girl.GetComponent<Snapper>().GetSnapperHolder());
+        Assert.True(legs.IsPlaying("Fly") && wings.IsPlaying("Fly"), "a rider makes it fly, music or not");
+        Carry(harpy, new Vector3(-3, 2));
+        EngineHost.Run(2f);
+        Assert.IsType<HarpyIdleStandingPlacementModel>(bm.GetCurModel());
+        Assert.Equal(2f, harpy.transform.position.y, 0.05f);
+        Assert.True(legs.IsPlaying("Fly") && wings.IsPlaying("Fly"));
+
+        Carry(girl, new Vector3(8, -0.8f));
+        EngineHost.Run(2f);
+        Assert.IsType<HarpyGroundIdleStandingPlacementModel>(bm.GetCurModel());
+        Assert.Equal(-1f, harpy.transform.position.y, 0.01f);
+        Assert.True(legs.IsPlaying("Dancing") && wings.IsPlaying("Idle") && !wings.IsPlaying("Fly"));
+        CharWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J24_Horse_ARiderMakesItDance_CarriedItStops_ItsStableLaysItDown_OneAnimatorBoolAtATime()
+    {
+        HorseBedSHA stable = null;
+        CharWorld.Boot(t =>
+        {
+            stable = Seat<HorseBedSHA>(CharWorld.World, new Vector3(-8, -0.5f, 0), "Horse", "Lay", "m_Direction", HorseSnapDirection.Any);
+            stable.gameObject.AddComponent<StaticObject>();
+        });
+        var horse = Beast("Horse", new Vector3(0, -1, 0), CharWorld.World, typeof(CharacterBehaviourModel), typeof(HorseBehaviourDecision), go =>
+        {
+            CharWorld.Add<HorseAnimator>(go);
+            Seat<HorseSHA>(go.transform.Find("Scaler/Model"), new Vector3(0, 1, 0), "Girl", "Ride");
+        }, typeof(Horse));
+        var animator = horse.GetComponentInChildren<Animator>();
+        string On() { return string.Join(",", new[] { "Dancing", "Lay", "Lay2", "Fly", "IdleStatic" }.Where(animator.GetBool)); }
+        var girl = CharWorld.Girl(new Vector3(5, -1, 0));
+        EngineHost.Step();
+        Assert.Equal("", On());
+        CharWorld.Tap(horse.transform.position + Vector3.up * 0.2f);     // put down where it stands, it idles in the game
+        EngineHost.Run(0.5f);
+        Carry(girl, horse.GetComponentInChildren<HorseSHA>().transform.position);
+        EngineHost.Run(1f);
+        Assert.Equal("Dancing", On());
+
+        CharWorld.Touch(horse.transform.position + Vector3.up * 0.2f, TouchPhase.Began);
+        CharWorld.Touch(new Vector3(2, 1), TouchPhase.Moved);
+        Assert.Equal("", On());
+        CharWorld.Touch(new Vector3(2, 1), TouchPhase.Ended);
+        EngineHost.Run(1f);
+        Assert.Equal("Dancing", On());
+
+        Carry(horse, stable.transform.position);
+        EngineHost.Run(1f);
+        Assert.Same(stable, horse.GetComponent<Snapper>().GetSnapperHolder());
+        Assert.Equal("Lay", On());
+        Carry(horse, new Vector3(-3, -1));
+        EngineHost.Run(1f);
+        Assert.Equal("Dancing", On());
+        Carry(girl, new Vector3(8, -0.8f));
+        EngineHost.Run(1f);
+        Assert.Equal("", On());
+        CharWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J24_Parrot_DroppedHighItFliesDownFlappingSlowerThanAFall_DroppedLowItJustLands()
+    {
+        CharWorld.Boot();
+        var parrot = Beast("Parrot", new Vector3(0, -1, 0), CharWorld.World, typeof(PapugaBehaviourModel), typeof(PrimitiveCharacterBehaviourDecision),
+            go => CharWorld.Add<PrimitiveCharacterAnimator>(go, "m_Animation", Pieces.Anim(go.transform.Find("Scaler/Model").gameObject, "Idle", "Skrydis")));
+        var bm = parrot.GetComponent<BehaviourModelBase>();
+        EngineHost.Step();
+        Carry(parrot, new Vector3(-3, 4));
+        EngineHost.Run(0.75f);      // a plain fall of 5 units is over in 0.65 s
+        Assert.IsType<PapugaGravityPlacementModel>(bm.GetCurModel());
+        Assert.InRange(parrot.transform.position.y, 0f, 3.5f);
+        Assert.True(Shows(parrot, "Skrydis") && !Shows(parrot, "Idle"));
+        EngineHost.Run(1.5f);
+        Assert.Equal("IdleGround", bm.GetCurModelType());
+        Assert.Equal(-1f, parrot.transform.position.y, 0.01f);
+        Assert.True(Shows(parrot, "Idle") && !Shows(parrot, "Skrydis"));
+
+        Carry(parrot, new Vector3(2, -0.5f));
+        for (int i = 0; i < 30; i++) { EngineHost.Step(); Assert.False(Shows(parrot, "Skrydis")); }
+        Assert.Equal("IdleGround", bm.GetCurModelType());
+        Assert.Equal(-1f, parrot.transform.position.y, 0.01f);
+        CharWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J24_Fairy_HeldOverTheFlowerOpensIt_DroppedInItHides_PressingTheFlowerOpensItAndLetsTheFairyFlyOut()
+    {
+        Pieces.Build();
+        Sound(ForestSounds.Floor1.BushActionDown);
+        Rope(new Vector3(4, 8, 0), out _, out var bud, true, (h, ctl) =>
+        {
+            var anim = Add<FlowerFairyHolderAnimation>(h, "m_Controller", ctl, "m_Animation", Pieces.TwoState("Petals", h.transform, 0.5f));
+            var data = ScriptableObject.CreateInstance<DataSnapperHolder>();
+            data.m_SnapNames.Add("Fairy");
+            Add<FlowerFairyHolderSH>(h, "m_Animations", anim, "m_CollisionTransform", h.transform, "m_ParameterObject", data,
+                "m_SnapTransforms", new List<Transform> { Obj("Slot", h.transform).transform }, "m_SnapTransformName", "", "m_ConcurentSnapperHolders", new SnapperHolder[0]);
+            Body(h, "Hold", PhysicsBodyType.SnapperHolder, Vector2.one);
+        });
+        var fairy = Beast("Fairy", new Vector3(-4, 1, 0), Dynamic[0], typeof(FairyBehaviourModel), typeof(CharacterBehaviourDecision), go => CharWorld.Add<CharacterAnimator>(go));
+        var flower = bud.GetComponent<FlowerFairyHolderSH>();
+        var petals = bud.transform.Find("Petals").GetComponent<Animation>()["Petals"];
+        var click = fairy.transform.Find("Click").GetComponent<PhysicsBody>();
+        EngineHost.Step();
+        Vector3 at = bud.transform.position, away = at + new Vector3(4, -2, 0);
+        TestWorld.Drag(new Vector3(-4, 1.2f), away, lift: false);
+        Assert.Equal(0f, petals.time);
+        Pieces.Move(0, away, at);
+        EngineHost.Run(0.6f);
+        Assert.Equal(0.5f, petals.time, 0.01f);
+        Assert.True(Plays(bud.transform, ForestSounds.Floor1.BushActionDown));
+        Pieces.Move(0, at, away);
+        EngineHost.Run(0.6f);
+        Assert.Equal(0f, petals.time);
+        Pieces.Move(0, away, at);
+        Input.SetTouch(0, Screen(at), TouchPhase.Ended);
+        EngineHost.Run(1f);
+        Assert.Same(flower, fairy.GetComponent<Snapper>().GetSnapperHolder());
+        Assert.Equal(0f, petals.time);
+        Assert.False(click.IsEnabled(), "a hidden fairy can't be picked");
+
+        Input.SetTouch(0, Screen(at), TouchPhase.Began);
+        EngineHost.Run(0.3f);
+        Assert.Same(flower, fairy.GetComponent<Snapper>().GetSnapperHolder());
+        EngineHost.Run(0.5f);
+        Assert.Null(fairy.GetComponent<Snapper>().GetSnapperHolder());
+        Assert.True(click.IsEnabled());
+        Assert.Contains(fairy.GetComponent<BehaviourModelBase>(), ColorDragonLogic.Instance.GetAutoFlyDragons());     // it flies out
+        Input.SetTouch(0, Screen(at), TouchPhase.Ended);
+        EngineHost.Run(4f);
+        Assert.Equal(0f, petals.time);
+        Assert.Equal("Idle", Model(fairy.gameObject));      // and hovers
+        Assert.True(fairy.transform.position.y > 5f);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void J24_Worm_PulledMouthBendsTheCurveTetheredInItsBox_ReleasedItEasesBackThenBobs()
     {
         Pieces.Build();
         var root = Obj("Worm", Floors[0]);
@@ -770,157 +930,159 @@ public class CreatureTests
         mouth.transform.SetParent(root.transform, true);
         var line = Obj("Line", root.transform).AddComponent<LineRenderer>();
         line.widthCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0.5f));
-        var lips = Obj("Lips", mouth.transform);
-        Add<WormMouthWidth>(mouth, "m_Line", line, "m_Curve", curve, "m_Mouth", lips.transform, "m_ScaleFactor", 2f);
+        var lips = Obj("Lips", mouth.transform).transform;
+        Add<WormMouthWidth>(mouth, "m_Line", line, "m_Curve", curve, "m_Mouth", lips, "m_ScaleFactor", 3f);
         EngineHost.Step();
+
+        // The finger at (8, 5) counts as the box corner (3, 5): the end reaches 1 + sqrt(distance) from the worm's root toward it.
         TestWorld.Drag(new Vector3(0, 5), new Vector3(8, 5), lift: false);
-        Console.WriteLine(Model(mouth) + " end " + curve.GetPoint(1) + " mouth " + mouth.transform.position + " lips " + lips.transform.localScale + " " + lips.transform.localEulerAngles);
+        var pull = new Vector3(3, 3, 0);
+        Assert.True(Vector3.Distance(curve.GetPoint(1), new Vector3(0, 2, 0) + pull.normalized * (1 + Mathf.Sqrt(pull.magnitude))) < 0.01f);
+        Assert.Equal(curve.GetPoint(1), mouth.transform.position);
+        Assert.Equal(1.5f, lips.localScale.x, 3);
+        Assert.Equal(Mathf.DeltaAngle(0, Vector2.SignedAngle(Vector2.left, curve.points[3] - curve.points[2]) - 90f), Mathf.DeltaAngle(0, lips.localEulerAngles.z), 1);
         Input.SetTouch(0, Screen(new Vector3(8, 5)), TouchPhase.Ended);
         EngineHost.Step();
-        Console.WriteLine(Model(mouth) + " end " + curve.GetPoint(1) + " parent " + mouth.transform.parent.name);
+        Assert.Equal("PostDrag", Model(mouth));
+        Assert.Same(root.transform, mouth.transform.parent);
         EngineHost.Run(3f);
-        Console.WriteLine(Model(mouth) + " end " + curve.GetPoint(1) + " mouth " + mouth.transform.position);
+        Assert.Equal("IdleGround", Model(mouth));
         var ys = new List<float>();
-        for (int i = 0; i < 200; i++) { EngineHost.Step(); ys.Add(curve.GetPoint(1).y); }
-        Console.WriteLine(ys.Min() + " " + ys.Max());
+        for (int i = 0; i < 200; i++) { EngineHost.Step(); ys.Add(curve.GetPoint(1).y); Assert.Equal(0f, curve.GetPoint(1).x, 3); }
+        Assert.Equal(4.6f, ys.Min(), 0.01f);
+        Assert.Equal(5f, ys.Max(), 0.01f);
         Assert.Empty(Errors);
     }
 
     [Fact]
-    public void J24_Horse_X()
-    {
-        CharWorld.Boot();
-        HorseSHA saddle = null;
-        var horse = Beast("Horse", new Vector3(0, -1, 0), CharWorld.World, typeof(CharacterBehaviourModel), typeof(HorseBehaviourDecision), go =>
-        {
-            CharWorld.Add<HorseAnimator>(go);
-            saddle = Saddle<HorseSHA>(go, "Ride");
-        }, typeof(Horse));
-        saddle = horse.GetComponentInChildren<HorseSHA>();
-        var girl = CharWorld.Girl(new Vector3(5, -1, 0));
-        var anim = horse.GetComponentInChildren<Animator>();
-        EngineHost.Step();
-        string Bools() { return string.Join(",", new[] { "Dancing", "Lay", "Fly", "IdleStatic" }.Where(b => anim.GetBool(b))) + " di " + anim.GetInteger("DanceIndex"); }
-        var bm = horse.GetComponent<BehaviourModelBase>();
-        CharWorld.Drag(new Vector3(0, -0.7f), new Vector3(-3, 3));
-        EngineHost.Run(2f);
-        Console.WriteLine(bm.GetCurModelType() + " " + horse.transform.position + " bools " + Bools());
-        CharWorld.Drag(new Vector3(5, -0.7f), saddle.transform.position);
-        EngineHost.Run(1f);
-        Console.WriteLine("girl " + girl.GetComponent<Snapper>().GetSnapperHolder() + " " + bm.GetCurModelType() + " bools " + Bools());
-        CharWorld.Touch(horse.transform.position + new Vector3(0, 0.3f), TouchPhase.Began);
-        CharWorld.Touch(horse.transform.position + new Vector3(1, 1.3f), TouchPhase.Moved);
-        Console.WriteLine("drag " + bm.GetCurModelType() + " bools " + Bools());
-        CharWorld.Touch(horse.transform.position + new Vector3(1, 1.3f), TouchPhase.Ended);
-        EngineHost.Run(2f);
-        Console.WriteLine("dropped " + bm.GetCurModelType() + " bools " + Bools());
-        CharWorld.Drag(girl.transform.position + new Vector3(0, 0.3f), new Vector3(-6, 0));
-        EngineHost.Run(2f);
-        Console.WriteLine("girl off " + bm.GetCurModelType() + " bools " + Bools());
-        CharWorld.NoErrors();
-    }
-
-    [Fact]
-    public void J24_Parrot_X()
-    {
-        CharWorld.Boot();
-        var parrot = Beast("Parrot", new Vector3(0, -1, 0), CharWorld.World, typeof(PapugaBehaviourModel), typeof(PrimitiveCharacterBehaviourDecision), go =>
-        {
-            CharWorld.Add<PrimitiveCharacterAnimator>(go, "m_Animation", Pieces.Anim(go.transform.Find("Scaler/Model").gameObject, "Idle", "Skrydis"));
-        });
-        EngineHost.Step();
-        var bm = parrot.GetComponent<BehaviourModelBase>();
-        var a = parrot.GetComponentInChildren<Animation>();
-        CharWorld.Drag(new Vector3(0, -0.7f), new Vector3(-3, 4));
-        for (int i = 0; i < 8; i++) { EngineHost.Run(0.25f); Console.WriteLine(bm.GetCurModelType() + " " + parrot.transform.position + " sk " + a.IsPlaying("Skrydis") + " idle " + a.IsPlaying("Idle")); }
-        CharWorld.Drag(parrot.transform.position + new Vector3(0, 0.3f), new Vector3(2, 0.2f));
-        for (int i = 0; i < 4; i++) { EngineHost.Run(0.25f); Console.WriteLine(bm.GetCurModelType() + " " + parrot.transform.position + " sk " + a.IsPlaying("Skrydis") + " idle " + a.IsPlaying("Idle")); }
-        CharWorld.NoErrors();
-    }
-
-    [Fact]
-    public void J24_Jelly_X()
+    public void J24_JellyMonster_DraggedItWobblesAndDrips_InHiddenBush3ItDrips_DripsStayWhileAnySourceHolds_APitShrinksItStill()
     {
         Pieces.Build();
         var prefab = TestWorld.ItemPrefab("JellyMonster", typeof(JellyMonsterBehaviourModel));
         prefab.AddComponent<CharacterBase>();
         Add<JellyMonsterSnapper>(prefab, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
         Body(prefab, "SnapperBody", PhysicsBodyType.Snapper, Vector2.one);
-        var fx = Obj("Drops", prefab.transform).AddComponent<ParticleSystem>();
-        Add<JellyMonsterParticles>(prefab, "m_Particles", fx);
+        Add<JellyMonsterParticles>(prefab, "m_Particles", Obj("Drops", prefab.transform).AddComponent<ParticleSystem>());
         var body = Obj("Body", prefab.transform);
-        var lineRoot = Obj("Line", body.transform);
-        Add<JellyVerletSystem>(body, "m_LineRootTransform", lineRoot.transform, "m_WiggleDistance", 0.2f, "m_WiggleSpeed", 10f, "m_DefaultGameState", "",
-            "m_SlaveSystems", new VerletSystem[0]).SaveDefaultState();
-        var bush = Obj("HiddenBush3", Floors[0]);
-        bush.AddComponent<StaticObject>();
-        bush.transform.position = new Vector3(6, 2, 0);
-        var data = ScriptableObject.CreateInstance<DataSnapperHolder>();
-        data.m_SnapNames.Add("JellyMonster");
-        var hole = Add<SnapperHolder>(Obj("Hole", bush.transform), "m_ParameterObject", data, "m_SnapTransforms", new List<Transform> { bush.transform }, "m_SnapTransformName", "",
-            "m_ConcurentSnapperHolders", new SnapperHolder[0]);
-        Body(hole.gameObject, "Body", PhysicsBodyType.SnapperHolder, Vector2.one);
-        EngineHost.Step();
+        Add<JellyVerletSystem>(body, "m_LineRootTransform", Obj("Line", body.transform).transform, "m_WiggleDistance", 0.2f, "m_WiggleSpeed", 10f,
+            "m_DefaultGameState", "", "m_SlaveSystems", new VerletSystem[0]).SaveDefaultState();
+        SnapperHolder Hole(string name, Vector3 at, Type type)
+        {
+            var go = Obj(name, Floors[0]);
+            go.AddComponent<StaticObject>();
+            go.transform.position = at;
+            var data = ScriptableObject.CreateInstance<DataSnapperHolder>();
+            data.m_SnapNames.Add("JellyMonster");
+            var h = (SnapperHolder)Obj("Hole", go.transform).AddComponent(type);
+            foreach (var (f, v) in new (string, object)[] { ("m_ParameterObject", data), ("m_SnapTransforms", new List<Transform> { go.transform }),
+                ("m_SnapTransformName", ""), ("m_ConcurentSnapperHolders", new SnapperHolder[0]) }) Set(h, f, v);
+            Body(h.gameObject, "Body", PhysicsBodyType.SnapperHolder, Vector2.one);
+            return h;
+        }
+        var bush = Hole("HiddenBush3", new Vector3(6, 2, 0), typeof(SnapperHolder));
+        var pit = Hole("Pit", new Vector3(-6, 2, 0), typeof(SnapperHolderDestroy));
         var jelly = ObjectInstanceCreator.StaticCreateObject(prefab, new Vector3(-3, 1, 0), Quaternion.identity, 1f);
         jelly.transform.SetParent(Dynamic[0], true);
-        fx = jelly.GetComponentInChildren<ParticleSystem>();
-        lineRoot = jelly.transform.Find("Body/Line").gameObject;
+        var drops = jelly.GetComponentInChildren<ParticleSystem>();
+        var line = jelly.transform.Find("Body/Line");
         EngineHost.Step();
+
         TestWorld.Drag(new Vector3(-3, 1.3f), new Vector3(0, 5), lift: false);
-        Console.WriteLine(Model(jelly) + " em " + fx.emission.enabled + " rate " + fx.emission.rateOverTime.constant + " line " + lineRoot.transform.localScale);
+        Assert.True(drops.emission.enabled);
+        Assert.Equal(2f, drops.emission.rateOverTime.constant);
+        Assert.NotEqual(1f, line.localScale.y);
         Input.SetTouch(0, Screen(new Vector3(0, 5)), TouchPhase.Ended);
-        EngineHost.Step();
-        Console.WriteLine(Model(jelly) + " em " + fx.emission.enabled);
-        EngineHost.Run(2f);
-        Console.WriteLine(Model(jelly) + " em " + fx.emission.enabled + jelly.transform.position + " line " + lineRoot.transform.localScale);
-        TestWorld.Drag(jelly.transform.position + new Vector3(0, 0.3f), new Vector3(6, 2));
+        EngineHost.Run(3f);
+        Assert.Equal("IdleGround", Model(jelly));
+        Assert.False(drops.emission.enabled);
+        Assert.Equal(1f, line.localScale.y, 3);      // the wobble died out
+
+        TestWorld.Drag(jelly.transform.position + new Vector3(0, 0.3f), bush.transform.position);
         EngineHost.Run(1f);
-        Console.WriteLine(Model(jelly) + " em " + fx.emission.enabled + " rate " + fx.emission.rateOverTime.constant + " holder " + jelly.GetComponent<Snapper>().GetSnapperHolder());
-        TestWorld.Drag(jelly.transform.position + new Vector3(0, 0.3f), new Vector3(-6, 6), lift: false);
-        Console.WriteLine(Model(jelly) + " em " + fx.emission.enabled + " rate " + fx.emission.rateOverTime.constant + " holder " + jelly.GetComponent<Snapper>().GetSnapperHolder());
-        Input.SetTouch(0, Screen(new Vector3(-6, 6)), TouchPhase.Ended);
+        Assert.Same(bush, jelly.GetComponent<Snapper>().GetSnapperHolder());
+        Assert.True(drops.emission.enabled);
+        Assert.Equal(0.5f, drops.emission.rateOverTime.constant);
+        TestWorld.Drag(jelly.transform.position + new Vector3(0, 0.3f), new Vector3(-3, 6), lift: false);
+        Assert.Null(jelly.GetComponent<Snapper>().GetSnapperHolder());
+        Assert.True(drops.emission.enabled, "the drag still holds the drips");
+        Input.SetTouch(0, Screen(new Vector3(-3, 6)), TouchPhase.Ended);
+        EngineHost.Run(3f);
+        Assert.False(drops.emission.enabled);
+
+        TestWorld.Drag(jelly.transform.position + new Vector3(0, 0.3f), pit.transform.position);
+        var scale = line.localScale;
+        for (int i = 0; i < 5; i++) { EngineHost.Step(); Assert.Equal(scale, line.localScale); }
         EngineHost.Run(2f);
-        Console.WriteLine(Model(jelly) + " em " + fx.emission.enabled + " rate " + fx.emission.rateOverTime.constant);
+        Assert.True(jelly == null, "the pit ate it");
         Assert.Empty(Errors);
     }
 
     [Fact]
-    public void J24_Fairy_X()
+    public void J24_SnakeBasket_AFlutePlayerSetDownNearItCharmsTheSnake_CarriedAwayTheSnakeHides()
     {
-        Pieces.Build();
-        Sound(ForestSounds.Floor1.BushActionDown);
-        FlowerFairyHolderSH flower = null;
-        var rope = Rope(new Vector3(4, 8, 0), out var atoms, out var bud, true, (h, ctl) =>
+        SnakeGO snake = null;
+        CharWorld.Boot(t =>
         {
-            var petals = Pieces.TwoState("Petals", h.transform, 0.5f);
-            var anim = Add<FlowerFairyHolderAnimation>(h, "m_Controller", ctl, "m_Animation", petals);
-            var data = ScriptableObject.CreateInstance<DataSnapperHolder>();
-            data.m_SnapNames.Add("Fairy");
-            flower = Add<FlowerFairyHolderSH>(h, "m_Animations", anim, "m_CollisionTransform", h.transform, "m_ParameterObject", data,
-                "m_SnapTransforms", new List<Transform> { Obj("Slot", h.transform).transform }, "m_SnapTransformName", "", "m_ConcurentSnapperHolders", new SnapperHolder[0]);
-            Body(h, "Hold", PhysicsBodyType.SnapperHolder, Vector2.one);
+            var go = CharWorld.Obj("SnakeBasket", CharWorld.World);
+            var body = CharWorld.Obj("Body", go.transform);
+            snake = CharWorld.Add<SnakeGO>(go, "m_Snake", body.transform, "m_SnakeEye1", CharWorld.Obj("Eye1", body.transform).transform,
+                "m_SnakeEye2", CharWorld.Obj("Eye2", body.transform).transform, "m_Animator", go.AddComponent<Animator>());
         });
-        var fairy = Beast("Fairy", new Vector3(-4, 1, 0), Dynamic[0], typeof(FairyBehaviourModel), typeof(CharacterBehaviourDecision), go => CharWorld.Add<CharacterAnimator>(go));
+        CharWorld.Sound("Flute", 3f);
+        var flutePrefab = CharWorld.Item<SnakeFifeAM>("Flute", typeof(StandardDynamicBehaviourModel), "m_Sound", new SoundType("Flute"));
+        CharWorld.Add<DepartObject>(CharWorld.Obj("PipeDepart", flutePrefab.transform), "m_DepartTransform", CharWorld.Obj("Pipe", flutePrefab.transform).transform,
+            "m_DestinationName", "RightTrigger", "m_DepartScale", Vector3.one);
+        var girl = CharWorld.Girl(new Vector3(-8, -1, 0));
+        var flute = CharWorld.Spawn(flutePrefab, new Vector3(5, 1, 0)).GetComponent<Mount>();
         EngineHost.Step();
-        var petalsAnim = bud.transform.Find("Petals").GetComponent<Animation>();
-        string Petals() { return petalsAnim["Petals"].time.ToString("0.00"); }
-        Console.WriteLine("bud " + bud.transform.position + " petals " + Petals());
-        CharWorld.Touch(new Vector3(-4, 1.3f), TouchPhase.Began);
-        var at = new Vector3(-4, 1.3f);
-        for (int i = 1; i <= 30; i++) CharWorld.Touch(Vector3.Lerp(at, bud.transform.position - new Vector3(0, 0.3f), i / 30f), TouchPhase.Moved);
-        EngineHost.Run(0.6f);
-        Console.WriteLine("over " + Model(fairy.gameObject) + fairy.transform.position + " petals " + Petals() + " bush " + Plays(bud.transform, ForestSounds.Floor1.BushActionDown));
-        CharWorld.Touch(bud.transform.position - new Vector3(0, 0.3f), TouchPhase.Ended);
-        EngineHost.Run(1f);
-        Console.WriteLine("dropped " + Model(fairy.gameObject) + fairy.transform.position + " petals " + Petals() + " holder " + fairy.GetComponent<Snapper>().GetSnapperHolder() + " click " + fairy.transform.Find("Click").GetComponent<PhysicsBody>().IsEnabled());
-        CharWorld.Touch(bud.transform.position, TouchPhase.Began);
-        EngineHost.Run(0.3f);
-        Console.WriteLine("pressed " + Model(fairy.gameObject) + " petals " + Petals() + " holder " + fairy.GetComponent<Snapper>().GetSnapperHolder());
+        CharWorld.Tap(girl.transform.position + Vector3.up * 0.2f);
         EngineHost.Run(0.5f);
-        Console.WriteLine("pressed " + Model(fairy.gameObject) + " petals " + Petals() + " holder " + fairy.GetComponent<Snapper>().GetSnapperHolder()+ " click " + fairy.transform.Find("Click").GetComponent<PhysicsBody>().IsEnabled());
-        CharWorld.Touch(bud.transform.position, TouchPhase.Ended);
-        EngineHost.Run(3f);
-        Console.WriteLine("after " + Model(fairy.gameObject) + fairy.transform.position + " petals " + Petals());
+        girl.GetComponent<CharacterScelet>().m_BodyTrigger.Mount(flute);
+        EngineHost.Run(0.5f);
+        var animator = snake.GetComponent<Animator>();
+        Assert.False(animator.GetBool("Out"));      // too far
+        Carry(girl, new Vector3(-1.5f, -1));
+        EngineHost.Run(1f);
+        Assert.True(animator.GetBool("Out"));
+        Assert.True(snake.transform.Find("Body").localScale.x < 0, "it turns to the player");
+        Carry(girl, new Vector3(9, -1));
+        EngineHost.Run(1f);
+        Assert.False(animator.GetBool("Out"));
+        CharWorld.NoErrors();
+    }
+
+    [Fact]
+    public void J24_BushSnake_ComesOutAndHidesOnTaps_ItsBodiesWorkOnlyWhileOut_ALoadedOutStateShowsItSilently()
+    {
+        Snake bush = null;
+        Pieces.Build(r =>
+        {
+            var go = Obj("SnakeBush", Floors[0]);
+            go.transform.position = new Vector3(4, 2, 0);
+            go.AddComponent<StaticObject>();
+            Body(go, "Click", PhysicsBodyType.Click, new Vector2(2, 1));
+            var snake = Obj("Snake", go.transform);
+            snake.transform.localPosition = new Vector3(0, 1.5f, 0);
+            Body(snake, "Hat", PhysicsBodyType.SnapperHolder, Vector2.one);
+            bush = Add<Snake>(go, "m_Animation", Pieces.TwoState("Rise", go.transform), "m_OnSound", new SoundType("Hiss"), "m_OffSound", new SoundType("Rustle"),
+                "m_OnBodies", new Transform[0], "m_OffBodies", new Transform[0], "m_SnakeTransform", snake.transform);
+        });
+        Sound("Hiss");
+        var hat = bush.transform.Find("Snake/Hat").GetComponent<PhysicsBody>();
+        EngineHost.Step();
+        Assert.False(hat.IsEnabled());
+        CharWorld.Tap(new Vector3(4, 2));
+        Assert.True(bush.IsOn() && hat.IsEnabled());
+        Assert.True(Plays(bush.transform, "Hiss"));
+        EngineHost.Run(1f);
+        Assert.True(hat.IsEnabled());
+        CharWorld.Tap(new Vector3(4, 2));
+        EngineHost.Run(1f);
+        Assert.False(bush.IsOn() || hat.IsEnabled());
+
+        bush.ApplyState(new BoolMicroSaveData { ValueB = true });
+        Assert.True(hat.IsEnabled());
+        Assert.Single(bush.GetComponentsInChildren<AudioController>().Where(a => a.name == "Audio_Hiss"));
         Assert.Empty(Errors);
     }
 }

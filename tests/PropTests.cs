@@ -533,12 +533,13 @@ public class PropTests
                 var a = Obj("Atom" + i, rope.transform);
                 a.transform.localPosition = new Vector3(0, -0.5f * i, 0);
                 Add<VerletAtom>(a, "Stable", i == 0, "TransformPositioning", i == 0, "m_Inertion", 0.98f);
-                if (prev != null) Add<VerletDistanceConstrain>(a, "m_TA", prev, "m_TB", a.transform);
+                if (prev != null) Add<VerletDistanceConstrain>(a, "m_TA", prev, "m_TB", a.transform, "m_Tensile", 0.5f);
                 prev = end = a.transform;
             }
             sys.SaveDefaultState();
             var handle = Obj("Line", Floors[0]);
             handle.transform.position = new Vector3(4.6f, 5.5f, 0);
+            handle.AddComponent<StaticObject>();
             var hookGo = Obj("Hook", end);
             hook = Add<SnapperHolder>(hookGo, "m_SnapTransforms", new List<Transform> { Obj("Slot", hookGo.transform).transform }, "m_SnapTransformName", "",
                 "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>());
@@ -557,27 +558,288 @@ public class PropTests
                 "m_WaterLevel", Mark("WaterLevel", new Vector3(6, 4.8f, 0)), "m_GroundLevel", Mark("GroundLevel", new Vector3(4.6f, 5.5f, 0)),
                 "m_System", sys, "m_Collider", edge);
             Set(handle.GetComponent<FishingLogic>(), "m_Behaviour", line);
-            Body(handle, "Click", PhysicsBodyType.Click, Vector2.one * 0.6f);
+            Set(Body(hookGo, "Click", PhysicsBodyType.Click, Vector2.one * 0.6f), "m_Root", handle);
             Body(Obj("Pond", Floors[0]), "Water", PhysicsBodyType.Others, new Vector2(7, 5.2f), new Vector2(8.8f, 2.6f));
+            Body(Obj("Bank", Floors[0]), "GroundCollider", PhysicsBodyType.Others, new Vector2(1.6f, 1), new Vector2(4.6f, 5.3f));
         });
         string Pose() { var r = end.parent; return string.Join(" ", Enumerable.Range(0, 5).Select(k => (Vector2)r.Find("Atom" + k).position)) + " | "; }
-        var pose0 = Pose();
-        for (int k = 0; k < 8; k++) { EngineHost.Run(0.05f); pose0 += Pose(); }
         line.PostLoad();                                  // a world load lays the line on the ground
         EngineHost.Run(1f);
-        Assert.True(false, pose0 + Pose());
         Assert.Equal("GroundIdle", line.GetCurModelType());
         Assert.True(Vector2.Distance(end.position, new Vector2(4.6f, 5.5f)) < 0.05f);
 
         Drag(new Vector3(4.6f, 5.5f), new Vector3(7, 6.2f));
-        var at = end.position;
-        var log = "";
-        for (int k = 0; k < 10; k++) { EngineHost.Run(0.1f); log += end.position + "," + end.parent.Find("Atom2").position + " " + end.GetComponent<VerletAtom>().Stable + ";"; }
-
-        Assert.True("WaterIdle" == line.GetCurModelType(), log + at + " " + end.position + " " + end.Find("Hook/HookEdge").position);
-        EngineHost.Run(6f);
+        EngineHost.Run(1f);
+        Assert.Equal("WaterIdle", line.GetCurModelType());
+        EngineHost.Run(6f);                               // a catch within 3 to 6 s
         Assert.Equal("SnappedFish", line.GetCurModelType());
-        Assert.NotNull(hook.GetAnySnappedSnapper());
+        Assert.Single(Spawned("Fish"));
+        Assert.Same(hook, Spawned("Fish")[0].GetComponent<Snapper>().GetSnapperHolder());
+
+        Drag(end.position, new Vector3(-3, 3));           // the catch is taken off the hook
+        Assert.Null(Spawned("Fish")[0].GetComponent<Snapper>().GetSnapperHolder());
+        Drag(end.position + new Vector3(0, 0.25f), new Vector3(4.6f, 5.6f));     // the hook is laid on the bank
+        EngineHost.Run(1f);
+        Assert.Equal("GroundIdle", line.GetCurModelType());
+        Drag(end.position, new Vector3(7, 6.2f));         // thrown again: a new catch
+        EngineHost.Run(7f);
+        Assert.Equal(2, Spawned("Fish").Length);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J26_ShipDraggedALittleSailsBackToTheDock_FarSailsOut_AfterALoadItIsDockedAndTheSignPostSailsItOut()
+    {
+        GameObject ship = null;
+        ShipMoving moving = null;
+        OptiTwoStateAnimationController anchor = null;
+        Pieces.Build(r =>
+        {
+            ship = Obj("Ship", Floors[0]);
+            ship.transform.position = new Vector3(-4, 2, 0);
+            ship.AddComponent<StaticObject>();
+            Add<ShipDynamicBehaviourModel>(ship, "m_RightDirection", true, "m_OutDistance", 12f);
+            anchor = Pieces.TwoState("Anchor", ship.transform);
+            moving = Add<ShipMoving>(ship, "m_Sails", Pieces.TwoState("Sails", ship.transform), "m_Anchor", anchor,
+                "m_AnchorDownAudio", new SoundType("AnchorDown"), "m_AnchorUpAudio", new SoundType("AnchorUp"));
+            Body(ship, "Click", PhysicsBodyType.Click, new Vector2(3, 2));
+            var post = Obj("SignPost", Floors[0]);
+            post.transform.position = new Vector3(-9, 2, 0);
+            Body(post, "Click", PhysicsBodyType.Click, Vector2.one);
+            Add<ShipSignPostButton>(post, "m_Ship", moving);
+        });
+        var model = ship.GetComponent<ShipDynamicBehaviourModel>();
+        moving.PostLoad();                       // the world's load docks the ship
+        EngineHost.Run(1f);
+        Assert.True(anchor.GetLastState());
+
+        Drag(new Vector3(-4, 2), new Vector3(-3, 2));
+        Assert.False(anchor.GetLastState(), "under way the anchor is up");
+        EngineHost.Run(6f);
+        Assert.Equal(-4f, ship.transform.position.x, 0.05f);
+        Assert.True(anchor.GetLastState());
+
+        Drag(new Vector3(-4, 2), new Vector3(0, 2), lift: false);
+        Assert.Equal("SailOut", model.GetCurModelType());
+        EngineHost.Run(8f);
+        Assert.Equal(8f, ship.transform.position.x, 0.1f);
+        Input.SetTouch(0, Screen(new Vector3(0, 2)), TouchPhase.Ended);
+        EngineHost.Step();
+
+        moving.PostLoad();                       // a load brings it back fast, docked
+        EngineHost.Run(8f);
+        Assert.Equal(-4f, ship.transform.position.x, 0.05f);
+        Assert.True(anchor.GetLastState());
+        InputProcess.Instance.EnableInputs(true);
+        Tap(new Vector3(-9, 2));
+        Assert.Equal("SailOut", model.GetCurModelType());
+        NoErrors();
+    }
+
+    [Fact]
+    public void J26_CatapultKeepsItsLoadThroughASave_ATapThrowsItOnce_ASaveInFlightDropsTheThrownRock()
+    {
+        CatapultAnimator thrower = null;
+        SnapperHolder bucket = null;
+        PhysicsBody seat = null;
+        Pieces.Build(r =>
+        {
+            SaveReady(r);
+            var go = Obj("Catapult", Floors[0]);
+            go.transform.position = new Vector3(4, 2, 0);
+            go.AddComponent<StaticObject>();
+            Body(go, "Click", PhysicsBodyType.Click, new Vector2(2, 1), new Vector2(-1.5f, 0));
+            var b = Obj("Bucket", go.transform);
+            b.transform.position = new Vector3(5, 3, 0);
+            bucket = Add<SnapperHolder>(b, "m_SnapTransforms", new List<Transform> { Obj("Slot", b.transform).transform }, "m_SnapTransformName", "",
+                "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>());
+            seat = Body(b, "Seat", PhysicsBodyType.SnapperHolder, Vector2.one);
+            var a = Obj("Arm", go.transform);
+            thrower = Add<CatapultAnimator>(a, "m_Animator", a.AddComponent<Animator>(), "m_SnapperHolder", bucket, "m_SnapperCollider", seat);
+            Add<Catapult>(go, "m_Animator", thrower);
+        });
+        var rock = ItemPrefab("Rock");
+        Add<Snapper>(rock, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
+        Snapper Load()
+        {
+            var s = ObjectInstanceCreator.StaticCreateObject(rock).GetComponent<Snapper>();
+            bucket.FastSnap(s);
+            return s;
+        }
+        var first = Load();
+        EngineHost.Step();
+
+        Assert.Contains(first.GetParentObject().GetId(), SaveJson());   // an autosave keeps the loaded rock
+        EngineHost.Step();
+        Assert.True(first != null && first.GetSnapperHolder() == bucket);
+
+        Tap(new Vector3(2.5f, 2));
+        Assert.True(thrower.IsBusy());
+        Assert.False(seat.IsEnabled());
+        thrower.SendMessage("Anim_FlightEnd");                         // the throw clip's events
+        thrower.SendMessage("Anim_End");
+        EngineHost.Step();
+        Assert.True(first == null);
+        Assert.False(thrower.IsBusy());
+        Assert.True(seat.IsEnabled());
+
+        var second = Load();
+        Tap(new Vector3(2.5f, 2));
+        var json = SaveJson();                                          // saved in flight: the rock is gone
+        Assert.DoesNotContain(second.GetParentObject().GetId(), json);
+        Assert.False(thrower.IsBusy());
+        Assert.True(seat.IsEnabled());
+        NoErrors();
+    }
+
+    [Fact]
+    public void J26_WallDragonButtonSendsTheDragonOutAndBack_ItsMouthGivesItsDiamondOnceEvenAcrossALoad()
+    {
+        PandoraWallDragonButton button = null;
+        WallDragonMouthObject mouth = null;
+        WallDragonSnapperHolder jaw = null;
+        Transform target = null, anim = null, start = null;
+        Pieces.Build(r =>
+        {
+            var prefab = DiamondPrefab();
+            var go = Obj("WallDragon", Floors[0]);
+            go.AddComponent<StaticObject>();
+            Transform Mark(string n, Vector3 at) { var m = Obj(n, go.transform); m.transform.position = at; return m.transform; }
+            target = Mark("Target", new Vector3(0, 6, 0));
+            anim = Mark("Animated", new Vector3(3, 7, 0));
+            start = Mark("Start", new Vector3(0, 6, 0));
+            var neck = Enumerable.Range(0, 4).Select(k => Mark("Neck" + k, new Vector3(-3 + k, 6, 0))).ToArray();
+            var line = Add<LineOnTransforms>(neck[0].gameObject, "m_Transforms", neck, "m_HermitePointsCount", 4,
+                "m_LineRenderer", neck[0].gameObject.AddComponent<LineRenderer>());
+            var head = Mark("Head", new Vector3(0, 6, 0));
+            var ctl = Add<PandoraWallDragonController>(go, "m_TargetTransform", target, "m_AnimationTransform", anim, "m_StartTransform", start,
+                "m_DragTransform", Mark("Drag", new Vector3(0, 6, 0)), "m_RotationTransform", head, "m_To", target, "m_AngleSpeed", 90f, "m_Line", line);
+            ctl.transform.Find("Drag").gameObject.AddComponent<VerletAtom>();
+            jaw = Add<WallDragonSnapperHolder>(head.gameObject, "m_SnapTransforms", new List<Transform> { Obj("Slot", head).transform }, "m_SnapTransformName", "",
+                "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>());
+            mouth = Add<WallDragonMouthObject>(Obj("Mouth", head), "m_PossibleObjectsToCreate", new List<GameObject> { prefab }, "m_Holder", jaw, "m_InitialScale", 1f);
+            var b = Obj("Key", Floors[0]);
+            b.transform.position = new Vector3(-6, 7, 0);
+            Body(b, "Click", PhysicsBodyType.Click, Vector2.one);
+            Add<EnigmaButtonActionWait>(b, "m_PhysicsTransforms", new Transform[0]);
+            button = Add<PandoraWallDragonButton>(b, "m_Animation", Pieces.TwoState("KeyPress", b.transform), "m_Glow", Obj("Glow", b.transform).AddComponent<MeshRenderer>(),
+                "m_Particles", Obj("Sparks", b.transform).AddComponent<ParticleSystem>(), "m_Highlight", Obj("Light", b.transform).AddComponent<SpriteRenderer>(),
+                "m_Parent", Add<EnigmaButtonsManager>(Obj("Enigma", Floors[0])), "m_ActionWait", b.GetComponent<EnigmaButtonActionWait>(),
+                "m_Controller", ctl, "m_MouthObject", mouth);
+            Set(Get<EnigmaButtonsManager>(button, "m_Parent"), "m_Buttons", new EnigmaButton[] { button });
+        });
+        button.PostLoad();                                // the world's load: closed, a diamond in the mouth
+        EngineHost.Step();
+        var first = jaw.GetAnySnappedSnapper();
+        Assert.NotNull(first);
+        Assert.NotNull(first.GetComponent<Diamond>());
+
+        Tap(new Vector3(-6, 7));
+        EngineHost.Run(1.5f);
+        Assert.True(button.IsOn());
+        Assert.Equal(anim.position, target.position);     // out on its animated path
+        Tap(new Vector3(-6, 7));
+        EngineHost.Run(2f);
+        Assert.False(button.IsOn());
+        Assert.Equal(start.position, target.position);
+        Assert.Same(first, jaw.GetAnySnappedSnapper());   // still the one diamond
+
+        Drag(first.transform.position, new Vector3(-12, 3));
+        Assert.Null(jaw.GetAnySnappedSnapper());
+        var saved = mouth.GetState();                     // a save, then the world is loaded afresh
+        mouth.ResetState();
+        mouth.ApplyState(saved);
+        button.PostLoad();
+        Assert.Null(jaw.GetAnySnappedSnapper());
+        NoErrors();
+    }
+
+    /// <summary>What a world load does to a scene object: PreLoad, reset, the saved state if there is one, PostLoad.</summary>
+    static void Reload(InteractableObject c, StateMicroSaveData saved)
+    {
+        c.PreLoad();
+        c.ResetState();
+        if (saved != null) c.ApplyState(saved);
+        c.PostLoad();
+    }
+
+    [Fact]
+    public void J26_TapsToggleDoorChestDrawerTorchAndDiscoBall_ALoadBringsBackWhatWasSaved()
+    {
+        Doors door = null;
+        PhysicsBody closed = null, opened = null, inChest = null, inDrawer = null;
+        ChestState chest = null;
+        BedsideTable drawer = null;
+        Torch torch = null;
+        ParticleSystem flames = null, smoke = null;
+        DiscoBall disco = null;
+        Transform glow = null, rotator = null;
+        Pieces.Build(r =>
+        {
+            GameObject Prop(string n, float x) { var g = Obj(n, Floors[0]); g.transform.position = new Vector3(x, 5, 0); Body(g, "Click", PhysicsBodyType.Click, Vector2.one); return g; }
+            var d = Prop("Door", -12);
+            closed = Body(d, "Closed", PhysicsBodyType.StaticInteraction, Vector2.one);
+            opened = Body(d, "Opened", PhysicsBodyType.StaticInteraction, Vector2.one);
+            door = Add<Doors>(d, "m_ColliderClosed", closed, "m_ColliderOpened", opened, "m_TargetAngle", 90f, "m_InitAngle", 0f,
+                "m_OpenSound", new SoundType("DoorOpen"), "m_CloseSound", new SoundType("DoorClose"));
+            var c = Prop("Chest", -7);
+            var contents = Obj("Contents", c.transform);
+            inChest = Body(contents, "Shelf", PhysicsBodyType.SnapperHolder, Vector2.one);
+            chest = Add<ChestState>(c, "m_ObjectsSH", contents, "m_Animator", Pieces.TwoState("Lid", c.transform));
+            var t = Prop("Table", -2);
+            var box = Obj("Drawer", t.transform);
+            var slide = Add<TweenLocalPosition>(box, "m_To", new Vector3(0, -1, 0), "duration", 0.4f);
+            slide.enabled = false;
+            inDrawer = Body(box, "Inside", PhysicsBodyType.SnapperHolder, Vector2.one);
+            drawer = Add<BedsideTable>(t, "m_Tween", slide, "m_ComponentsToToggle", new List<GameObject> { box },
+                "m_OpenSoundType", new SoundType("DrawerOpen"), "m_CloseSoundType", new SoundType("DrawerClose"));
+            var h = Prop("Torch", 3);
+            glow = Obj("Glow", h.transform).transform;
+            glow.localScale = Vector3.zero;
+            flames = Obj("Flames", h.transform).AddComponent<ParticleSystem>();
+            smoke = Obj("GoOutParticle", h.transform).AddComponent<ParticleSystem>();
+            torch = Add<Torch>(h, "m_GlowParent", glow);
+            var b = Prop("Disco", 8);
+            rotator = Obj("Rotator", b.transform).transform;
+            MeshRenderer Mesh(string n) { var m = Obj(n, b.transform).AddComponent<MeshRenderer>(); m.sharedMaterial = new Material(Shader.Find("Sprites/Default")); return m; }
+            disco = Add<DiscoBall>(b, "m_Rotator", rotator, "m_Particles", Obj("Sparks", b.transform).AddComponent<ParticleSystem>(),
+                "m_SimulationSpace", Obj("Space", b.transform).transform, "m_RotationSpeed", 90f, "m_SimulationSpeed", 1f, "m_Renderer", Mesh("Ball"),
+                "m_LightsRenderer", Mesh("Lights"), "m_LightsIntensity", 1f, "m_AudioDestination", b.transform);
+        });
+        flames.EnableEmission(false);
+        foreach (var x in new[] { -12f, -7, -2, 3, 8 }) Tap(new Vector3(x, 5));
+        Assert.False(opened.IsEnabled() || closed.IsEnabled(), "the door is swinging");
+        EngineHost.Run(1f);
+        Assert.Equal(90f, door.transform.localEulerAngles.y, 1f);
+        Assert.True(opened.IsEnabled() && !closed.IsEnabled());
+        Assert.False(chest.IsOpen());                                   // a chest starts open: the tap closes it
+        Assert.Equal(Vector3.zero, chest.transform.Find("Contents").localScale);
+        Assert.False(inChest.IsEnabled());
+        Assert.Equal(new Vector3(0, -1, 0), inDrawer.transform.parent.localPosition);
+        Assert.True(inDrawer.IsEnabled());
+        Assert.True(flames.emission.enabled && !smoke.isPlaying);
+        Assert.Equal(Vector3.one, glow.localScale);
+        Assert.True(disco.IsOn());
+        Assert.NotEqual(0f, rotator.localEulerAngles.y);
+
+        var saved = new InteractableObject[] { door, chest, drawer, torch }.Select(o => o.GetState()).ToArray();
+        Assert.Equal(new[] { -12f, -7, -2, 3 }.Length, saved.Count(x => x != null));
+        Tap(new Vector3(3, 5));                                         // the torch goes out in a puff of smoke
+        Assert.Null(torch.GetState());
+        Assert.True(smoke.isPlaying);
+        Tap(new Vector3(-2, 5));
+        EngineHost.Run(1f);
+        Assert.Null(drawer.GetState());
+        Assert.False(inDrawer.IsEnabled());
+
+        var all = new InteractableObject[] { door, chest, drawer, torch };
+        for (int k = 0; k < all.Length; k++) Reload(all[k], saved[k]);
+        EngineHost.Run(1f);
+        Assert.Equal(90f, door.transform.localEulerAngles.y, 1f);
+        Assert.True(opened.IsEnabled() && !closed.IsEnabled());
+        Assert.False(chest.IsOpen() || inChest.IsEnabled());
+        Assert.True(inDrawer.IsEnabled());
+        Assert.True(flames.emission.enabled);
         NoErrors();
     }
 }

@@ -101,7 +101,8 @@ public class CatapultAnimator : InteractableObject
 
     public override void PreSave()
     {
-        ResetAnimation(hard: true);
+        // Only a rock in flight is dropped; a loaded catapult keeps its rock.
+        ResetAnimation(m_Busy);
     }
 
     public bool IsBusy()

@@ -1,10 +1,10 @@
 /*
  * Hierarchy and vector helpers used all over the game, most of them callable both as
  * GameObjectHelper.X(obj, ...) and as extension methods (obj.X(...)). GetChildTransforms lists the
- * direct children only, inactive ones included. SafeDestroyObject ignores null and, by default,
- * takes the object out of its hierarchy at once, so searches and save passes run later in the same
- * frame no longer see it, while the destruction itself waits for the end of the frame as Destroy
- * does. FindComponentsWithTreeException collects components below a transform but does not go
+ * direct children only, inactive ones included. SafeDestroyObject ignores null, takes the dynamic
+ * objects in it out of their registry at once, so a save run later in the same frame does not keep
+ * them, and by default takes the object out of its hierarchy at once, so searches no longer see
+ * it, while the destruction itself waits for the end of the frame as Destroy does. FindComponentsWithTreeException collects components below a transform but does not go
  * into a child subtree whose root carries the exception component (such as a nested ObjectBase).
  * The Transform Run helpers hand over to AdvancedMonoBehaviour's static Run methods.
  */
@@ -112,6 +112,10 @@ public static class GameObjectHelper
         if (go == null)
         {
             return;
+        }
+        foreach (var d in go.GetComponentsInChildren<DynamicObject>(true))
+        {
+            d.Disable();
         }
         if (removeFromHierarchy)
         {

@@ -103,8 +103,6 @@ public class GiftBox : InteractableObject
     protected void SefDestruct()
     {
         m_Unpacking = false;
-        // Leaves the registry at once, so a save in this frame does not keep the box beside its contents.
-        (GetParentObject() as DynamicObject)?.Disable();
         GetParentObject().gameObject.SafeDestroyObject(false);
     }
 }

@@ -235,8 +235,6 @@ public class HatchingHen : InteractableObject
             });
 
             GameObject eggObj = m_ActiveEgg.gameObject;
-            // Leaves the registry at once, so a save in this frame does not keep the egg beside its character.
-            eggObj.GetComponent<DynamicObject>()?.Disable();
 
             GameObjectHelper.SafeDestroyObject(eggObj, false);
             

@@ -129,11 +129,14 @@ public class InputCharacterDraggingPlacementModel : StandardDraggingPlacementMod
     public override void Destruct()
     {
         base.Destruct();
-        // Any exception from refreshing the band's dancing is caught and ignored.
+        // Any exception from refreshing the band's dancing or the snakes is caught and ignored.
         try
         {
             if (GetTransform().GetComponentInChildren<InstrumentAM>() != null)
                 RegisterManager.Instance.GetComponent<MusicBandLogic>().RefreshDancingOutside();
+            // A flute player set down elsewhere charms the snakes near its new place.
+            if (GetTransform().GetComponentInChildren<SnakeFifeAM>() != null)
+                RegisterManager.Instance.GetComponent<SnakeFluteLogic>().RefreshSnakesOutside();
         }
         catch (System.Exception)
         {

@@ -1,9 +1,10 @@
 /*
  * This logic moves snakes in or out depending on how close characters are. Characters are
  * registered by DynamicObject id through the base class, and snakes are kept in a set. Any real
- * change to either group rebuilds a per-floor list of character transforms and checks every snake
- * again. If the nearest character on a snake's floor is closer than m_MinDistanceForFlute in x,y,
- * that snake gets MoveOut with that character, and otherwise it gets MoveIn.
+ * change to either group, or a flute player set down elsewhere (RefreshSnakesOutside), rebuilds a
+ * per-floor list of character transforms and checks every snake again. If the nearest character
+ * on a snake's floor is closer than m_MinDistanceForFlute in x,y, that snake gets MoveOut with
+ * that character, and otherwise it gets MoveIn.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,6 +41,9 @@ public class SnakeFluteLogic : CharacterRegistratorBase {
             return true;
         }
         return false;
+    }
+    public void RefreshSnakesOutside() {
+        RefreshSnake();
     }
     protected void RefreshSnake() {
         RebuildPositionsMap();

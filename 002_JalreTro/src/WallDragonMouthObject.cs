@@ -18,6 +18,14 @@ public class WallDragonMouthObject : ObjectInstanceCreator
         return created;
     }
 
+    /// <summary>
+    /// The index counts the objects already given, so it is saved even for a one-entry list.
+    /// </summary>
+    public override StateMicroSaveData GetState()
+    {
+        return new ObjectInstanceCreatorMicroSaveData() { Index = m_Index };
+    }
+
     public void AddObjectIfNeeded()
     {
         if (m_Holder.GetAnySnappedSnapper() != null) return;
