@@ -414,9 +414,10 @@ public class PropTests
     static string SaveJson()
     {
         var routine = new SaveLoadRoutineBase();
-        routine.GetType().GetMethod("PreSave", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(routine, null);
+        const System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        typeof(SaveLoadRoutineBase).GetMethod("PreSave", hidden).Invoke(routine, null);
         var json = new FullSaveModule().BuilSaveJson();
-        routine.GetType().GetMethod("PostSave", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(routine, null);
+        typeof(SaveLoadRoutineBase).GetMethod("PostSave", hidden).Invoke(routine, null);
         return json;
     }
 
@@ -429,15 +430,20 @@ public class PropTests
     }
 
     [Fact]
-    public void J26_GiftTapUnpacksItsContentsAfterTheDelay_ASaveDuringTheDelayKeepsTheContentsWithoutTheBox()
+    public void J26_GiftTapUnpacksAfterTheDelayAndDressesTheFigure_ASaveDuringTheDelayKeepsTheContentsWithoutTheBox()
     {
         Pieces.Build(SaveReady);
         var teddy = ItemPrefab("Teddy");
+        var lap = Obj("Lap", teddy.transform);
+        Add<SnapperHolder>(lap, "m_SnapTransforms", new List<Transform> { Obj("Slot", lap.transform).transform }, "m_SnapTransformName", "",
+            "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>());
+        var bow = ItemPrefab("Bow");
+        Add<Snapper>(bow, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
         GameObject Gift(string n, Vector3 at)
         {
             var g = Item(n, at);
             Add<GiftBox>(g, "m_Animation", Pieces.Anim(g, "GiftIdle", "GiftUnpack"));
-            Add<GiftBoxEntity>(g, "m_Prefab", new[] { teddy }, "m_MainObject", "", "m_SnapObjects", new string[0]);
+            Add<GiftBoxEntity>(g, "m_Prefab", new[] { teddy, bow }, "m_MainObject", "Teddy", "m_SnapObjects", new[] { "Bow" });
             return g;
         }
         var first = Gift("GiftA", new Vector3(-3, 1.5f, 0));
@@ -448,14 +454,15 @@ public class PropTests
         Assert.Empty(Spawned("Teddy"));
         EngineHost.Run(1f);
         Assert.True(first == null);
-        Assert.Single(Spawned("Teddy"));
-        Assert.Same(Dynamic[0], Spawned("Teddy")[0].transform.parent);
+        var doll = Assert.Single(Spawned("Teddy"));
+        Assert.Same(Dynamic[0], doll.transform.parent);
+        Assert.Same(doll.GetComponentInChildren<SnapperHolder>(), Spawned("Bow")[0].GetComponent<Snapper>().GetSnapperHolder());
 
         Tap(new Vector3(3, 1.5f));
         var json = SaveJson();
         Assert.Equal(2, Spawned("Teddy").Length);
         Assert.DoesNotContain("GiftB", json);
-        Assert.All(Spawned("Teddy"), t => Assert.Contains(t.GetId(), json));
+        Assert.All(Spawned("Teddy").Concat(Spawned("Bow")), t => Assert.Contains(t.GetId(), json));
         EngineHost.Run(1f);
         Assert.True(second == null);
         Assert.Equal(2, Spawned("Teddy").Length);
@@ -515,7 +522,7 @@ public class PropTests
     }
 
     [Fact]
-    public void J26_HookDroppedIntoTheWaterSplashesAndGetsACatch()
+    public void J26_HookThrownIntoTheWaterGetsACatchAfterAWait_OnTheBankItLiesIdle_ACatchTakenOffLetsItFishAgain()
     {
         FishingLineDynamicBehaviour line = null;
         Transform end = null;
@@ -550,19 +557,17 @@ public class PropTests
             Add<VerletInteractableObject>(handle, "m_Controller", ctl);
             var fish = ItemPrefab("Fish");
             Add<Snapper>(fish, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
-            Add<FishingLogic>(handle, "m_Behaviour", null, "m_Creator", Add<ObjectInstanceCreatorNoClick>(Obj("Creator", handle.transform),
-                "m_PossibleObjectsToCreate", new List<GameObject> { fish }), "m_SnapperHolder", hook,
-                "m_HookAnimation", Pieces.Anim(hookGo, "HookIdle", "HookWave", "HookAnimation1", "HookAnimation2"));
             Transform Mark(string n, Vector3 at) { var m = Obj(n, Floors[0]); m.transform.position = at; return m.transform; }
             line = Add<FishingLineDynamicBehaviour>(handle, "m_Origin", rope.transform, "m_Distance", 5f, "m_ControllerTransforms", new Transform[0],
                 "m_WaterLevel", Mark("WaterLevel", new Vector3(6, 4.8f, 0)), "m_GroundLevel", Mark("GroundLevel", new Vector3(4.6f, 5.5f, 0)),
                 "m_System", sys, "m_Collider", edge);
-            Set(handle.GetComponent<FishingLogic>(), "m_Behaviour", line);
+            Add<FishingLogic>(handle, "m_Behaviour", line, "m_Creator", Add<ObjectInstanceCreatorNoClick>(Obj("Creator", handle.transform),
+                "m_PossibleObjectsToCreate", new List<GameObject> { fish }), "m_SnapperHolder", hook,
+                "m_HookAnimation", Pieces.Anim(hookGo, "HookIdle", "HookWave", "HookAnimation1", "HookAnimation2"));
             Set(Body(hookGo, "Click", PhysicsBodyType.Click, Vector2.one * 0.6f), "m_Root", handle);
             Body(Obj("Pond", Floors[0]), "Water", PhysicsBodyType.Others, new Vector2(7, 5.2f), new Vector2(8.8f, 2.6f));
             Body(Obj("Bank", Floors[0]), "GroundCollider", PhysicsBodyType.Others, new Vector2(1.6f, 1), new Vector2(4.6f, 5.3f));
         });
-        string Pose() { var r = end.parent; return string.Join(" ", Enumerable.Range(0, 5).Select(k => (Vector2)r.Find("Atom" + k).position)) + " | "; }
         line.PostLoad();                                  // a world load lays the line on the ground
         EngineHost.Run(1f);
         Assert.Equal("GroundIdle", line.GetCurModelType());
@@ -637,7 +642,7 @@ public class PropTests
     }
 
     [Fact]
-    public void J26_CatapultKeepsItsLoadThroughASave_ATapThrowsItOnce_ASaveInFlightDropsTheThrownRock()
+    public void J26_CatapultKeepsItsLoadThroughASave_ATapThrowsIt_ASaveInFlightDropsTheThrownRock()
     {
         CatapultAnimator thrower = null;
         SnapperHolder bucket = null;
@@ -806,7 +811,8 @@ public class PropTests
                 "m_SimulationSpace", Obj("Space", b.transform).transform, "m_RotationSpeed", 90f, "m_SimulationSpeed", 1f, "m_Renderer", Mesh("Ball"),
                 "m_LightsRenderer", Mesh("Lights"), "m_LightsIntensity", 1f, "m_AudioDestination", b.transform);
         });
-        flames.EnableEmission(false);
+        flames.EnableEmission(false);                                   // an unlit torch, as its prefab holds it
+        smoke.Stop();
         foreach (var x in new[] { -12f, -7, -2, 3, 8 }) Tap(new Vector3(x, 5));
         Assert.False(opened.IsEnabled() || closed.IsEnabled(), "the door is swinging");
         EngineHost.Run(1f);
@@ -823,7 +829,7 @@ public class PropTests
         Assert.NotEqual(0f, rotator.localEulerAngles.y);
 
         var saved = new InteractableObject[] { door, chest, drawer, torch }.Select(o => o.GetState()).ToArray();
-        Assert.Equal(new[] { -12f, -7, -2, 3 }.Length, saved.Count(x => x != null));
+        Assert.All(saved, Assert.NotNull);
         Tap(new Vector3(3, 5));                                         // the torch goes out in a puff of smoke
         Assert.Null(torch.GetState());
         Assert.True(smoke.isPlaying);
@@ -840,6 +846,270 @@ public class PropTests
         Assert.False(chest.IsOpen() || inChest.IsEnabled());
         Assert.True(inDrawer.IsEnabled());
         Assert.True(flames.emission.enabled);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J26_WhatStandsOnTheLiftRidesItToTheNextFloor_AFloorWhereTheLiftCannotStopLeavesItWhereItIs()
+    {
+        Transform platform = null;
+        Pieces.Build(r =>
+        {
+            var go = Obj("Lift", r.transform);
+            platform = Obj("Platform", go.transform).transform;
+            platform.localPosition = new Vector3(-6, 1, 0);
+            var deck = GroundPolygon("Deck", platform, new Vector2(-6, 1), new[] { V(-2, 0), V(2, 0), V(2, 0.5f), V(-2, 0.5f) });
+            var load = Obj("Load", platform);
+            load.AddComponent<PositionHub>();
+            deck.gameObject.AddComponent<GravityParentRedirect>().m_RedirectTransform = load.transform;
+            Add<Elevator>(go, "m_ElevatorFloorPosition", new List<float> { 1, 13, -1000 }, "m_Transform", platform, "m_ElevatorCollider", deck.transform,
+                "m_LoopSound", new SoundType("LiftLoop"), "m_EndSound", new SoundType("LiftEnd"), "m_StartSound", new SoundType(""));
+        });
+        var box = Item("Box", new Vector3(0, 3, 0));
+        EngineHost.Step();
+        Drag(new Vector3(0, 3), new Vector3(-6, 3.5f));
+        EngineHost.Run(1f);
+        Assert.Equal("IdleGround", Model(box));
+        Assert.Equal(1.5f, box.transform.position.y, 0.05f);
+
+        var lifts = RegisterManager.Instance.GetComponent<ElevatorsRegistrator>();
+        lifts.MoveToFloor(1, false);
+        EngineHost.Run(4f);
+        Assert.Equal(13f, platform.localPosition.y, 0.01f);
+        Assert.Equal(13.5f, box.transform.position.y, 0.05f);
+        Assert.Equal(13.5f, box.GetComponent<DynamicPosition>().GetGamePosition().y, 0.05f);
+        lifts.MoveToFloor(2, false);
+        EngineHost.Run(4f);
+        Assert.Equal(13f, platform.localPosition.y, 0.01f);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J26_ClosetArrowHeldScrollsTheStripToItsEndAndBounces_ItemsOutsideTheWindowHide_TheSavedPlaceComesBack()
+    {
+        Closet closet = null;
+        Transform strip = null;
+        CameraClipEntity first = null, last = null;
+        Pieces.Build(r =>
+        {
+            Sound(CastleSounds.DrawerClose);
+            var go = Obj("Closet", Floors[0]);
+            Transform Mark(string n, Transform p, Vector3 at) { var m = Obj(n, p); m.transform.position = at; return m.transform; }
+            var lb = Mark("LeftBottom", go.transform, new Vector3(-2, 2, 0));
+            var rt = Mark("RightTop", go.transform, new Vector3(2, 6, 0));
+            strip = Mark("Strip", go.transform, new Vector3(-2, 4, 0));
+            CameraClipEntity Item(float x) { var e = Mark("Item" + x, strip, new Vector3(x, 4, 0)); return Add<CameraClipEntity>(e.gameObject, "m_Size", Vector2.one); }
+            first = Item(-1);
+            last = Item(7);
+            var clip = Add<CameraClipContainer>(strip.gameObject, "m_LeftBottom", lb, "m_RightTop", rt);
+            closet = Add<Closet>(go, "m_LeftBottom", lb, "m_RightTop", rt, "m_Left", Mark("Left", strip, new Vector3(-2, 4, 0)),
+                "m_Right", Mark("Right", strip, new Vector3(8, 4, 0)), "m_ScrollSpeed", 0.1f, "m_ScrollTransform", strip, "m_ClipContainer", clip,
+                "m_HidersTransform", Obj("Hiders", go.transform).transform);
+            var arrow = Obj("RightArrow", Floors[0]);
+            arrow.transform.position = new Vector3(5, 4, 0);
+            Body(arrow, "Click", PhysicsBodyType.Click, Vector2.one);
+            Add<ClosetButton>(arrow, "m_Closet", closet, "m_Direction", -1f);
+        });
+        Assert.Equal(Vector3.one, first.transform.localScale);
+        Assert.Equal(Vector3.zero, last.transform.localScale);          // beyond the window's right edge
+
+        Input.SetTouch(0, Screen(new Vector3(5, 4)), TouchPhase.Began);
+        EngineHost.Step();
+        EngineHost.Run(0.3f);
+        Assert.InRange(strip.position.x, -5f, -2.1f);                    // on its way, gathering speed
+        EngineHost.Run(3f);
+        Assert.Equal(-8f, strip.position.x, 0.01f);                       // at the end (10 wide in a 4 wide window), bounced back
+        Assert.True(Plays(closet.transform, CastleSounds.DrawerClose));
+        Assert.Equal(Vector3.zero, first.transform.localScale);
+        Assert.Equal(Vector3.one, last.transform.localScale);
+        Input.SetTouch(0, Screen(new Vector3(5, 4)), TouchPhase.Ended);
+        EngineHost.Step();
+
+        var saved = closet.GetState();
+        closet.ApplyState(new FloatMicroSaveData { ValueF = 0 });
+        closet.PostLoad();
+        Assert.Equal(-2f, strip.position.x, 0.01f);
+        Reload(closet, saved);
+        Assert.Equal(-8f, strip.position.x, 0.01f);
+        Assert.Equal(Vector3.one, last.transform.localScale);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J26_WheelbarrowFollowsTheFingerAlongItsTrack_CoastsOnAfterAFling_ALoadPutsItBackWhereItWasSaved()
+    {
+        WheelBarrowBehaviourModel barrow = null;
+        Pieces.Build(r =>
+        {
+            var go = Obj("Wheelbarrow", Floors[0]);
+            go.transform.position = new Vector3(0, 3, 0);
+            go.AddComponent<StaticObject>();
+            var track = Add<OptiMomentFactorAnimation>(Obj("Track", go.transform), "m_Animation", Pieces.Anim(Obj("Path", go.transform), "Roll"));
+            Transform Mark(string n, float x) { var m = Obj(n, go.transform); m.transform.position = new Vector3(x, 3, 0); return m.transform; }
+            barrow = Add<WheelBarrowBehaviourModel>(go, "m_MoveSound", new SoundType("Wheel"), "m_AudioTransform", go.transform, "m_Left", Mark("Left", -6),
+                "m_Right", Mark("Right", 6), "m_Animation", track, "m_InitialPlaceAtLoad", true);
+            Body(go, "Click", PhysicsBodyType.Click, new Vector2(12, 2));
+        });
+        Drag(new Vector3(-3, 3), new Vector3(0, 3), lift: false);
+        EngineHost.Run(1f);
+        Assert.Equal(0.5f, barrow.GetCurAnimationPosition(), 0.02f);   // the finger at the middle of the track
+        Input.SetTouch(0, Screen(new Vector3(0, 3)), TouchPhase.Ended);
+        EngineHost.Step();
+        Assert.Equal(0.5f, barrow.GetCurAnimationPosition(), 0.02f);   // let go at rest: it stays
+
+        Pieces.Throw(new Vector3(0, 3), new Vector3(0.6f, 0, 0), 5);          // flung right: it rolls on past the finger
+        var let = barrow.GetCurAnimationPosition();
+        Assert.Equal("Inertion", barrow.GetCurModelType());
+        EngineHost.Run(2f);
+        Assert.True(barrow.GetCurAnimationPosition() > let + 0.05f);
+        Assert.Equal("Idle", barrow.GetCurModelType());
+        var rest = barrow.GetCurAnimationPosition();
+
+        var saved = barrow.GetState();
+        Reload(barrow, saved);
+        Assert.Equal(rest, barrow.GetCurAnimationPosition());
+        NoErrors();
+    }
+
+    [Fact]
+    public void J26_MushroomFedFoodChangesTwoOfItsThreeLooksAndGrows_TheNewLookIsSaved()
+    {
+        PandoraMashroom mushroom = null;
+        Transform[] sprouts = null, moustaches = null;
+        SpriteRenderer cap = null;
+        Pieces.Build(r =>
+        {
+            var go = Obj("Mushroom", Floors[0]);
+            go.transform.position = new Vector3(4, 3, 0);
+            go.AddComponent<StaticObject>();
+            sprouts = Pieces.Children("Sprout", go.transform, 3);
+            moustaches = Pieces.Children("Moustache", go.transform, 3);
+            cap = Obj("Cap", go.transform).AddComponent<SpriteRenderer>();
+            mushroom = Add<PandoraMashroom>(go, "m_Sprouts", sprouts, "m_Mustashes", moustaches, "m_ColorificationSprites", new[] { cap },
+                "m_Colors", new[] { Color.white, Color.red, Color.blue },
+                "m_Animation", Add<OptiMomentFactorAnimation>(Obj("Grow", go.transform), "m_Animation", Pieces.Anim(Obj("Stem", go.transform), "Grow")));
+            var mouth = Obj("Mouth", go.transform);
+            Body(mouth, "Near", PhysicsBodyType.DynamicInteraction, Vector2.one);
+            Body(mouth, "Bite", PhysicsBodyType.StaticInteraction, Vector2.one);
+            mouth.AddComponent<MouthEater>();
+            mouth.AddComponent<PandoraMashroomEatResolve>();
+        });
+        var apple = Item("Apple", new Vector3(-3, 1.5f, 0));
+        apple.tag = "Food";
+        Body(apple, "Near", PhysicsBodyType.DynamicInteraction, Vector2.one * 0.5f);
+        Body(apple, "Bite", PhysicsBodyType.StaticInteraction, Vector2.one * 0.5f);
+        Add<FoodParameters>(apple, "m_TypeCanBeEaten", new List<FoodMouthType> { FoodMouthType.Mouth }, "m_Color", Color.green);
+        EngineHost.Step();
+        string Look() { return Pieces.Shown(sprouts) + "," + Pieces.Shown(moustaches) + "," + cap.color; }
+        var before = Look();
+
+        Drag(new Vector3(-3, 1.5f), new Vector3(4, 3));
+        EngineHost.Run(2f);
+        Assert.True(apple == null, "eaten");
+        Assert.Equal(before, Look());                                   // it changes a while after the meal
+        EngineHost.Run(3f);
+        var after = Look();
+        Assert.Equal(2, before.Split(',').Zip(after.Split(','), (a, b) => a != b).Count(x => x));
+        var saved = (PandoraMashroomMicroSaveData)mushroom.GetState();
+        Assert.Equal(1, saved.Size);
+        Assert.Equal(0.5f, Get<OptiMomentFactorAnimation>(mushroom, "m_Animation").GetF(), 0.01f);
+
+        var json = JsonUtility.ToJson(saved);
+        mushroom.ApplyState(new PandoraMashroomMicroSaveData());
+        Reload(mushroom, JsonUtility.FromJson<PandoraMashroomMicroSaveData>(json));
+        Assert.Equal(after, Look());
+        NoErrors();
+    }
+
+    [Fact]
+    public void J26_LighthouseShinesTheLightShapeOfTheDiamondsSizeInItsColour_AndFadesItOutWhenTaken()
+    {
+        PandoraLigthhouseSH lamp = null;
+        MeshRenderer[] beams = null;
+        GameObject prefab = null;
+        Pieces.Build(r =>
+        {
+            prefab = DiamondPrefab();
+            Add<MultiDiamondMeshExporter>(Obj("DiamondColors", r.transform), "m_ColorsBlue", new Color32[] { Color.black, Color.blue });
+            var go = Obj("Lighthouse", Floors[0]);
+            go.AddComponent<StaticObject>();
+            beams = new[] { "Small", "Normal", "Big" }.Select(n =>
+            {
+                var m = Obj("Beam" + n, go.transform).AddComponent<MeshRenderer>();
+                m.material = new Material(Shader.Find("Sprites/Default"));
+                return m;
+            }).ToArray();
+            var light = Obj("Light", go.transform).AddComponent<SpriteRenderer>();
+            lamp = Add<PandoraLigthhouseSH>(go, "m_SnapTransforms", new List<Transform> { Obj("Slot", go.transform).transform }, "m_SnapTransformName", "",
+                "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>(),
+                "m_LightFlickering", light.gameObject.AddComponent<SpriteAlphaFlickering>(),
+                "m_Types", beams.Select(b => b.gameObject.AddComponent<PandoraLighthouseEntity>()).ToArray());
+        });
+        var big = NewDiamond(prefab, Vector3.zero, 2, Diamond.DiamondColors.Blue, Diamond.DiamondSize.Big).GetComponent<Snapper>();
+        Assert.True(lamp.CanSnap(big));
+        lamp.Snap(big);
+        EngineHost.Run(1f);
+        Assert.Equal(new[] { false, false, true }, beams.Select(b => b.enabled));
+        Assert.Equal(Color.blue, beams[2].material.color);             // full alpha, in the diamond's colour
+
+        big.GetParentObject().transform.SetParent(Dynamic[0], true);
+        lamp.Release(big);
+        EngineHost.Run(1f);
+        Assert.All(beams, b => Assert.False(b.enabled));
+        var small = NewDiamond(prefab, Vector3.zero, 2, Diamond.DiamondColors.Blue, Diamond.DiamondSize.Small).GetComponent<Snapper>();
+        lamp.Snap(small);
+        EngineHost.Run(1f);
+        Assert.Equal(new[] { true, false, false }, beams.Select(b => b.enabled));
+        NoErrors();
+    }
+
+    [Fact]
+    public void J26_BigEyeButtonWakesTheEye_ItWatchesTheObjectBeingDragged_ClosedItGoesBackToSleep()
+    {
+        PandoraBigEyeController eye = null;
+        Transform pupil = null, target = null, start = null, auto = null;
+        Pieces.Build(r =>
+        {
+            var go = Obj("BigEye", Floors[0]);
+            go.AddComponent<StaticObject>();
+            Transform Mark(string n, Vector3 at) { var m = Obj(n, go.transform); m.transform.position = at; return m.transform; }
+            target = Mark("Target", new Vector3(3, 6, 0));
+            start = Mark("Start", new Vector3(3, 5, 0));
+            pupil = Mark("Pupil", new Vector3(3, 6, 0));
+            auto = Mark("Auto", new Vector3(3, 6, 0));
+            Add<PandoraBigEyeAuto>(auto.gameObject, "m_Center", Mark("Center", new Vector3(3, 6, 0)), "m_Distance", 0.5f, "m_NormalDistance", 0.05f);
+            var drag = Mark("Drag", new Vector3(3, 6, 0));
+            drag.gameObject.AddComponent<VerletAtom>();
+            eye = Add<PandoraBigEyeController>(go, "m_TargetTransform", target, "m_AnimationTransform", target, "m_DragTransform", drag, "m_AutoTransform", auto,
+                "m_StartTransform", start, "m_RotationTransform", pupil, "m_PrevPoint", Mark("Prev", new Vector3(3, 6, 0)));
+            var b = Obj("Key", Floors[0]);
+            b.transform.position = new Vector3(-6, 7, 0);
+            Body(b, "Click", PhysicsBodyType.Click, Vector2.one);
+            var manager = Add<EnigmaButtonsManager>(Obj("Enigma", Floors[0]));
+            var button = Add<PandoraBigEyeButton>(b, "m_Animation", Pieces.TwoState("KeyPress", b.transform), "m_Glow", Obj("Glow", b.transform).AddComponent<MeshRenderer>(),
+                "m_Particles", Obj("Sparks", b.transform).AddComponent<ParticleSystem>(), "m_Highlight", Obj("Light", b.transform).AddComponent<SpriteRenderer>(),
+                "m_Parent", manager, "m_ActionWait", Add<EnigmaButtonActionWait>(b, "m_PhysicsTransforms", new Transform[0]), "m_Controller", new[] { eye });
+            Set(manager, "m_Buttons", new EnigmaButton[] { button });
+        });
+        var box = Item("Box", new Vector3(-3, 1.5f, 0));
+        EngineHost.Step();
+        eye.SetStart();                                   // asleep, as a load leaves it with the button off
+        EngineHost.Run(1f);
+        Assert.Equal(start.position, target.position);
+
+        Tap(new Vector3(-6, 7));
+        EngineHost.Run(1.5f);
+        Drag(new Vector3(-3, 1.5f), new Vector3(-6, 3), lift: false);
+        EngineHost.Run(1f);
+        Assert.True(Vector2.Distance(target.position, new Vector2(3, 6)) < 0.6f, "awake, the eye moves about its centre");
+        float toBox = Geometry.Angle((Vector2)(box.transform.position - pupil.position));
+        Assert.Equal(0f, Mathf.DeltaAngle(pupil.localEulerAngles.z, toBox), 5f);
+        Input.SetTouch(0, Screen(new Vector3(-6, 3)), TouchPhase.Ended);
+        EngineHost.Step();
+
+        Tap(new Vector3(-6, 7));
+        EngineHost.Run(2f);
+        Assert.Equal(start.position, target.position);
         NoErrors();
     }
 }

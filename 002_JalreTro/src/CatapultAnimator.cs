@@ -77,8 +77,8 @@ public class CatapultAnimator : InteractableObject
 
     /// <summary>
     /// Advances the animator by 10 seconds only when active in the hierarchy, then clears busy and
-    /// re-enables the colliders. With hard set it also destroys the ammo. OnDisable passes m_Busy,
-    /// so ammo is lost there only mid-throw; reset and save always destroy it.
+    /// re-enables the colliders. With hard set it also destroys the ammo. OnDisable and PreSave pass
+    /// m_Busy, so ammo is lost there only mid-throw; a reset always destroys it.
     /// </summary>
     protected void ResetAnimation(bool hard)
     {
@@ -101,7 +101,6 @@ public class CatapultAnimator : InteractableObject
 
     public override void PreSave()
     {
-        // Only a rock in flight is dropped; a loaded catapult keeps its rock.
         ResetAnimation(m_Busy);
     }
 

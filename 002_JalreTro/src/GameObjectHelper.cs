@@ -4,8 +4,9 @@
  * direct children only, inactive ones included. SafeDestroyObject ignores null, takes the dynamic
  * objects in it out of their registry at once, so a save run later in the same frame does not keep
  * them, and by default takes the object out of its hierarchy at once, so searches no longer see
- * it, while the destruction itself waits for the end of the frame as Destroy does. FindComponentsWithTreeException collects components below a transform but does not go
- * into a child subtree whose root carries the exception component (such as a nested ObjectBase).
+ * it, while the destruction itself waits for the end of the frame as Destroy does.
+ * FindComponentsWithTreeException collects components below a transform but does not go into a
+ * child subtree whose root carries the exception component (such as a nested ObjectBase).
  * The Transform Run helpers hand over to AdvancedMonoBehaviour's static Run methods.
  */
 using System.Collections.Generic;
