@@ -308,10 +308,15 @@ public class InputTests
             new[] { V(-0.5f, -0.5f), V(0.5f, -0.5f), V(0.5f, 0.5f), V(-0.5f, 0.5f) });
         var holder = TestWorld.PolyBody("Holder", new Vector3(13, 10.5f), PhysicsBodyType.SnapperHolder,
             new[] { V(-0.5f, -0.5f), V(0.5f, -0.5f), V(0.5f, 0.5f), V(-0.5f, 0.5f) });
+        var corner = TestWorld.PolyBody("Corner", new Vector3(20, -20), PhysicsBodyType.Click,
+            new[] { V(0, 0), V(4, 0), V(4, 1), V(1, 1), V(1, 4), V(0, 4) });
         EngineHost.Step();
         var grid = PhysicsBroadphase.Instance;
 
         Assert.Equal(new[] { triangle }, grid.Ray(V(13, 10.5f), PhysicsBodyType.Click));     // inside the triangle
+        Assert.Equal(new[] { corner }, grid.Ray(V(23.5f, -19.5f), PhysicsBodyType.Click));   // a concave shape: each arm
+        Assert.Equal(new[] { corner }, grid.Ray(V(20.5f, -16.5f), PhysicsBodyType.Click));
+        Assert.Empty(grid.Ray(V(23, -17), PhysicsBodyType.Click));                           // and not its notch
         Assert.Empty(grid.Ray(V(14.6f, 11.5f), PhysicsBodyType.Click));                      // in its bounds, outside the shape
         Assert.Equal(new[] { holder }, grid.Ray(V(13, 10.5f), PhysicsBodyType.SnapperHolder)); // only the asked type
         Assert.Equal(new[] { shifted }, grid.Ray(V(-10, -7), PhysicsBodyType.Click));        // the collider's offset counts
