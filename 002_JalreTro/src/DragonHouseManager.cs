@@ -78,7 +78,7 @@ public class DragonHouseManager : AdvancedMonoBehaviour
 	{
 		if (type == CompositorObjectColorContainerType.HouseColor)
 		{
-			// Standard colours get no hue shift; all other types share m_Hue, indexed by i.
+			// House colours get no hue shift; all other types share m_Hue, indexed by i.
 			return 0f;
 		}
 		return m_Hue[i];

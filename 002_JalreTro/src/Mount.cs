@@ -152,7 +152,8 @@ public class Mount : InteractableObject
 
 	protected virtual void PlaySound(CharacterTrigger trigger)
 	{
-		// Sound, particles and emotion are each skipped when set to their Null value.
+		// Sound and particles are each skipped when set to their Null value, and emotion when
+		// Neutral_NoSound.
 		if ( m_Sound.m_SoundEnum != CastleSounds.Null )
 		{
 			SoundManager.Instance.CreateAudio(m_Sound.m_SoundEnum, 0f, false, transform);

@@ -134,7 +134,7 @@ public class OptiTwoStateAnimationController : OptiAnimationBase {
         return m_MentDirection;
     }
     /// <summary>
-    /// Multiplies the time step in TimeMethod; fast plays ignore it.
+    /// Multiplies the time step in TimeMethod; silent plays ignore it.
     /// </summary>
     public void SetSpeed(float speed) {
         m_Speed = speed;

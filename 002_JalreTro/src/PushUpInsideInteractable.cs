@@ -1,5 +1,5 @@
 /*
- * A button that calls Do on release when the touch ends inside its collider bodies, and that
+ * A button that calls Do on release when the touch ends inside its click bodies, and that
  * shrinks while pressed if scaling is on. ActionDown enters the pressed state, ActionStay tracks
  * the touch leaving and re-entering, and ActionUp decides whether to fire. With
  * m_IgnoreChekingInside set, holding for 0.35 s fires Do early and releases the button, and the

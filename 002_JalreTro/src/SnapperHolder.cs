@@ -2,8 +2,9 @@
  * A base holder that owns a list of slot transforms and treats a Snapper parented under a slot as
  * attached to it, so occupancy is read from the scene hierarchy rather than stored. CanSnap gates
  * attachment and GetFreeSpotIndex chooses the slot. Snap or FastSnap then hand that slot to the
- * Snapper's OnSnapped and call the SnapSilent hook that subclasses extend. Release and its forced
- * variants detach through OnReleased, and PostLoad rebuilds attachments silently after loading.
+ * Snapper's OnSnapped or OnFastSnapped and call the SnapSilent hook that subclasses extend.
+ * Release and its forced variants detach through OnReleased, and PostLoad rebuilds attachments
+ * silently after loading.
  */
 using UnityEngine;
 using System.Collections.Generic;

@@ -34,7 +34,7 @@ public class WaterFallSH : BathtubSH
     public override void Snap(Snapper snapper)
     {
 		// Side slots clear the flip before the base snap. SnapSilent then sets the facing, true
-		// for Right and false for Left, while a center slot leaves the flip as it was.
+		// for Right and false for Left, while an Any slot leaves the flip as it was.
 		if (m_Direction != HorseSnapDirection.Any)
         {
             snapper.GetParentObject().Run<FlipObjectDragger>(

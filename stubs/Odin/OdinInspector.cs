@@ -1,4 +1,4 @@
-// Stand-in for Sirenix Odin Inspector (Sirenix.OdinInspector / Sirenix.Serialization): the inspector
+// Stand-in for Sirenix Odin Inspector (Sirenix.OdinInspector): the inspector
 // attributes the game puts on members (no effect outside the editor) and SerializedScriptableObject.
 using System;
 
@@ -42,10 +42,4 @@ namespace Sirenix.OdinInspector
 
     /// <summary>A ScriptableObject that Odin serializes; here plain Unity serialization.</summary>
     public abstract class SerializedScriptableObject : UnityEngine.ScriptableObject { }
-}
-
-namespace Sirenix.Serialization
-{
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
-    public class OdinSerializeAttribute : Attribute { }
 }

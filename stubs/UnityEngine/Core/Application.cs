@@ -56,7 +56,6 @@ namespace UnityEngine
         public static void SetPlatform(RuntimePlatform value) { platform = value; }
         public static void SetVersion(string value) { version = value; }
         public static void SetPersistentDataPath(string path) { s_PersistentDataPath = path; }
-        public static void SetDataPath(string path) { s_DataPath = path; }
         public static void SetStreamingAssetsPath(string path) { s_StreamingAssetsPath = path; }
         public static void SetSystemLanguage(SystemLanguage value) { systemLanguage = value; }
         public static void SetInternetReachability(NetworkReachability value) { internetReachability = value; }

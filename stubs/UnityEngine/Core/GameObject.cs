@@ -68,8 +68,7 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(t)) return t == typeof(RectTransform) ? MakeRect() : m_Transform;
             if (withRequired)
                 foreach (RequireComponent rc in t.GetCustomAttributes(typeof(RequireComponent), true))
-                    foreach (var need in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                        if (need != null && GetComponent(need) == null) AddComponentInternal(need, true);
+                    if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null) AddComponentInternal(rc.m_Type0, true);
             Component c;
             try { c = (Component)Activator.CreateInstance(t, true); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }

@@ -21,7 +21,6 @@ namespace UnityEngine.SceneManagement
         public string name { get { return D?.name; } }
         public int buildIndex { get { return D?.buildIndex ?? -1; } }
         public bool isLoaded { get { return D != null && D.loaded; } }
-        public bool IsValid() { return D != null; }
         public GameObject[] GetRootGameObjects()
         {
             int h = m_Handle;
@@ -51,7 +50,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount { get { return s_Loaded.Count; } }
         public static Scene GetActiveScene() { return new Scene(Active().handle); }
         public static bool SetActiveScene(Scene scene)
         {

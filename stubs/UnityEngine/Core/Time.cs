@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_Delta; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedTime { get { return (float)s_FixedTime; } }
-        public static float unscaledTime { get { return (float)s_Unscaled; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDelta; } }
         public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
         public static float timeScale { get; set; } = 1f;

@@ -90,7 +90,6 @@ namespace UnityEngine
 			return sq < Mathf.Epsilon ? zero : onNormal * (Dot(vector, onNormal) / sq);
 		}
 
-		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal) { return vector - Project(vector, planeNormal); }
 
 		public static float Angle(Vector3 from, Vector3 to)
 		{

@@ -20,11 +20,7 @@ namespace UnityEngine
         public float floatParameter;
         public int intParameter;
         public Object objectReferenceParameter;
-        public SendMessageOptions messageOptions = SendMessageOptions.RequireReceiver;
         public AnimationState animationState { get; internal set; }
-        public AnimatorStateInfo animatorStateInfo { get; internal set; }
-        public bool isFiredByLegacy => animationState != null;
-        public bool isFiredByAnimator => animationState == null;
         public AnimationEvent() { }
         internal AnimationEvent Copy() => (AnimationEvent)MemberwiseClone();
 
@@ -100,10 +96,6 @@ namespace UnityEngine
             int i = m_Events.FindLastIndex(x => x.time <= e.time);
             m_Events.Insert(i + 1, e);
         }
-        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { }
-        public void ClearCurves() { }
-        public void EnsureQuaternionContinuity() { }
-        public void SampleAnimation(GameObject go, float time) { }
     }
 
     public sealed class AnimationState
@@ -127,9 +119,6 @@ namespace UnityEngine
         public float time { get => m_Time; set { m_Time = value; m_Fresh = false; m_Version++; } }
         public float length => clip != null ? clip.length : 0f;
         public float normalizedTime { get => length > 0f ? m_Time / length : 0f; set => time = value * length; }
-        public float normalizedSpeed { get => length > 0f ? speed / length : 0f; set => speed = value * length; }
-        public void AddMixingTransform(Transform mix, bool recursive = true) { }
-        public void RemoveMixingTransform(Transform mix) { }
 
         internal WrapMode EffectiveWrap
         {
@@ -149,7 +138,6 @@ namespace UnityEngine
         List<AnimationState> m_States = new List<AnimationState>();
         public bool playAutomatically = true;
         public WrapMode wrapMode;
-        public bool animatePhysics;
         public AnimationCullingType cullingType;
         public Bounds localBounds;
 
@@ -161,7 +149,6 @@ namespace UnityEngine
         }
         public AnimationState this[string name] { get { foreach (var s in m_States) if (s.name == name) return s; return null; } }
         public IEnumerator GetEnumerator() => m_States.ToArray().GetEnumerator();
-        public int GetClipCount() { int n = 0; foreach (var s in m_States) if (!s.m_Clone) n++; return n; }
         public AnimationClip GetClip(string name) { var s = this[name]; return s != null ? s.clip : null; }
 
         public void AddClip(AnimationClip clip, string newName)
@@ -265,7 +252,6 @@ namespace UnityEngine
             StopOthers(c, c.m_StopAfterFade ? PlayMode.StopAll : PlayMode.StopSameLayer);
             StartState(c, 1f, c.m_FadeSpeed > 0f ? 1f / c.m_FadeSpeed : 0f);
         }
-        public AnimationState PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer) => Queue(animation, 0f, queue, mode);
         public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer) => Queue(animation, fadeLength, queue, mode);
 
         public void Stop() { Sync(); foreach (var s in m_States.ToArray()) StopState(s); }
@@ -273,7 +259,6 @@ namespace UnityEngine
         public void Rewind() { foreach (var s in m_States) { s.time = 0f; s.m_Fresh = true; } }
         public void Rewind(string name) { var s = this[name]; if (s != null) { s.time = 0f; s.m_Fresh = true; } }
         public void Sample() { }
-        public void SyncLayer(int layer) { }
 
         internal override void EngineTick(float deltaTime)
         {

@@ -23,16 +23,11 @@ namespace UnityEngine
         internal string m_Name;
         internal float m_Time, m_Length, m_Speed;
         internal bool m_Loop;
-        public bool IsName(string name) => m_Name != null && (name == m_Name || name.EndsWith("." + m_Name) || Animator.StringToHash(name) == fullPathHash);
-        public bool IsTag(string tag) => false;
         public int shortNameHash => Animator.StringToHash(m_Name ?? "");
-        public int nameHash => shortNameHash;
         public int fullPathHash => Animator.StringToHash("Base Layer." + (m_Name ?? ""));
-        public int tagHash => 0;
         public float normalizedTime => m_Length > 0f ? m_Time / m_Length : 0f;
         public float length => m_Length;
         public float speed => m_Speed;
-        public float speedMultiplier => 1f;
         public bool loop => m_Loop;
     }
 
@@ -50,12 +45,8 @@ namespace UnityEngine
         public float speed = 1f;
         public bool applyRootMotion, fireEvents = true, logWarnings = true;
         public bool keepAnimatorControllerStateOnDisable;
-        public AnimatorCullingMode cullingMode;
         public AnimatorUpdateMode updateMode;
         public RuntimeAnimatorController runtimeAnimatorController;
-        public bool isInitialized => true;
-        public bool hasBoundPlayables => runtimeAnimatorController != null;
-        public int layerCount => Math.Max(1, m_Layers.Count);
 
         /// <summary>CRC-32 of the name, as a stable id (remembered so hashed Play calls still know the name).</summary>
         public static int StringToHash(string name)
@@ -110,7 +101,6 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(NameOf(stateNameHash), layer, normalizedTime);
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) => Play(stateName, layer, normalizedTimeOffset);
         public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) => Play(stateHashName, layer, normalizedTimeOffset);
-        public bool IsInTransition(int layerIndex) => false;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {

@@ -43,13 +43,6 @@ namespace UnityEngine
         public int channels => m_Channels;
         /// <summary>Seconds; settable for the host (sets the sample count).</summary>
         public float length { get => m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; set => m_Samples = (int)Math.Round(Math.Max(0f, value) * m_Frequency); }
-        public AudioDataLoadState loadState => AudioDataLoadState.Loaded;
-        public AudioClipLoadType loadType => AudioClipLoadType.DecompressOnLoad;
-        public bool preloadAudioData => true;
-        public bool loadInBackground => false;
-        public bool ambisonic => false;
-        public bool LoadAudioData() => true;
-        public bool UnloadAudioData() => true;
         public bool GetData(float[] data, int offsetSamples) { Array.Clear(data, 0, data.Length); return true; }
         public bool SetData(float[] data, int offsetSamples) => true;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
@@ -60,7 +53,6 @@ namespace UnityEngine
     {
         public static bool pause;
         public static float volume = 1f;
-        public AudioVelocityUpdateMode velocityUpdateMode;
     }
 
     public sealed class AudioSource : Behaviour
@@ -70,8 +62,6 @@ namespace UnityEngine
         public bool playOnAwake = true;
         public float volume = 1f, pitch = 1f, panStereo, spatialBlend, reverbZoneMix = 1f, dopplerLevel = 1f, spread, minDistance = 1f, maxDistance = 500f;
         public int priority = 128;
-        public AudioRolloffMode rolloffMode;
-        public AudioVelocityUpdateMode velocityUpdateMode;
         bool m_Playing, m_Paused;
         float m_Time, m_Delay;
         LiveWatch m_Watch;
@@ -86,21 +76,15 @@ namespace UnityEngine
         internal override bool EngineEnabled { get { bool e = base.EngineEnabled; if (e) Apply(m_Watch.Activate(this)); return e; } }
 
         public bool isPlaying { get { Sync(); return m_Playing && !m_Paused; } }
-        public bool isVirtual => false;
         public float time { get => m_Time; set => m_Time = clip != null ? Mathf.Clamp(value, 0f, clip.length) : 0f; }
-        public int timeSamples { get => clip != null ? (int)(m_Time * clip.frequency) : 0; set => time = clip != null && clip.frequency > 0 ? (float)value / clip.frequency : 0f; }
 
         public void Play() { Sync(); if (clip == null || !isActiveAndEnabled) return; m_Playing = true; m_Paused = false; m_Delay = 0f; }
         public void Play(ulong delay) { Play(); m_Delay = clip != null ? (float)delay / clip.frequency : 0f; }
         public void PlayDelayed(float delay) { Play(); m_Delay = Math.Max(0f, delay); }
-        public void SetScheduledEndTime(double time) { }
         /// <summary>Fire and forget: keeps no state on this source.</summary>
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { Sync(); Halt(); }
         void Halt() { m_Playing = m_Paused = false; m_Time = 0f; m_Delay = 0f; }
         public void Pause() { if (m_Playing) m_Paused = true; }
-        public void UnPause() { m_Paused = false; }
 
         internal override void EngineTick(float deltaTime)
         {

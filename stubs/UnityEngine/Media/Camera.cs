@@ -15,8 +15,6 @@ namespace UnityEngine
         public float farClipPlane = 1000f;
         public float depth;
         public int cullingMask = -1;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderTexture targetTexture;
         public bool allowHDR, allowMSAA;
         Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
@@ -40,7 +38,6 @@ namespace UnityEngine
             }
         }
         public static Camera[] allCameras => Enabled().ToArray();
-        public static int allCamerasCount => Enabled().Count;
 
         public Rect rect { get => m_Rect; set => m_Rect = value; }
         float TargetW => targetTexture != null ? targetTexture.width : Screen.width;
@@ -50,15 +47,11 @@ namespace UnityEngine
             get => new Rect(m_Rect.x * TargetW, m_Rect.y * TargetH, m_Rect.width * TargetW, m_Rect.height * TargetH);
             set => rect = new Rect(value.x / TargetW, value.y / TargetH, value.width / TargetW, value.height / TargetH);
         }
-        public int pixelWidth => (int)pixelRect.width;
-        public int pixelHeight => (int)pixelRect.height;
         public float aspect
         {
             get { if (m_Aspect > 0f) return m_Aspect; var p = pixelRect; return p.height > 0f ? p.width / p.height : 1f; }
             set => m_Aspect = value;
         }
-        public void ResetAspect() => m_Aspect = -1f;
-        public void Render() { }
 
         float TanHalf => MathF.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 

@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public Mesh() { }
         public bool isReadable => true;
-        public int vertexCount => m_Vertices.Length;
         public Bounds bounds { get => m_Bounds; set => m_Bounds = value; }
 
         static T[] Copy<T>(T[] a) => a == null ? new T[0] : (T[])a.Clone();
@@ -25,7 +24,6 @@ namespace UnityEngine
         public Vector2[] uv { get => Copy(m_Uv[0]); set => m_Uv[0] = Copy(value); }
         public Vector2[] uv2 { get => Copy(m_Uv[1]); set => m_Uv[1] = Copy(value); }
         public Vector2[] uv3 { get => Copy(m_Uv[2]); set => m_Uv[2] = Copy(value); }
-        public Vector2[] uv4 { get => Copy(m_Uv[3]); set => m_Uv[3] = Copy(value); }
         public Color[] colors { get => Copy(m_Colors); set => m_Colors = Copy(value); }
         public Color32[] colors32
         {
@@ -43,7 +41,6 @@ namespace UnityEngine
             get => m_Sub.Count;
             set { while (m_Sub.Count < value) m_Sub.Add(new int[0]); if (value >= 1 && m_Sub.Count > value) m_Sub.RemoveRange(value, m_Sub.Count - value); }
         }
-        public int[] GetTriangles(int submesh) => Copy(m_Sub[submesh]);
         public void SetTriangles(int[] triangles, int submesh, bool calculateBounds = true, int baseVertex = 0)
         {
             if (submesh >= m_Sub.Count) subMeshCount = submesh + 1;
@@ -53,13 +50,8 @@ namespace UnityEngine
             if (calculateBounds) RecalculateBounds();
         }
         public void SetTriangles(List<int> triangles, int submesh, bool calculateBounds = true, int baseVertex = 0) => SetTriangles(triangles.ToArray(), submesh, calculateBounds, baseVertex);
-        public void SetVertices(List<Vector3> inVertices) => m_Vertices = inVertices.ToArray();
-        public void GetVertices(List<Vector3> vertices) { vertices.Clear(); vertices.AddRange(m_Vertices); }
-        public void SetNormals(List<Vector3> inNormals) => m_Normals = inNormals.ToArray();
         public void SetColors(List<Color> inColors) => m_Colors = inColors.ToArray();
         public void SetColors(List<Color32> inColors) => colors32 = inColors.ToArray();
-        public void SetUVs(int channel, List<Vector2> uvs) => m_Uv[channel] = uvs.ToArray();
-        public void GetUVs(int channel, List<Vector2> uvs) { uvs.Clear(); uvs.AddRange(m_Uv[channel]); }
 
         public void Clear(bool keepVertexLayout = true)
         {
@@ -83,9 +75,7 @@ namespace UnityEngine
             for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
             m_Normals = n;
         }
-        public void RecalculateTangents() { }
         public void MarkDynamic() { }
-        public void UploadMeshData(bool markNoLongerReadable) { }
         public void Optimize() { }
 
         internal void CopyFrom(Mesh s)

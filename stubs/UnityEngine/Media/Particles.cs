@@ -90,10 +90,7 @@ namespace UnityEngine
             public MinMaxCurve startDelay = 0f, startLifetime = 5f, startSpeed = 5f, startSize = 1f, startRotation = 0f, gravityModifier = 0f;
             public MinMaxGradient startColor = new Color(1f, 1f, 1f, 1f);
             public int maxParticles = 1000;
-            public ParticleSystemSimulationSpace simulationSpace;
-            public ParticleSystemScalingMode scalingMode = ParticleSystemScalingMode.Local;
             public ParticleSystemStopAction stopAction;
-            public Transform customSimulationSpace;
         }
         [Serializable]
         internal class EmissionData : ModuleData
@@ -128,26 +125,17 @@ namespace UnityEngine
             public bool prewarm { get => d.prewarm; set => d.prewarm = value; }
             public bool playOnAwake { get => d.playOnAwake; set => d.playOnAwake = value; }
             public MinMaxCurve startDelay { get => d.startDelay; set => d.startDelay = value; }
-            public float startDelayMultiplier { get => d.startDelay.Multiplier; set => d.startDelay = d.startDelay.WithMultiplier(value); }
             public MinMaxCurve startLifetime { get => d.startLifetime; set => d.startLifetime = value; }
-            public float startLifetimeMultiplier { get => d.startLifetime.Multiplier; set => d.startLifetime = d.startLifetime.WithMultiplier(value); }
             public MinMaxCurve startSpeed { get => d.startSpeed; set => d.startSpeed = value; }
-            public float startSpeedMultiplier { get => d.startSpeed.Multiplier; set => d.startSpeed = d.startSpeed.WithMultiplier(value); }
             public MinMaxCurve startSize { get => d.startSize; set => d.startSize = value; }
-            public float startSizeMultiplier { get => d.startSize.Multiplier; set => d.startSize = d.startSize.WithMultiplier(value); }
             public bool startSize3D { get => d.startSize3D; set => d.startSize3D = value; }
             public MinMaxCurve startRotation { get => d.startRotation; set => d.startRotation = value; }
-            public float startRotationMultiplier { get => d.startRotation.Multiplier; set => d.startRotation = d.startRotation.WithMultiplier(value); }
             public bool startRotation3D { get => d.startRotation3D; set => d.startRotation3D = value; }
             public MinMaxGradient startColor { get => d.startColor; set => d.startColor = value; }
             public MinMaxCurve gravityModifier { get => d.gravityModifier; set => d.gravityModifier = value; }
-            public float gravityModifierMultiplier { get => d.gravityModifier.Multiplier; set => d.gravityModifier = d.gravityModifier.WithMultiplier(value); }
             public float simulationSpeed { get => d.simulationSpeed; set => d.simulationSpeed = value; }
             public bool useUnscaledTime { get => d.useUnscaledTime; set => d.useUnscaledTime = value; }
             public int maxParticles { get => d.maxParticles; set => d.maxParticles = Math.Max(0, value); }
-            public ParticleSystemSimulationSpace simulationSpace { get => d.simulationSpace; set => d.simulationSpace = value; }
-            public Transform customSimulationSpace { get => d.customSimulationSpace; set => d.customSimulationSpace = value; }
-            public ParticleSystemScalingMode scalingMode { get => d.scalingMode; set => d.scalingMode = value; }
             public ParticleSystemStopAction stopAction { get => d.stopAction; set => d.stopAction = value; }
         }
 
@@ -159,13 +147,8 @@ namespace UnityEngine
             public MinMaxCurve rateOverTime { get => d.rateOverTime; set => d.rateOverTime = value; }
             public float rateOverTimeMultiplier { get => d.rateOverTime.Multiplier; set => d.rateOverTime = d.rateOverTime.WithMultiplier(value); }
             public MinMaxCurve rateOverDistance { get => d.rateOverDistance; set => d.rateOverDistance = value; }
-            public float rateOverDistanceMultiplier { get => d.rateOverDistance.Multiplier; set => d.rateOverDistance = d.rateOverDistance.WithMultiplier(value); }
             public int burstCount { get => d.bursts.Length; set => Array.Resize(ref d.bursts, Math.Max(0, value)); }
             public void SetBurst(int index, Burst burst) { if (index >= d.bursts.Length) burstCount = index + 1; d.bursts[index] = burst; }
-            public Burst GetBurst(int index) => d.bursts[index];
-            public void SetBursts(Burst[] bursts) => SetBursts(bursts, bursts.Length);
-            public void SetBursts(Burst[] bursts, int size) { d.bursts = new Burst[size]; Array.Copy(bursts, d.bursts, size); }
-            public int GetBursts(Burst[] bursts) { int n = Math.Min(bursts.Length, d.bursts.Length); Array.Copy(d.bursts, bursts, n); return n; }
         }
 
         public struct ShapeModule
@@ -193,10 +176,7 @@ namespace UnityEngine
             internal TrailModule(TrailData data) { d = data; }
             public bool enabled { get => d.enabled; set => d.enabled = value; }
             public MinMaxCurve lifetime { get => d.lifetime; set => d.lifetime = value; }
-            public float lifetimeMultiplier { get => d.lifetime.Multiplier; set => d.lifetime = d.lifetime.WithMultiplier(value); }
             public MinMaxCurve widthOverTrail { get => d.widthOverTrail; set => d.widthOverTrail = value; }
-            public float widthOverTrailMultiplier { get => d.widthOverTrail.Multiplier; set => d.widthOverTrail = d.widthOverTrail.WithMultiplier(value); }
-            public MinMaxGradient colorOverLifetime { get => d.colorOverLifetime; set => d.colorOverLifetime = value; }
             public MinMaxGradient colorOverTrail { get => d.colorOverTrail; set => d.colorOverTrail = value; }
             public float ratio { get => d.ratio; set => d.ratio = value; }
             public float minVertexDistance { get => d.minVertexDistance; set => d.minVertexDistance = value; }
@@ -210,8 +190,6 @@ namespace UnityEngine
         EmissionData m_Emission = new EmissionData();
         ShapeData m_Shape = new ShapeData();
         TrailData m_Trails = new TrailData();
-        public uint randomSeed;
-        public bool useAutoRandomSeed = true;
 
         public MainModule main => new MainModule(m_Main);
         public EmissionModule emission => new EmissionModule(m_Emission);
@@ -229,8 +207,6 @@ namespace UnityEngine
         public bool playOnAwake { get => m_Main.playOnAwake; set => m_Main.playOnAwake = value; }
         public float playbackSpeed { get => m_Main.simulationSpeed; set => m_Main.simulationSpeed = value; }
         public int maxParticles { get => m_Main.maxParticles; set => m_Main.maxParticles = value; }
-        public bool enableEmission { get => m_Emission.enabled; set => m_Emission.enabled = value; }
-        public float emissionRate { get => m_Emission.rateOverTime.constant; set => m_Emission.rateOverTime = value; }
 
         // Run state: remaining lifetimes of the live particles stand in for the particles.
         LiveWatch m_Watch;
@@ -248,12 +224,8 @@ namespace UnityEngine
         }
 
         public bool isPlaying { get { Sync(); return m_Playing && !m_Paused; } }
-        public bool isEmitting => isPlaying && m_Emitting;
         public bool isPaused => m_Paused;
-        public bool isStopped => !m_Playing && !m_Paused && m_Particles.Count == 0;
-        public int particleCount => m_Particles.Count;
         public float time { get => m_Time; set => m_Time = Mathf.Clamp(value, 0f, m_Main.duration); }
-        public float totalTime => m_Time;
 
         List<ParticleSystem> Family(bool withChildren)
         {

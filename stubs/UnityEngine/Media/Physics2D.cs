@@ -23,7 +23,6 @@ namespace UnityEngine
     {
         public Vector2 offset;
         public bool isTrigger, usedByEffector, usedByComposite;
-        public float density = 1f;
 
         /// <summary>The world shape: closed loops filled even-odd, plus circles (x, y, radius) joined to them.</summary>
         internal virtual void Shape(List<Vector2[]> loops, List<Vector3> circles) { }
@@ -107,8 +106,6 @@ namespace UnityEngine
     public sealed class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        public float edgeRadius;
-        public bool autoTiling;
         internal override void Shape(List<Vector2[]> loops, List<Vector3> circles)
         {
             float x = size.x / 2f, y = size.y / 2f;
@@ -147,7 +144,6 @@ namespace UnityEngine
     public sealed class PolygonCollider2D : Collider2D
     {
         List<Vector2[]> m_Paths = new List<Vector2[]> { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
-        public bool autoTiling;
         /// <summary>The first path's points.</summary>
         public Vector2[] points { get => m_Paths.Count > 0 ? (Vector2[])m_Paths[0].Clone() : new Vector2[0]; set => SetPath(0, value); }
         public int pathCount
@@ -157,7 +153,6 @@ namespace UnityEngine
         }
         public Vector2[] GetPath(int index) => (Vector2[])m_Paths[index].Clone();
         public void SetPath(int index, Vector2[] points) { if (index >= m_Paths.Count) pathCount = index + 1; m_Paths[index] = (Vector2[])(points ?? new Vector2[0]).Clone(); }
-        public int GetTotalPointCount() { int n = 0; foreach (var p in m_Paths) n += p.Length; return n; }
         internal override void Shape(List<Vector2[]> loops, List<Vector3> circles)
         {
             foreach (var path in m_Paths)
@@ -174,7 +169,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
         public static bool queriesHitTriggers = true;
         public static bool queriesStartInColliders = true;
         public static Vector2 gravity = new Vector2(0f, -9.81f);

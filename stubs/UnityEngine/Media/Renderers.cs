@@ -25,9 +25,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
         static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
         internal static readonly List<string> s_Names = new List<string>();
-        public int maximumLOD = -1;
-        public int renderQueue = 2000;
-        public bool isSupported => true;
 
         /// <summary>Every name resolves (one shared placeholder shader per name).</summary>
         public static Shader Find(string name)
@@ -54,11 +51,6 @@ namespace UnityEngine
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
         public Material(Material source) { name = source.name; CopyPropertiesFromMaterial(source); }
 
-        public int renderQueue { get => m_RenderQueue >= 0 ? m_RenderQueue : (shader != null ? shader.renderQueue : 2000); set => m_RenderQueue = value; }
-        public string[] shaderKeywords { get { var a = new string[m_Keywords.Count]; m_Keywords.CopyTo(a); return a; } set => m_Keywords = new HashSet<string>(value ?? new string[0]); }
-        public void EnableKeyword(string keyword) => m_Keywords.Add(keyword);
-        public void DisableKeyword(string keyword) => m_Keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => m_Keywords.Contains(keyword);
         public void CopyPropertiesFromMaterial(Material mat)
         {
             shader = mat.shader; m_RenderQueue = mat.m_RenderQueue;
@@ -89,10 +81,6 @@ namespace UnityEngine
         public Color GetColor(int nameID) => GetColor(Shader.NameOf(nameID));
         public void SetVector(string name, Vector4 value) => m_Props[name] = value;
         public void SetVector(int nameID, Vector4 value) => SetVector(Shader.NameOf(nameID), value);
-        public Vector4 GetVector(string name) => Get(name, default(Vector4));
-        public Vector4 GetVector(int nameID) => GetVector(Shader.NameOf(nameID));
-        public void SetMatrix(string name, Matrix4x4 value) => m_Props[name] = value;
-        public Matrix4x4 GetMatrix(string name) => Get(name, default(Matrix4x4));
         public void SetTexture(string name, Texture value) => m_Props[name] = value;
         public void SetTexture(int nameID, Texture value) => SetTexture(Shader.NameOf(nameID), value);
         public Texture GetTexture(string name) => Get<Texture>(name, null);
@@ -117,12 +105,8 @@ namespace UnityEngine
         public ReflectionProbeUsage reflectionProbeUsage = ReflectionProbeUsage.BlendProbes;
         public MotionVectorGenerationMode motionVectorGenerationMode = MotionVectorGenerationMode.Object;
         public bool allowOcclusionWhenDynamic = true;
-        public Transform probeAnchor;
-        public int lightmapIndex = -1;
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
-        public string sortingLayerName { get => sortingLayerID == 0 ? "Default" : "Layer" + sortingLayerID; set => sortingLayerID = value == "Default" || string.IsNullOrEmpty(value) ? 0 : (value.StartsWith("Layer") && int.TryParse(value.Substring(5), out int n) ? n : value.GetHashCode() & 0xFFFF); }
 
         bool m_Seen;
         static int s_CamerasFrame = -1;
@@ -220,8 +204,6 @@ namespace UnityEngine
         public Color color = new Color(1f, 1f, 1f, 1f);
         public bool flipX, flipY;
         public SpriteDrawMode drawMode;
-        public SpriteMaskInteraction maskInteraction;
-        public float adaptiveModeThreshold = 0.5f;
         internal override Material DefaultMaterial => s_SpriteDefault ??= new Material(Shader.Find("Sprites/Default")) { name = "Sprites-Default" };
         /// <summary>The drawn size: the sprite's size in Simple mode, the set size when sliced or tiled.</summary>
         public Vector2 size
@@ -240,7 +222,6 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer
     {
-        public Mesh additionalVertexStreams;
         /// <summary>The mesh's bounds, or a TextMesh's text: one row per line, each character characterSize high and half as wide.</summary>
         internal override Bounds? LocalBounds()
         {
@@ -259,8 +240,6 @@ namespace UnityEngine
     {
         public Mesh sharedMesh;
         public Transform[] bones = new Transform[0];
-        public Transform rootBone;
-        public bool updateWhenOffscreen;
         Bounds? m_LocalBounds;
         public Bounds localBounds { get => m_LocalBounds ?? (sharedMesh != null ? sharedMesh.bounds : default(Bounds)); set => m_LocalBounds = value; }
         internal override Bounds? LocalBounds() => sharedMesh != null || m_LocalBounds != null ? localBounds : (Bounds?)null;
@@ -276,7 +255,6 @@ namespace UnityEngine
         public bool useWorldSpace = true, loop, generateLightingData;
         public int numCornerVertices, numCapVertices;
         public LineAlignment alignment;
-        public LineTextureMode textureMode;
 
         void Ensure(int n) { if (m_Buffer.Length < n) Array.Resize(ref m_Buffer, n); }
         public int positionCount { get => m_Count; set { m_Count = Math.Max(0, value); Ensure(m_Count); } }
@@ -284,7 +262,6 @@ namespace UnityEngine
         public Vector3 GetPosition(int index) => index >= 0 && index < m_Count ? m_Buffer[index] : Vector3.zero;
         /// <summary>Stores all given points; positionCount decides how many are drawn.</summary>
         public void SetPositions(Vector3[] positions) { Ensure(positions.Length); Array.Copy(positions, m_Buffer, positions.Length); }
-        public int GetPositions(Vector3[] positions) { int n = Math.Min(positions.Length, m_Count); Array.Copy(m_Buffer, positions, n); return n; }
         internal override bool BoundsInWorld => useWorldSpace;
         internal override Bounds? LocalBounds() => m_Count > 0 ? BoundsOf(m_Buffer, m_Count) : (Bounds?)null;
     }
@@ -305,9 +282,7 @@ namespace UnityEngine
         public string text = "";
         public Color color = new Color(1f, 1f, 1f, 1f);
         public float characterSize = 1f, lineSpacing = 1f, tabSize = 4f, offsetZ;
-        public int fontSize;
         public TextAlignment alignment;
-        public bool richText = true;
     }
 
     public static class Gizmos
@@ -315,11 +290,6 @@ namespace UnityEngine
         public static Color color = new Color(1f, 1f, 1f, 1f);
         public static Matrix4x4 matrix = Matrix4x4.identity;
         public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawRay(Vector3 from, Vector3 direction) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawIcon(Vector3 center, string name, bool allowScaling = true) { }
     }
 }

@@ -90,11 +90,7 @@ namespace UnityEngine
         public virtual int height { get => m_Height; set => m_Height = value; }
         public FilterMode filterMode = FilterMode.Bilinear;
         public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-        public int anisoLevel = 1;
-        public float mipMapBias;
         public virtual int mipmapCount => 1;
-        public Vector2 texelSize => new Vector2(m_Width > 0 ? 1f / m_Width : 0f, m_Height > 0 ? 1f / m_Height : 0f);
-        public IntPtr GetNativeTexturePtr() => IntPtr.Zero;
     }
 
     public class Texture2D : Texture
@@ -129,13 +125,9 @@ namespace UnityEngine
         {
             for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
         }
-        public Color32[] GetPixels32() => (Color32[])Px.Clone();
-        public void SetPixels32(Color32[] colors) => Array.Copy(colors, Px, Math.Min(colors.Length, Px.Length));
         public void Apply() { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
         public bool Resize(int width, int height) { m_Width = Math.Max(1, width); m_Height = Math.Max(1, height); m_Pixels = null; return true; }
-        public bool Reinitialize(int width, int height) => Resize(width, height);
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
 
         /// <summary>Takes the image's size from its PNG/JPEG header; the pixels stay a blank placeholder.</summary>
         public bool LoadImage(byte[] data, bool markNonReadable = false)
@@ -152,16 +144,13 @@ namespace UnityEngine
         public static RenderTexture active;
         public int depth;
         public RenderTextureFormat format;
-        public int antiAliasing = 1;
         public bool useMipMap, autoGenerateMips = true;
         bool m_Created;
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         { m_Width = width; m_Height = height; this.depth = depth; this.format = format; }
         public bool Create() { m_Created = true; return true; }
-        public bool IsCreated() => m_Created;
         public void Release() => m_Created = false;
-        public void DiscardContents() { }
     }
 
     public sealed class Sprite : Object
@@ -169,13 +158,11 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Rect textureRect => rect;
-        public Vector2 textureRectOffset => Vector2.zero;
         /// <summary>Pivot in pixels from the rect's lower-left corner.</summary>
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
         public Vector4 border { get; private set; }
         public bool packed => false;
-        public SpritePackingMode packingMode => SpritePackingMode.Rectangle;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f, uint extrude = 0, SpriteMeshType meshType = SpriteMeshType.Tight, Vector4 border = default)
         {

@@ -20,8 +20,6 @@ namespace UnityEngine.Video
         public ulong frameCount => (ulong)Math.Round(length * frameRate);
         public uint width { get; set; } = 1920;
         public uint height { get; set; } = 1080;
-        public ushort audioTrackCount { get; set; } = 1;
-        public string originalPath { get; set; } = "";
     }
 
     public sealed class VideoPlayer : Behaviour
@@ -29,7 +27,6 @@ namespace UnityEngine.Video
         public delegate void EventHandler(VideoPlayer source);
         public delegate void FrameReadyEventHandler(VideoPlayer source, long frameIdx);
         public delegate void ErrorEventHandler(VideoPlayer source, string message);
-        public delegate void TimeEventHandler(VideoPlayer source, double seconds);
 
         public event EventHandler prepareCompleted, started, loopPointReached, seekCompleted;
         public event FrameReadyEventHandler frameReady, frameDropped;
@@ -57,14 +54,8 @@ namespace UnityEngine.Video
         public bool isLooping, playOnAwake = true, waitForFirstFrame = true, skipOnDrop = true, sendFrameReadyEvents;
         public float playbackSpeed = 1f;
         public RenderTexture targetTexture;
-        public Camera targetCamera;
-        public float targetCameraAlpha = 1f;
-        public Renderer targetMaterialRenderer;
-        public string targetMaterialProperty = "_MainTex";
         public VideoRenderMode renderMode = VideoRenderMode.CameraFarPlane;
         public VideoAspectRatio aspectRatio = VideoAspectRatio.FitHorizontally;
-        public VideoAudioOutputMode audioOutputMode = VideoAudioOutputMode.Direct;
-        public VideoTimeReference timeReference;
         public ushort controlledAudioTrackCount = 1;
 
         public VideoClip clip { get => m_Clip; set { if (m_Clip != value) Unload(); m_Clip = value; source = VideoSource.VideoClip; } }
@@ -73,9 +64,6 @@ namespace UnityEngine.Video
 
         public bool isPlaying { get { Sync(); return m_Playing && !m_Paused; } }
         public bool isPaused => m_Paused;
-        public bool isPrepared => m_Prepared;
-        public bool canSetTime => true;
-        public bool canStep => true;
         /// <summary>The clip's length, or for a url the duration in a local MP4's header (0 when unknown).</summary>
         public double length => source == VideoSource.VideoClip ? (m_Clip != null ? m_Clip.length : 0.0) : m_UrlLength;
         public float frameRate => (float)(source == VideoSource.VideoClip && m_Clip != null ? m_Clip.frameRate : 30.0);
@@ -84,7 +72,6 @@ namespace UnityEngine.Video
         public long frame { get => m_Frame; set => time = value / (double)frameRate; }
         public uint width => m_Clip != null ? m_Clip.width : 0u;
         public uint height => m_Clip != null ? m_Clip.height : 0u;
-        public ushort audioTrackCount => m_Clip != null ? m_Clip.audioTrackCount : (ushort)1;
         public Texture texture => targetTexture;
 
         public void SetTargetAudioSource(ushort trackIndex, AudioSource source)
@@ -92,11 +79,6 @@ namespace UnityEngine.Video
             if (trackIndex >= m_AudioTargets.Length) Array.Resize(ref m_AudioTargets, trackIndex + 1);
             m_AudioTargets[trackIndex] = source;
         }
-        public AudioSource GetTargetAudioSource(ushort trackIndex) => trackIndex < m_AudioTargets.Length ? m_AudioTargets[trackIndex] : null;
-        public void EnableAudioTrack(ushort trackIndex, bool enabled) { }
-        public bool IsAudioTrackEnabled(ushort trackIndex) => true;
-        public void SetDirectAudioVolume(ushort trackIndex, float volume) { }
-        public void SetDirectAudioMute(ushort trackIndex, bool mute) { }
 
         /// <summary>Preparation completes on the next frame, as it does asynchronously in Unity.</summary>
         public void Prepare()

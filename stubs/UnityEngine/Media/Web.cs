@@ -41,7 +41,6 @@ namespace UnityEngine
         public void AddField(string fieldName, string value) => AddField(fieldName, value, Encoding.UTF8);
         public void AddField(string fieldName, string value, Encoding e) => m_Fields.Add(new KeyValuePair<string, byte[]>(fieldName, e.GetBytes(value ?? "")));
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) => m_Fields.Add(new KeyValuePair<string, byte[]>(fieldName, contents));
         /// <summary>The fields url-encoded (name=value&...).</summary>
         public byte[] data
         {
@@ -71,13 +70,10 @@ namespace UnityEngine
         public string error { get; }
         public bool isDone => true;
         public float progress => 1f;
-        public float uploadProgress => 1f;
-        public int bytesDownloaded => m_Bytes.Length;
         public byte[] bytes => m_Bytes;
         public string text => LocalFetch.Text(m_Bytes);
         public Dictionary<string, string> responseHeaders => new Dictionary<string, string>();
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(m_Bytes); return t; } }
-        public Texture2D textureNonReadable => texture;
         public void LoadImageIntoTexture(Texture2D texture) => texture.LoadImage(m_Bytes);
         public override bool keepWaiting => false;
         public void Dispose() { }

@@ -29,7 +29,6 @@ namespace UnityEngine.EventSystems
 
         public bool IsPointerOverGameObject() { return pointerOverUI; }
         public bool IsPointerOverGameObject(int pointerId) { return pointerOverUI; }
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 
         protected override void OnEnable() { if (current == null) current = this; }
         protected override void OnDisable() { if (ReferenceEquals(current, this)) current = null; }
@@ -39,7 +38,6 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem) { currentInputModule = eventSystem != null ? eventSystem.GetComponent<BaseInputModule>() : null; }
         public BaseInputModule currentInputModule { get; private set; }
-        public GameObject selectedObject { get; set; }
         public bool used { get; private set; }
         public void Use() { used = true; }
         public void Reset() { used = false; }
@@ -49,9 +47,7 @@ namespace UnityEngine.EventSystems
     {
         public GameObject gameObject;
         public float distance;
-        public Vector3 worldPosition;
         public Vector2 screenPosition;
-        public bool isValid { get { return gameObject != null; } }
     }
 
     public class PointerEventData : BaseEventData
@@ -84,14 +80,9 @@ namespace UnityEngine.EventSystems
     {
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
-        public static EventFunction<IPointerEnterHandler> pointerEnterHandler = (h, d) => h.OnPointerEnter((PointerEventData)d);
-        public static EventFunction<IPointerExitHandler> pointerExitHandler = (h, d) => h.OnPointerExit((PointerEventData)d);
         public static EventFunction<IPointerDownHandler> pointerDownHandler = (h, d) => h.OnPointerDown((PointerEventData)d);
         public static EventFunction<IPointerUpHandler> pointerUpHandler = (h, d) => h.OnPointerUp((PointerEventData)d);
         public static EventFunction<IPointerClickHandler> pointerClickHandler = (h, d) => h.OnPointerClick((PointerEventData)d);
-        public static EventFunction<IBeginDragHandler> beginDragHandler = (h, d) => h.OnBeginDrag((PointerEventData)d);
-        public static EventFunction<IDragHandler> dragHandler = (h, d) => h.OnDrag((PointerEventData)d);
-        public static EventFunction<IEndDragHandler> endDragHandler = (h, d) => h.OnEndDrag((PointerEventData)d);
 
         /// <summary>Calls the handler on every active and enabled component of target that implements T;
         /// true when at least one was called.</summary>

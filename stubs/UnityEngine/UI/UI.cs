@@ -14,7 +14,6 @@ namespace UnityEngine
     {
         public RenderMode renderMode { get; set; }
         public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
         public Camera worldCamera { get; set; }
     }
 }
@@ -34,12 +33,10 @@ namespace UnityEngine.UI
 
         // Nothing is rebuilt here: there is no layout or mesh.
         public virtual void SetAllDirty() { }
-        public virtual void SetVerticesDirty() { }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Image : MaskableGraphic
@@ -51,10 +48,7 @@ namespace UnityEngine.UI
         [SerializeField] private float m_FillAmount = 1f;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public Sprite overrideSprite { get; set; }
         public Type type { get; set; }
-        public FillMethod fillMethod { get; set; }
-        public bool preserveAspect { get; set; }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
@@ -64,7 +58,6 @@ namespace UnityEngine.UI
         [SerializeField] private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
 
         public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
-        public Rect uvRect { get { return m_UVRect; } set { m_UVRect = value; } }
     }
 
     public class Text : MaskableGraphic
@@ -73,7 +66,6 @@ namespace UnityEngine.UI
         [SerializeField] private int m_FontSize = 14;
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
     }
 
     public class Selectable : UIBehaviour
@@ -85,7 +77,6 @@ namespace UnityEngine.UI
         [SerializeField] private Transition m_Transition = Transition.ColorTint;
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
         public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
 
         public virtual bool IsInteractable() { return m_Interactable; }
