@@ -88,7 +88,6 @@ namespace ValraDex
         [Serializable]
         private class AccountReply
         {
-            public int code;
             public string msg;
             public bool logged;
             public int userType;

@@ -1,8 +1,9 @@
 /*
- * One SDK entry icon of the config: where its asset bundle lies (folder per platform under
- * StreamingAssets, file name and extension) and the prefab's name in it, its anchor code
- * (itemsRelativeLocation, e.g. "RB" for right-bottom), its inset from that anchor and its size in
- * UI units, and the SDK page it opens per platform.
+ * One SDK entry icon of the config: where its asset bundle lies (folder under StreamingAssets,
+ * file name and extension) and the prefab's name in it, its anchor code (itemsRelativeLocation,
+ * e.g. "RB" for right-bottom), its inset from that anchor and its size in UI units, and the SDK
+ * page it opens. Folder and page are per-platform values of which only the Android one is read,
+ * on every platform.
  */
 using System;
 
@@ -15,7 +16,6 @@ namespace ValraDex
         public class PlatformValue
         {
             public string android;
-            public string ios;
         }
 
         [Serializable]

@@ -33,18 +33,7 @@ namespace UnityEngine
 
         public void CallStatic(string methodName, params object[] args) { JavaVM.Call(JavaVM.Class(m_ClassName), methodName, args); }
 
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
-        {
-            return JavaVM.FromJava<ReturnType>(JavaVM.Call(JavaVM.Class(m_ClassName), methodName, args));
-        }
-
-        public FieldType Get<FieldType>(string fieldName) { return JavaVM.FromJava<FieldType>(m_Java.Get(fieldName)); }
-
-        public void Set<FieldType>(string fieldName, FieldType val) { m_Java.Set(fieldName, JavaVM.ToJava(val)); }
-
         public FieldType GetStatic<FieldType>(string fieldName) { return JavaVM.FromJava<FieldType>(JavaVM.Class(m_ClassName).Get(fieldName)); }
-
-        public void SetStatic<FieldType>(string fieldName, FieldType val) { JavaVM.Class(m_ClassName).Set(fieldName, JavaVM.ToJava(val)); }
 
         // Releases the JNI reference; the stand-in holds none.
         public void Dispose() { }

@@ -34,12 +34,6 @@ namespace UnityEngine
             return v;
         }
 
-        public void Set(string name, object value)
-        {
-            Get(name);
-            Fields[name] = value;
-        }
-
         public override string ToString() { return ClassName + "@" + GetHashCode().ToString("x"); }
     }
 

@@ -79,7 +79,6 @@ namespace UnityEngine.Purchasing
     {
         private readonly List<Product> m_Products;
         public ProductCollection(IEnumerable<Product> products) { m_Products = new List<Product>(products); }
-        public Product[] all { get { return m_Products.ToArray(); } }
         public Product WithID(string id) { return m_Products.Find(p => p.definition.id == id); }
     }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     // Yielding one of these (or any IEnumerator) runs it as a nested routine: it is polled once a frame until MoveNext is false.
     public abstract class CustomYieldInstruction : IEnumerator
@@ -27,26 +26,13 @@ namespace UnityEngine
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
         readonly float m_Until;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; m_Until = Time.realtimeSinceStartup + time; }
+        public WaitForSecondsRealtime(float time) { m_Until = Time.realtimeSinceStartup + time; }
         public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_Until - 1e-5f; } }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
     }
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Frame, Seconds, EndOfFrame, Fixed, Async, Routine }
+        internal enum Wait { Frame, Seconds, EndOfFrame, Async, Routine }
         internal readonly MonoBehaviour m_Owner;
         internal readonly IEnumerator m_Root;
         internal readonly string m_Name;
@@ -80,12 +66,6 @@ namespace UnityEngine
         public bool isDone { get { return m_Done; } }
         public float progress { get { return m_Done ? 1f : m_Progress; } }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed
-        {
-            add { if (m_Done) value?.Invoke(this); else m_Completed += value; }
-            remove { m_Completed -= value; }
-        }
 
         internal void Complete()
         {

@@ -7,7 +7,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -15,7 +14,6 @@ namespace UnityEngine.Events
         [NonSerialized] internal List<Delegate> m_Calls = new List<Delegate>();
         public void RemoveAllListeners() { m_Calls.Clear(); }
         internal void Add(Delegate d) { if (d != null) m_Calls.Add(d); }
-        internal void Remove(Delegate d) { m_Calls.Remove(d); }
         internal Delegate[] Calls() { return m_Calls.ToArray(); }
     }
 
@@ -31,12 +29,5 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Calls()) a(arg0); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in Calls()) a(arg0, arg1); }
     }
 }

@@ -37,7 +37,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public string tag { get { return m_Tag; } set { m_Tag = value ?? "Untagged"; } }
         public bool CompareTag(string tag) { return m_Tag == tag; }
-        public Scene scene { get { return new Scene(Root().m_SceneHandle); } }
         internal GameObject Root() { var t = m_Transform; while (t.m_Parent != null) t = t.m_Parent; return t.m_GameObject; }
 
         // ---- active state ----
@@ -116,14 +115,8 @@ namespace UnityEngine
             var l = new List<T>(); Collect(this, typeof(T), includeInactive, true, l);
             return l.Count > 0 ? l[0] : default;
         }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            var l = new List<Component>(); Collect(this, type, includeInactive, true, l);
-            return l.Count > 0 ? l[0] : null;
-        }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(this, typeof(T), includeInactive, false, l); return l.ToArray(); }
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); Collect(this, typeof(T), includeInactive, false, results); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
@@ -161,7 +154,6 @@ namespace UnityEngine
             bool any = activeInHierarchy && SendToSelf(methodName, value);
             if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool any = Broadcast(this, methodName, parameter);

@@ -31,7 +31,6 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; } = true;
         public static int touchCount { get { return s_Touches.Count; } }
         public static Touch GetTouch(int index) { return s_Touches[index]; }
-        public static Touch[] touches { get { return s_Touches.ToArray(); } }
 
         public static Vector3 mousePosition { get { return s_Mouse; } }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }

@@ -73,7 +73,7 @@ namespace UnityEngine
         static readonly List<Component> s_WakeQueue = new List<Component>();
         static int s_Suspend;
 
-        sealed class InvokeTimer { public MonoBehaviour owner; public string name; public double due; public float repeat; public int frame; public bool dead; }
+        sealed class InvokeTimer { public MonoBehaviour owner; public string name; public double due; public int frame; public bool dead; }
 
         internal static void Register(GameObject go) { s_GameObjects.Add(go); }
         internal static void Register(Component c) { s_Components.Add(c); }
@@ -180,7 +180,7 @@ namespace UnityEngine
                 if (c.m_Awoken && c is MonoBehaviour mb && !c.m_Destroyed) Messages.Call(mb, Messages.Of(mb).OnDestroy);
             foreach (var c in comps)
             {
-                if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); CancelInvokes(mb, null); }
+                if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); CancelInvokes(mb); }
                 if (!(c is Transform)) c.m_GameObject.m_Components.Remove(c);
                 c.m_Destroyed = true;
             }
@@ -210,7 +210,6 @@ namespace UnityEngine
                     case IEnumerator nested: co.m_Stack.Push(nested); continue;
                     case WaitForSeconds w: co.m_Wait = Coroutine.Wait.Seconds; co.m_WaitUntil = Time.s_Time + w.m_Seconds; return;
                     case WaitForEndOfFrame _: co.m_Wait = Coroutine.Wait.EndOfFrame; return;
-                    case WaitForFixedUpdate _: co.m_Wait = Coroutine.Wait.Fixed; return;
                     case AsyncOperation _: co.m_Wait = Coroutine.Wait.Async; return;
                     case Coroutine _: co.m_Wait = Coroutine.Wait.Routine; return;
                     default: co.m_Wait = Coroutine.Wait.Frame; return;
@@ -242,17 +241,13 @@ namespace UnityEngine
         }
 
         // ---- Invoke timers ----
-        internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour mb, string name, float time)
         {
-            s_Invokes.Add(new InvokeTimer { owner = mb, name = name, due = Time.s_Time + time, repeat = repeat, frame = Time.frameCount });
+            s_Invokes.Add(new InvokeTimer { owner = mb, name = name, due = Time.s_Time + time, frame = Time.frameCount });
         }
-        internal static void CancelInvokes(MonoBehaviour mb, string name)
+        internal static void CancelInvokes(MonoBehaviour mb)
         {
-            foreach (var t in s_Invokes) if (t.owner == mb && (name == null || t.name == name)) t.dead = true;
-        }
-        internal static bool IsInvoking(MonoBehaviour mb, string name)
-        {
-            return s_Invokes.Exists(t => !t.dead && t.owner == mb && (name == null || t.name == name));
+            foreach (var t in s_Invokes) if (t.owner == mb) t.dead = true;
         }
         static void RunInvokes()
         {
@@ -261,7 +256,7 @@ namespace UnityEngine
             {
                 var t = s_Invokes[i];
                 if (t.dead || t.owner.m_Destroyed || Time.frameCount <= t.frame || Time.s_Time < t.due - 1e-5) continue;
-                if (t.repeat > 0f) t.due += t.repeat; else t.dead = true;
+                t.dead = true;
                 var m = Messages.Find(t.owner.GetType(), t.name, null);
                 if (m == null || m.GetParameters().Length != 0)
                     Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.name + " couldn't be called.");
@@ -284,7 +279,6 @@ namespace UnityEngine
                 {
                     RunStarts();
                     RunMessage(s => s.FixedUpdate);
-                    RunCoroutines(Coroutine.Wait.Fixed);
                 }
                 finally { Time.s_InFixed = false; }
             }

@@ -17,7 +17,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(int handle) { m_Handle = handle; }
         SceneManager.Data D { get { return SceneManager.Get(m_Handle); } }
 
-        public int handle { get { return m_Handle; } }
         public string name { get { return D?.name; } }
         public int buildIndex { get { return D?.buildIndex ?? -1; } }
         public bool isLoaded { get { return D != null && D.loaded; } }
@@ -30,8 +29,6 @@ namespace UnityEngine.SceneManagement
         public bool Equals(Scene other) { return m_Handle == other.m_Handle; }
         public override bool Equals(object obj) { return obj is Scene s && Equals(s); }
         public override int GetHashCode() { return m_Handle; }
-        public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
-        public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
     }
 
     public static class SceneManager
@@ -47,17 +44,9 @@ namespace UnityEngine.SceneManagement
         static Data s_Active, s_Building, s_DontDestroy;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         public static Scene GetActiveScene() { return new Scene(Active().handle); }
-        public static bool SetActiveScene(Scene scene)
-        {
-            var d = Get(scene.handle);
-            if (d == null || !d.loaded || d == s_DontDestroy) return false;
-            SetActive(d);
-            return true;
-        }
         public static Scene GetSceneByName(string name)
         {
             var d = s_Loaded.Find(x => x.name == name);
@@ -70,8 +59,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { return Request(NameOf(sceneBuildIndex), mode, false); }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) { return Unload(s_Loaded.Find(d => d.name == NameOf(sceneName)), sceneName); }
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) { return Unload(s_Loaded.Find(d => d.buildIndex == sceneBuildIndex), "#" + sceneBuildIndex); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return Unload(s_Loaded.Find(d => d.handle == scene.handle), scene.name); }
 
         // ---- internals ----
         internal static Data Get(int handle) { return handle != 0 && s_Scenes.TryGetValue(handle, out var d) ? d : null; }
@@ -166,20 +153,11 @@ namespace UnityEngine.SceneManagement
             s_Loaded.Remove(d);
             bool wasActive = s_Active == d;
             if (wasActive) s_Active = null;
-            Raise(() => sceneUnloaded?.Invoke(new Scene(d.handle)));
             if (pickNextActive && wasActive && s_Loaded.Count > 0)
             {
                 s_Active = s_Loaded[0];
                 Raise(() => activeSceneChanged?.Invoke(new Scene(d.handle), new Scene(s_Active.handle)));
             }
-        }
-
-        static void SetActive(Data d)
-        {
-            var previous = s_Active;
-            if (previous == d) return;
-            s_Active = d;
-            Raise(() => activeSceneChanged?.Invoke(new Scene(previous?.handle ?? 0), new Scene(d.handle)));
         }
 
         static void Raise(Action a)
@@ -191,7 +169,7 @@ namespace UnityEngine.SceneManagement
         {
             s_Scenes.Clear(); s_Loaded.Clear(); s_Registered.Clear(); s_Queue.Clear();
             s_Active = s_Building = s_DontDestroy = null;
-            sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
+            sceneLoaded = null; activeSceneChanged = null;
         }
     }
 }

@@ -21,19 +21,11 @@ namespace UnityEngine
 		Vector3 m_Normal;
 		float m_Distance;
 
-		public Plane(Vector3 inNormal, Vector3 inPoint) { m_Normal = inNormal.normalized; m_Distance = -Vector3.Dot(m_Normal, inPoint); }
-		public Plane(Vector3 inNormal, float d) { m_Normal = inNormal.normalized; m_Distance = d; }
-
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-
 		public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint)
 		{
 			m_Normal = inNormal.normalized;
 			m_Distance = -Vector3.Dot(m_Normal, inPoint);
 		}
-
-		public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(m_Normal, point) + m_Distance; }
 
 		// enter = distance along the ray; false when parallel or the plane lies behind the origin.
 		public bool Raycast(Ray ray, out float enter)

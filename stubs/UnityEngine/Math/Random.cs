@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Random: static xorshift128 generator, seedable through InitState and state.
+// Stand-in for UnityEngine's Random: static xorshift128 generator, seedable through InitState.
 using System;
 
 namespace UnityEngine
@@ -22,8 +22,6 @@ namespace UnityEngine
 			s_State.s2 = s_State.s1 * 1812433253u + 1u;
 			s_State.s3 = s_State.s2 * 1812433253u + 1u;
 		}
-
-		public static State state { get { return s_State; } set { s_State = value; } }
 
 		static uint Next()
 		{

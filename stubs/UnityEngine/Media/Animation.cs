@@ -79,12 +79,8 @@ namespace UnityEngine
         /// <summary>For the host: a clip of the given length (Unity takes it from the clip's curves).</summary>
         public AnimationClip(string name, float length) { this.name = name; this.length = length; }
         public float length { get; set; }
-        public float frameRate = 60f;
         public WrapMode wrapMode;
-        public bool legacy = true;
-        public Bounds localBounds;
         public bool isLooping => wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong;
-        public bool empty => length <= 0f && m_Events.Count == 0;
         public AnimationEvent[] events
         {
             get => m_Events.ConvertAll(e => e.Copy()).ToArray();
@@ -139,7 +135,6 @@ namespace UnityEngine
         public bool playAutomatically = true;
         public WrapMode wrapMode;
         public AnimationCullingType cullingType;
-        public Bounds localBounds;
 
         /// <summary>The default clip; assigning one also adds it as a state, as the inspector does.</summary>
         public AnimationClip clip
@@ -158,9 +153,7 @@ namespace UnityEngine
             if (s != null) { s.clip = clip; return; }
             m_States.Add(new AnimationState(this, clip, newName));
         }
-        public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame = false) => AddClip(clip, newName);
         public void RemoveClip(AnimationClip clip) => m_States.RemoveAll(s => s.clip == clip);
-        public void RemoveClip(string clipName) => m_States.RemoveAll(s => s.name == clipName);
 
         /// <summary>Disabling stops every state where it stands (the clip time is kept, so a re-enabled Animation goes on from
         /// there, as OptiTwoStateAnimationController expects); enabling plays the default clip when playAutomatically.</summary>
@@ -228,11 +221,6 @@ namespace UnityEngine
                 }
             StartState(s, 1f, fadeLength);
         }
-        public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f)
-        {
-            var s = this[animation];
-            if (s != null && isActiveAndEnabled) StartState(s, targetWeight, fadeLength);
-        }
 
         AnimationState Queue(string animation, float fade, QueueMode queue, PlayMode mode)
         {
@@ -257,7 +245,6 @@ namespace UnityEngine
         public void Stop() { Sync(); foreach (var s in m_States.ToArray()) StopState(s); }
         public void Stop(string name) { Sync(); foreach (var s in m_States.ToArray()) if (s.name == name || s.name == name + " - Queued Clone") StopState(s); }
         public void Rewind() { foreach (var s in m_States) { s.time = 0f; s.m_Fresh = true; } }
-        public void Rewind(string name) { var s = this[name]; if (s != null) { s.time = 0f; s.m_Fresh = true; } }
         public void Sample() { }
 
         internal override void EngineTick(float deltaTime)

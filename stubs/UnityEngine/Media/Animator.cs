@@ -1,10 +1,9 @@
-// Stand-in for UnityEngine's Animator, AnimatorStateInfo and RuntimeAnimatorController: parameters and the played state per layer, whose time advances (firing the state's clip events); there is no state machine.
+// Stand-in for UnityEngine's Animator and RuntimeAnimatorController: parameters and the played state per layer, whose time advances (firing the state's clip events); there is no state machine.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
     public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
 
     /// <summary>Holds the clips its states play; a state named like a clip takes that clip's length, loop and events.</summary>
@@ -16,19 +15,6 @@ namespace UnityEngine
             foreach (var c in animationClips) if (c != null && c.name == state) return c;
             return null;
         }
-    }
-
-    public struct AnimatorStateInfo
-    {
-        internal string m_Name;
-        internal float m_Time, m_Length, m_Speed;
-        internal bool m_Loop;
-        public int shortNameHash => Animator.StringToHash(m_Name ?? "");
-        public int fullPathHash => Animator.StringToHash("Base Layer." + (m_Name ?? ""));
-        public float normalizedTime => m_Length > 0f ? m_Time / m_Length : 0f;
-        public float length => m_Length;
-        public float speed => m_Speed;
-        public bool loop => m_Loop;
     }
 
     public class Animator : Behaviour
@@ -48,14 +34,6 @@ namespace UnityEngine
         public AnimatorUpdateMode updateMode;
         public RuntimeAnimatorController runtimeAnimatorController;
 
-        /// <summary>CRC-32 of the name, as a stable id (remembered so hashed Play calls still know the name).</summary>
-        public static int StringToHash(string name)
-        {
-            var b = System.Text.Encoding.UTF8.GetBytes(name ?? "");
-            int h = (int)MediaUtil.Crc32(b, 0, b.Length);
-            s_HashNames[h] = name;
-            return h;
-        }
         static string NameOf(int hash) => s_HashNames.TryGetValue(hash, out var n) ? n : "#" + hash;
 
         Layer L(int layer)
@@ -69,23 +47,14 @@ namespace UnityEngine
         float Length(string state) { var c = Clip(state); return c != null ? c.length : 1f; }
 
         public void SetBool(string name, bool value) => m_Bools[name] = value;
-        public void SetBool(int id, bool value) => SetBool(NameOf(id), value);
         public bool GetBool(string name) => m_Bools.TryGetValue(name, out var v) && v;
-        public bool GetBool(int id) => GetBool(NameOf(id));
         public void SetFloat(string name, float value) => m_Floats[name] = value;
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(name, value);
-        public void SetFloat(int id, float value) => SetFloat(NameOf(id), value);
         public float GetFloat(string name) => m_Floats.TryGetValue(name, out var v) ? v : 0f;
-        public float GetFloat(int id) => GetFloat(NameOf(id));
         public void SetInteger(string name, int value) => m_Ints[name] = value;
-        public void SetInteger(int id, int value) => SetInteger(NameOf(id), value);
         public int GetInteger(string name) => m_Ints.TryGetValue(name, out var v) ? v : 0;
-        public int GetInteger(int id) => GetInteger(NameOf(id));
         /// <summary>Triggers stay set until reset (no transitions consume them here).</summary>
         public void SetTrigger(string name) => m_Bools[name] = true;
-        public void SetTrigger(int id) => SetTrigger(NameOf(id));
         public void ResetTrigger(string name) => m_Bools[name] = false;
-        public void ResetTrigger(int id) => ResetTrigger(NameOf(id));
 
         public void SetLayerWeight(int layerIndex, float weight) { if (layerIndex > 0) L(layerIndex).weight = weight; }
         public float GetLayerWeight(int layerIndex) => layerIndex == 0 ? 1f : layerIndex < m_Layers.Count ? m_Layers[layerIndex].weight : 0f;
@@ -99,15 +68,6 @@ namespace UnityEngine
             l.state = stateName;
         }
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(NameOf(stateNameHash), layer, normalizedTime);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) => Play(stateName, layer, normalizedTimeOffset);
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) => Play(stateHashName, layer, normalizedTimeOffset);
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            var l = L(layerIndex);
-            var c = Clip(l.state);
-            return new AnimatorStateInfo { m_Name = l.state, m_Time = l.time, m_Length = c != null ? c.length : 1f, m_Speed = speed, m_Loop = c != null && c.isLooping };
-        }
 
         /// <summary>Advances every layer's state by deltaTime * speed and fires the events its clip passes.</summary>
         public void Update(float deltaTime)
@@ -146,4 +106,3 @@ namespace UnityEngine
         }
     }
 }
-

@@ -3,11 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
-    public enum AudioClipLoadType { DecompressOnLoad = 0, CompressedInMemory = 1, Streaming = 2 }
-    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-    public enum AudioVelocityUpdateMode { Auto = 0, Fixed = 1, Dynamic = 2 }
-
     /// <summary>
     /// Tells a stand-in component when it becomes live (object active and component enabled) and when it stopped being
     /// so, as Unity's OnEnable/OnDisable would. Activate runs from EngineEnabled, which the core's Refresh reads just
@@ -38,13 +33,9 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         int m_Samples, m_Frequency = 44100, m_Channels = 1;
-        public int samples => m_Samples;
         public int frequency => m_Frequency;
-        public int channels => m_Channels;
         /// <summary>Seconds; settable for the host (sets the sample count).</summary>
         public float length { get => m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; set => m_Samples = (int)Math.Round(Math.Max(0f, value) * m_Frequency); }
-        public bool GetData(float[] data, int offsetSamples) { Array.Clear(data, 0, data.Length); return true; }
-        public bool SetData(float[] data, int offsetSamples) => true;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
             => new AudioClip { name = name, m_Samples = Math.Max(0, lengthSamples), m_Channels = channels, m_Frequency = frequency };
     }
@@ -52,7 +43,6 @@ namespace UnityEngine
     public sealed class AudioListener : Behaviour
     {
         public static bool pause;
-        public static float volume = 1f;
     }
 
     public sealed class AudioSource : Behaviour
@@ -61,7 +51,6 @@ namespace UnityEngine
         public bool loop, mute, bypassEffects, bypassListenerEffects, bypassReverbZones, ignoreListenerPause, ignoreListenerVolume, spatialize;
         public bool playOnAwake = true;
         public float volume = 1f, pitch = 1f, panStereo, spatialBlend, reverbZoneMix = 1f, dopplerLevel = 1f, spread, minDistance = 1f, maxDistance = 500f;
-        public int priority = 128;
         bool m_Playing, m_Paused;
         float m_Time, m_Delay;
         LiveWatch m_Watch;
@@ -84,7 +73,6 @@ namespace UnityEngine
         /// <summary>Fire and forget: keeps no state on this source.</summary>
         public void Stop() { Sync(); Halt(); }
         void Halt() { m_Playing = m_Paused = false; m_Time = 0f; m_Delay = 0f; }
-        public void Pause() { if (m_Playing) m_Paused = true; }
 
         internal override void EngineTick(float deltaTime)
         {

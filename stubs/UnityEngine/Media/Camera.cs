@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public sealed class Camera : Behaviour
     {
         public bool orthographic;
@@ -16,7 +14,6 @@ namespace UnityEngine
         public float depth;
         public int cullingMask = -1;
         public RenderTexture targetTexture;
-        public bool allowHDR, allowMSAA;
         Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
         float m_Aspect = -1f;
 

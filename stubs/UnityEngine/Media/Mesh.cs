@@ -20,7 +20,6 @@ namespace UnityEngine
         static T[] Copy<T>(T[] a) => a == null ? new T[0] : (T[])a.Clone();
         public Vector3[] vertices { get => Copy(m_Vertices); set => m_Vertices = Copy(value); }
         public Vector3[] normals { get => Copy(m_Normals); set => m_Normals = Copy(value); }
-        public Vector4[] tangents { get => Copy(m_Tangents); set => m_Tangents = Copy(value); }
         public Vector2[] uv { get => Copy(m_Uv[0]); set => m_Uv[0] = Copy(value); }
         public Vector2[] uv2 { get => Copy(m_Uv[1]); set => m_Uv[1] = Copy(value); }
         public Vector2[] uv3 { get => Copy(m_Uv[2]); set => m_Uv[2] = Copy(value); }
@@ -36,22 +35,6 @@ namespace UnityEngine
             get { var l = new List<int>(); foreach (var s in m_Sub) l.AddRange(s); return l.ToArray(); }
             set { m_Sub = new List<int[]> { Copy(value) }; RecalculateBounds(); }
         }
-        public int subMeshCount
-        {
-            get => m_Sub.Count;
-            set { while (m_Sub.Count < value) m_Sub.Add(new int[0]); if (value >= 1 && m_Sub.Count > value) m_Sub.RemoveRange(value, m_Sub.Count - value); }
-        }
-        public void SetTriangles(int[] triangles, int submesh, bool calculateBounds = true, int baseVertex = 0)
-        {
-            if (submesh >= m_Sub.Count) subMeshCount = submesh + 1;
-            var t = Copy(triangles);
-            for (int i = 0; i < t.Length; i++) t[i] += baseVertex;
-            m_Sub[submesh] = t;
-            if (calculateBounds) RecalculateBounds();
-        }
-        public void SetTriangles(List<int> triangles, int submesh, bool calculateBounds = true, int baseVertex = 0) => SetTriangles(triangles.ToArray(), submesh, calculateBounds, baseVertex);
-        public void SetColors(List<Color> inColors) => m_Colors = inColors.ToArray();
-        public void SetColors(List<Color32> inColors) => colors32 = inColors.ToArray();
 
         public void Clear(bool keepVertexLayout = true)
         {

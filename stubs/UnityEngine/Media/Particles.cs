@@ -7,10 +7,7 @@ namespace UnityEngine
     public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
     public enum ParticleSystemGradientMode { Color = 0, Gradient = 1, TwoColors = 2, TwoGradients = 3, RandomColor = 4 }
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
-    public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
-    public enum ParticleSystemScalingMode { Hierarchy = 0, Local = 1, Shape = 2 }
     public enum ParticleSystemStopAction { None = 0, Disable = 1, Destroy = 2, Callback = 3 }
-    public enum ParticleSystemShapeType { Sphere = 0, Hemisphere = 2, Cone = 4, Box = 5, Mesh = 6, ConeVolume = 7, Circle = 10, SingleSidedEdge = 12, MeshRenderer = 13, SkinnedMeshRenderer = 14, BoxShell = 15, BoxEdge = 16, Donut = 17, Rectangle = 18, Sprite = 19, SpriteRenderer = 20 }
 
     public sealed class ParticleSystem : Component
     {
@@ -22,10 +19,7 @@ namespace UnityEngine
             public AnimationCurve curveMin, curveMax;
             public MinMaxCurve(float constant) : this() { mode = ParticleSystemCurveMode.Constant; constantMax = constant; curveMultiplier = 1f; }
             public MinMaxCurve(float min, float max) : this() { mode = ParticleSystemCurveMode.TwoConstants; constantMin = min; constantMax = max; curveMultiplier = 1f; }
-            public MinMaxCurve(float multiplier, AnimationCurve curve) : this() { mode = ParticleSystemCurveMode.Curve; curveMultiplier = multiplier; curveMax = curve; }
-            public MinMaxCurve(float multiplier, AnimationCurve min, AnimationCurve max) : this() { mode = ParticleSystemCurveMode.TwoCurves; curveMultiplier = multiplier; curveMin = min; curveMax = max; }
             public float constant { get => constantMax; set => constantMax = value; }
-            public AnimationCurve curve { get => curveMax; set => curveMax = value; }
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
             public float Evaluate(float time) => Evaluate(time, 1f);
             public float Evaluate(float time, float lerpFactor)
@@ -61,8 +55,6 @@ namespace UnityEngine
             public MinMaxGradient(Color min, Color max) : this() { mode = ParticleSystemGradientMode.TwoColors; colorMin = min; colorMax = max; }
             public Color color { get => colorMax; set => colorMax = value; }
             public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
-            public Color Evaluate(float time) => colorMax;
-            public Color Evaluate(float time, float lerpFactor) => mode == ParticleSystemGradientMode.TwoColors ? Color.Lerp(colorMin, colorMax, lerpFactor) : colorMax;
         }
 
         [Serializable]
@@ -71,13 +63,9 @@ namespace UnityEngine
             public float time, repeatInterval, probability;
             public MinMaxCurve count;
             public int cycleCount;
-            public Burst(float time, short count) : this(time, new MinMaxCurve(count)) { }
-            public Burst(float time, short minCount, short maxCount) : this(time, new MinMaxCurve(minCount, maxCount)) { }
             public Burst(float time, MinMaxCurve count) : this(time, count, 1, 0.01f) { }
             public Burst(float time, MinMaxCurve count, int cycleCount, float repeatInterval)
             { this.time = time; this.count = count; this.cycleCount = cycleCount; this.repeatInterval = repeatInterval; probability = 1f; }
-            public short minCount { get => (short)count.constantMin; set => count.constantMin = value; }
-            public short maxCount { get => (short)count.constantMax; set => count.constantMax = value; }
         }
 
         [Serializable]
@@ -103,7 +91,6 @@ namespace UnityEngine
         internal class ShapeData : ModuleData
         {
             public bool enabled = true, alignToDirection;
-            public ParticleSystemShapeType shapeType = ParticleSystemShapeType.Cone;
             public float radius = 1f, angle = 25f, arc = 360f, radiusThickness = 1f, length = 5f, randomDirectionAmount, sphericalDirectionAmount;
             public Vector3 position, rotation, scale = Vector3.one;
         }
@@ -112,8 +99,6 @@ namespace UnityEngine
         {
             public bool enabled, dieWithParticles = true, inheritParticleColor = true, worldSpace, sizeAffectsWidth = true;
             public MinMaxCurve lifetime = 1f, widthOverTrail = 1f;
-            public MinMaxGradient colorOverLifetime = new Color(1f, 1f, 1f, 1f), colorOverTrail = new Color(1f, 1f, 1f, 1f);
-            public float ratio = 1f, minVertexDistance = 0.2f;
         }
 
         public struct MainModule
@@ -122,21 +107,11 @@ namespace UnityEngine
             internal MainModule(MainData data) { d = data; }
             public float duration { get => d.duration; set => d.duration = Math.Max(0.05f, value); }
             public bool loop { get => d.loop; set => d.loop = value; }
-            public bool prewarm { get => d.prewarm; set => d.prewarm = value; }
             public bool playOnAwake { get => d.playOnAwake; set => d.playOnAwake = value; }
-            public MinMaxCurve startDelay { get => d.startDelay; set => d.startDelay = value; }
             public MinMaxCurve startLifetime { get => d.startLifetime; set => d.startLifetime = value; }
             public MinMaxCurve startSpeed { get => d.startSpeed; set => d.startSpeed = value; }
             public MinMaxCurve startSize { get => d.startSize; set => d.startSize = value; }
-            public bool startSize3D { get => d.startSize3D; set => d.startSize3D = value; }
-            public MinMaxCurve startRotation { get => d.startRotation; set => d.startRotation = value; }
-            public bool startRotation3D { get => d.startRotation3D; set => d.startRotation3D = value; }
             public MinMaxGradient startColor { get => d.startColor; set => d.startColor = value; }
-            public MinMaxCurve gravityModifier { get => d.gravityModifier; set => d.gravityModifier = value; }
-            public float simulationSpeed { get => d.simulationSpeed; set => d.simulationSpeed = value; }
-            public bool useUnscaledTime { get => d.useUnscaledTime; set => d.useUnscaledTime = value; }
-            public int maxParticles { get => d.maxParticles; set => d.maxParticles = Math.Max(0, value); }
-            public ParticleSystemStopAction stopAction { get => d.stopAction; set => d.stopAction = value; }
         }
 
         public struct EmissionModule
@@ -146,7 +121,6 @@ namespace UnityEngine
             public bool enabled { get => d.enabled; set => d.enabled = value; }
             public MinMaxCurve rateOverTime { get => d.rateOverTime; set => d.rateOverTime = value; }
             public float rateOverTimeMultiplier { get => d.rateOverTime.Multiplier; set => d.rateOverTime = d.rateOverTime.WithMultiplier(value); }
-            public MinMaxCurve rateOverDistance { get => d.rateOverDistance; set => d.rateOverDistance = value; }
             public int burstCount { get => d.bursts.Length; set => Array.Resize(ref d.bursts, Math.Max(0, value)); }
             public void SetBurst(int index, Burst burst) { if (index >= d.bursts.Length) burstCount = index + 1; d.bursts[index] = burst; }
         }
@@ -156,18 +130,8 @@ namespace UnityEngine
             readonly ShapeData d;
             internal ShapeModule(ShapeData data) { d = data; }
             public bool enabled { get => d.enabled; set => d.enabled = value; }
-            public ParticleSystemShapeType shapeType { get => d.shapeType; set => d.shapeType = value; }
             public float radius { get => d.radius; set => d.radius = value; }
-            public float angle { get => d.angle; set => d.angle = value; }
-            public float arc { get => d.arc; set => d.arc = value; }
-            public float radiusThickness { get => d.radiusThickness; set => d.radiusThickness = value; }
-            public float length { get => d.length; set => d.length = value; }
-            public float randomDirectionAmount { get => d.randomDirectionAmount; set => d.randomDirectionAmount = value; }
-            public float sphericalDirectionAmount { get => d.sphericalDirectionAmount; set => d.sphericalDirectionAmount = value; }
-            public bool alignToDirection { get => d.alignToDirection; set => d.alignToDirection = value; }
             public Vector3 position { get => d.position; set => d.position = value; }
-            public Vector3 rotation { get => d.rotation; set => d.rotation = value; }
-            public Vector3 scale { get => d.scale; set => d.scale = value; }
         }
 
         public struct TrailModule
@@ -176,14 +140,6 @@ namespace UnityEngine
             internal TrailModule(TrailData data) { d = data; }
             public bool enabled { get => d.enabled; set => d.enabled = value; }
             public MinMaxCurve lifetime { get => d.lifetime; set => d.lifetime = value; }
-            public MinMaxCurve widthOverTrail { get => d.widthOverTrail; set => d.widthOverTrail = value; }
-            public MinMaxGradient colorOverTrail { get => d.colorOverTrail; set => d.colorOverTrail = value; }
-            public float ratio { get => d.ratio; set => d.ratio = value; }
-            public float minVertexDistance { get => d.minVertexDistance; set => d.minVertexDistance = value; }
-            public bool dieWithParticles { get => d.dieWithParticles; set => d.dieWithParticles = value; }
-            public bool inheritParticleColor { get => d.inheritParticleColor; set => d.inheritParticleColor = value; }
-            public bool worldSpace { get => d.worldSpace; set => d.worldSpace = value; }
-            public bool sizeAffectsWidth { get => d.sizeAffectsWidth; set => d.sizeAffectsWidth = value; }
         }
 
         MainData m_Main = new MainData();
@@ -198,15 +154,8 @@ namespace UnityEngine
 
         // Legacy (pre-5.5) properties, mapped onto the modules.
         public float startDelay { get => m_Main.startDelay.constant; set => m_Main.startDelay = value; }
-        public float startLifetime { get => m_Main.startLifetime.constant; set => m_Main.startLifetime = value; }
-        public float startSpeed { get => m_Main.startSpeed.constant; set => m_Main.startSpeed = value; }
-        public float startSize { get => m_Main.startSize.constant; set => m_Main.startSize = value; }
-        public Color startColor { get => m_Main.startColor.color; set => m_Main.startColor = value; }
         public float duration => m_Main.duration;
-        public bool loop { get => m_Main.loop; set => m_Main.loop = value; }
         public bool playOnAwake { get => m_Main.playOnAwake; set => m_Main.playOnAwake = value; }
-        public float playbackSpeed { get => m_Main.simulationSpeed; set => m_Main.simulationSpeed = value; }
-        public int maxParticles { get => m_Main.maxParticles; set => m_Main.maxParticles = value; }
 
         // Run state: remaining lifetimes of the live particles stand in for the particles.
         LiveWatch m_Watch;
@@ -258,11 +207,6 @@ namespace UnityEngine
         }
         public void Pause(bool withChildren = true) { foreach (var p in Family(withChildren)) if (p.m_Playing) p.m_Paused = true; }
         public void Clear(bool withChildren = true) { foreach (var p in Family(withChildren)) { p.m_Particles.Clear(); p.CheckFinished(); } }
-        public bool IsAlive(bool withChildren = true)
-        {
-            foreach (var p in Family(withChildren)) if (p.m_Playing || p.m_Particles.Count > 0) return true;
-            return false;
-        }
         public void Emit(int count) { Sync(); if (gameObject.activeInHierarchy) Spawn(count); }
         public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
         {

@@ -1,11 +1,9 @@
-// Stand-in for UnityEngine's Physics2D queries, Collider2D family (Box, Circle, Polygon, Capsule) and RaycastHit2D: real 2D geometry in world space through each collider's transform; no simulation.
+// Stand-in for UnityEngine's Physics2D queries, Collider2D family (Box, Polygon) and RaycastHit2D: real 2D geometry in world space through each collider's transform; no simulation.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CapsuleDirection2D { Vertical = 0, Horizontal = 1 }
-
     public struct RaycastHit2D
     {
         Collider2D m_Collider;
@@ -15,8 +13,6 @@ namespace UnityEngine
         public Vector2 centroid { get; set; }
         public float distance { get; set; }
         public float fraction { get; set; }
-        public Transform transform => m_Collider != null ? m_Collider.transform : null;
-        public static implicit operator bool(RaycastHit2D hit) => hit.m_Collider != null;
     }
 
     public class Collider2D : Behaviour
@@ -27,7 +23,6 @@ namespace UnityEngine
         /// <summary>The world shape: closed loops filled even-odd, plus circles (x, y, radius) joined to them.</summary>
         internal virtual void Shape(List<Vector2[]> loops, List<Vector3> circles) { }
         internal Vector2 World(Vector2 local) { Vector3 p = transform.TransformPoint(new Vector3(local.x + offset.x, local.y + offset.y, 0f)); return new Vector2(p.x, p.y); }
-        internal float ScaleMax { get { var s = transform.lossyScale; return Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
 
         void Get(out List<Vector2[]> loops, out List<Vector3> circles) { loops = new List<Vector2[]>(); circles = new List<Vector3>(); Shape(loops, circles); }
 
@@ -53,22 +48,6 @@ namespace UnityEngine
                 for (int i = 0, j = l.Length - 1; i < l.Length; j = i++)
                     if ((l[i].y > point.y) != (l[j].y > point.y) && point.x < (l[j].x - l[i].x) * (point.y - l[i].y) / (l[j].y - l[i].y) + l[i].x) inside = !inside;
             return inside;
-        }
-
-        internal bool OverlapCircle(Vector2 p, float r)
-        {
-            if (OverlapPoint(p)) return true;
-            Get(out var loops, out var circles);
-            foreach (var c in circles) if (Vector2.Distance(p, new Vector2(c.x, c.y)) <= r + c.z) return true;
-            foreach (var l in loops)
-                for (int i = 0, j = l.Length - 1; i < l.Length; j = i++) if (SegDist(p, l[j], l[i]) <= r) return true;
-            return false;
-        }
-        static float SegDist(Vector2 p, Vector2 a, Vector2 b)
-        {
-            Vector2 ab = b - a;
-            float t = ab.sqrMagnitude > 0f ? Mathf.Clamp01(Vector2.Dot(p - a, ab) / ab.sqrMagnitude) : 0f;
-            return Vector2.Distance(p, a + ab * t);
         }
 
         /// <summary>Distance along the unit direction to the first boundary crossing (0 when the origin is inside); false when missed.</summary>
@@ -113,34 +92,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal override void Shape(List<Vector2[]> loops, List<Vector3> circles)
-        {
-            var c = World(Vector2.zero);
-            circles.Add(new Vector3(c.x, c.y, radius * ScaleMax));
-        }
-    }
-
-    public sealed class CapsuleCollider2D : Collider2D
-    {
-        public Vector2 size = new Vector2(0.5f, 1f);
-        public CapsuleDirection2D direction;
-        internal override void Shape(List<Vector2[]> loops, List<Vector3> circles)
-        {
-            var s = transform.lossyScale;
-            float w = Math.Abs(size.x * s.x), h = Math.Abs(size.y * s.y);
-            Vector3 r3 = transform.rotation * Vector3.right, u3 = transform.rotation * Vector3.up;
-            Vector2 right = new Vector2(r3.x, r3.y).normalized, up = new Vector2(u3.x, u3.y).normalized, c = World(Vector2.zero);
-            if (direction == CapsuleDirection2D.Horizontal) { var t = right; right = up; up = t; var tw = w; w = h; h = tw; }
-            float r = w / 2f, half = Math.Max(0f, h / 2f - r);
-            Vector2 a = c + up * half, b = c - up * half;
-            circles.Add(new Vector3(a.x, a.y, r)); circles.Add(new Vector3(b.x, b.y, r));
-            if (half > 0f) loops.Add(new[] { b - right * r, b + right * r, a + right * r, a - right * r });
-        }
-    }
-
     public sealed class PolygonCollider2D : Collider2D
     {
         List<Vector2[]> m_Paths = new List<Vector2[]> { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
@@ -151,7 +102,6 @@ namespace UnityEngine
             get => m_Paths.Count;
             set { while (m_Paths.Count < value) m_Paths.Add(new Vector2[0]); if (value >= 0 && m_Paths.Count > value) m_Paths.RemoveRange(value, m_Paths.Count - value); }
         }
-        public Vector2[] GetPath(int index) => (Vector2[])m_Paths[index].Clone();
         public void SetPath(int index, Vector2[] points) { if (index >= m_Paths.Count) pathCount = index + 1; m_Paths[index] = (Vector2[])(points ?? new Vector2[0]).Clone(); }
         internal override void Shape(List<Vector2[]> loops, List<Vector3> circles)
         {
@@ -171,7 +121,6 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         public static bool queriesHitTriggers = true;
         public static bool queriesStartInColliders = true;
-        public static Vector2 gravity = new Vector2(0f, -9.81f);
 
         static List<Collider2D> Candidates(int layerMask, float minDepth, float maxDepth)
         {
@@ -190,15 +139,6 @@ namespace UnityEngine
             foreach (var c in Candidates(layerMask, minDepth, maxDepth)) if (c.OverlapPoint(point)) return c;
             return null;
         }
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-            => Candidates(layerMask, minDepth, maxDepth).FindAll(c => c.OverlapPoint(point)).ToArray();
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            foreach (var c in Candidates(layerMask, minDepth, maxDepth)) if (c.OverlapCircle(point, radius)) return c;
-            return null;
-        }
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-            => Candidates(layerMask, minDepth, maxDepth).FindAll(c => c.OverlapCircle(point, radius)).ToArray();
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
         {

@@ -15,16 +15,10 @@ namespace UnityEngine
 
     public enum MotionVectorGenerationMode { Camera = 0, Object = 1, ForceNoMotion = 2 }
     public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
-    public enum SpriteMaskInteraction { None = 0, VisibleInsideMask = 1, VisibleOutsideMask = 2 }
-    public enum LineAlignment { View = 0, TransformZ = 1 }
-    public enum LineTextureMode { Stretch = 0, Tile = 1, DistributePerSegment = 2, RepeatPerSegment = 3 }
-    public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
 
     public sealed class Shader : Object
     {
         static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
-        static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
-        internal static readonly List<string> s_Names = new List<string>();
 
         /// <summary>Every name resolves (one shared placeholder shader per name).</summary>
         public static Shader Find(string name)
@@ -33,12 +27,6 @@ namespace UnityEngine
             if (!s_Shaders.TryGetValue(name, out var s)) s_Shaders[name] = s = new Shader { name = name };
             return s;
         }
-        public static int PropertyToID(string name)
-        {
-            if (!s_Ids.TryGetValue(name, out int id)) { s_Ids[name] = id = s_Names.Count; s_Names.Add(name); }
-            return id;
-        }
-        internal static string NameOf(int id) => id >= 0 && id < s_Names.Count ? s_Names[id] : "#" + id;
     }
 
     public class Material : Object
@@ -64,27 +52,15 @@ namespace UnityEngine
 
         /// <summary>True for properties that were set and for the colour and main texture every sprite/unlit shader has.</summary>
         public bool HasProperty(string name) => name == "_Color" || name == "_MainTex" || m_Props.ContainsKey(name);
-        public bool HasProperty(int nameID) => HasProperty(Shader.NameOf(nameID));
 
         T Get<T>(string n, T def) => m_Props.TryGetValue(n, out var v) && v is T t ? t : def;
         public void SetFloat(string name, float value) => m_Props[name] = value;
-        public void SetFloat(int nameID, float value) => SetFloat(Shader.NameOf(nameID), value);
         public float GetFloat(string name) => Get(name, 0f);
-        public float GetFloat(int nameID) => GetFloat(Shader.NameOf(nameID));
-        public void SetInt(string name, int value) => SetFloat(name, value);
-        public void SetInt(int nameID, int value) => SetFloat(nameID, value);
-        public int GetInt(string name) => (int)GetFloat(name);
-        public int GetInt(int nameID) => (int)GetFloat(nameID);
         public void SetColor(string name, Color value) => m_Props[name] = value;
-        public void SetColor(int nameID, Color value) => SetColor(Shader.NameOf(nameID), value);
         public Color GetColor(string name) => Get(name, name == "_Color" ? new Color(1f, 1f, 1f, 1f) : default(Color));
-        public Color GetColor(int nameID) => GetColor(Shader.NameOf(nameID));
         public void SetVector(string name, Vector4 value) => m_Props[name] = value;
-        public void SetVector(int nameID, Vector4 value) => SetVector(Shader.NameOf(nameID), value);
         public void SetTexture(string name, Texture value) => m_Props[name] = value;
-        public void SetTexture(int nameID, Texture value) => SetTexture(Shader.NameOf(nameID), value);
         public Texture GetTexture(string name) => Get<Texture>(name, null);
-        public Texture GetTexture(int nameID) => GetTexture(Shader.NameOf(nameID));
         public void SetTextureOffset(string name, Vector2 value) => m_Props[name + "@offset"] = value;
         public Vector2 GetTextureOffset(string name) => Get(name + "@offset", Vector2.zero);
         public void SetTextureScale(string name, Vector2 value) => m_Props[name + "@scale"] = value;
@@ -97,8 +73,6 @@ namespace UnityEngine
         bool m_Enabled = true;
         Material[] m_Materials;
         bool[] m_Instanced;
-        public int sortingOrder;
-        public int sortingLayerID;
         public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
         public bool receiveShadows = true;
         public LightProbeUsage lightProbeUsage = LightProbeUsage.BlendProbes;
@@ -131,11 +105,6 @@ namespace UnityEngine
             get => Slots.Length > 0 ? Slots[0] : null;
             set { if (Slots.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; if (m_Instanced != null) m_Instanced[0] = false; }
         }
-        public Material[] sharedMaterials
-        {
-            get => (Material[])Slots.Clone();
-            set { m_Materials = (Material[])(value ?? new Material[0]).Clone(); m_Instanced = null; }
-        }
         Material Instance(int i)
         {
             if (m_Instanced == null || m_Instanced.Length != Slots.Length) Array.Resize(ref m_Instanced, Slots.Length);
@@ -148,11 +117,6 @@ namespace UnityEngine
         }
         /// <summary>This renderer's own copy of its first material (made on first access, as Unity does).</summary>
         public Material material { get => Slots.Length > 0 ? Instance(0) : null; set => sharedMaterial = value; }
-        public Material[] materials
-        {
-            get { var r = new Material[Slots.Length]; for (int i = 0; i < r.Length; i++) r[i] = Instance(i); return r; }
-            set => sharedMaterials = value;
-        }
 
         internal override void EngineCopyFrom(Component source, Func<Object, Object> remap)
         {
@@ -239,7 +203,6 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh;
-        public Transform[] bones = new Transform[0];
         Bounds? m_LocalBounds;
         public Bounds localBounds { get => m_LocalBounds ?? (sharedMesh != null ? sharedMesh.bounds : default(Bounds)); set => m_LocalBounds = value; }
         internal override Bounds? LocalBounds() => sharedMesh != null || m_LocalBounds != null ? localBounds : (Bounds?)null;
@@ -253,8 +216,6 @@ namespace UnityEngine
         public AnimationCurve widthCurve = new AnimationCurve();
         public Color startColor = new Color(1f, 1f, 1f, 1f), endColor = new Color(1f, 1f, 1f, 1f);
         public bool useWorldSpace = true, loop, generateLightingData;
-        public int numCornerVertices, numCapVertices;
-        public LineAlignment alignment;
 
         void Ensure(int n) { if (m_Buffer.Length < n) Array.Resize(ref m_Buffer, n); }
         public int positionCount { get => m_Count; set { m_Count = Math.Max(0, value); Ensure(m_Count); } }
@@ -269,11 +230,6 @@ namespace UnityEngine
     public sealed class TrailRenderer : Renderer
     {
         public float time = 5f, startWidth = 1f, endWidth = 1f, widthMultiplier = 1f, minVertexDistance = 0.1f;
-        public AnimationCurve widthCurve = new AnimationCurve();
-        public Color startColor = new Color(1f, 1f, 1f, 1f), endColor = new Color(1f, 1f, 1f, 1f);
-        public bool autodestruct, emitting = true;
-        public int numCornerVertices, numCapVertices;
-        public int positionCount => 0;
         public void Clear() { }
     }
 
@@ -282,13 +238,11 @@ namespace UnityEngine
         public string text = "";
         public Color color = new Color(1f, 1f, 1f, 1f);
         public float characterSize = 1f, lineSpacing = 1f, tabSize = 4f, offsetZ;
-        public TextAlignment alignment;
     }
 
     public static class Gizmos
     {
         public static Color color = new Color(1f, 1f, 1f, 1f);
-        public static Matrix4x4 matrix = Matrix4x4.identity;
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
     }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Texture, Texture2D, RenderTexture and Sprite: sizes and a pixel buffer; PNG sizes are read from headers and EncodeToPNG writes a real PNG.
+// Stand-in for UnityEngine's Texture, Texture2D, RenderTexture and Sprite: sizes and a pixel buffer; PNG sizes are read from headers.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -10,7 +10,6 @@ namespace UnityEngine
     public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7, DefaultHDR = 9, ARGBFloat = 11, RFloat = 14, R8 = 16 }
     public enum SpriteMeshType { FullRect = 0, Tight = 1 }
-    public enum SpritePackingMode { Tight = 0, Rectangle = 1 }
 
     internal static class MediaUtil
     {
@@ -47,40 +46,6 @@ namespace UnityEngine
             }
             return false;
         }
-
-        public static byte[] EncodePng(int w, int h, Color32[] px)
-        {
-            var raw = new MemoryStream();
-            using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true))
-            {
-                var row = new byte[1 + w * 4];
-                for (int y = h - 1; y >= 0; y--) // PNG rows run top-down; texture rows bottom-up
-                {
-                    for (int x = 0; x < w; x++)
-                    {
-                        var c = px[y * w + x];
-                        row[1 + x * 4] = c.r; row[2 + x * 4] = c.g; row[3 + x * 4] = c.b; row[4 + x * 4] = c.a;
-                    }
-                    z.Write(row, 0, row.Length);
-                }
-            }
-            var o = new MemoryStream();
-            o.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, 0, 8);
-            var ihdr = new byte[13];
-            Put32(ihdr, 0, w); Put32(ihdr, 4, h); ihdr[8] = 8; ihdr[9] = 6;
-            Chunk(o, "IHDR", ihdr); Chunk(o, "IDAT", raw.ToArray()); Chunk(o, "IEND", new byte[0]);
-            return o.ToArray();
-        }
-        static void Put32(byte[] b, int i, int v) { b[i] = (byte)(v >> 24); b[i + 1] = (byte)(v >> 16); b[i + 2] = (byte)(v >> 8); b[i + 3] = (byte)v; }
-        static void Chunk(Stream o, string type, byte[] data)
-        {
-            var b = new byte[12 + data.Length];
-            Put32(b, 0, data.Length);
-            for (int i = 0; i < 4; i++) b[4 + i] = (byte)type[i];
-            Buffer.BlockCopy(data, 0, b, 8, data.Length);
-            Put32(b, 8 + data.Length, (int)Crc32(b, 4, 4 + data.Length));
-            o.Write(b, 0, b.Length);
-        }
     }
 
     public class Texture : Object
@@ -90,7 +55,6 @@ namespace UnityEngine
         public virtual int height { get => m_Height; set => m_Height = value; }
         public FilterMode filterMode = FilterMode.Bilinear;
         public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-        public virtual int mipmapCount => 1;
     }
 
     public class Texture2D : Texture
@@ -98,8 +62,6 @@ namespace UnityEngine
         Color32[] m_Pixels;
         bool m_Mips;
         public TextureFormat format { get; private set; }
-        public bool isReadable => true;
-        public override int mipmapCount => m_Mips ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(m_Width, m_Height)), 2)) : 1;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
@@ -108,26 +70,9 @@ namespace UnityEngine
             m_Width = Math.Max(1, width); m_Height = Math.Max(1, height); format = textureFormat; m_Mips = mipChain;
         }
 
-        Color32[] Px => m_Pixels ??= new Color32[m_Width * m_Height];
         int Wrap(int v, int n) => wrapMode == TextureWrapMode.Clamp ? Math.Clamp(v, 0, n - 1) : ((v % n) + n) % n;
 
-        public Color GetPixel(int x, int y) => Px[Wrap(y, m_Height) * m_Width + Wrap(x, m_Width)];
-        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) Px[y * m_Width + x] = color; }
-        public Color[] GetPixels() => GetPixels(0, 0, m_Width, m_Height);
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var r = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = GetPixel(x + i, y + j);
-            return r;
-        }
-        public void SetPixels(Color[] colors) => SetPixels(0, 0, m_Width, m_Height, colors);
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-        }
         public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
-        public bool Resize(int width, int height) { m_Width = Math.Max(1, width); m_Height = Math.Max(1, height); m_Pixels = null; return true; }
 
         /// <summary>Takes the image's size from its PNG/JPEG header; the pixels stay a blank placeholder.</summary>
         public bool LoadImage(byte[] data, bool markNonReadable = false)
@@ -136,21 +81,17 @@ namespace UnityEngine
             m_Width = w; m_Height = h; m_Pixels = null;
             return true;
         }
-        public byte[] EncodeToPNG() => MediaUtil.EncodePng(m_Width, m_Height, Px);
     }
 
     public class RenderTexture : Texture
     {
-        public static RenderTexture active;
         public int depth;
         public RenderTextureFormat format;
-        public bool useMipMap, autoGenerateMips = true;
         bool m_Created;
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         { m_Width = width; m_Height = height; this.depth = depth; this.format = format; }
         public bool Create() { m_Created = true; return true; }
-        public void Release() => m_Created = false;
     }
 
     public sealed class Sprite : Object

@@ -7,8 +7,6 @@ namespace UnityEngine.Video
     public enum VideoSource { VideoClip = 0, Url = 1 }
     public enum VideoRenderMode { CameraFarPlane = 0, CameraNearPlane = 1, RenderTexture = 2, MaterialOverride = 3, APIOnly = 4 }
     public enum VideoAspectRatio { NoScaling = 0, FitVertically = 1, FitHorizontally = 2, FitInside = 3, FitOutside = 4, Stretch = 5 }
-    public enum VideoAudioOutputMode { None = 0, AudioSource = 1, Direct = 2, APIOnly = 3 }
-    public enum VideoTimeReference { Freerun = 0, InternalTime = 1, ExternalTime = 2 }
 
     public sealed class VideoClip : Object
     {
@@ -17,20 +15,15 @@ namespace UnityEngine.Video
         public VideoClip(string name, double length, double frameRate = 30.0) { this.name = name; this.length = length; this.frameRate = frameRate; }
         public double length { get; set; }
         public double frameRate { get; set; } = 30.0;
-        public ulong frameCount => (ulong)Math.Round(length * frameRate);
-        public uint width { get; set; } = 1920;
-        public uint height { get; set; } = 1080;
     }
 
     public sealed class VideoPlayer : Behaviour
     {
         public delegate void EventHandler(VideoPlayer source);
         public delegate void FrameReadyEventHandler(VideoPlayer source, long frameIdx);
-        public delegate void ErrorEventHandler(VideoPlayer source, string message);
 
         public event EventHandler prepareCompleted, started, loopPointReached, seekCompleted;
         public event FrameReadyEventHandler frameReady, frameDropped;
-        public event ErrorEventHandler errorReceived;
 
         VideoClip m_Clip;
         string m_Url = "";
@@ -63,16 +56,11 @@ namespace UnityEngine.Video
         void Unload() { m_Playing = m_Paused = m_Prepared = m_PrepareDue = m_StartDue = false; m_Time = 0; m_Frame = -1; }
 
         public bool isPlaying { get { Sync(); return m_Playing && !m_Paused; } }
-        public bool isPaused => m_Paused;
         /// <summary>The clip's length, or for a url the duration in a local MP4's header (0 when unknown).</summary>
         public double length => source == VideoSource.VideoClip ? (m_Clip != null ? m_Clip.length : 0.0) : m_UrlLength;
         public float frameRate => (float)(source == VideoSource.VideoClip && m_Clip != null ? m_Clip.frameRate : 30.0);
         public ulong frameCount => (ulong)Math.Round(length * frameRate);
         public double time { get => m_Time; set { m_Time = Math.Max(0, value); m_Frame = (long)(m_Time * frameRate); seekCompleted?.Invoke(this); } }
-        public long frame { get => m_Frame; set => time = value / (double)frameRate; }
-        public uint width => m_Clip != null ? m_Clip.width : 0u;
-        public uint height => m_Clip != null ? m_Clip.height : 0u;
-        public Texture texture => targetTexture;
 
         public void SetTargetAudioSource(ushort trackIndex, AudioSource source)
         {
@@ -107,7 +95,7 @@ namespace UnityEngine.Video
             if (m_PrepareDue)
             {
                 m_PrepareDue = false;
-                if (source == VideoSource.Url && string.IsNullOrEmpty(m_Url)) { m_Playing = false; errorReceived?.Invoke(this, "No url set"); return; }
+                if (source == VideoSource.Url && string.IsNullOrEmpty(m_Url)) { m_Playing = false; return; }
                 m_Prepared = true;
                 prepareCompleted?.Invoke(this);
             }

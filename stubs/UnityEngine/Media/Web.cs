@@ -37,10 +37,8 @@ namespace UnityEngine
     public sealed class WWWForm
     {
         readonly List<KeyValuePair<string, byte[]>> m_Fields = new List<KeyValuePair<string, byte[]>>();
-        public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
         public void AddField(string fieldName, string value) => AddField(fieldName, value, Encoding.UTF8);
         public void AddField(string fieldName, string value, Encoding e) => m_Fields.Add(new KeyValuePair<string, byte[]>(fieldName, e.GetBytes(value ?? "")));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
         /// <summary>The fields url-encoded (name=value&...).</summary>
         public byte[] data
         {
@@ -68,12 +66,8 @@ namespace UnityEngine
         }
         public string url { get; }
         public string error { get; }
-        public bool isDone => true;
-        public float progress => 1f;
         public byte[] bytes => m_Bytes;
         public string text => LocalFetch.Text(m_Bytes);
-        public Dictionary<string, string> responseHeaders => new Dictionary<string, string>();
-        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(m_Bytes); return t; } }
         public void LoadImageIntoTexture(Texture2D texture) => texture.LoadImage(m_Bytes);
         public override bool keepWaiting => false;
         public void Dispose() { }
@@ -85,14 +79,6 @@ namespace UnityEngine
         {
             int k = Math.Max(1, superSize);
             return new Texture2D(Screen.width * k, Screen.height * k, TextureFormat.RGBA32, false);
-        }
-        /// <summary>Writes a PNG of the screen's size (relative paths go under persistentDataPath).</summary>
-        public static void CaptureScreenshot(string filename, int superSize = 1)
-        {
-            string path = Path.IsPathRooted(filename) ? filename : Path.Combine(Application.persistentDataPath, filename);
-            string dir = Path.GetDirectoryName(path);
-            if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
-            File.WriteAllBytes(path, CaptureScreenshotAsTexture(superSize).EncodeToPNG());
         }
     }
 }

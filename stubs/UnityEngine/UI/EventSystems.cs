@@ -25,10 +25,8 @@ namespace UnityEngine.EventSystems
         public int pixelDragThreshold = 10;
         /// <summary>Whether the pointer is over a UI element now: set by the input module while a finger is down, or by a host.</summary>
         public bool pointerOverUI;
-        public GameObject currentSelectedGameObject { get; private set; }
 
         public bool IsPointerOverGameObject() { return pointerOverUI; }
-        public bool IsPointerOverGameObject(int pointerId) { return pointerOverUI; }
 
         protected override void OnEnable() { if (current == null) current = this; }
         protected override void OnDisable() { if (ReferenceEquals(current, this)) current = null; }
@@ -38,15 +36,11 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem) { currentInputModule = eventSystem != null ? eventSystem.GetComponent<BaseInputModule>() : null; }
         public BaseInputModule currentInputModule { get; private set; }
-        public bool used { get; private set; }
-        public void Use() { used = true; }
-        public void Reset() { used = false; }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public float distance;
         public Vector2 screenPosition;
     }
 
@@ -54,13 +48,10 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton { Left = 0, Right = 1, Middle = 2 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
-        public Vector2 delta { get; set; }
         public InputButton button { get; set; }
         public int clickCount { get; set; }
-        public bool dragging { get; set; }
         public GameObject pointerPress { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }

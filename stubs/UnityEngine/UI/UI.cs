@@ -24,11 +24,8 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private bool m_RaycastTarget = true;
-        [SerializeField] protected Material m_Material;
 
-        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
         public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
-        public virtual Material material { get { return m_Material; } set { m_Material = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
         // Nothing is rebuilt here: there is no layout or mesh.
@@ -41,14 +38,10 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private float m_FillAmount = 1f;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public Type type { get; set; }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
@@ -77,7 +70,6 @@ namespace UnityEngine.UI
         [SerializeField] private Transition m_Transition = Transition.ColorTint;
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
 
         public virtual bool IsInteractable() { return m_Interactable; }
     }
