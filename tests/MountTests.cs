@@ -290,6 +290,16 @@ public class MountTests
             "m_DepartScale", Vector3.one);
     }
 
+    /// <summary>A Viking drum prefab whose stick goes to the right hand; extra inspector values may follow.</summary>
+    static GameObject Drum(params object[] fields)
+    {
+        var values = new List<object> { "m_Sound", new SoundType("VikingDrums"), "m_MusicType", InstrumentMusicType.VikingDrums };
+        values.AddRange(fields);
+        var drum = CharWorld.Item<InstrumentAM>("Drum", typeof(StandardDynamicBehaviourModel), values.ToArray());
+        Part(drum, "Stick", "RightTrigger");
+        return drum;
+    }
+
     static Vector3 Chest(Character c) { return c.GetComponent<CharacterScelet>().m_BodyTrigger.transform.position; }
 
     [Fact]
@@ -297,9 +307,7 @@ public class MountTests
     {
         CharWorld.Boot();
         CharWorld.Sound("VikingDrums", 4f);
-        var drumPrefab = CharWorld.Item<InstrumentAM>("Drum", typeof(StandardDynamicBehaviourModel), "m_Sound", new SoundType("VikingDrums"),
-            "m_MusicType", InstrumentMusicType.VikingDrums);
-        Part(drumPrefab, "Stick", "RightTrigger");
+        var drumPrefab = Drum();
         var girl = CharWorld.Girl(new Vector3(-2, -1, 0));
         var boy = CharWorld.Girl(new Vector3(1, -1, 0), null, false, "Boy");
         var drum = CharWorld.Spawn(drumPrefab, new Vector3(5, 1, 0));
@@ -493,9 +501,7 @@ public class MountTests
     {
         CharWorld.Boot();
         CharWorld.Sound("VikingDrums", 4f);
-        var drumPrefab = CharWorld.Item<InstrumentAM>("Drum", typeof(StandardDynamicBehaviourModel), "m_Sound", new SoundType("VikingDrums"),
-            "m_MusicType", InstrumentMusicType.VikingDrums);
-        Part(drumPrefab, "Stick", "RightTrigger");
+        var drumPrefab = Drum();
         var girl = CharWorld.Girl(new Vector3(-2, -1, 0));
         var boy = CharWorld.Girl(new Vector3(1, -1, 0), null, false, "Boy");
         var drum = CharWorld.Spawn(drumPrefab, new Vector3(-2, 0, 0)).GetComponent<Mount>();
@@ -587,9 +593,7 @@ public class MountTests
     {
         CharWorld.Boot();
         CharWorld.Sound("VikingDrums", 4f);
-        var drumPrefab = CharWorld.Item<InstrumentAM>("Drum", typeof(StandardDynamicBehaviourModel), "m_Sound", new SoundType("VikingDrums"),
-            "m_MusicType", InstrumentMusicType.VikingDrums, "m_Panning", -0.6f);
-        Part(drumPrefab, "Stick", "RightTrigger");
+        var drumPrefab = Drum("m_Panning", -0.6f);
         var girl = CharWorld.Girl(new Vector3(-2, -1, 0));
         var drum = CharWorld.Spawn(drumPrefab, new Vector3(-2, 0, 0)).GetComponent<Mount>();
         EngineHost.Step();
