@@ -344,8 +344,8 @@ namespace UnityEngine
     {
         internal sealed class Set { public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy; }
         static readonly Dictionary<Type, Set> s_Sets = new Dictionary<Type, Set>();
-        static readonly Dictionary<string, MethodInfo> s_Exact = new Dictionary<string, MethodInfo>();
-        static readonly Dictionary<string, List<MethodInfo>> s_Named = new Dictionary<string, List<MethodInfo>>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> s_Exact = new Dictionary<(Type, string, int), MethodInfo>();
+        static readonly Dictionary<(Type, string), List<MethodInfo>> s_Named = new Dictionary<(Type, string), List<MethodInfo>>();
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         internal static Set Of(MonoBehaviour mb) { return mb.m_Msgs ?? (mb.m_Msgs = For(mb.GetType())); }
@@ -365,7 +365,7 @@ namespace UnityEngine
 
         internal static MethodInfo Exact(Type t, string name, params Type[] args)
         {
-            string key = t.AssemblyQualifiedName + "|" + name + "|" + args.Length;
+            var key = (t, name, args.Length);
             lock (s_Exact)
             {
                 if (s_Exact.TryGetValue(key, out var m)) return m;
@@ -376,7 +376,7 @@ namespace UnityEngine
 
         static List<MethodInfo> Named(Type t, string name)
         {
-            string key = t.AssemblyQualifiedName + "|" + name;
+            var key = (t, name);
             lock (s_Named)
             {
                 if (s_Named.TryGetValue(key, out var l)) return l;
