@@ -111,7 +111,7 @@ namespace UnityEngine
         {
             if (listener == null)
                 return;
-            listener.Invoke(method, args.Select(a => a is JavaObject ? new AndroidJavaObject((JavaObject)a) : a).ToArray());
+            listener.Invoke(method, args.Select(FromJava<object>).ToArray());
         }
 
         internal static T Arg<T>(object[] args) where T : class

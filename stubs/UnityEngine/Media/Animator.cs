@@ -22,7 +22,6 @@ namespace UnityEngine
         [Serializable]
         class Layer { public string state; public float time; public float weight; }
 
-        static readonly Dictionary<int, string> s_HashNames = new Dictionary<int, string>();
         Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         Dictionary<string, int> m_Ints = new Dictionary<string, int>();
         Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
@@ -33,8 +32,6 @@ namespace UnityEngine
         public bool keepAnimatorControllerStateOnDisable;
         public AnimatorUpdateMode updateMode;
         public RuntimeAnimatorController runtimeAnimatorController;
-
-        static string NameOf(int hash) => s_HashNames.TryGetValue(hash, out var n) ? n : "#" + hash;
 
         Layer L(int layer)
         {
@@ -67,7 +64,7 @@ namespace UnityEngine
             else l.time = normalizedTime * Length(stateName);
             l.state = stateName;
         }
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(NameOf(stateNameHash), layer, normalizedTime);
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play("#" + stateNameHash, layer, normalizedTime); // no name is known for a hash
 
         /// <summary>Advances every layer's state by deltaTime * speed and fires the events its clip passes.</summary>
         public void Update(float deltaTime)

@@ -32,12 +32,12 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
-        int m_Samples, m_Frequency = 44100, m_Channels = 1;
+        int m_Samples, m_Frequency = 44100;
         public int frequency => m_Frequency;
         /// <summary>Seconds; settable for the host (sets the sample count).</summary>
         public float length { get => m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; set => m_Samples = (int)Math.Round(Math.Max(0f, value) * m_Frequency); }
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-            => new AudioClip { name = name, m_Samples = Math.Max(0, lengthSamples), m_Channels = channels, m_Frequency = frequency };
+            => new AudioClip { name = name, m_Samples = Math.Max(0, lengthSamples), m_Frequency = frequency };
     }
 
     public sealed class AudioListener : Behaviour

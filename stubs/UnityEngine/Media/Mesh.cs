@@ -7,7 +7,6 @@ namespace UnityEngine
     public sealed class Mesh : Object
     {
         Vector3[] m_Vertices = new Vector3[0], m_Normals = new Vector3[0];
-        Vector4[] m_Tangents = new Vector4[0];
         Vector2[][] m_Uv = { new Vector2[0], new Vector2[0], new Vector2[0], new Vector2[0] };
         Color[] m_Colors = new Color[0];
         List<int[]> m_Sub = new List<int[]> { new int[0] };
@@ -38,7 +37,7 @@ namespace UnityEngine
 
         public void Clear(bool keepVertexLayout = true)
         {
-            m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_Tangents = new Vector4[0]; m_Colors = new Color[0];
+            m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_Colors = new Color[0];
             for (int i = 0; i < m_Uv.Length; i++) m_Uv[i] = new Vector2[0];
             m_Sub = new List<int[]> { new int[0] };
             m_Bounds = default(Bounds);
@@ -63,7 +62,7 @@ namespace UnityEngine
 
         internal void CopyFrom(Mesh s)
         {
-            m_Vertices = Copy(s.m_Vertices); m_Normals = Copy(s.m_Normals); m_Tangents = Copy(s.m_Tangents); m_Colors = Copy(s.m_Colors);
+            m_Vertices = Copy(s.m_Vertices); m_Normals = Copy(s.m_Normals); m_Colors = Copy(s.m_Colors);
             m_Uv = new Vector2[s.m_Uv.Length][];
             for (int i = 0; i < m_Uv.Length; i++) m_Uv[i] = Copy(s.m_Uv[i]);
             m_Sub = new List<int[]>();

@@ -7,7 +7,6 @@ namespace UnityEngine
     public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
     public enum ParticleSystemGradientMode { Color = 0, Gradient = 1, TwoColors = 2, TwoGradients = 3, RandomColor = 4 }
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
-    public enum ParticleSystemStopAction { None = 0, Disable = 1, Destroy = 2, Callback = 3 }
 
     public sealed class ParticleSystem : Component
     {
@@ -69,36 +68,32 @@ namespace UnityEngine
         }
 
         [Serializable]
-        internal class ModuleData { internal object MemberwiseCloneData() => MemberwiseClone(); }
-        [Serializable]
-        internal class MainData : ModuleData
+        internal class MainData
         {
-            public float duration = 5f, simulationSpeed = 1f;
-            public bool loop = true, prewarm, playOnAwake = true, useUnscaledTime, startSize3D, startRotation3D;
-            public MinMaxCurve startDelay = 0f, startLifetime = 5f, startSpeed = 5f, startSize = 1f, startRotation = 0f, gravityModifier = 0f;
+            public float duration = 5f;
+            public bool loop = true, playOnAwake = true;
+            public MinMaxCurve startDelay = 0f, startLifetime = 5f, startSpeed = 5f, startSize = 1f;
             public MinMaxGradient startColor = new Color(1f, 1f, 1f, 1f);
-            public int maxParticles = 1000;
-            public ParticleSystemStopAction stopAction;
         }
         [Serializable]
-        internal class EmissionData : ModuleData
+        internal class EmissionData
         {
             public bool enabled = true;
-            public MinMaxCurve rateOverTime = 10f, rateOverDistance = 0f;
+            public MinMaxCurve rateOverTime = 10f;
             public Burst[] bursts = new Burst[0];
         }
         [Serializable]
-        internal class ShapeData : ModuleData
+        internal class ShapeData
         {
-            public bool enabled = true, alignToDirection;
-            public float radius = 1f, angle = 25f, arc = 360f, radiusThickness = 1f, length = 5f, randomDirectionAmount, sphericalDirectionAmount;
-            public Vector3 position, rotation, scale = Vector3.one;
+            public bool enabled = true;
+            public float radius = 1f;
+            public Vector3 position;
         }
         [Serializable]
-        internal class TrailData : ModuleData
+        internal class TrailData
         {
-            public bool enabled, dieWithParticles = true, inheritParticleColor = true, worldSpace, sizeAffectsWidth = true;
-            public MinMaxCurve lifetime = 1f, widthOverTrail = 1f;
+            public bool enabled;
+            public MinMaxCurve lifetime = 1f;
         }
 
         public struct MainModule
@@ -220,9 +215,10 @@ namespace UnityEngine
             }
         }
 
+        const int MaxParticles = 1000; // Unity's default main.maxParticles
         void Spawn(int n)
         {
-            n = Math.Min(n, m_Main.maxParticles - m_Particles.Count);
+            n = Math.Min(n, MaxParticles - m_Particles.Count);
             float life = m_Main.startLifetime.Max;
             for (int i = 0; i < n; i++) m_Particles.Add(life);
         }
@@ -257,28 +253,17 @@ namespace UnityEngine
         {
             if (!m_Playing || m_Emitting || m_Particles.Count > 0) return;
             m_Playing = m_Paused = false; m_Time = 0f;
-            switch (m_Main.stopAction)
-            {
-                case ParticleSystemStopAction.Disable: gameObject.SetActive(false); break;
-                case ParticleSystemStopAction.Destroy: Destroy(gameObject); break;
-                case ParticleSystemStopAction.Callback: SendMessage("OnParticleSystemStopped", null, SendMessageOptions.DontRequireReceiver); break;
-            }
         }
 
         internal override void EngineTick(float deltaTime)
         {
             Sync();
             if (m_Paused || (!m_Playing && m_Particles.Count == 0)) return;
-            if (m_Main.useUnscaledTime) deltaTime = Time.unscaledDeltaTime;
-            Advance(deltaTime * m_Main.simulationSpeed);
+            Advance(deltaTime);
         }
         internal override void EngineCopyFrom(Component source, Func<Object, Object> remap)
         {
-            base.EngineCopyFrom(source, remap);
-            var s = (ParticleSystem)source;
-            m_Main = (MainData)s.m_Main.MemberwiseCloneData(); m_Emission = (EmissionData)s.m_Emission.MemberwiseCloneData();
-            m_Emission.bursts = (Burst[])s.m_Emission.bursts.Clone();
-            m_Shape = (ShapeData)s.m_Shape.MemberwiseCloneData(); m_Trails = (TrailData)s.m_Trails.MemberwiseCloneData();
+            base.EngineCopyFrom(source, remap); // deep-copies the [Serializable] module data; the run state starts fresh
             m_Playing = m_Emitting = m_Paused = false; m_Time = m_DelayLeft = m_RateAcc = 0f;
             m_Particles = new List<float>();
             m_Watch = default(LiveWatch);

@@ -39,9 +39,9 @@ namespace UnityEngine
             }
         }
 
-        public bool OverlapPoint(Vector2 point)
+        public bool OverlapPoint(Vector2 point) { Get(out var loops, out var circles); return Inside(loops, circles, point); }
+        static bool Inside(List<Vector2[]> loops, List<Vector3> circles, Vector2 point)
         {
-            Get(out var loops, out var circles);
             foreach (var c in circles) if ((point.x - c.x) * (point.x - c.x) + (point.y - c.y) * (point.y - c.y) <= c.z * c.z) return true;
             bool inside = false;
             foreach (var l in loops)
@@ -54,8 +54,8 @@ namespace UnityEngine
         internal bool Cast(Vector2 o, Vector2 d, float maxDist, out float dist, out Vector2 normal)
         {
             dist = float.MaxValue; normal = -d;
-            if (OverlapPoint(o)) { dist = 0f; return true; }
             Get(out var loops, out var circles);
+            if (Inside(loops, circles, o)) { dist = 0f; return true; }
             foreach (var l in loops)
                 for (int i = 0, j = l.Length - 1; i < l.Length; j = i++)
                 {

@@ -91,7 +91,8 @@ namespace UnityEngine
         {
             if (s_CamerasFrame != Time.frameCount) { s_CamerasFrame = Time.frameCount; s_Cameras = Camera.allCameras; }
             bool seen = false;
-            if (m_Enabled) foreach (var c in s_Cameras) if (c != null && (c.cullingMask & (1 << gameObject.layer)) != 0 && c.Sees(bounds)) { seen = true; break; }
+            Bounds? b = null; // worked out once, for the first camera that needs it
+            if (m_Enabled) foreach (var c in s_Cameras) if (c != null && (c.cullingMask & (1 << gameObject.layer)) != 0 && c.Sees(b ??= bounds)) { seen = true; break; }
             if (seen == m_Seen) return;
             m_Seen = seen;
             SendMessage(seen ? "OnBecameVisible" : "OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
@@ -120,8 +121,7 @@ namespace UnityEngine
 
         internal override void EngineCopyFrom(Component source, Func<Object, Object> remap)
         {
-            base.EngineCopyFrom(source, remap);
-            if (m_Materials != null) m_Materials = (Material[])m_Materials.Clone();
+            base.EngineCopyFrom(source, remap); // the material array arrives as a fresh copy
             m_Instanced = null;
         }
 

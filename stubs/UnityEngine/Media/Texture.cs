@@ -1,7 +1,5 @@
-// Stand-in for UnityEngine's Texture, Texture2D, RenderTexture and Sprite: sizes and a pixel buffer; PNG sizes are read from headers.
+// Stand-in for UnityEngine's Texture, Texture2D, RenderTexture and Sprite: sizes only (no pixels); PNG/JPEG sizes are read from headers.
 using System;
-using System.IO;
-using System.IO.Compression;
 
 namespace UnityEngine
 {
@@ -13,20 +11,6 @@ namespace UnityEngine
 
     internal static class MediaUtil
     {
-        static uint[] s_Crc;
-        public static uint Crc32(byte[] data, int start, int count, uint crc = 0)
-        {
-            if (s_Crc == null)
-            {
-                var t = new uint[256];
-                for (uint n = 0; n < 256; n++) { uint c = n; for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1; t[n] = c; }
-                s_Crc = t;
-            }
-            crc ^= 0xFFFFFFFFu;
-            for (int i = start; i < start + count; i++) crc = s_Crc[(crc ^ data[i]) & 0xFF] ^ (crc >> 8);
-            return crc ^ 0xFFFFFFFFu;
-        }
-
         static int BE32(byte[] b, int i) => (b[i] << 24) | (b[i + 1] << 16) | (b[i + 2] << 8) | b[i + 3];
 
         /// <summary>Width and height of a PNG or JPEG from its header; false for other data.</summary>
@@ -59,18 +43,14 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        Color32[] m_Pixels;
-        bool m_Mips;
         public TextureFormat format { get; private set; }
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear)
         {
-            m_Width = Math.Max(1, width); m_Height = Math.Max(1, height); format = textureFormat; m_Mips = mipChain;
+            m_Width = Math.Max(1, width); m_Height = Math.Max(1, height); format = textureFormat;
         }
-
-        int Wrap(int v, int n) => wrapMode == TextureWrapMode.Clamp ? Math.Clamp(v, 0, n - 1) : ((v % n) + n) % n;
 
         public void Apply() { }
 
@@ -78,7 +58,7 @@ namespace UnityEngine
         public bool LoadImage(byte[] data, bool markNonReadable = false)
         {
             if (!MediaUtil.ImageSize(data, out int w, out int h)) return false;
-            m_Width = w; m_Height = h; m_Pixels = null;
+            m_Width = w; m_Height = h;
             return true;
         }
     }
@@ -87,11 +67,9 @@ namespace UnityEngine
     {
         public int depth;
         public RenderTextureFormat format;
-        bool m_Created;
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         { m_Width = width; m_Height = height; this.depth = depth; this.format = format; }
-        public bool Create() { m_Created = true; return true; }
     }
 
     public sealed class Sprite : Object

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Video (VideoPlayer, VideoClip and their enums): playback time advances and raises the player's events (started, frameReady, loopPointReached...); nothing is decoded or shown.
 using System;
-using System.IO;
 
 namespace UnityEngine.Video
 {
@@ -31,7 +30,6 @@ namespace UnityEngine.Video
         bool m_Playing, m_Paused, m_Prepared, m_PrepareDue, m_StartDue;
         double m_Time;
         long m_Frame = -1;
-        AudioSource[] m_AudioTargets = new AudioSource[1];
         LiveWatch m_Watch;
 
         /// <summary>Disabling stops playback; enabling plays when playOnAwake.</summary>
@@ -62,11 +60,8 @@ namespace UnityEngine.Video
         public ulong frameCount => (ulong)Math.Round(length * frameRate);
         public double time { get => m_Time; set { m_Time = Math.Max(0, value); m_Frame = (long)(m_Time * frameRate); seekCompleted?.Invoke(this); } }
 
-        public void SetTargetAudioSource(ushort trackIndex, AudioSource source)
-        {
-            if (trackIndex >= m_AudioTargets.Length) Array.Resize(ref m_AudioTargets, trackIndex + 1);
-            m_AudioTargets[trackIndex] = source;
-        }
+        /// <summary>Nothing is decoded, so no sound reaches the source.</summary>
+        public void SetTargetAudioSource(ushort trackIndex, AudioSource source) { }
 
         /// <summary>Preparation completes on the next frame, as it does asynchronously in Unity.</summary>
         public void Prepare()
@@ -86,7 +81,7 @@ namespace UnityEngine.Video
             m_Playing = true; m_StartDue = true;
         }
         public void Pause() { if (!m_Playing) Play(); m_Paused = true; }
-        public void Stop() { Sync(); m_Playing = m_Paused = m_Prepared = m_PrepareDue = m_StartDue = false; m_Time = 0; m_Frame = -1; }
+        public void Stop() { Sync(); Unload(); }
 
         internal override void EngineTick(float deltaTime)
         {
@@ -129,21 +124,15 @@ namespace UnityEngine.Video
         /// <summary>Duration from the 'mvhd' box of a local MP4 file (file:// or a plain path); 0 when it can't be read.</summary>
         static double Mp4Length(string url)
         {
-            try
+            var b = LocalFetch.Read(url, out _);
+            for (int i = 4; i + 36 < b.Length; i++)
             {
-                string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : url;
-                if (!File.Exists(path)) return 0;
-                var b = File.ReadAllBytes(path);
-                for (int i = 4; i + 36 < b.Length; i++)
-                {
-                    if (b[i] != 'm' || b[i + 1] != 'v' || b[i + 2] != 'h' || b[i + 3] != 'd') continue;
-                    bool v1 = b[i + 4] == 1;
-                    int ts = i + (v1 ? 24 : 16);
-                    ulong scale = BE(b, ts, 4), dur = BE(b, ts + 4, v1 ? 8 : 4);
-                    return scale > 0 ? (double)dur / scale : 0;
-                }
+                if (b[i] != 'm' || b[i + 1] != 'v' || b[i + 2] != 'h' || b[i + 3] != 'd') continue;
+                bool v1 = b[i + 4] == 1;
+                int ts = i + (v1 ? 24 : 16);
+                ulong scale = BE(b, ts, 4), dur = BE(b, ts + 4, v1 ? 8 : 4);
+                return scale > 0 ? (double)dur / scale : 0;
             }
-            catch (Exception) { }
             return 0;
         }
         static ulong BE(byte[] b, int i, int n) { ulong v = 0; for (int k = 0; k < n; k++) v = (v << 8) | b[i + k]; return v; }
