@@ -108,29 +108,38 @@ namespace ValraDex
         }
 
         /// <summary>
-        /// Java listener for one call's reply. Unity calls onResult by the interface's method name.
+        /// Wraps the callback so that a reply with no callback, or for a receiver destroyed since the
+        /// call, is dropped. BugoiOS hands its replies through it too.
         /// </summary>
-        private class AlvitroCallbackProxy : AndroidJavaProxy
+        internal static Alvitro.Callback Guard(MonoBehaviour obj, Alvitro.Callback callbackMethod)
         {
-            private readonly MonoBehaviour receiver;
-            private readonly bool hasReceiver;
-            private readonly Alvitro.Callback callback;
-
-            public AlvitroCallbackProxy(MonoBehaviour obj, Alvitro.Callback callbackMethod) : base(CALLBACK_INTERFACE)
-            {
-                receiver = obj;
-                hasReceiver = !ReferenceEquals(obj, null);
-                callback = callbackMethod;
-            }
-
-            void onResult(string reply)
+            bool hasReceiver = !ReferenceEquals(obj, null);
+            return reply =>
             {
                 // A destroyed receiver compares equal to null although the reference is kept.
-                if (callback == null || (hasReceiver && receiver == null))
+                if (callbackMethod == null || (hasReceiver && obj == null))
                 {
                     Debug.Log("alvitro reply dropped: " + reply);
                     return;
                 }
+                callbackMethod(reply);
+            };
+        }
+
+        /// <summary>
+        /// Java listener for one call's reply. Unity calls onResult by the interface's method name.
+        /// </summary>
+        private class AlvitroCallbackProxy : AndroidJavaProxy
+        {
+            private readonly Alvitro.Callback callback;
+
+            public AlvitroCallbackProxy(MonoBehaviour obj, Alvitro.Callback callbackMethod) : base(CALLBACK_INTERFACE)
+            {
+                callback = Guard(obj, callbackMethod);
+            }
+
+            void onResult(string reply)
+            {
                 callback(reply);
             }
         }

@@ -62,16 +62,7 @@ namespace ValraDex
 
         private static BugoiOSNative.ReplyCallback Reply(MonoBehaviour obj, Alvitro.Callback callbackMethod)
         {
-            bool hasReceiver = !ReferenceEquals(obj, null);
-            return reply =>
-            {
-                if (callbackMethod == null || (hasReceiver && obj == null))
-                {
-                    Debug.Log("alvitro reply dropped: " + reply);
-                    return;
-                }
-                callbackMethod(reply);
-            };
+            return new BugoiOSNative.ReplyCallback(AlvitroAndroid.Guard(obj, callbackMethod));
         }
     }
 }

@@ -101,7 +101,7 @@ public static class BayazitDecomposer
                     if (IsReflex(poly, j))
                     {
                         // i lies in j's own wedge, between the continuations of j's edges.
-                        bool fixesBoth = Cross(At(poly, j - 1), At(poly, j), pi) >= 0f && Cross(At(poly, j + 1), At(poly, j), pi) <= 0f;
+                        bool fixesBoth = Geometry.Cross(At(poly, j - 1), At(poly, j), pi) >= 0f && Geometry.Cross(At(poly, j + 1), At(poly, j), pi) <= 0f;
                         score += fixesBoth ? 3f : 2f;
                     }
                     else
@@ -199,16 +199,16 @@ public static class BayazitDecomposer
         Vector2 prev = At(poly, i - 1);
         Vector2 cur = At(poly, i);
         Vector2 next = At(poly, i + 1);
-        if (Cross(prev, cur, next) >= 0f)
+        if (Geometry.Cross(prev, cur, next) >= 0f)
         {
-            return Cross(cur, p, prev) > 0f && Cross(p, cur, next) > 0f;
+            return Geometry.Cross(cur, p, prev) > 0f && Geometry.Cross(p, cur, next) > 0f;
         }
-        return !(Cross(cur, p, next) >= 0f && Cross(p, cur, prev) >= 0f);
+        return !(Geometry.Cross(cur, p, next) >= 0f && Geometry.Cross(p, cur, prev) >= 0f);
     }
 
     static bool IsReflex(List<Vector2> poly, int i)
     {
-        return Cross(At(poly, i - 1), At(poly, i), At(poly, i + 1)) < 0f;
+        return Geometry.Cross(At(poly, i - 1), At(poly, i), At(poly, i + 1)) < 0f;
     }
 
     /// <summary>
@@ -243,13 +243,5 @@ public static class BayazitDecomposer
             area += a.x * b.y - b.x * a.y;
         }
         return area * 0.5f;
-    }
-
-    /// <summary>
-    /// Twice the signed area of a, b, c: positive when they turn counterclockwise.
-    /// </summary>
-    static float Cross(Vector2 a, Vector2 b, Vector2 c)
-    {
-        return (b.x - a.x) * (c.y - a.y) - (b.y - a.y) * (c.x - a.x);
     }
 }

@@ -59,7 +59,7 @@ public class PolygonTriangulator2D
                 int prev = left[(i + count - 1) % count];
                 int cur = left[i];
                 int next = left[(i + 1) % count];
-                float turn = Cross(m_Points[prev], m_Points[cur], m_Points[next]) * winding;
+                float turn = Geometry.Cross(m_Points[prev], m_Points[cur], m_Points[next]) * winding;
                 if (turn == 0f && flat < 0)
                 {
                     flat = i;
@@ -77,14 +77,14 @@ public class PolygonTriangulator2D
             int p = left[(clip + count - 1) % count];
             int c = left[clip];
             int nx = left[(clip + 1) % count];
-            if (Cross(m_Points[p], m_Points[c], m_Points[nx]) != 0f)
+            if (Geometry.Cross(m_Points[p], m_Points[c], m_Points[nx]) != 0f)
             {
                 AddTriangle(result, p, c, nx, winding);
             }
             left.RemoveAt(clip);
         }
 
-        if (Cross(m_Points[left[0]], m_Points[left[1]], m_Points[left[2]]) != 0f)
+        if (Geometry.Cross(m_Points[left[0]], m_Points[left[1]], m_Points[left[2]]) != 0f)
         {
             AddTriangle(result, left[0], left[1], left[2], winding);
         }
@@ -124,10 +124,5 @@ public class PolygonTriangulator2D
         result.Add(a);
         result.Add(winding > 0f ? c : b);
         result.Add(winding > 0f ? b : c);
-    }
-
-    protected static float Cross(Vector2 a, Vector2 b, Vector2 c)
-    {
-        return (b.x - a.x) * (c.y - a.y) - (b.y - a.y) * (c.x - a.x);
     }
 }
