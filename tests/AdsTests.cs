@@ -1,7 +1,6 @@
 // J29 (ads through JalreTroControl and the AdUnion SDK) and J30 (analytics and SDK logs).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using AdUnion;
 using JalreTro;
 using UnityEngine;
@@ -14,16 +13,6 @@ public class AdsTests
 
     /// <summary>Ad views on the Android root layout.</summary>
     static int AdViews() { return AdUnionContext.GetInstance().GetRootLayout().Call<int>("getChildCount"); }
-
-    static void Set(object target, string field, object value)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new MissingFieldException(field);
-    }
 
     static GameObject Ad<T>(Transform parent, jalreTroType type) where T : global::JalreTro.JalreTro
     {
@@ -51,17 +40,17 @@ public class AdsTests
         var init = new GameObject("JalreTroInit");
         init.transform.SetParent(t, false);
         var control = root.AddComponent<JalreTroControl>();
-        Set(control, "alvitroInitad", init.AddComponent<JalreTroInit>());
-        Set(control, "alvitroBannerAd", Ad<AlvitroBannerAd>(t, jalreTroType.BannerAD));
-        Set(control, "alvitroRewardAd", Ad<AlvitroRewardAd>(t, jalreTroType.RewardAD));
-        Set(control, "alvitroOpenAd", Ad<AlvitroOpenAd>(t, jalreTroType.OpenAD));
-        Set(control, "alvitroInterstitalAD", Ad<AlvitroInterstitalAD>(t, jalreTroType.InterstitalAD));
+        Scenes.Set(control, "alvitroInitad", init.AddComponent<JalreTroInit>());
+        Scenes.Set(control, "alvitroBannerAd", Ad<AlvitroBannerAd>(t, jalreTroType.BannerAD));
+        Scenes.Set(control, "alvitroRewardAd", Ad<AlvitroRewardAd>(t, jalreTroType.RewardAD));
+        Scenes.Set(control, "alvitroOpenAd", Ad<AlvitroOpenAd>(t, jalreTroType.OpenAD));
+        Scenes.Set(control, "alvitroInterstitalAD", Ad<AlvitroInterstitalAD>(t, jalreTroType.InterstitalAD));
         foreach (var ui in new[] { "NetworkErrorGo", "RewardAdUI", "BannerAdUI" })
         {
             var go = new GameObject(ui);
             go.transform.SetParent(t, false);
             go.SetActive(false);
-            Set(control, ui, go);
+            Scenes.Set(control, ui, go);
         }
         root.SetActive(true);
         return control;

@@ -195,7 +195,7 @@ public class CameraTests
             var go = TestWorld.Obj("Lever", root.transform);
             go.transform.position = new Vector3(-8, 3, 0);
             TestWorld.Body(go, "Click", PhysicsBodyType.Click, Vector2.one);
-            TestWorld.Add<ElevatorRoomSwitch>(go, "m_Animation1", Flip(go, "Handle"), "m_Animation2", Flip(go, "Doors"), "m_Candidates", candidates);
+            TestWorld.Add<ElevatorRoomSwitch>(go, "m_Animation1", Pieces.TwoState("Handle", go.transform), "m_Animation2", Pieces.TwoState("Doors", go.transform), "m_Candidates", candidates);
             lever = go.GetComponent<ElevatorRoomSwitch>();
         });
         EngineHost.Step();
@@ -216,13 +216,5 @@ public class CameraTests
         Assert.Equal("Park", room.parent.name);
         Assert.False(roomCam.enabled);
         TestWorld.NoErrors();
-    }
-
-    static OptiTwoStateAnimationController Flip(GameObject parent, string name)
-    {
-        var anim = TestWorld.Obj(name, parent.transform).AddComponent<Animation>();
-        anim.AddClip(new AnimationClip(name, 0.5f), name);
-        anim.clip = anim.GetClip(name);
-        return TestWorld.Add<OptiTwoStateAnimationController>(anim.gameObject, "m_Animation", anim);
     }
 }

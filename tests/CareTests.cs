@@ -10,16 +10,11 @@ using Xunit;
 internal static class CareWorld
 {
     public static Camera Camera;
-    /// <summary>Exceptions and errors the game logged since Build.</summary>
-    public static List<string> Errors = new List<string>();
 
     /// <summary>Loads a level scene holding the managers and what content builds, and runs its first frame.</summary>
     public static void Build(Action content = null)
     {
         TestHost.Boot();
-        Errors = new List<string>();
-        var errors = Errors;
-        Application.logMessageReceived += (m, st, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(m + "\n" + st); };
         EngineHost.RegisterScene("Level", () => { Managers(); content?.Invoke(); });
         UnityEngine.SceneManagement.SceneManager.LoadScene("Level");
         EngineHost.Step();
@@ -64,7 +59,7 @@ internal static class CareWorld
         ground.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(-40, -2), new Vector2(40, -2), new Vector2(40, 0), new Vector2(-40, 0) };
     }
 
-    public static void NoErrors() => Assert.True(Errors.Count == 0, string.Join("\n----\n", Errors.GetRange(0, Math.Min(3, Errors.Count))));
+    public static void NoErrors() => TestHost.NoErrors();
 
     public static readonly Sprite SpotSprite = Sprite.Create(new Texture2D(32, 32), new Rect(0, 0, 32, 32), new Vector2(0.5f, 0.5f));
 
@@ -117,51 +112,11 @@ internal static class CareWorld
         return go;
     }
 
-    public static GameObject Prefab(string name, params Type[] components)
-    {
-        var go = EngineHost.CreatePrefab(name);
-        foreach (var c in components) go.AddComponent(c);
-        return go;
-    }
-
-    /// <summary>Adds a component and sets its serialized fields (name, value pairs) before it wakes.</summary>
-    public static T Add<T>(GameObject go, params object[] fields) where T : Component
-    {
-        var c = go.AddComponent<T>();
-        for (int i = 0; i + 1 < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
-        return c;
-    }
-
-    public static T Asset<T>(params object[] fields) where T : ScriptableObject
-    {
-        var a = ScriptableObject.CreateInstance<T>();
-        for (int i = 0; i + 1 < fields.Length; i += 2) Set(a, (string)fields[i], fields[i + 1]);
-        return a;
-    }
-
-    const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
-    public static void Set(object target, string name, object value)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(name, Flags);
-            if (f != null) { f.SetValue(target, value); return; }
-            var p = t.GetProperty(name, Flags);
-            if (p != null && p.CanWrite) { p.SetValue(target, value); return; }
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
-    }
-
-    public static object Get(object target, string name)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(name, Flags);
-            if (f != null) return f.GetValue(target);
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
-    }
+    public static GameObject Prefab(string name, params Type[] components) => Scenes.Prefab(name, components);
+    public static T Add<T>(GameObject go, params object[] fields) where T : Component => TestHost.Add<T>(go, fields);
+    public static T Asset<T>(params object[] fields) where T : ScriptableObject => TestHost.With(ScriptableObject.CreateInstance<T>(), fields);
+    public static void Set(object target, string name, object value) => Scenes.Set(target, name, value);
+    public static object Get(object target, string name) => TestHost.Get<object>(target, name);
 
     /// <summary>A circle body of the given type and radius on a new child (or on go itself when child is null); its root is go.</summary>
     public static PhysicsSingleCircle Body(GameObject go, PhysicsBodyType type, float radius, string child = "Body", Vector3 offset = default)
@@ -214,7 +169,7 @@ internal static class CareWorld
         var character = dwarf ? Add<CharacterDwarf>(go, "m_ParameterObject", Asset<DataCharacter>("m_ReplaceHandsAndFoots", false, "m_HeadObject", Head()))
             : Add<Character>(go, "m_ParameterObject", Asset<DataCharacter>("m_ReplaceHandsAndFoots", false, "m_HeadObject", Head()));
         var scelet = go.AddComponent<CharacterScelet>();
-        typeof(CharacterScelet).GetMethod("AutoFound", Flags).Invoke(scelet, null);
+        typeof(CharacterScelet).GetMethod("AutoFound", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Invoke(scelet, null);
         go.AddComponent<CharacterClothes>();
         go.AddComponent<CharacterEmotions>();
         return character;

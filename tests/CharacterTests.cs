@@ -2,60 +2,23 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The managers a level scene holds, and a character built as its prefab is, fields set as the serializer does.</summary>
 static class CharWorld
 {
-    public static List<string> Errors = new List<string>();
+    public static void NoErrors() => TestHost.NoErrors();
 
-    public static void NoErrors() { Assert.True(Errors.Count == 0, string.Join("\n", Errors)); }
-
-    public static T Add<T>(GameObject go, params object[] fields) where T : Component
-    {
-        var c = go.AddComponent<T>();
-        for (int i = 0; i + 1 < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
-        return c;
-    }
-
-    public static void Set(object target, string name, object value)
-    {
-        const BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var fi = t.GetField(name, f);
-            if (fi != null) { fi.SetValue(target, value); return; }
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
-    }
-
-    public static object Get(object target, string name)
-    {
-        const BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var fi = t.GetField(name, f);
-            if (fi != null) return fi.GetValue(target);
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
-    }
-
-    public static GameObject Obj(string name, Transform parent = null, params Type[] components)
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent, false);
-        foreach (var c in components) go.AddComponent(c);
-        return go;
-    }
+    public static T Add<T>(GameObject go, params object[] fields) where T : Component => TestHost.Add<T>(go, fields);
+    public static void Set(object target, string name, object value) => Scenes.Set(target, name, value);
+    public static object Get(object target, string name) => TestHost.Get<object>(target, name);
+    public static GameObject Obj(string name, Transform parent = null, params Type[] components) => Scenes.Obj(name, parent, false, components);
 
     /// <summary>Boots the engine and builds the level's managers under an inactive root, woken together like a loaded scene.</summary>
     public static GameObject Boot(Action<Transform> scene = null)
     {
         TestHost.Boot();
-        Errors = new List<string>();
-        Application.logMessageReceived += (m, s, t) => { if (t == LogType.Exception || t == LogType.Error) Errors.Add(m + "\n" + s); };
         var root = Obj("Level");
         root.SetActive(false);
         var t = root.transform;

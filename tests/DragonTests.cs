@@ -169,14 +169,6 @@ public class DragonTests
         return d;
     }
 
-    static void Tap(Vector3 world)
-    {
-        Input.SetTouch(0, W.Screen(world), TouchPhase.Began);
-        EngineHost.Step();
-        Input.SetTouch(0, W.Screen(world), TouchPhase.Ended);
-        EngineHost.Step();
-    }
-
     static int RealParts(Dome d) { return d.Composition.GetComponentsInChildren<DragonObjectType>().Count(o => !o.IsTemplatePart()); }
 
     [Fact]
@@ -188,7 +180,7 @@ public class DragonTests
         Assert.Equal(6, dragon.GetComponentsInChildren<Transform>().Count(t => t.name == "Part"));
         Assert.Equal(0, RealParts(d));
 
-        Tap(d.Compose.transform.position);
+        W.Tap(d.Compose.transform.position);
         EngineHost.Run(2f);
         Assert.True(d.Compositor.IsOpened());
         Assert.Null(d.Holder.GetAnySnappedSnapper());
@@ -197,7 +189,7 @@ public class DragonTests
         Assert.Equal(DragonViewType.Wings, Assert.Single(d.Composition.GetComponentsInChildren<DragonObjectType>(), o => o.IsTemplatePart()).GetObjectType());
         Assert.All(d.Stars, s => Assert.True(s.transform.GetChild(0).gameObject.activeSelf));
 
-        Tap(d.Back.transform.position);
+        W.Tap(d.Back.transform.position);
         EngineHost.Run(2f);
         Assert.False(d.Compositor.IsOpened());
         Assert.NotNull(d.Holder.GetAnySnappedSnapper());
@@ -211,7 +203,7 @@ public class DragonTests
     public void J20_UnpaidDomeStaysShut_PartialDragonKeepsItsPartsWithTheirBodiesBack()
     {
         var locked = BuildDome(paid: false);
-        Tap(locked.Compose.transform.position);
+        W.Tap(locked.Compose.transform.position);
         EngineHost.Run(1f);
         Assert.False(locked.Compositor.IsOpened());
         Assert.NotNull(locked.Holder.GetAnySnappedSnapper());
@@ -221,12 +213,12 @@ public class DragonTests
         var d = BuildDome(loaded: 5);
         Assert.Null(d.Holder.GetAnySnappedSnapper());
         Assert.True(Shapes(d));
-        Tap(d.Compose.transform.position);
+        W.Tap(d.Compose.transform.position);
         EngineHost.Run(2f);
         Assert.True(d.Compositor.IsOpened());
         Assert.Equal(new[] { true, true, true, true, true, false }, d.Stars.Select(s => s.transform.GetChild(0).gameObject.activeSelf));
         Assert.False(Shapes(d));
-        Tap(d.Back.transform.position);
+        W.Tap(d.Back.transform.position);
         EngineHost.Run(2f);
         Assert.False(d.Compositor.IsOpened());
         Assert.Null(d.Holder.GetAnySnappedSnapper());
@@ -291,10 +283,10 @@ public class DragonTests
         });
         StateManager.Instance.SetState(new GameStateBase());
 
-        Tap(button.transform.position);
+        W.Tap(button.transform.position);
         EngineHost.Run(1f);
         Assert.True(compositor.IsOpened());
-        Tap(swatches[2].transform.position);
+        W.Tap(swatches[2].transform.position);
         // The standard house colour multiplies the mesh colours; the randomizator palette shifts the hue first (0.25 here).
         Assert.Equal(Text(Grey(0.3f), new Color(0.3f, 0.15f, 0f, 1f)), Text(plain.mesh.colors));
         Assert.Equal(Text(Grey(0.6f), new Color(0f, 0.6f, 0f, 1f)), Text(shifted.mesh.colors));
@@ -434,7 +426,7 @@ public class DragonTests
         EngineHost.Run(1f);
         Assert.Equal("IdleGroundFly", a.State);
 
-        Tap(bell.transform.position);
+        W.Tap(bell.transform.position);
         Assert.NotEqual("AutoFly", a.State);
         EngineHost.Run(1f);
         Assert.Equal("AutoFly", a.State);
@@ -478,13 +470,13 @@ public class DragonTests
         houseBell.PostLoad();
         var a = ColorDragonAt(new Vector3(-2, 1, 0));
 
-        Tap(houseBell.transform.position);
+        W.Tap(houseBell.transform.position);
         Assert.Equal("DirectHouses", a.State);
         EngineHost.Run(20f);
         Assert.Same(a.Go.GetComponent<Snapper>(), house.GetAnySnappedSnapper());
         Assert.Contains(a.Model, ColorDragonLogic.Instance.GetSnapped());
 
-        Tap(stand.transform.position);
+        W.Tap(stand.transform.position);
         Assert.Equal("DirectGates", a.State);
         Assert.Null(house.GetAnySnappedSnapper());
         EngineHost.Run(20f);

@@ -18,15 +18,7 @@ public class HousekeepingTests
 
     static GameObject Obj(string name, Transform parent = null, params Type[] components) => FlowScene.Obj(name, parent, false, components);
     static T Add<T>(GameObject go, params object[] fields) where T : Component => FlowScene.Add<T>(go, fields);
-    static T Get<T>(object target, string name)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null) return (T)f.GetValue(target);
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
-    }
+    static T Get<T>(object target, string name) => TestHost.Get<T>(target, name);
     static int Day(int offset) { var d = DateTime.Now.AddDays(offset); return d.Year * 10000 + d.Month * 100 + d.Day; }
 
     static Animation Clips(Animation a, float length, params string[] names)

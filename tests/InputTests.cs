@@ -2,14 +2,13 @@
 // SnapTests and CameraTests: the managers of the Main scene, a camera over two floors and polygon ground.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The objects a gameplay scene holds, built as the scene file would (fields set before waking).</summary>
 internal static class TestWorld
 {
-    public static readonly List<string> Errors = new List<string>();
+    public static List<string> Errors => TestHost.Errors;
     public static GameObject Root;
     public static Camera Cam;
     public static CameraControll Control;
@@ -22,9 +21,6 @@ internal static class TestWorld
     public static void Build(Action<GameObject> extra = null)
     {
         TestHost.Boot();
-        Errors.Clear();
-        Application.logMessageReceived -= OnLog;
-        Application.logMessageReceived += OnLog;
         LayerMask.SetLayerName(Ground, "Ground");
         LayerMask.SetLayerName(Offshore, "GroundOffshore");
         Root = new GameObject("App");
@@ -104,15 +100,9 @@ internal static class TestWorld
         EngineHost.Step();
     }
 
-    static void OnLog(string condition, string stack, LogType type)
-    {
-        if (type == LogType.Exception || type == LogType.Error) Errors.Add(condition + " @ " + stack);
-    }
-
     public static Vector2 V(float x, float y) { return new Vector2(x, y); }
 
-    /// <summary>No exception or error was logged (the engine logs what scripts throw in their callbacks).</summary>
-    public static void NoErrors() { Assert.True(Errors.Count == 0, string.Join("\n", Errors)); }
+    public static void NoErrors() => TestHost.NoErrors();
 
     /// <summary>A polygon ground collider on the Ground layer, its points relative to `at`.</summary>
     public static PolygonCollider2D GroundPolygon(string name, Transform parent, Vector2 at, Vector2[] points, int layer = Ground)
@@ -218,40 +208,19 @@ internal static class TestWorld
         EngineHost.Step();
     }
 
-    public static GameObject Obj(string name, Transform parent = null)
+    /// <summary>A tap on a world point: the finger pressed over it, then lifted, a frame each.</summary>
+    public static void Tap(Vector3 world)
     {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent, false);
-        return go;
+        Input.SetTouch(0, Screen(world), TouchPhase.Began);
+        EngineHost.Step();
+        Input.SetTouch(0, Screen(world), TouchPhase.Ended);
+        EngineHost.Step();
     }
 
-    /// <summary>Adds a component and sets its serialized fields (name, value pairs).</summary>
-    public static T Add<T>(GameObject go, params object[] fields) where T : Component
-    {
-        var c = go.AddComponent<T>();
-        for (int i = 0; i + 1 < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
-        return c;
-    }
-
-    public static void Set(object target, string name, object value)
-    {
-        var f = Field(target.GetType(), name);
-        if (f == null) throw new MissingFieldException(target.GetType().Name, name);
-        f.SetValue(target, value);
-    }
-
-    public static T Get<T>(object target, string name) { return (T)Field(target.GetType(), name).GetValue(target); }
-
-    static FieldInfo Field(Type t, string name)
-    {
-        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        for (; t != null; t = t.BaseType)
-        {
-            var f = t.GetField(name, flags);
-            if (f != null) return f;
-        }
-        return null;
-    }
+    public static GameObject Obj(string name, Transform parent = null) => Scenes.Obj(name, parent);
+    public static T Add<T>(GameObject go, params object[] fields) where T : Component => TestHost.Add<T>(go, fields);
+    public static void Set(object target, string name, object value) => Scenes.Set(target, name, value);
+    public static T Get<T>(object target, string name) => TestHost.Get<T>(target, name);
 
     public static string Model(GameObject go) { return go.GetComponent<BehaviourModelBase>().GetCurModelType(); }
 }

@@ -161,14 +161,6 @@ public class PropTests
         Assert.Empty(Errors);
     }
 
-    static void Tap(Vector3 at)
-    {
-        Input.SetTouch(0, Screen(at), TouchPhase.Began);
-        EngineHost.Step();
-        Input.SetTouch(0, Screen(at), TouchPhase.Ended);
-        EngineHost.Step();
-    }
-
     static Diamond NewDiamond(GameObject prefab, Vector3 at, int shape, Diamond.DiamondColors color, Diamond.DiamondSize size)
     {
         var d = ObjectInstanceCreator.StaticCreateObject(prefab, at, Quaternion.identity, 1f).GetComponent<Diamond>();
