@@ -109,9 +109,9 @@ public static class Scenes
         var gate = Obj("KidLockRoot", services.transform);
         Obj("Camera", gate.transform, false, typeof(Camera));
         var kidLock = Obj("KidLock", gate.transform, true);
-        for (int i = 1; i <= 9; i++) Path(kidLock, "Panel/" + i, typeof(Button));
+        for (int i = 1; i <= 9; i++) Path(kidLock, "Panel/" + i, typeof(Image), typeof(Button));
         foreach (var p in new[] { "Panel/QuestionText", "Panel/AnswerText" }) Path(kidLock, p, typeof(Text));
-        foreach (var p in new[] { "Panel/BackgroundBack", "Panel/Back" }) Path(kidLock, p, typeof(Button));
+        foreach (var p in new[] { "Panel/BackgroundBack", "Panel/Back" }) Path(kidLock, p, typeof(Image), typeof(Button));
         Add<KidLock>(kidLock, "m_Questions", new[] { "3 x 4" }, "m_Answers", new[] { "12" }, "m_DeniedAnimation", kidLock.AddComponent<Animation>());
 
         // The scene fader in front of the GUI: opaque at start, the intro fades it out.
@@ -251,8 +251,8 @@ public static class Scenes
         // The map's GUI, which loads the Map scene, with its reload dialog (closed).
         var map = Prefab("Map_Prefab", typeof(RectTransform));
         var reload = Obj("ReloadPanel", map.transform, true, typeof(AudioSource));
-        Add<ReloadPanel>(reload, "close", Obj("Close", reload.transform, true, typeof(Button)).GetComponent<Button>(),
-            "reload", Obj("Reload", reload.transform, true, typeof(Button)).GetComponent<Button>(), "audioClip", AudioClip.Create("Tip", 44100, 1, 44100, false));
+        Add<ReloadPanel>(reload, "close", Obj("Close", reload.transform, true, typeof(Image), typeof(Button)).GetComponent<Button>(),
+            "reload", Obj("Reload", reload.transform, true, typeof(Image), typeof(Button)).GetComponent<Button>(), "audioClip", AudioClip.Create("Tip", 44100, 1, 44100, false));
         Add<MapLoader>(map, "reloadPanel", reload.GetComponent<ReloadPanel>(), "m_OceanAudio", AudioClip.Create("Ocean", 44100, 1, 44100, false));
         Resources.Register("LargeDataPrefabs/Map_Prefab", map);
 
@@ -278,11 +278,11 @@ public static class Scenes
         var g = Prefab("GrownUps", typeof(RectTransform));
         Obj("Camera", g.transform, false, typeof(Camera));
         var panel = Path(g, "UI/Panel");
-        Path(panel, "Back", typeof(Button));
+        Path(panel, "Back", typeof(Image), typeof(Button));
         var slide = Path(panel, "Scroll View/SlideContent", typeof(RectTransform));
         foreach (var p in new[] { "Facebook/ButtonFacebook", "Instagram/ButtonInstagram", "Footer/Footer", "Settings/ButtonRestorePurchases" })
-            Path(slide, p, typeof(Button));
-        foreach (var p in new[] { "Settings/ButtonMusicToggle", "Settings/ButtonCameraToggle" }) Path(slide, p, typeof(Button), typeof(Animator));
+            Path(slide, p, typeof(Image), typeof(Button));
+        foreach (var p in new[] { "Settings/ButtonMusicToggle", "Settings/ButtonCameraToggle" }) Path(slide, p, typeof(Image), typeof(Button), typeof(Animator));
         foreach (Transform c in slide.transform) c.gameObject.AddComponent<RectTransform>();
         g.AddComponent<GrownUps>();
         return g;

@@ -298,7 +298,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void J12_CharacterPanel_ButtonOpensIt_CharacterDraggedOutAndBack_ClosesItself()
+    public void J12_CharacterPanel_ButtonOpensIt_CharacterDraggedOutAndBack_ClosesItself_ReopensWithTheSparklesPaused()
     {
         var sel = Panel(out var girl, out var boy);
         var sparkles = girl.GetComponentInChildren<ParticleSystem>();
@@ -334,6 +334,11 @@ public class CharacterTests
         EngineHost.Run(5.5f);
         Assert.False(sel.IsOpened());
         Assert.False(sel.gameObject.activeSelf);
+
+        // Opened again, the girl's sparkles are paused anew as the panel wakes, and stay so.
+        CharWorld.Tap(CharWorld.SelectionButton.position);
+        EngineHost.Run(0.5f);
+        Assert.True(sel.IsOpened() && sparkles.isPaused);
         CharWorld.NoErrors();
     }
 

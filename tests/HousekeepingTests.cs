@@ -58,21 +58,24 @@ public class HousekeepingTests
         FlowScene.Obj("Calendar", GlobalDestinationManager.Instance.m_Gui, true);
     }
 
-    /// <summary>The calendar art (Resources LargeDataPrefabs/Calendar_Prefab): one box per (mark name, day) going to Pandora.</summary>
+    /// <summary>The calendar art (Resources LargeDataPrefabs/Calendar_Prefab): a window with its backdrop and one box per
+    /// (mark name, day) going to Pandora, in a row above the window's middle, each with its clickable image and button.</summary>
     static void CalendarPrefab(params (string mark, int day)[] boxes)
     {
         var root = FlowScene.Prefab("Calendar_Prefab", typeof(RectTransform));
-        var window = FlowScene.Obj("Window", root.transform, true);
+        var window = FlowScene.Obj("Window", root.transform, true, typeof(Image));
+        ((RectTransform)window.transform).sizeDelta = new Vector2(1800, 900);
         var animations = new List<CalendarItemAnimation>();
         foreach (var b in boxes)
         {
             var box = Obj(b.mark, window.transform);
+            box.transform.localPosition = new Vector3(300 * animations.Count - 600, 300, 0);
             var anim = Obj("Animated", box.transform);
             animations.Add(Add<CalendarItemAnimation>(anim, "m_Animation", Clips(anim.AddComponent<Animation>(), 3f, "0", "1", "2", "3")));
             Add<CalendarItem>(box, "m_MarkName", b.mark, "m_Day", b.day, "m_Project", "Pandora", "m_Floor", 1, "m_Side", 2f,
                 "m_AnimationTransform", anim.transform, "m_UnpackedTransform", Obj("Unpacked", box.transform).transform,
                 "m_Down", Obj("Down", box.transform, typeof(SpriteRenderer)).transform, "m_TopOverdraw", Obj("Top", box.transform, typeof(SpriteRenderer)).transform,
-                "m_Gui", FlowScene.Obj("Gui", box.transform, true, typeof(Image)).transform, "m_DayText", Obj("Day", box.transform).AddComponent<TextMesh>(),
+                "m_Gui", FlowScene.Obj("Gui", box.transform, true, typeof(Image), typeof(Button)).transform, "m_DayText", Obj("Day", box.transform).AddComponent<TextMesh>(),
                 "m_Color", Color.green, "m_UnpackedColor", Color.gray, "m_NormalDayColor", Color.white, "m_CurrientDayColor", Color.red);
         }
         Add<CalendarItemAnimationHandler>(root, "m_BoxList", animations);
@@ -123,6 +126,22 @@ public class HousekeepingTests
         Assert.True(FlowScene.StepUntil(FlowScene.InWorld));
         Assert.Equal("Pandora", World.Instance.GetWorld());
         Assert.Equal(1, CameraControll.Instance.GetComponent<CameraFloorer>().GetCurrentFloor());
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
+    public void J33_ATouchOnABoxWithItsImageOff_DoesNothing_OnAnOpenableBox_FadesIntoItsWorld()
+    {
+        Boot(true, CalendarMain, setup: dir => CalendarPrefab(("GiftToday", Day(0)), ("GiftLater", Day(1))));
+        // Each box's button calls its OnClick, as the prefab wires it.
+        foreach (var box in GameObject.FindObjectsOfType<CalendarItem>()) Get<Transform>(box, "m_Gui").GetComponent<Button>().onClick.AddListener(box.OnClick);
+        GameObject.FindObjectOfType<Calendar>().OnButton();
+        var cam = GlobalDestinationManager.Instance.m_GuiCamera;
+        FlowScene.Tap(cam, Get<Transform>(Box("GiftLater"), "m_Gui").position);
+        EngineHost.Run(1f);
+        Assert.True(CalendarLoader.Instance.IsOpened() && !FlowScene.InWorld());
+        FlowScene.Tap(cam, Get<Transform>(Box("GiftToday"), "m_Gui").position);
+        Assert.True(FlowScene.StepUntil(FlowScene.InWorld));
         Assert.Empty(Exceptions);
     }
 

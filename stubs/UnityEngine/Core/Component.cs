@@ -40,6 +40,8 @@ namespace UnityEngine
         internal virtual void EngineTick(float deltaTime) { }
         internal virtual void EngineCopyFrom(Component source, Func<Object, Object> remap) { Cloner.CopyComponentFields(source, this, remap); }
         internal virtual bool EngineEnabled { get { return true; } }
+        /// <summary>Called when the component stops being live (object deactivated or component disabled), as OnDisable.</summary>
+        internal virtual void EngineDisabled() { }
     }
 
     public class Behaviour : Component

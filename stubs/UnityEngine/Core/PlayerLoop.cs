@@ -128,6 +128,7 @@ namespace UnityEngine
             bool live = active && c.EngineEnabled;
             if (live == c.m_Live) return;
             c.m_Live = live;
+            if (!live) c.EngineDisabled();
             if (mb != null) Messages.Call(mb, live ? Messages.Of(mb).OnEnable : Messages.Of(mb).OnDisable);
         }
 

@@ -6,8 +6,9 @@ namespace UnityEngine
     /// <summary>
     /// Tells a stand-in component when it becomes live (object active and component enabled) and when it stopped being
     /// so, as Unity's OnEnable/OnDisable would. Activate runs from EngineEnabled, which the core's Refresh reads just
-    /// before it makes a component live: 1, or 2 when a deactivation went unseen. Observe runs at ticks and API calls:
-    /// -1 once the component is no longer live, 1 when a script reaches it before its own Refresh made it live.
+    /// before it makes a component live: 1, or 2 when a deactivation went unseen. Observe runs at ticks, API calls and
+    /// (ParticleSystem) EngineDisabled: -1 once the component is no longer live, 1 when a script reaches it before its
+    /// own Refresh made it live.
     /// </summary>
     internal struct LiveWatch
     {

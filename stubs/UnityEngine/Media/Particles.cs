@@ -161,6 +161,7 @@ namespace UnityEngine
         /// <summary>Deactivation stops and clears the system; activation plays it when playOnAwake.</summary>
         void Sync() => Apply(m_Watch.Observe(this, true));
         internal override bool EngineEnabled { get { Apply(m_Watch.Activate(this)); return true; } }
+        internal override void EngineDisabled() => Sync();
         void Apply(int r)
         {
             if (r < 0 || r == 2) { m_Playing = m_Emitting = m_Paused = false; m_Time = 0f; m_Particles.Clear(); }

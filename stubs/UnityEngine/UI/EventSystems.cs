@@ -1,8 +1,9 @@
 // Stand-in for Unity's UnityEngine.EventSystems (uGUI event system): UIBehaviour, EventSystem, the pointer
 // event data, the handler interfaces, ExecuteEvents, EventTrigger, the input module and raycaster bases.
-// StandaloneInputModule hit-tests the first touch against the rectangles of the UI under canvases with a
-// GraphicRaycaster and sends pointer down/up/click; a host may also set EventSystem.pointerOverUI itself and
-// deliver events with ExecuteEvents.Execute (e.g. ExecuteEvents.Click(button.gameObject)).
+// StandaloneInputModule hit-tests the first touch against the rectangles of the raycast-target Graphics under
+// canvases with a GraphicRaycaster and sends pointer down/up/click to the handler up from the Graphic hit; a host
+// may also set EventSystem.pointerOverUI itself and deliver events with ExecuteEvents.Execute (e.g.
+// ExecuteEvents.Click(button.gameObject)).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -164,7 +165,7 @@ namespace UnityEngine.EventSystems
     public abstract class BaseInputModule : UIBehaviour { }
     public abstract class PointerInputModule : BaseInputModule { }
 
-    /// <summary>Each frame, for the first touch: the topmost UI object under the finger sets the event system's pointer
+    /// <summary>Each frame, for the first touch: the topmost Graphic under the finger sets the event system's pointer
     /// flag; Began sends pointer down, Ended pointer up and, when released over what it pressed, a click (up the hierarchy).</summary>
     public class StandaloneInputModule : PointerInputModule
     {
@@ -224,11 +225,11 @@ namespace UnityEngine.EventSystems
             return best;
         }
 
+        // As uGUI's GraphicRaycaster: only an active, enabled Graphic that is a raycast target is hit.
         static bool IsTarget(GameObject go)
         {
-            foreach (Component c in go.GetComponents<Component>())
-                if ((c is UI.Graphic g && g.raycastTarget && g.isActiveAndEnabled) || ((c is EventTrigger || c is UI.Selectable) && ((Behaviour)c).isActiveAndEnabled)) return true;
-            return false;
+            var g = go.GetComponent<UI.Graphic>();
+            return g != null && g.raycastTarget && g.isActiveAndEnabled;
         }
     }
     public abstract class BaseRaycaster : UIBehaviour { }
