@@ -23,6 +23,9 @@ public static class Scenes
     /// default world).</summary>
     public static void Register(bool intro = true)
     {
+        // The project's layer names: the gravity looks its ground up by them, DynamicObject's collision mask holds both (15, 31).
+        LayerMask.SetLayerName(15, "Ground");
+        LayerMask.SetLayerName(31, "GroundOffshore");
         RegisterPrefabs();
         EngineHost.RegisterScene("AlvitroIntro", BuildAlvitroIntro, 0);
         EngineHost.RegisterScene("Preloader", BuildPreloader, 1);
@@ -72,7 +75,7 @@ public static class Scenes
         // The registry first: it opens its store in Start, and StartManager's Start may already wipe saves through it.
         foreach (var type in new[] { typeof(RegistryManager), typeof(StateManager), typeof(StartManager), typeof(BackManager), typeof(World),
             typeof(FrameManager), typeof(AdvancedTime), typeof(LanguageManager), typeof(GlobalLocksManager), typeof(GuiElementsManager),
-            typeof(GuiDialogsManager), typeof(RecordingManager), typeof(InputProcess), typeof(IngameAudio), typeof(AnalyticsManager),
+            typeof(GuiDialogsManager), typeof(InputProcess), typeof(IngameAudio), typeof(AnalyticsManager),
             typeof(AchievementManager), typeof(OptimizationManager), typeof(PrefabsManager) })
             Obj(type.Name, t).AddComponent(type);
         Add<HintsManager>(Obj("HintsManager", t), "m_Interval", 3, "m_MaxCount", 2);
@@ -82,6 +85,8 @@ public static class Scenes
         Add<SoundManager>(Obj("SoundManager", t), "m_Parameters", ScriptableObject.CreateInstance<DataSoundManager>(),
             "m_AudioShot", Prefab("AudioShot", typeof(AudioSource)));
         Add<CalendarLoader>(Obj("CalendarLoader", t), "m_Data", ScriptableObject.CreateInstance<CalendarData>());
+        Add<RecordingManager>(Obj("RecordingManager", t), "m_PreviewWindowPrefab", RecordingWindowPrefab(), "m_PreviewWindowPrefabUI", RecordingWindowUIPrefab(),
+            "m_StartRecordingAnimationPrefab", CountdownPrefab(), "m_MaxRecordingTime", 60f);
 
         // The GUI: a canvas over the whole screen drawn by the GUI camera (one world unit a pixel), with the named slots
         // the GUI prefabs go in; the services beside it and the event system (both turned on and off by the states).
@@ -140,23 +145,39 @@ public static class Scenes
         Add<ShipDirection>(ship, "m_Direction", 1);
         ship.AddComponent<ShipMoving>();
         var root = Obj("Managers").transform;
+        // Each floor (the camera's floor rects, 40 apart) holds its ground, a strip on the Ground layer, and its dynamic objects.
+        var floors = new[] { Obj("Floor0", world).transform, Obj("Floor1", world).transform };
+        var dynamic = new Transform[floors.Length];
+        for (int i = 0; i < floors.Length; i++)
+        {
+            var ground = Obj("Ground", floors[i]);
+            ground.layer = LayerMask.NameToLayer("Ground");
+            ground.transform.position = new Vector3(0, 40 * i, 0);
+            Add<PolygonCollider2D>(ground, "points", new[] { new Vector2(-50, 0), new Vector2(50, 0), new Vector2(50, 1), new Vector2(-50, 1) });
+            dynamic[i] = Obj("Dynamic", floors[i]).transform;
+        }
         Add<DestinationManager>(Obj("DestinationManager", root), "m_GameWorldRoot", world, "m_GameWorldTransform", world, "m_Ship", ship.GetComponent<ShipMoving>(),
-            "m_FloorDynamicObjects", new Transform[0], "m_DraggingFolder", Obj("Dragging", root).transform);
-        Add<FloorsManager>(Obj("FloorsManager", root), "m_FloorTransforms", new[] { Obj("Floor0", world).transform, Obj("Floor1", world).transform },
+            "m_FloorDynamicObjects", dynamic, "m_DraggingFolder", Add<DragObjectsSorter>(Obj("Dragging", root)).transform);
+        Add<FloorsManager>(Obj("FloorsManager", root), "m_FloorTransforms", floors,
             "m_MidFloorTransforms", new[] { Obj("Mid0", world).transform });
         // The world camera (orthographic, as the ortho-size maths in CameraControllBase expects).
         var cc = Obj("CameraControll", root);
         var cam = Add<Camera>(Obj("Camera", cc.transform), "orthographic", true, "orthographicSize", 10f, "enabled", false);
         cam.transform.localPosition = new Vector3(0, 0, -50);
+        // The camera's buttons ride with it on the world's plane; their bodies follow it at each touch.
+        var camButtons = Obj("Buttons", cam.transform).transform;
+        camButtons.localPosition = new Vector3(0, 0, 50);
         Add<CameraFloorer>(cc, "m_FloorRects", new List<Rect> { new Rect(-50, 0, 100, 30), new Rect(-50, 40, 100, 30) });
-        Add<CameraControll>(cc, "m_Camera", cam, "m_MoveSpeed", 1f, "m_ButtonsParent", Obj("Buttons", cc.transform).transform,
-            "m_MomentalAutoRefreshTransforms", new Transform[0], "m_ContinuesAutoRefreshTransforms", new Transform[0]);
+        Add<CameraControll>(cc, "m_Camera", cam, "m_MoveSpeed", 1f, "m_ButtonsParent", camButtons,
+            "m_MomentalAutoRefreshTransforms", new[] { camButtons }, "m_ContinuesAutoRefreshTransforms", new Transform[0]);
         cc.AddComponent<CameraUserMover>();
         var reg = Obj("RegisterManager", root);
         foreach (var type in new[] { typeof(DynamicObjectsRegistrator), typeof(StaticObjectsRegistrator), typeof(AllObjectsRegistrator),
             typeof(ElevatorsRegistrator), typeof(DragObjectsRegistrator), typeof(InGameCharactersRegistrator), typeof(ZetArrangerRegistrator),
-            typeof(SnakeDragonRegistrator), typeof(SnakeDragonLairRegistrator), typeof(RegisterManager) })
+            typeof(SnakeDragonRegistrator), typeof(SnakeDragonLairRegistrator), typeof(RegisterManager), typeof(ColorDragonLogic) })
             reg.AddComponent(type);
+        Add<MusicBandLogic>(reg, "m_MinDistanceForDance", 4f);
+        Add<SnakeFluteLogic>(reg, "m_MinDistanceForFlute", 3f);
         Obj("PhysicsButtons", root, false, typeof(PhysicsButtons));
         Add<TopsManager>(Obj("TopsManager", root), "m_Tops", new GameObject[0]);
         Add<AutoDestroyObjectsManager>(Obj("AutoDestroyObjectsManager", root), "m_ObjectCountOnFloor", 20, "m_MinObjectIdleTime", 5f);
@@ -171,10 +192,31 @@ public static class Scenes
         var selection = Obj("CharacterSelection", root);
         selection.AddComponent<TweenPositionY_NoOrder>();
         Add<CharacterSelection>(selection, "m_DynamicRows", new DynamicCharSelectionBG[0]);
-        var buttons = Obj("GameButtons", root);
-        PhysicsBody Body(string n) { var b = Obj(n, buttons.transform); return Add<PhysicsBody>(b, "m_Root", b); }
-        Add<GameButtonsAnimator>(buttons, "m_Selection", Obj("Selection", buttons.transform).transform, "m_Up", Obj("Up", buttons.transform).transform,
-            "m_Down", Obj("Down", buttons.transform).transform, "m_UpPB", Body("UpBody"), "m_DownPB", Body("DownBody"));
+        // The floor buttons in the view's lower right corner: a 2x2 square each, up above down.
+        var buttons = Obj("GameButtons", camButtons);
+        buttons.transform.localPosition = new Vector3(19, -8, 0);
+        PhysicsBody Body(string side, Type button)
+        {
+            var b = Obj("Floor" + side, Obj(side, buttons.transform).transform, false, button);
+            var click = Obj("Click", b.transform);
+            return Add<PhysicsPolygon>(click, "m_BodyType", PhysicsBodyType.Click, "m_Root", b, "m_Collider", Add<BoxCollider2D>(click, "size", new Vector2(2, 2)));
+        }
+        var upPB = Body("Up", typeof(FloorUpButton));
+        var downPB = Body("Down", typeof(FloorDownButton));
+        Add<GameButtonsAnimator>(buttons, "m_Selection", Obj("Selection", buttons.transform).transform, "m_Up", buttons.transform.Find("Up"),
+            "m_Down", buttons.transform.Find("Down"), "m_UpPB", upPB, "m_DownPB", downPB);
+        // The recording button at the top right: Idle (hold to record, its fill rising) and Recording (the time; a tap stops).
+        var record = Obj("RecordButton", camButtons);
+        record.transform.localPosition = new Vector3(19, 7, 0);
+        var idle = Obj("Idle", record.transform);
+        Add<PhysicsButton>(idle, "m_BodyType", PhysicsBodyType.Click, "m_Root", record, "m_Radius", 1f);
+        Obj("Fill", idle.transform, false, typeof(MeshRenderer));
+        var recording = Obj("Recording", record.transform);
+        Add<PhysicsButtonCapsule>(recording, "m_BodyType", PhysicsBodyType.Click, "m_Root", record, "m_Radius", 1f);
+        Obj("Text", recording.transform, false, typeof(TextMesh));
+        Obj("Progress", recording.transform, false, typeof(MeshRenderer));
+        recording.SetActive(false);
+        record.AddComponent<RecordingButtonGame>();
     }
 
     // ---- the Map scene (loaded by MapLoader): islands with their level buttons and ship tracks, the ship and the map camera ----
@@ -186,6 +228,7 @@ public static class Scenes
         var cam = Add<Camera>(Obj("Camera", rig.transform), "fieldOfView", 65f, "depth", 1f);
         cam.transform.localEulerAngles = new Vector3(57, 0, 0);
         Add<MapCameraControll>(rig, "m_Camera", cam, "m_MoveSpeed", 60f);
+        rig.AddComponent<MapCameraIntroMover>();   // the intro framing, until Play moves it on
         Add<MapInputProcess>(Obj("MapInput"));
         var mb = Obj("MapBack");
         Add<MapBack>(mb, "m_Home", Obj("Home", mb.transform, false, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>(),
@@ -232,11 +275,14 @@ public static class Scenes
         foreach (var n in new[] { "free", "buy" })
             Resources.Register("AlvitroPurchaseAll/" + n, Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)));
 
-        // The dynamic objects the game saves and loads by name.
-        BoxPrefab = Prefab("Box");
+        // The dynamic objects the game saves and loads by name; the box can be picked up (a 1x1 Click square).
+        BoxPrefab = Prefab("Box", typeof(StandardDynamicBehaviourModel));
         Obj("Slot", BoxPrefab.transform);
-        BoxPrefab.AddComponent<DynamicObject>();
+        Add<DynamicObject>(BoxPrefab, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
         BoxPrefab.AddComponent<CompositorObjectcolor>();
+        BoxPrefab.AddComponent<DynamicPosition>();
+        var click = Obj("Click", BoxPrefab.transform);
+        Add<PhysicsPolygon>(click, "m_BodyType", PhysicsBodyType.Click, "m_Root", BoxPrefab, "m_Collider", Add<BoxCollider2D>(click, "size", Vector2.one));
         GiftPrefab = Prefab("Gift", typeof(DynamicObject));
 
         // The intro screen: an animated panel with its music and the play button in the middle of the screen.
@@ -285,6 +331,46 @@ public static class Scenes
         foreach (var p in new[] { "Settings/ButtonMusicToggle", "Settings/ButtonCameraToggle" }) Path(slide, p, typeof(Button), typeof(Animator));
         foreach (Transform c in slide.transform) c.gameObject.AddComponent<RectTransform>();
         g.AddComponent<GrownUps>();
+        return g;
+    }
+
+    // The recorder's art: the 3-2-1 countdown played before a capture, and the preview windows in the world (a frame
+    // around the screenshot, which plays it, with save and close buttons) and in the GUI (the screenshot on an Image).
+    static GameObject CountdownPrefab()
+    {
+        var g = Prefab("Countdown");
+        var anim = Obj("Parent", g.transform).AddComponent<Animation>();
+        anim.AddClip(new AnimationClip("3-2-1", 3f), "3-2-1");
+        Add<Animation>(anim.gameObject, "clip", anim.GetClip("3-2-1"), "playAutomatically", false);
+        return g;
+    }
+
+    static GameObject RecordingWindowPrefab()
+    {
+        var g = Prefab("RecordingWindow");
+        GameObject Push(string n, Type button, float radius)
+        {
+            var b = Obj(n, g.transform, false, button);
+            Add<PhysicsButton>(Obj("Body", b.transform), "m_BodyType", PhysicsBodyType.Click, "m_Root", b, "m_Radius", radius);
+            return b;
+        }
+        var shot = Push("ScreenShot", typeof(RecordingPreviewButton), 0.5f);
+        shot.AddComponent<MeshFilter>(); shot.AddComponent<MeshRenderer>();
+        var save = Push("Save", typeof(RecordingSaveButton), 0.3f);
+        var saved = Obj("Saved", g.transform, false, typeof(Animation));
+        saved.SetActive(false);
+        Add<RecordingWindow>(g, "m_ScreenShot", shot, "m_Frame", Add<SpriteRenderer>(Obj("Frame", g.transform), "drawMode", SpriteDrawMode.Sliced, "size", new Vector2(2, 2)),
+            "m_SaveButton", save.transform, "m_CloseButton", Push("Close", typeof(RecordingCloseButton), 0.3f).transform,
+            "m_ObjectsToHideOnAnimation", new[] { save }, "m_SaveAnimation", saved.GetComponent<Animation>());
+        return g;
+    }
+
+    static GameObject RecordingWindowUIPrefab()
+    {
+        var g = Prefab("RecordingWindowUI", typeof(RectTransform));
+        var image = Obj("ScreenShot", g.transform, true, typeof(Image)).GetComponent<Image>();
+        image.rectTransform.sizeDelta = new Vector2(0, 540);
+        Add<RecordingWindowGUI>(g, "m_ScreenShot", image, "m_ObjectsToHideOnAnimation", new GameObject[0], "m_SaveAnimation", g.AddComponent<Animation>());
         return g;
     }
 

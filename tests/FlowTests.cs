@@ -54,6 +54,15 @@ static class FlowScene
         Input.SetTouch(0, p, TouchPhase.Ended); EngineHost.Step();
     }
 
+    /// <summary>A finger pressed over world point `from`, moved to where `to` is over ten frames, then lifted.</summary>
+    public static void Drag(Camera cam, Vector3 from, Vector3 to)
+    {
+        Vector2 a = cam.WorldToScreenPoint(from), b = cam.WorldToScreenPoint(to);
+        Input.SetTouch(0, a, TouchPhase.Began); EngineHost.Step();
+        for (int i = 1; i <= 10; i++) { Input.SetTouch(0, Vector2.Lerp(a, b, i / 10f), TouchPhase.Moved); EngineHost.Step(); }
+        Input.SetTouch(0, b, TouchPhase.Ended); EngineHost.Step();
+    }
+
     public static void Back()
     {
         Input.SetKey(KeyCode.Escape, true); EngineHost.Step();
@@ -105,6 +114,34 @@ public class FlowTests
         Assert.Equal("Pandora", World.Instance.GetWorld());
         Assert.True(SceneManager.GetSceneByName("Pandora").isLoaded);
         Assert.Equal(1, CameraControll.Instance.GetComponent<CameraFloorer>().GetCurrentFloor());
+        Assert.True(FlowScene.NoExceptions);
+    }
+
+    [Fact]
+    public void J04_ATapBesidePlay_OnTheIntro_ThrowsNothing_AndStaysOnTheIntro()
+    {
+        FlowScene.Boot();
+        Assert.True(FlowScene.StepUntil(() => StateManager.Instance != null && StateManager.Instance.GetState() is IntroState && MapStartComponent.Instance != null));
+        Input.SetTouch(0, new Vector2(300, 300), TouchPhase.Began); EngineHost.Step();        // beside Play: the map's input
+        Input.SetTouch(0, new Vector2(300, 300), TouchPhase.Ended); EngineHost.Step();
+        Assert.True(FlowScene.NoExceptions);
+        Assert.IsType<IntroState>(StateManager.Instance.GetState());
+    }
+
+    [Fact]
+    public void J11_FloorButtons_InThePlayersWorld_TakeTheCameraUpAndDown()
+    {
+        FlowScene.BootIntoWorld();
+        var cam = CameraControll.Instance.GetCamera();
+        Transform Button(string side) => cam.transform.Find("Buttons/GameButtons/" + side + "/Floor" + side);
+        int Floor() => CameraControll.Instance.GetComponent<CameraFloorer>().GetCurrentFloor();
+        Assert.True(Floor() == 0 && Button("Up").gameObject.activeSelf && !Button("Down").gameObject.activeSelf);
+        FlowScene.Tap(cam, Button("Up").position);
+        Assert.True(FlowScene.StepUntil(() => Floor() == 1 && CameraControll.Instance.GetComponent<CameraUserMover>() != null));
+        Assert.Equal(50f, cam.transform.position.y, 0.01f);
+        Assert.True(!Button("Up").gameObject.activeSelf && Button("Down").gameObject.activeSelf);
+        FlowScene.Tap(cam, Button("Down").position);
+        Assert.True(FlowScene.StepUntil(() => Floor() == 0 && CameraControll.Instance.GetComponent<CameraUserMover>() != null));
         Assert.True(FlowScene.NoExceptions);
     }
 

@@ -30,18 +30,14 @@ public class HousekeepingTests
     }
 
     /// <summary>Boots the game (intro or straight into the default world); `setup` gets the data folder to register art
-    /// and write saves in, and `main` and `world` run as the Main and the Pandora scenes load, adding what their scene
-    /// files hold besides FlowScene's objects.</summary>
-    static void Boot(bool intro, Action main = null, Action world = null, Action<string> setup = null)
+    /// and write saves in, and `main` runs as the Main scene loads, adding what its scene file holds besides FlowScene's
+    /// objects.</summary>
+    static void Boot(bool intro, Action main = null, Action<string> setup = null)
     {
         string dir = FlowScene.Boot(intro);
         Listen();
         setup?.Invoke(dir);
-        SceneManager.sceneLoaded += (s, m) =>
-        {
-            if (s.name == "Main") main?.Invoke();
-            if (s.name == "Pandora") world?.Invoke();
-        };
+        SceneManager.sceneLoaded += (s, m) => { if (s.name == "Main") main?.Invoke(); };
         Assert.True(FlowScene.StepUntil(() => intro ? StateManager.Instance != null && StateManager.Instance.GetState() is IntroState : FlowScene.InWorld()));
     }
 
@@ -175,41 +171,12 @@ public class HousekeepingTests
 
     static Camera WorldCam => CameraControll.Instance.GetCamera();
 
-    /// <summary>A world-space push button: the component on `name`, a Click circle below it.</summary>
-    static T PushButton<T>(string name, Transform parent, Vector3 at, float radius = 0.3f) where T : Component
-    {
-        var go = Obj(name, parent);
-        go.transform.localPosition = at;
-        Add<PhysicsButton>(Obj("Body", go.transform), "m_BodyType", PhysicsBodyType.Click, "m_Root", go, "m_Radius", radius);
-        return go.AddComponent<T>();
-    }
-
-    /// <summary>Main's recording manager as its scene sets it (limit, countdown and the two preview windows), and the
-    /// physics buttons registry; the GUI recording button in the Gui when `gui`.</summary>
+    /// <summary>Main's recording manager with a capture limit, and the physics buttons registry; the GUI recording button
+    /// in the Gui when `gui`.</summary>
     static void RecordingMain(float limit, bool gui = false)
     {
         GameObject.Find("App").AddComponent<PhysicsButtons>();
-        var countdown = FlowScene.Prefab("Countdown");
-        Clips(Obj("Parent", countdown.transform).AddComponent<Animation>(), 0.5f, "3-2-1");
-
-        var window = FlowScene.Prefab("RecordingWindow");
-        var shot = PushButton<RecordingPreviewButton>("ScreenShot", window.transform, Vector3.zero, 0.5f).gameObject;
-        shot.AddComponent<MeshFilter>(); shot.AddComponent<MeshRenderer>();
-        var save = PushButton<RecordingSaveButton>("Save", window.transform, Vector3.zero);
-        var saved = Obj("Saved", window.transform, typeof(Animation));
-        saved.SetActive(false);
-        Add<RecordingWindow>(window, "m_ScreenShot", shot, "m_Frame", Add<SpriteRenderer>(Obj("Frame", window.transform), "drawMode", SpriteDrawMode.Sliced, "size", new Vector2(2, 2)),
-            "m_SaveButton", save.transform, "m_CloseButton", PushButton<RecordingCloseButton>("Close", window.transform, Vector3.zero).transform,
-            "m_ObjectsToHideOnAnimation", new[] { save.gameObject }, "m_SaveAnimation", saved.GetComponent<Animation>());
-
-        var windowUI = FlowScene.Prefab("RecordingWindowUI", typeof(RectTransform));
-        var image = Add<Image>(FlowScene.Obj("ScreenShot", windowUI.transform, true));
-        image.rectTransform.sizeDelta = new Vector2(0, 540);
-        Add<RecordingWindowGUI>(windowUI, "m_ScreenShot", image, "m_ObjectsToHideOnAnimation", new GameObject[0], "m_SaveAnimation", windowUI.AddComponent<Animation>());
         FlowScene.Set(RecordingManager.Instance, "m_MaxRecordingTime", limit);
-        FlowScene.Set(RecordingManager.Instance, "m_StartRecordingAnimationPrefab", countdown);
-        FlowScene.Set(RecordingManager.Instance, "m_PreviewWindowPrefab", window);
-        FlowScene.Set(RecordingManager.Instance, "m_PreviewWindowPrefabUI", windowUI);
         if (!gui) return;
         var b = FlowScene.Obj("RecordingGUI", GlobalDestinationManager.Instance.m_Gui, true);
         b.SetActive(false);
@@ -220,34 +187,11 @@ public class HousekeepingTests
         b.SetActive(true);
     }
 
-    /// <summary>The world's recording button under the camera's buttons (as the world scene holds it): Idle with its fill,
-    /// Recording with the time and progress.</summary>
-    static void RecordingWorld()
-    {
-        var go = Obj("RecordButton", CameraControll.Instance.GetButtonsParent());
-        go.SetActive(false);
-        go.transform.localPosition = new Vector3(6, 4, 0);
-        var idle = Obj("Idle", go.transform);
-        Add<PhysicsButton>(idle, "m_BodyType", PhysicsBodyType.Click, "m_Root", go, "m_Radius", 1f);
-        Obj("Fill", idle.transform, typeof(MeshRenderer));
-        var rec = Obj("Recording", go.transform);
-        Add<PhysicsButtonCapsule>(rec, "m_BodyType", PhysicsBodyType.Click, "m_Root", go, "m_Radius", 1f);
-        Obj("Text", rec.transform).AddComponent<TextMesh>();
-        Obj("Progress", rec.transform, typeof(MeshRenderer));
-        rec.SetActive(false);
-        go.AddComponent<RecordingButtonGame>();
-        go.SetActive(true);
-    }
-
-    /// <summary>Into the world with the recording parts; the camera's buttons sit where the camera looks.</summary>
+    /// <summary>Into the world (the player's, with its recording button under the camera's buttons).</summary>
     static Transform BootRecording(float limit = 60f, bool gui = false, Action<string> setup = null, bool intro = false)
     {
-        Boot(intro, () => RecordingMain(limit, gui), RecordingWorld, setup);
-        if (intro) return null;
-        var buttons = CameraControll.Instance.GetButtonsParent();
-        buttons.position = new Vector3(WorldCam.transform.position.x, WorldCam.transform.position.y, 0);
-        EngineHost.Step();
-        return buttons.Find("RecordButton");
+        Boot(intro, () => RecordingMain(limit, gui), setup);
+        return intro ? null : CameraControll.Instance.GetButtonsParent().Find("RecordButton");
     }
 
     static void Press(Transform t, int frames)
@@ -273,7 +217,7 @@ public class HousekeepingTests
         Assert.InRange(Fill(button), 0.4f, 0.6f);
         Assert.True(FlowScene.StepUntil(() => buttons.Find("Countdown(Clone)") != null, 60));
         Assert.False(RecordingManager.Instance.IsCapturing());
-        Assert.True(FlowScene.StepUntil(() => RecordingManager.Instance.IsCapturing(), 60));
+        Assert.True(FlowScene.StepUntil(() => RecordingManager.Instance.IsCapturing(), 200));     // the 3 s countdown
         Assert.Null(buttons.Find("Countdown(Clone)"));
         Input.SetTouch(0, p, TouchPhase.Ended); EngineHost.Step();
         Assert.Equal("StartRecording()", ScreenRecorder.LastCall);

@@ -250,18 +250,19 @@ public class InputTests
     [Fact]
     public void J08_DroppedObjectFallsToTheGroundWithItsSoundAndIdles()
     {
-        TestWorld.Build();
-        TestWorld.Sound(DropSounds.Drop);
-        var box = TestWorld.Item("Box", new Vector3(2, 3, 0));
-        EngineHost.Step();
+        FlowScene.BootIntoWorld();                                                 // the player's Pandora: its box on floor 1's ground (top y 41)
+        TestWorld.Get<DataSoundManager>(SoundManager.Instance, "m_Parameters").m_Pick.Add(new CustomSound2 { m_SoundEnum = DropSounds.Drop,
+            m_AudioClip = AudioClip.Create(DropSounds.Drop, 441000, 1, 44100, false) });
+        CameraControll.Instance.SwitchFloor(1, 2, true);                           // where the map's level opens
+        var box = GameObject.Find("Pandora/Floor1/Dynamic/Box%1");
 
-        TestWorld.Drag(new Vector3(2, 3), new Vector3(6, 6));
+        FlowScene.Drag(CameraControll.Instance.GetCamera(), box.transform.position, new Vector3(6, 45));
         Assert.Equal("PostDrag", TestWorld.Model(box));
         EngineHost.Run(1f);
         Assert.Equal("IdleGround", TestWorld.Model(box));
-        Assert.Same(TestWorld.Dynamic[0], box.transform.parent);
+        Assert.Same(DestinationManager.Instance.m_FloorDynamicObjects[1], box.transform.parent);
         Assert.Equal(6f, box.transform.position.x, 0.3f);
-        Assert.Equal(1f, box.transform.position.y, 0.01f);
+        Assert.Equal(41f, box.transform.position.y, 0.01f);
         Assert.True(TestWorld.Plays(box.transform, DropSounds.Drop));
         TestWorld.NoErrors();
     }

@@ -8,7 +8,7 @@ using Xunit;
 public class SaveTests
 {
     static Transform World => GameObject.Find("Pandora").transform;
-    static Transform Floor0 => World.Find("Floor0");
+    static Transform Floor0 => World.Find("Floor0/Dynamic");
     static string Key(string data, string key) => Path.Combine(data, "keychain-" + key + ".dat");
     static DynamicObject ById(string id) => RegisterManager.Instance.GetComponent<DynamicObjectsRegistrator>().GetObjectByKey(id);
     static int Count(string prefab) => RegisterManager.Instance.GetComponent<DynamicObjectsRegistrator>().GetObjects().Keys.Count(k => RegistratorNamesAndIds.TruncateId(k) == prefab);
@@ -95,13 +95,15 @@ public class SaveTests
 
         FlowScene.BootIntoWorld(data);
         Assert.False(new SaveLoadRoutineBase().HasSaves());
-        Assert.Equal(0, Count("Box"));
+        Assert.Equal(1, Count("Box"));                                               // the default world's own
         Assert.Equal(0, CameraControll.Instance.GetComponent<CameraFloorer>().GetCurrentFloor());
     }
 
-    // The seasonal list: a gift for Pandora in date, a box for Pandora out of date, a box for another world.
+    // The seasonal list: a gift for Pandora in date, a box for Pandora out of date, a box for another world; Pandora's
+    // default world empty (its own box and gift would count as the additions already there).
     static void RegisterAdditions()
     {
+        Resources.Register("Save/Pandora/Default/0_Pandora_DefaultLevelData", new TextAsset("{\"DynamicObjects\":[],\"ObjectsStates\":[]}"));
         Resources.Register("Save/Additionals/AdditionalsByDate", new TextAsset("{\"Objects\":[" +
             "{\"From\":0,\"To\":99991231,\"Save\":\"Gift\",\"Project\":\"Pandora\"}," +
             "{\"From\":1,\"To\":2,\"Save\":\"Box\",\"Project\":\"Pandora\"}," +
