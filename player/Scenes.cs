@@ -159,6 +159,7 @@ public static class Scenes
             reg.AddComponent(type);
         Obj("PhysicsButtons", root, false, typeof(PhysicsButtons));
         Add<TopsManager>(Obj("TopsManager", root), "m_Tops", new GameObject[0]);
+        Obj("AlvitroBannerShow", root, false, typeof(AlvitroBannerShow));   // the banner while the world is there
         Add<AutoDestroyObjectsManager>(Obj("AutoDestroyObjectsManager", root), "m_ObjectCountOnFloor", 20, "m_MinObjectIdleTime", 5f);
         Add<ProjectPrecacheManager>(Obj("ProjectPrecacheManager", root), "m_Sprites", new Sprite[0], "m_Textures", new Texture[0],
             "m_Prefabs", new GameObject[0], "m_DynamicObjects", new GameObject[0]);

@@ -1,9 +1,11 @@
 // J29 (ads through JalreTroControl and the AdUnion SDK) and J30 (analytics and SDK logs).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using AdUnion;
 using JalreTro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static SdkTests;
 
@@ -71,6 +73,26 @@ public class AdsTests
         Assert.True(control.BannerAdUI.activeSelf);
         Assert.Contains("[AlvitroSDK] log {\"ad_view\":\"1\",\"log_type\":\"ad\"}", logs);
         control.CloseBannerAd();
+        Steps(2);
+        Assert.False(control.BannerAdUI.activeSelf);
+        Assert.Equal(before, AdViews());
+    }
+
+    // The world's AlvitroBannerShow asks for the banner; a second load replaces it, and leaving the world closes the one on screen.
+    [Fact]
+    public void J29_AWorldShowsTheBanner_AndLeavingItClosesIt_AfterASecondLoadToo()
+    {
+        int before = AdViews();     // the SDK's layout lives on from earlier tests
+        FlowScene.BootIntoWorld();
+        var control = JalreTroControl.Instance;
+        Assert.True(FlowScene.StepUntil(() => control.BannerAdUI.activeSelf, 10));
+        Steps(5);
+        Assert.Equal(before + 1, AdViews());
+        control.LoadBannerAd();
+        Steps(5);
+        Assert.Equal(before + 1, AdViews());
+        FlowScene.Back();
+        Assert.True(FlowScene.StepUntil(() => StateManager.Instance.GetState() is MapStateFromGameplay && !SceneManager.GetSceneByName("Pandora").isLoaded));
         Steps(2);
         Assert.False(control.BannerAdUI.activeSelf);
         Assert.Equal(before, AdViews());
@@ -213,6 +235,27 @@ public class AdsTests
         Assert.Equal(0, Count(logs, "AdUnion: Splash shown"));
     }
 
+    static bool OnMap() => StateManager.Instance.GetState() is MapStateFromGameplay && MapCameraControll.Instance != null
+        && MapCameraControll.Instance.GetComponent<CameraMoverBase>() is MapCameraUserDragMover;
+
+    // The back key ends the level's stage once, as the map button does: the map's stage opens again and the next level logs.
+    [Fact]
+    public void J30_BackKeyFromAWorld_EndsItsStageOnce_SoTheNextLevelLogsItsStage()
+    {
+        FlowTests.EnterLevel();
+        FlowScene.Back();
+        Assert.True(FlowScene.StepUntil(OnMap));
+        Assert.Equal(new[] { "51" }, alvitroLog.cacheLogStack.Select(l => l.stage_name));
+        FlowScene.Tap(MapCameraControll.Instance.GetCamera(), MapStartComponent.Instance.transform.Find("Island0/Level").position);
+        Assert.True(FlowScene.StepUntil(FlowScene.InWorld));
+        Assert.Equal(2, FlowScene.Log.Count(l => l == "Log: " + Stage("01", "0")));
+        FlowScene.Back();
+        Assert.True(FlowScene.StepUntil(OnMap));
+        FlowScene.Back();
+        Assert.IsType<IntroState>(StateManager.Instance.GetState());
+        Assert.Empty(alvitroLog.cacheLogStack);
+    }
+
     [Fact]
     public void JalreTroLog_AdLogsSendTheirJsonUnderTheirOwnName()
     {
@@ -274,6 +317,35 @@ public class AdsTests
         Assert.InRange(double.Parse(sent[0].Substring(sent[0].IndexOf("time=") + 5), System.Globalization.CultureInfo.InvariantCulture), 0.9, 1.1);
         EngineHost.Focus(false);
         Assert.Single(logs.FindAll(l => l.StartsWith("[FirebaseAnalytics] event Zone")));
+    }
+
+    // A zone seen in the player's world counts only while the world is there, not the seconds after on the map.
+    [Fact]
+    public void Analytics_ZoneTime_StopsWhenTheWorldIsLeft()
+    {
+        FlowScene.Boot(false);
+        var logs = Logs();
+        SceneManager.sceneLoaded += (s, m) =>
+        {
+            if (s.name != "Pandora") return;
+            var managers = GameObject.Find("Managers").transform;
+            var zones = FlowScene.Obj("AnalyticsScreenZonesManager", managers);
+            zones.SetActive(false);
+            FlowScene.Add<AnalyticsScreenZonesManager>(zones, "GameCamera", CameraControll.Instance.GetCamera().gameObject, "Layer", (LayerMask)~0);
+            zones.SetActive(true);
+            FlowScene.Add<BoxCollider2D>(FlowScene.Obj("Beach", managers), "size", new Vector2(1000, 1000)).gameObject.AddComponent<GamePlayZone>().zoneName = "Beach";
+        };
+        Assert.True(FlowScene.StepUntil(FlowScene.InWorld));
+        float entered = Time.time;
+        EngineHost.Run(2f);
+        FlowScene.Back();
+        Assert.True(FlowScene.StepUntil(() => !SceneManager.GetSceneByName("Pandora").isLoaded));
+        float left = Time.time;
+        EngineHost.Run(5f);
+        EngineHost.Focus(false);
+        var sent = logs.Single(l => l.StartsWith("[FirebaseAnalytics] event Zone"));
+        Assert.StartsWith("[FirebaseAnalytics] event Zone name=Pandora-Beach time=", sent);
+        Assert.InRange(double.Parse(sent.Substring(sent.IndexOf("time=") + 5), System.Globalization.CultureInfo.InvariantCulture), 1.5, left - entered);
     }
 
     [Theory]

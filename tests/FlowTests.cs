@@ -85,7 +85,7 @@ public class FlowTests
     }
 
     // ... then into the first island's level.
-    static void EnterLevel()
+    internal static void EnterLevel()
     {
         OpenMap();
         FlowScene.Tap(MapCamera, Island(0).Find("Level").position);

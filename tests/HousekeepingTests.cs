@@ -171,6 +171,16 @@ public class HousekeepingTests
         Assert.NotSame(first, slot.GetChild(0));
     }
 
+    // A world unloads the GUI prefabs, the calendar with them: the map builds it again.
+    [Fact]
+    public void J33_TheCalendar_IsBackOnTheMap_AfterAWorld()
+    {
+        FlowTests.EnterLevel();
+        FlowScene.Back();
+        Assert.True(FlowScene.StepUntil(() => StateManager.Instance.GetState() is MapStateFromGameplay));
+        Assert.NotNull(GlobalDestinationManager.Instance.m_Gui.Find("Calendar/Calendar_Prefab"));
+    }
+
     // ---------------- J34 recording ----------------
 
     static Camera WorldCam => CameraControll.Instance.GetCamera();
@@ -425,13 +435,13 @@ public class HousekeepingTests
     }
 
     [Fact]
-    public void J36_LeavingAFloor_DestroysItsDroppedObjectsOverTheCap_EachPickADifferentOne()
+    public void J36_LeavingAFloor_DestroysItsDroppedObjectsOverTheCap_OnceIdleLongEnough_EachPickADifferentOne()
     {
         TestWorld.Build(root =>
         {
             var m = root.GetComponentInChildren<AutoDestroyObjectsManager>(true);
             TestWorld.Set(m, "m_ObjectCountOnFloor", 1);
-            TestWorld.Set(m, "m_MinObjectIdleTime", 0f);
+            TestWorld.Set(m, "m_MinObjectIdleTime", 5f);
             FloorButtons(root);
         });
         var items = Enumerable.Range(0, 8).Select(i => TestWorld.Item("Item" + i, new Vector3(-14 + 4 * i, 3, 0))).ToList();
@@ -447,6 +457,10 @@ public class HousekeepingTests
         Assert.Equal(9, items.Append(never).Count(go => go != null && go.activeInHierarchy));
         EngineHost.Run(5f);
         Assert.Equal(1, CameraControll.Instance.GetComponent<CameraFloorer>().GetCurrentFloor());
+        Assert.Equal(9, items.Append(never).Count(go => go != null));      // dropped a second or two ago (wall clock): not idle yet
+        TestWorld.Set(AutoDestroyObjectsManager.Instance, "m_MinObjectIdleTime", 0f);
+        AutoDestroyObjectsManager.Instance.ClearExcept(1);
+        EngineHost.Step();
         Assert.True(never != null);
         Assert.Single(items, go => go != null);
         Assert.Empty(TestWorld.Errors);

@@ -1,6 +1,6 @@
 /*
- * Closes the banner through JalreTroControl whenever this object is disabled. Its other callbacks
- * do nothing.
+ * Asks JalreTroControl for the banner whenever this object is enabled and closes it whenever it is
+ * disabled. Its other callbacks do nothing.
  */
 using UnityEngine;
 using ValraDex;
@@ -15,6 +15,7 @@ public class AlvitroBannerShow : MonoBehaviour {
 
     private void OnEnable()
     {
+        JalreTroControl.Instance.LoadBannerAd();
     }
 
     private void OnDisable()

@@ -103,11 +103,12 @@ public class AnalyticsManager : AnalyticsManagerUnityLog
 	}
 
 	/// <summary>
-	/// Adds each physics step to the time of the screen zone last seen.
+	/// Adds each physics step to the time of the screen zone last seen, while a screen zones
+	/// manager (a world) is there.
 	/// </summary>
 	protected override void FixedUpdate()
 	{
-		if (m_LastScreen != string.Empty)
+		if (m_LastScreen != string.Empty && AnalyticsScreenZonesManager.Instance != null)
 		{
 			float time;
 			m_ZoneTimes.TryGetValue(m_LastScreen, out time);

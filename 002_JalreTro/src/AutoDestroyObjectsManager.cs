@@ -86,7 +86,7 @@ public class AutoDestroyObjectsManager : AdvancedMonoBehaviourWithInit
 
 			if (m_Objects[floorIndex].Count > m_ObjectCountOnFloor)
 			{
-				var t = EpochTime.GetTime() - m_MinObjectIdleTime;
+				var t = EpochTime.GetTime() - (int)m_MinObjectIdleTime;
 				var toDestroy = new List<AutoDestroyComponent>();
 
 				foreach (var obj in m_Objects[floorIndex])

@@ -21,7 +21,7 @@ public class CalendarLoader : AdvancedMonoBehaviour
 
     public void LoadCalendar()
     {
-		if(m_Calendar == null)
+		if(m_Calendar == null || !GuiPrefabsManager.Instance.Contains("CalendarResult"))
         {
             int time = AdvancedTime.Instance.GetTimeInt();
             AdditionalsByDateData data = JsonUtility.FromJson<AdditionalsByDateData>(Resources.Load<TextAsset>("Save/Additionals/AdditionalsByDate").text);

@@ -187,6 +187,7 @@ public class GamePlayState : GameStateBase
 
 	public override void OnBackButton()
 	{
+		alvitroLog.LogStageEnd(false);
 		base.OnBackButton();
 		OnMap();
 	}

@@ -82,7 +82,6 @@ public class MapLoader : AdvancedMonoBehaviour
 
     public void OnHome()
     {
-        alvitroLog.LogStageEnd(false);
         StateManager.Instance.GetState().OnBackButton();
     }
 

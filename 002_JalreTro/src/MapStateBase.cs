@@ -1,7 +1,7 @@
 /*
  * Shared map-screen behaviour. Start enables the GUI and sets up map elements and the clean panel.
  * OnLevel fades into a GamePlayState for a chosen place, OnReload wipes saves, and OnBackButton
- * returns to the intro.
+ * ends the map's log stage and returns to the intro.
  */
 using UnityEngine;
 
@@ -46,6 +46,7 @@ public class MapStateBase : GameStateBase
 			return;
         }
         
+        alvitroLog.LogStageEnd(false);
         base.OnBackButton();
 
 		if(MapLoader.Instance != null)

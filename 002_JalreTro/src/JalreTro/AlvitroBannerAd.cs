@@ -1,9 +1,9 @@
 /*
  * Loads an AdUnion banner through Android calls and docks it at the bottom of the root layout.
- * loadBannerAd creates the Java banner on the UI thread with a listener proxy. The proxy's loaded
- * callback adds the view and fires a static one-shot action. After ShowJalreTro, that action runs
- * showBannerAd, which requests an ad unless the player is premium. The success and failure
- * callbacks set adBannerLoadFlag.
+ * loadBannerAd destroys the banner it holds, then creates the Java banner on the UI thread with a
+ * listener proxy. The proxy's loaded callback adds the view and fires a static one-shot action.
+ * After ShowJalreTro, that action runs showBannerAd, which requests an ad unless the player is
+ * premium. The success and failure callbacks set adBannerLoadFlag.
  */
 using AdUnion;
 using System;
@@ -36,6 +36,7 @@ public class AlvitroBannerAd : JalreTro, jalreTroInterface
     public void loadBannerAd(bool showAd = false)
     {
         Debug.Log("load bannera ad");
+        removeBannerAd();
         // The Java banner is created later on the UI thread, so banner can still be null right
         // after this method returns.
         AdUnion.AdUnionContext.GetInstance().RunOnUIThread(new AndroidJavaRunnable(() =>
