@@ -331,9 +331,11 @@ public class AdsTests
             var managers = GameObject.Find("Managers").transform;
             var zones = FlowScene.Obj("AnalyticsScreenZonesManager", managers);
             zones.SetActive(false);
-            FlowScene.Add<AnalyticsScreenZonesManager>(zones, "GameCamera", CameraControll.Instance.GetCamera().gameObject, "Layer", (LayerMask)~0);
+            FlowScene.Add<AnalyticsScreenZonesManager>(zones, "GameCamera", CameraControll.Instance.GetCamera().gameObject, "Layer", (LayerMask)(1 << 8));
             zones.SetActive(true);
-            FlowScene.Add<BoxCollider2D>(FlowScene.Obj("Beach", managers), "size", new Vector2(1000, 1000)).gameObject.AddComponent<GamePlayZone>().zoneName = "Beach";
+            var beach = FlowScene.Add<BoxCollider2D>(FlowScene.Obj("Beach", managers), "size", new Vector2(1000, 1000)).gameObject;
+            beach.layer = 8;
+            beach.AddComponent<GamePlayZone>().zoneName = "Beach";
         };
         Assert.True(FlowScene.StepUntil(FlowScene.InWorld));
         float entered = Time.time;
