@@ -38,8 +38,13 @@ public static class Scenes
         root.tag = "alvitro";
         var video = Add<VideoPlayer>(root, "playOnAwake", false, "renderMode", VideoRenderMode.RenderTexture);
         Add<AudioSource>(root, "playOnAwake", false);
-        var camera = Add<Camera>(Obj("Camera", root.transform), "orthographic", true, "depth", 100f, "cullingMask", 1 << 5);
-        var ui = Obj("ValraDexUI", root.transform, true, typeof(Canvas));
+        var camera = Add<Camera>(Obj("Camera", root.transform), "orthographic", true, "orthographicSize", Screen.height / 2f, "depth", 100f, "cullingMask", 1 << 5);
+        camera.transform.localPosition = new Vector3(0, 0, -100);
+        // The SDK's canvas over the whole screen, drawn by its camera (one world unit a pixel) and touched through its raycaster.
+        var ui = Obj("ValraDexUI", root.transform, true);
+        Add<Canvas>(ui, "renderMode", RenderMode.ScreenSpaceCamera, "worldCamera", camera);
+        ui.AddComponent<GraphicRaycaster>();
+        ((RectTransform)ui.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
         var raw = Obj("IntroVideo", ui.transform, true, typeof(RawImage));
         raw.SetActive(false);
         var endImage = Obj("EndOpImage", ui.transform, true, typeof(Image));
@@ -69,12 +74,25 @@ public static class Scenes
         Add<App>(app, "PlayMode", true, "Intro", intro, "DynamicObjectsPool", true, "DefaultWorld", Worlds[0],
             "AllWorldNames", new List<string>(Worlds), "AllFree", false, "DisableAds", false, "SaveFileVersion", "2", "FrameControl", true, "Services", true, "Vibration", true);
         var t = app.transform;
+        // The ad sequence before the locks: GlobalLocksManager's Awake reads its unlock time.
+        Obj("AdsInitialize", t).AddComponent<AdsInitialize>();
         // The registry first: it opens its store in Start, and StartManager's Start may already wipe saves through it.
         foreach (var type in new[] { typeof(RegistryManager), typeof(StateManager), typeof(StartManager), typeof(BackManager), typeof(World),
             typeof(FrameManager), typeof(AdvancedTime), typeof(LanguageManager), typeof(GlobalLocksManager), typeof(GuiElementsManager),
             typeof(GuiDialogsManager), typeof(RecordingManager), typeof(InputProcess), typeof(IngameAudio), typeof(AnalyticsManager),
             typeof(AchievementManager), typeof(OptimizationManager), typeof(PrefabsManager) })
             Obj(type.Name, t).AddComponent(type);
+        foreach (var type in new[] { typeof(VibrateManager), typeof(PutosManager), typeof(LocksManager) }) Obj(type.Name, t).AddComponent(type);
+        var particles = ScriptableObject.CreateInstance<DataParticleManager>();   // a placeholder effect for every type
+        foreach (ParticleType p in Enum.GetValues(typeof(ParticleType))) particles.m_Particles.Add(new EffectData { m_EffectType = p, m_Prefab = Prefab(p.ToString(), typeof(ParticleSystem)) });
+        Add<ParticleManager>(Obj("ParticleManager", t), "m_Parameters", particles);
+        Add<AmbienceManager>(Obj("AmbienceManager", t), "m_Volumes", new AmbienceRecord[0]);
+        // One material slot per optimized material type, each with its material's placeholder in Resources.
+        foreach (OptimizedSpriteMaterialType m in Enum.GetValues(typeof(OptimizedSpriteMaterialType)))
+            Add<OptimizationManagerType>(Obj(m.ToString(), t.Find("OptimizationManager")), "m_Type", m);
+        // The store modules the purchasing manager makes, with the products the area locks sell.
+        GameObject Purchaser(Type module) { var p = Prefab(module.Name, module); Set(p.GetComponent(module), "m_AllPossibleKeys", new[] { "unlock_all_floors", "mountain_island", "forest_island", "dragon_creator" }); return p; }
+        Add<PurchasingManager>(Obj("PurchasingManager", t), "m_AndroidPurchaser", Purchaser(typeof(UnityPurchasingModule)), "m_IosPurchaser", Purchaser(typeof(IosPurchasingModule)));
         Add<HintsManager>(Obj("HintsManager", t), "m_Interval", 3, "m_MaxCount", 2);
         Add<GravityManager>(Obj("GravityManager", t), "m_SelectorEdgeTransform", Obj("SelectorEdge", t).transform);
         Add<GlobalPrecacheManager>(Obj("GlobalPrecacheManager", t), "m_Sprites", new Sprite[0], "m_Textures", new Texture[0],
@@ -91,6 +109,10 @@ public static class Scenes
         Add<Canvas>(gui, "renderMode", RenderMode.ScreenSpaceCamera, "worldCamera", guiCam);
         ((RectTransform)gui.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
         foreach (var n in new[] { "GrownUpsIcon", "BackPanel", "MapCleanPanel", "Intro", "Map", "Calendar" }) Obj(n, gui.transform, true);
+        Place(gui.transform.Find("GrownUpsIcon").gameObject, 120 - Screen.width / 2f, Screen.height / 2f - 120, 160, 160);   // the top left corner
+        var loading = Obj("Loading", gui.transform, true);
+        loading.SetActive(false);
+        Add<Loader>(Obj("Loader", t), "m_Root", loading);
         var services = Obj("Services", t);
         var eventSystem = Obj("EventSystem", t, false, typeof(EventSystem), typeof(StandaloneInputModule));
         Add<GlobalDestinationManager>(Obj("GlobalDestinationManager", t), "m_EventSystem", eventSystem.GetComponent<EventSystem>(),
@@ -106,17 +128,23 @@ public static class Scenes
             "m_ConfirmButton", Obj("Confirm", panel.transform, true, typeof(Image), typeof(Button)).GetComponent<Button>(), "m_Panel", panel);
 
         // The arithmetic gate in front of the parents' content, beside its camera.
+        // Its canvas, drawn by its camera over the GUI: the background (closes it) under the keypad, the texts above it.
         var gate = Obj("KidLockRoot", services.transform);
-        Obj("Camera", gate.transform, false, typeof(Camera));
+        var gateCamera = Add<Camera>(Obj("Camera", gate.transform), "orthographic", true, "orthographicSize", Screen.height / 2f, "depth", 20f, "cullingMask", 1 << 5);
+        gateCamera.transform.localPosition = new Vector3(0, 0, -100);
         var kidLock = Obj("KidLock", gate.transform, true);
-        for (int i = 1; i <= 9; i++) Path(kidLock, "Panel/" + i, typeof(Button));
-        foreach (var p in new[] { "Panel/QuestionText", "Panel/AnswerText" }) Path(kidLock, p, typeof(Text));
-        foreach (var p in new[] { "Panel/BackgroundBack", "Panel/Back" }) Path(kidLock, p, typeof(Button));
+        Add<Canvas>(kidLock, "renderMode", RenderMode.ScreenSpaceCamera, "worldCamera", gateCamera);
+        kidLock.AddComponent<GraphicRaycaster>();
+        Place(Path(kidLock, "Panel/BackgroundBack"), 0, 0, Screen.width, Screen.height);
+        for (int i = 1; i <= 9; i++) Place(Path(kidLock, "Panel/" + i, typeof(Image), typeof(Button)), 200 * ((i - 1) % 3 - 1), 50 - 200 * ((i - 1) / 3), 160, 160);
+        foreach (var p in new[] { "Panel/QuestionText", "Panel/AnswerText" }) Place(Path(kidLock, p, typeof(Text)), 0, p.EndsWith("QuestionText") ? 380 : 250, 600, 100);
+        foreach (var p in new[] { "Panel/BackgroundBack", "Panel/Back" }) Path(kidLock, p, typeof(Image), typeof(Button));
+        Place(Path(kidLock, "Panel/Back"), 120 - Screen.width / 2f, Screen.height / 2f - 120, 160, 160);
         Add<KidLock>(kidLock, "m_Questions", new[] { "3 x 4" }, "m_Answers", new[] { "12" }, "m_DeniedAnimation", kidLock.AddComponent<Animation>());
 
-        // The scene fader in front of the GUI: opaque at start, the intro fades it out.
+        // The scene fader in front of the GUI: opaque at start with the intro, which fades it out (GamePlayState.GuiCameraMethod).
         var fader = Obj("Fader", t);
-        Add<Fader>(fader, "m_Fader", Obj("Cover", fader.transform, false, typeof(MeshRenderer)).transform, "m_InitialyVisible", true, "m_Logo", new GameObject[0]);
+        Add<Fader>(fader, "m_Fader", Obj("Cover", fader.transform, false, typeof(MeshRenderer)).transform, "m_InitialyVisible", intro, "m_Logo", new GameObject[0]);
 
         // The ads controller, a root that outlives scene loads: SDK init, banner, reward, app-open ad and their UI (hidden).
         var ads = Obj("JalreTroControl");
@@ -128,7 +156,7 @@ public static class Scenes
         GameObject Hidden(string n) { var g = Obj(n, adsUi.transform, true, typeof(Image)); g.SetActive(false); return g; }
         Add<JalreTroControl>(ads, "alvitroInitad", Add<JalreTroInit>(Obj("Init", ads.transform)), "alvitroBannerAd", banner,
             "alvitroRewardAd", reward, "alvitroOpenAd", Obj("OpenAd", ads.transform, false, typeof(AlvitroNativeAD)),
-            "alvitroInterstitalAD", Obj("InterstitialAd", ads.transform),
+            "alvitroInterstitalAD", Add<AlvitroInterstitalAD>(Obj("InterstitialAd", ads.transform), "pAdPlacement", new AdPlacement { name = jalreTroType.InterstitalAD, placement_id = "interstitial" }).gameObject,
             "NetworkErrorGo", Hidden("NetworkError"), "RewardAdUI", Hidden("RewardAdUI"), "BannerAdUI", Hidden("BannerAdUI"));
     }
 
@@ -163,6 +191,7 @@ public static class Scenes
         Add<ProjectPrecacheManager>(Obj("ProjectPrecacheManager", root), "m_Sprites", new Sprite[0], "m_Textures", new Texture[0],
             "m_Prefabs", new GameObject[0], "m_DynamicObjects", new GameObject[0]);
         Add<ProjectShareSaveManager>(Obj("ProjectShareSaveManager", root), "m_DestinationTransform", Obj("Shared", world).transform);
+        if (name == Worlds[1]) BuildAreaLock(world.Find("Floor1"));
         // A grid over the island's area, in world units.
         var physics = Obj("PhysicsBroadphase", root);
         var min = Obj("Min", physics.transform); min.transform.position = new Vector3(-100, -50, 0);
@@ -218,6 +247,36 @@ public static class Scenes
             "m_IntroPositionTransform", Obj("IntroPos", root.transform).transform);
     }
 
+    // ---- the area lock that the map shows on Valley (area "E"), on the floor its level opens: LockLoader.Awake maps the key
+    // unlock_all_floors to that area. Its lock prefab (inactive until the loader shows it) covers the floor with a blocker and
+    // holds the purchase buttons in front of it; the SDK's lock controller beside the loader has no locks of its own. ----
+    static void BuildAreaLock(Transform floor)
+    {
+        var prefab = Prefab("FloorLock");
+        prefab.SetActive(false);
+        var background = Obj("Background", prefab.transform, false, typeof(SpriteRenderer));
+        var blocker = Obj("Blocker", prefab.transform);
+        Add<PhysicsPolygon>(blocker, "m_BodyType", PhysicsBodyType.InteractionBlock, "m_Collider", Add<BoxCollider2D>(blocker, "size", new Vector2(100, 30)));
+        var dialog = Obj("Dialog", prefab.transform);
+        dialog.transform.localPosition = new Vector3(0, -5, -1);
+        var normal = Obj("Normal", dialog.transform);
+        var floorLock = Add<FloorLockType>(prefab, "m_Background", background.GetComponent<SpriteRenderer>(), "m_BackgroundAlphaRamp", 0.8f,
+            "m_Blockers", new[] { blocker.GetComponent<PhysicsBody>() }, "m_Dialog", dialog.transform, "m_DialogBodies", new PhysicsBody[0],
+            "m_NormalObjects", new[] { normal }, "m_NoPurchaseObject", Obj("NoBuy", dialog.transform));
+        foreach (var (n, command, x) in new[] { ("Buy", "BuyLocal", -3f), ("WatchAds", "WatchAds", 3f) })
+        {
+            var button = Obj(n, normal.transform);
+            button.transform.localPosition = new Vector3(x, 0, 0);
+            var click = Obj("Click", button.transform);
+            Add<PhysicsPolygon>(click, "m_BodyType", PhysicsBodyType.Click, "m_Root", button, "m_Collider", Add<BoxCollider2D>(click, "size", new Vector2(4, 2)));
+            Add<PurchaseButton>(button, "m_Lock", floorLock, "m_Command", command);
+        }
+        var area = Obj("AreaLock", floor);
+        area.transform.position = new Vector3(0, 55, 0);
+        Add<LockLoader>(area, "m_MainKey", "unlock_all_floors", "m_OtherKeys", new List<string>(), "m_PrefabNoAds", prefab,
+            "alvitroFloorLockController", Add<AlvitroFloorLockController>(area, "floorLocks", new GameObject[0], "alvitroIAPAreaID", "E"));
+    }
+
     // ---- placeholders for the art the game loads by name ----
     static void RegisterPrefabs()
     {
@@ -267,7 +326,12 @@ public static class Scenes
         Add<Calendar>(calendar, "m_WindowTransform", Obj("Window", calendar.transform, true).transform, "m_HiddenPos", new Vector3(0, -2000, 0), "m_VisiblePos", Vector3.zero);
         Resources.Register("LargeDataPrefabs/Calendar_Prefab", calendar);
 
-        Resources.Register("LargeDataPrefabs/GrownUpsIcon", Prefab("GrownUpsIcon", typeof(RectTransform), typeof(GrownUpsIcon)));
+        // The grown-ups icon: its button calls OpenGrownUps, as set in the inspector.
+        var grownUpsIcon = Prefab("GrownUpsIcon", typeof(RectTransform), typeof(GrownUpsIcon), typeof(Image), typeof(Button));
+        grownUpsIcon.GetComponent<Button>().onClick.AddPersistentListener(grownUpsIcon.GetComponent<GrownUpsIcon>(), "OpenGrownUps");
+        Resources.Register("LargeDataPrefabs/GrownUpsIcon", grownUpsIcon);
+        foreach (OptimizedSpriteMaterialType m in Enum.GetValues(typeof(OptimizedSpriteMaterialType)))
+            Resources.Register("OptimizationMaterials/" + m, Prefab(m.ToString(), typeof(SpriteRenderer)));
         Resources.Register("LargeDataPrefabs/BackPanel", Prefab("BackPanel", typeof(RectTransform)));
         Resources.Register("LargeDataPrefabs/GrownUps", GrownUpsPrefab());
     }
@@ -276,13 +340,20 @@ public static class Scenes
     static GameObject GrownUpsPrefab()
     {
         var g = Prefab("GrownUps", typeof(RectTransform));
-        Obj("Camera", g.transform, false, typeof(Camera));
+        var camera = Add<Camera>(Obj("Camera", g.transform), "orthographic", true, "orthographicSize", Screen.height / 2f, "depth", 20f, "cullingMask", 1 << 5);
+        camera.transform.localPosition = new Vector3(0, 0, -100);
         var panel = Path(g, "UI/Panel");
-        Path(panel, "Back", typeof(Button));
+        Add<Canvas>(panel.transform.parent.gameObject, "renderMode", RenderMode.ScreenSpaceCamera, "worldCamera", camera);
+        panel.transform.parent.gameObject.AddComponent<GraphicRaycaster>();
+        Place(Path(panel, "Back", typeof(Image), typeof(Button)), 120 - Screen.width / 2f, Screen.height / 2f - 120, 160, 160);
         var slide = Path(panel, "Scroll View/SlideContent", typeof(RectTransform));
         foreach (var p in new[] { "Facebook/ButtonFacebook", "Instagram/ButtonInstagram", "Footer/Footer", "Settings/ButtonRestorePurchases" })
-            Path(slide, p, typeof(Button));
-        foreach (var p in new[] { "Settings/ButtonMusicToggle", "Settings/ButtonCameraToggle" }) Path(slide, p, typeof(Button), typeof(Animator));
+            Path(slide, p, typeof(Image), typeof(Button));
+        foreach (var p in new[] { "Settings/ButtonMusicToggle", "Settings/ButtonCameraToggle" }) Path(slide, p, typeof(Image), typeof(Button), typeof(Animator));
+        // Where they sit: the links in the top row, the settings in the middle, the footer at the bottom.
+        foreach (var (p, x, y) in new[] { ("Facebook/ButtonFacebook", -300, 250), ("Instagram/ButtonInstagram", 300, 250), ("Settings/ButtonMusicToggle", -300, 0),
+            ("Settings/ButtonCameraToggle", 300, 0), ("Footer/Footer", 0, -300) })
+            Place(slide.transform.Find(p).gameObject, x, y, 240, 120);
         foreach (Transform c in slide.transform) c.gameObject.AddComponent<RectTransform>();
         g.AddComponent<GrownUps>();
         return g;
@@ -304,6 +375,15 @@ public static class Scenes
         foreach (var part in path.Split('/')) t = t.Find(part) ?? Obj(part, t, true).transform;
         foreach (var c in components) if (t.GetComponent(c) == null) t.gameObject.AddComponent(c);
         return t.gameObject;
+    }
+
+    // A UI object's rect: its centre at x, y in its parent's, w by h pixels.
+    static GameObject Place(GameObject go, float x, float y, float w, float h)
+    {
+        var r = (RectTransform)go.transform;
+        r.localPosition = new Vector3(x, y, 0);
+        r.sizeDelta = new Vector2(w, h);
+        return go;
     }
 
     public static GameObject Prefab(string name, params Type[] components)

@@ -107,6 +107,16 @@ public class AdsTests
     }
 
     [Fact]
+    public void J29_Player_TheFirstPacedInterstitial_LoadsAndShows()
+    {
+        FlowScene.BootIntoWorld();
+        JalreTroControl.Instance.LoadInterstitalAD();                  // as placing a picked character asks for one
+        Steps(4);
+        Assert.Contains(FlowScene.Log, l => l.EndsWith("AdUnion: Interstitial shown"));
+        Assert.True(FlowScene.NoExceptions);
+    }
+
+    [Fact]
     public void Offline_ShowsNetworkErrorForThreeSecondsAndRequestsNoAd()
     {
         TestHost.Boot();

@@ -492,6 +492,21 @@ public class HousekeepingTests
     }
 
     [Fact]
+    public void J35_J36_Player_TheWorldsOwnComponents_FindTheirManagersInMain()
+    {
+        FlowScene.BootIntoWorld();
+        var world = DestinationManager.Instance.m_GameWorldRoot;
+        FlowScene.Obj("Shake", world).AddComponent<VibrateEntity>();
+        Assert.Equal("Vibrate([1,900,1,900], 2)", Vibration.LastCall);
+        Assert.NotNull(ParticleManager.CreateEffect(ParticleType.MagicDust, Vector3.zero, world).GetComponent<ParticleSystem>());
+        Assert.NotNull(OptimizationManager.Instance.GetMaterial(OptimizedSpriteMaterialType.ColorDragon_Material));
+        FlowScene.Add<SpriteRenderer>(FlowScene.Obj("Spot", world), "sprite", Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero)).gameObject.AddComponent<Putos>();
+        FlowScene.Add<AudioZone>(FlowScene.Obj("Zone", world), "m_SoundSource", AudioClip.Create("Wind", 44100, 1, 44100, false));
+        EngineHost.Step();
+        Assert.True(FlowScene.NoExceptions);
+    }
+
+    [Fact]
     public void J36_OptiCharacterAnimator_RunsFastAfterWaking_ThenOnlyWhileSeen_AndStopsAfterTheSelectorLetsGo()
     {
         TestHost.Boot();

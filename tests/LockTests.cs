@@ -452,4 +452,75 @@ public class LockTests
         }
         Account("");
     }
+
+    // ---- in the player's scenes (FlowScene) ----
+
+    /// <summary>A finger tap at a screen point, or on a UI object at its screen point through its canvas's camera.</summary>
+    static void Touch(Vector2 p)
+    {
+        Input.SetTouch(0, p, TouchPhase.Began); EngineHost.Step();
+        Input.SetTouch(0, p, TouchPhase.Ended); EngineHost.Step();
+    }
+
+    static void Touch(GameObject ui) => Touch(ui.GetComponentInParent<Canvas>().worldCamera.WorldToScreenPoint(ui.transform.position));
+
+    static GameObject Key(char k) => KidLock.Instance.transform.Find("Panel/" + k).gameObject;
+
+    [Fact]
+    public void J28_Player_TheSdkIcon_GrownUpsIcon_KidLock_AndParentsPanel_AreReachedByTouch()
+    {
+        FlowScene.Boot();
+        GameObject SdkIcon() => ValraDex.AlvitroGlobal._alvitroGlobal.valraDexUIRoot.transform.Find("AlvitroEnterIcon").gameObject;
+        Assert.True(FlowScene.StepUntil(() => StateManager.Instance != null && StateManager.Instance.GetState() is IntroState && SdkIcon().activeSelf));
+        Touch(new Vector2(Screen.width - 80, 80));                     // where its config puts it: 120 px, 20 px in from the right bottom
+        Assert.Contains(FlowScene.Log, l => l.EndsWith("[AlvitroSDK] call show"));
+
+        Touch(GrownUpsIcon.Instance.gameObject);
+        Assert.True(KidLock.Instance.IsOpened());
+        EngineHost.Run(0.5f);
+        foreach (var k in "13") Touch(Key(k));                         // a wrong answer keeps the gate
+        Assert.True(KidLock.Instance.IsOpened() && !GrownUps.Instance.IsOpened());
+        foreach (var k in "12") Touch(Key(k));                         // 3 x 4
+        Assert.True(GrownUps.Instance.IsOpened() && !KidLock.Instance.IsOpened());
+        EngineHost.Run(1f);
+        Touch(GrownUps.Instance.transform.Find("UI/Panel/Scroll View/SlideContent/Settings/ButtonMusicToggle").gameObject);
+        Assert.False(SoundManager.Instance.IsMusicEnabled());
+        Assert.True(FlowScene.NoExceptions);
+    }
+
+    [Fact]
+    public void J28_Player_ValleysAreaLock_Holds_AndItsBuyButtonAnswersUnpaid()
+    {
+        FlowScene.Boot(false);
+        PlayerPrefs.SetString("LocksJson", "{\"m_TempLocks\":[\"forest_island\"],\"m_TempLocksTime\":[" + (EpochTime.GetTime() + 60) + "]}");
+        Assert.True(FlowScene.StepUntil(FlowScene.InWorld));
+        Assert.True(GlobalLocksManager.Instance.IsTypeUnlocked("forest_island"));   // a rewarded unlock still running is kept
+        ((GamePlayState)StateManager.Instance.GetState()).OnShip();   // by ship to Valley, locked on the map (area E)
+        Assert.True(FlowScene.StepUntil(() => StateManager.Instance.GetState() is MapStateShip && MapCameraControll.Instance != null
+            && MapCameraControll.Instance.GetComponent<CameraMoverBase>() is MapCameraUserDragMover));
+        FlowScene.Tap(MapCameraControll.Instance.GetCamera(), MapStartComponent.Instance.transform.Find("Island1").position);
+        Assert.True(FlowScene.StepUntil(FlowScene.InWorld));
+        EngineHost.Run(2.1f);                                          // the loader shows its lock 2 s after the floor wakes
+        var floorLock = FloorsManager.Instance.GetFloorTransforms()[1].GetComponentInChildren<FloorLockType>();
+        Assert.True(floorLock.IsLocked() && floorLock.transform.Find("Blocker").gameObject.activeInHierarchy);
+        Assert.Contains(floorLock, LocksManager.Instance.GetLockTypes());
+
+        FlowScene.Tap(CameraControll.Instance.GetCamera(), floorLock.transform.Find("Dialog/Normal/Buy").position);
+        Assert.Contains(FlowScene.Log, l => l.EndsWith("[AlvitroSDK] iapAreaSet E"));
+        Assert.True(JalreTroControl.Instance.RewardAdUI.activeSelf);   // the reward-ad offer instead of a purchase
+        EngineHost.Run(3f);
+        Assert.True(floorLock.IsLocked() && floorLock.gameObject.activeSelf);
+        Assert.False(GlobalLocksManager.Instance.IsTypeUnlocked("unlock_all_floors"));
+        Assert.True(PurchasingManager.Instance.IsInitialized());          // the store is up and holds no receipt
+
+        FlowScene.Tap(CameraControll.Instance.GetCamera(), floorLock.transform.Find("Dialog/Normal/WatchAds").position);
+        Assert.True(KidLock.Instance.IsOpened());                      // the grown-up's gate before the ads
+        EngineHost.Run(0.5f);
+        foreach (var k in "12") Touch(Key(k));
+        EngineHost.Run(6f);                                            // every provider answers: no ad
+        Assert.Contains(FlowScene.Log, l => l.Contains("ADS_1_RequestFail_CrossPromo"));
+        Assert.True(floorLock.IsLocked() && floorLock.transform.Find("Dialog").gameObject.activeSelf);
+        Assert.False(GlobalLocksManager.Instance.GetBusy());
+        Assert.True(FlowScene.NoExceptions);
+    }
 }

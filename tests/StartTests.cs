@@ -53,6 +53,7 @@ public class StartTests
             Assert.Equal("Pandora", World.Instance.GetWorld());
             Assert.True(SceneManager.GetSceneByName("Pandora").isLoaded);
             Assert.False(GuiPrefabsManager.Instance.Contains("Intro"));
+            Assert.True(FlowScene.StepUntil(() => !Fader.Instance.IsOn() && IngameAudio.Instance.GetVolume() == 1f));   // not covered, its sound in
         }
         Assert.True(FlowScene.NoExceptions);
     }
