@@ -41,12 +41,10 @@ public static class Scenes
         root.tag = "alvitro";
         var video = Add<VideoPlayer>(root, "playOnAwake", false, "renderMode", VideoRenderMode.RenderTexture);
         Add<AudioSource>(root, "playOnAwake", false);
-        var camera = Add<Camera>(Obj("Camera", root.transform), "orthographic", true, "orthographicSize", Screen.height / 2f, "depth", 100f, "cullingMask", 1 << 5);
-        camera.transform.localPosition = new Vector3(0, 0, -100);
-        // The SDK's canvas over the whole screen, drawn by its camera (one world unit a pixel) and touched through its raycaster.
+        var camera = UiCamera("Camera", root.transform, 100f);
+        // The SDK's canvas over the whole screen, drawn by its camera and touched through its raycaster.
         var ui = Obj("ValraDexUI", root.transform, true);
-        Add<Canvas>(ui, "renderMode", RenderMode.ScreenSpaceCamera, "worldCamera", camera);
-        ui.AddComponent<GraphicRaycaster>();
+        TouchCanvas(ui, camera);
         ((RectTransform)ui.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
         var raw = Obj("IntroVideo", ui.transform, true, typeof(RawImage));
         raw.SetActive(false);
@@ -108,13 +106,12 @@ public static class Scenes
 
         // The GUI: a canvas over the whole screen drawn by the GUI camera (one world unit a pixel), with the named slots
         // the GUI prefabs go in; the services beside it and the event system (both turned on and off by the states).
-        var guiCam = Add<Camera>(Obj("GuiCamera", t), "orthographic", true, "orthographicSize", Screen.height / 2f, "depth", 10f, "cullingMask", 1 << 5);
-        guiCam.transform.localPosition = new Vector3(0, 0, -100);
+        var guiCam = UiCamera("GuiCamera", t, 10f);
         var gui = Obj("Gui", t, true);
         Add<Canvas>(gui, "renderMode", RenderMode.ScreenSpaceCamera, "worldCamera", guiCam);
         ((RectTransform)gui.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
         foreach (var n in new[] { "GrownUpsIcon", "BackPanel", "MapCleanPanel", "Intro", "Map", "Calendar" }) Obj(n, gui.transform, true);
-        Place(gui.transform.Find("GrownUpsIcon").gameObject, 120 - Screen.width / 2f, Screen.height / 2f - 120, 160, 160);   // the top left corner
+        TopLeft(gui.transform.Find("GrownUpsIcon").gameObject);
         var loading = Obj("Loading", gui.transform, true);
         loading.SetActive(false);
         Add<Loader>(Obj("Loader", t), "m_Root", loading);
@@ -135,16 +132,14 @@ public static class Scenes
         // The arithmetic gate in front of the parents' content, beside its camera.
         // Its canvas, drawn by its camera over the GUI: the background (closes it) under the keypad, the texts above it.
         var gate = Obj("KidLockRoot", services.transform);
-        var gateCamera = Add<Camera>(Obj("Camera", gate.transform), "orthographic", true, "orthographicSize", Screen.height / 2f, "depth", 20f, "cullingMask", 1 << 5);
-        gateCamera.transform.localPosition = new Vector3(0, 0, -100);
+        var gateCamera = UiCamera("Camera", gate.transform, 20f);
         var kidLock = Obj("KidLock", gate.transform, true);
-        Add<Canvas>(kidLock, "renderMode", RenderMode.ScreenSpaceCamera, "worldCamera", gateCamera);
-        kidLock.AddComponent<GraphicRaycaster>();
+        TouchCanvas(kidLock, gateCamera);
         Place(Path(kidLock, "Panel/BackgroundBack"), 0, 0, Screen.width, Screen.height);
         for (int i = 1; i <= 9; i++) Place(Path(kidLock, "Panel/" + i, typeof(Image), typeof(Button)), 200 * ((i - 1) % 3 - 1), 50 - 200 * ((i - 1) / 3), 160, 160);
         foreach (var p in new[] { "Panel/QuestionText", "Panel/AnswerText" }) Place(Path(kidLock, p, typeof(Text)), 0, p.EndsWith("QuestionText") ? 380 : 250, 600, 100);
         foreach (var p in new[] { "Panel/BackgroundBack", "Panel/Back" }) Path(kidLock, p, typeof(Image), typeof(Button));
-        Place(Path(kidLock, "Panel/Back"), 120 - Screen.width / 2f, Screen.height / 2f - 120, 160, 160);
+        TopLeft(Path(kidLock, "Panel/Back"));
         Add<KidLock>(kidLock, "m_Questions", new[] { "3 x 4" }, "m_Answers", new[] { "12" }, "m_DeniedAnimation", kidLock.AddComponent<Animation>());
 
         // The scene fader in front of the GUI: opaque at start with the intro, which fades it out (GamePlayState.GuiCameraMethod).
@@ -227,9 +222,7 @@ public static class Scenes
         buttons.transform.localPosition = new Vector3(19, -8, 0);
         PhysicsBody Body(string side, Type button)
         {
-            var b = Obj("Floor" + side, Obj(side, buttons.transform).transform, false, button);
-            var click = Obj("Click", b.transform);
-            return Add<PhysicsPolygon>(click, "m_BodyType", PhysicsBodyType.Click, "m_Root", b, "m_Collider", Add<BoxCollider2D>(click, "size", new Vector2(2, 2)));
+            return ClickSquare(Obj("Floor" + side, Obj(side, buttons.transform).transform, false, button), new Vector2(2, 2));
         }
         var upPB = Body("Up", typeof(FloorUpButton));
         var downPB = Body("Down", typeof(FloorDownButton));
@@ -311,8 +304,7 @@ public static class Scenes
         {
             var button = Obj(n, normal.transform);
             button.transform.localPosition = new Vector3(x, 0, 0);
-            var click = Obj("Click", button.transform);
-            Add<PhysicsPolygon>(click, "m_BodyType", PhysicsBodyType.Click, "m_Root", button, "m_Collider", Add<BoxCollider2D>(click, "size", new Vector2(4, 2)));
+            ClickSquare(button, new Vector2(4, 2));
             Add<PurchaseButton>(button, "m_Lock", floorLock, "m_Command", command);
         }
         var area = Obj("AreaLock", floor);
@@ -341,8 +333,7 @@ public static class Scenes
         Add<DynamicObject>(BoxPrefab, "m_ParameterObject", ScriptableObject.CreateInstance<DataDynamicObject>());
         BoxPrefab.AddComponent<CompositorObjectcolor>();
         BoxPrefab.AddComponent<DynamicPosition>();
-        var click = Obj("Click", BoxPrefab.transform);
-        Add<PhysicsPolygon>(click, "m_BodyType", PhysicsBodyType.Click, "m_Root", BoxPrefab, "m_Collider", Add<BoxCollider2D>(click, "size", Vector2.one));
+        ClickSquare(BoxPrefab, Vector2.one);
         GiftPrefab = Prefab("Gift", typeof(DynamicObject));
 
         // The intro screen: an animated panel with its music and the play button in the middle of the screen.
@@ -387,12 +378,10 @@ public static class Scenes
     static GameObject GrownUpsPrefab()
     {
         var g = Prefab("GrownUps", typeof(RectTransform));
-        var camera = Add<Camera>(Obj("Camera", g.transform), "orthographic", true, "orthographicSize", Screen.height / 2f, "depth", 20f, "cullingMask", 1 << 5);
-        camera.transform.localPosition = new Vector3(0, 0, -100);
+        var camera = UiCamera("Camera", g.transform, 20f);
         var panel = Path(g, "UI/Panel");
-        Add<Canvas>(panel.transform.parent.gameObject, "renderMode", RenderMode.ScreenSpaceCamera, "worldCamera", camera);
-        panel.transform.parent.gameObject.AddComponent<GraphicRaycaster>();
-        Place(Path(panel, "Back", typeof(Image), typeof(Button)), 120 - Screen.width / 2f, Screen.height / 2f - 120, 160, 160);
+        TouchCanvas(panel.transform.parent.gameObject, camera);
+        TopLeft(Path(panel, "Back", typeof(Image), typeof(Button)));
         var slide = Path(panel, "Scroll View/SlideContent", typeof(RectTransform));
         foreach (var p in new[] { "Facebook/ButtonFacebook", "Instagram/ButtonInstagram", "Footer/Footer", "Settings/ButtonRestorePurchases" })
             Path(slide, p, typeof(Image), typeof(Button));
@@ -463,6 +452,31 @@ public static class Scenes
         foreach (var c in components) if (t.GetComponent(c) == null) t.gameObject.AddComponent(c);
         return t.gameObject;
     }
+
+    // A camera for a canvas over the whole screen (one world unit a pixel), drawn at depth.
+    static Camera UiCamera(string name, Transform parent, float depth)
+    {
+        var cam = Add<Camera>(Obj(name, parent), "orthographic", true, "orthographicSize", Screen.height / 2f, "depth", depth, "cullingMask", 1 << 5);
+        cam.transform.localPosition = new Vector3(0, 0, -100);
+        return cam;
+    }
+
+    // A canvas drawn by cam that touches reach through its raycaster.
+    static void TouchCanvas(GameObject go, Camera cam)
+    {
+        Add<Canvas>(go, "renderMode", RenderMode.ScreenSpaceCamera, "worldCamera", cam);
+        go.AddComponent<GraphicRaycaster>();
+    }
+
+    // The clickable body of root: a "Click" child with a box of that size.
+    static PhysicsPolygon ClickSquare(GameObject root, Vector2 size)
+    {
+        var click = Obj("Click", root.transform);
+        return Add<PhysicsPolygon>(click, "m_BodyType", PhysicsBodyType.Click, "m_Root", root, "m_Collider", Add<BoxCollider2D>(click, "size", size));
+    }
+
+    // The top left corner of the screen, where the grown-ups icon and the back buttons over it sit.
+    static GameObject TopLeft(GameObject go) => Place(go, 120 - Screen.width / 2f, Screen.height / 2f - 120, 160, 160);
 
     // A UI object's rect: its centre at x, y in its parent's, w by h pixels.
     static GameObject Place(GameObject go, float x, float y, float w, float h)

@@ -46,10 +46,11 @@ static class FlowScene
 
     public static bool NoExceptions => !Log.Any(l => l.StartsWith("Exception"));
 
-    // ---- pointer: a tap on a world point through the finger, as the phone delivers it ----
-    public static void Tap(Camera cam, Vector3 world)
+    // ---- pointer: a tap at a screen point, or on a world point through a camera, as the phone delivers it ----
+    public static void Tap(Camera cam, Vector3 world) => Tap(cam.WorldToScreenPoint(world));
+
+    public static void Tap(Vector2 p)
     {
-        Vector2 p = cam.WorldToScreenPoint(world);
         Input.SetTouch(0, p, TouchPhase.Began); EngineHost.Step();
         Input.SetTouch(0, p, TouchPhase.Ended); EngineHost.Step();
     }
@@ -122,8 +123,7 @@ public class FlowTests
     {
         FlowScene.Boot();
         Assert.True(FlowScene.StepUntil(() => StateManager.Instance != null && StateManager.Instance.GetState() is IntroState && MapStartComponent.Instance != null));
-        Input.SetTouch(0, new Vector2(300, 300), TouchPhase.Began); EngineHost.Step();        // beside Play: the map's input
-        Input.SetTouch(0, new Vector2(300, 300), TouchPhase.Ended); EngineHost.Step();
+        FlowScene.Tap(new Vector2(300, 300));                                            // beside Play: the map's input
         Assert.True(FlowScene.NoExceptions);
         Assert.IsType<IntroState>(StateManager.Instance.GetState());
     }

@@ -455,14 +455,8 @@ public class LockTests
 
     // ---- in the player's scenes (FlowScene) ----
 
-    /// <summary>A finger tap at a screen point, or on a UI object at its screen point through its canvas's camera.</summary>
-    static void Touch(Vector2 p)
-    {
-        Input.SetTouch(0, p, TouchPhase.Began); EngineHost.Step();
-        Input.SetTouch(0, p, TouchPhase.Ended); EngineHost.Step();
-    }
-
-    static void Touch(GameObject ui) => Touch(ui.GetComponentInParent<Canvas>().worldCamera.WorldToScreenPoint(ui.transform.position));
+    /// <summary>A finger tap on a UI object, at its screen point through its canvas's camera.</summary>
+    static void Touch(GameObject ui) => FlowScene.Tap(ui.GetComponentInParent<Canvas>().worldCamera, ui.transform.position);
 
     static GameObject Key(char k) => KidLock.Instance.transform.Find("Panel/" + k).gameObject;
 
@@ -472,7 +466,7 @@ public class LockTests
         FlowScene.Boot();
         GameObject SdkIcon() => ValraDex.AlvitroGlobal._alvitroGlobal.valraDexUIRoot.transform.Find("AlvitroEnterIcon").gameObject;
         Assert.True(FlowScene.StepUntil(() => StateManager.Instance != null && StateManager.Instance.GetState() is IntroState && SdkIcon().activeSelf));
-        Touch(new Vector2(Screen.width - 80, 80));                     // where its config puts it: 120 px, 20 px in from the right bottom
+        FlowScene.Tap(new Vector2(Screen.width - 80, 80));                     // where its config puts it: 120 px, 20 px in from the right bottom
         Assert.Contains(FlowScene.Log, l => l.EndsWith("[AlvitroSDK] call show"));
 
         Touch(GrownUpsIcon.Instance.gameObject);
