@@ -113,6 +113,10 @@ public class AdvancedMonoBehaviour : MonoBehaviour
             }
             foreach (var c in component.GetComponentsInParent<T>())
             {
+                if (c.gameObject == component.gameObject)
+                {
+                    continue;
+                }
                 f(c);
             }
         }
