@@ -100,8 +100,10 @@ public class BehaviourModelBase : InteractableObject {
         return m_CurModelType;
     }
     public override void ResetState() {
-        if (m_PlacementModel != null)
+        if (m_PlacementModel != null) {
             m_PlacementModel.InstantFinalization();
+            m_PlacementModel.Destruct();
+        }
         m_PlacementModel = null;
         m_CurModelType = string.Empty;
         UnLockForced();
