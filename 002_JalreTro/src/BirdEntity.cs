@@ -63,7 +63,7 @@ public class BirdEntity : AdvancedMonoBehaviour
         --m_AngleTime;
         if (m_AngleTime < 0)
         {
-            m_AngleAdd = 10f * Random.Range(0,1) + 10f;
+            m_AngleAdd = 10f * Random.Range(0f,1f) + 10f;
             m_AngleTime = Random.Range(0, 10);
         }
 
