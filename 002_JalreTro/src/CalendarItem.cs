@@ -64,17 +64,17 @@ public class CalendarItem : AdvancedMonoBehaviour
 		// Mathf.Abs keeps the index non-negative for negative hashes. A seed of -7 with 5 patterns
 		// picks index 2.
 		var boxPatern = data.m_BoxPatern[Mathf.Abs(randomIndex) % data.m_BoxPatern.Length];
-		randomIndex = randomIndex.GetHashCode();
+		randomIndex = Rehash(randomIndex);
 
 		var coverPatern = data.m_CoverPaterns[Mathf.Abs(randomIndex) % data.m_CoverPaterns.Length];
-		randomIndex = randomIndex.GetHashCode();
+		randomIndex = Rehash(randomIndex);
 
 		var mainColor = data.m_MainColor[Mathf.Abs(randomIndex) % data.m_MainColor.Length];
 		var secColor = data.m_SecColor[Mathf.Abs(randomIndex) % data.m_SecColor.Length];
-		randomIndex = randomIndex.GetHashCode();
+		randomIndex = Rehash(randomIndex);
 
 		var ruColor = data.m_RuColor[Mathf.Abs(randomIndex) % data.m_RuColor.Length];
-		randomIndex = randomIndex.GetHashCode();
+		randomIndex = Rehash(randomIndex);
 
 		var expression = data.m_Expression[Mathf.Abs(randomIndex) % data.m_Expression.Length];
 		this.RunChilds<SpriteRenderer>(s =>
@@ -137,6 +137,11 @@ public class CalendarItem : AdvancedMonoBehaviour
 		// Only available, unopened boxes join the idle animations; the hidden animation of an opened
 		// box is told too.
 		foreach (var a in GetComponentsInChildren<CalendarItemAnimation>(true)) a.SetAnimationg(available && !unpacked);
+	}
+
+	private static int Rehash(int value)
+	{
+		return new System.Random(value).Next();
 	}
 
 	[Sirenix.OdinInspector.Button(Name = "Generate")]
