@@ -133,6 +133,7 @@ public class CameraTests
         Assert.Equal(6f, Cam.position.x, 0.01f);
         Assert.Equal(7f, Cam.position.y, 0.01f);
 
+        Cam.parent.localPosition = new Vector3(0, -2, 0);                         // the character panel lowers the camera parent meanwhile
         mover.MoveToGame();
         EngineHost.Run(4f);
         Assert.Equal(4f, Cam.localPosition.x, 0.01f);                              // the base height, shifted back by the offset

@@ -61,7 +61,7 @@ public class CameraPointMover : CameraMoverBase
 
         if (m_Moving == CameraPointMoverType.ToBase || m_Moving == CameraPointMoverType.ToGame)
         {
-            float Distance = Vector2.Distance(GetComponent<CameraControllBase>().GetCamera().transform.position, m_Position);
+            float Distance = Vector2.Distance(GetComponent<CameraControllBase>().GetLocalPosition(), m_Position);
             // Speed scales with the distance clamped to the range 0.01–2, times 5 per second: at
             // distance 1 and a 0.02-second frame the step is 0.1 units.
             float Multiplyer = Mathf.Clamp(Distance, 0.01f, 2);
