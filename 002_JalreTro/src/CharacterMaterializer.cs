@@ -28,6 +28,11 @@ public class CharacterMaterializationManager : AdvancedMonoBehaviour
         InstanceStop(ref Instance);
     }
 
+    private void OnDestroy()
+    {
+        Destroy();
+    }
+
     /// <summary>
     /// Matches by shader, not by material, so any material using the same shader as m_Target[i]
     /// gets m_Source[i]. The arrays must be paired by index, and null is returned when no shader
@@ -160,7 +165,7 @@ public class MaterializerBase
 
     public virtual void Destroy()
     {
-        m_Parent.GetParentObject().RunChildsObjectScope<SpriteRenderer>((s) =>
+        m_Parent.GetParentObject().RunChildsObjectScope<Renderer>((s) =>
         {
             // Replacement-to-original lookup by scanning the values; a material that is not a
             // replacement is kept as it is.
@@ -172,8 +177,7 @@ public class MaterializerBase
                     m = mm;
                 }
             }
-            // This restoring pass only visits SpriteRenderer children, while Start visits every
-            // Renderer.
+            // This restoring pass visits every Renderer child, as Start does.
             s.sharedMaterial = m;
         });
 
