@@ -12,6 +12,9 @@ public class CharacterMouthTransformChanger : MonoBehaviour
 	
 	public void SetMouthSprite(int id)
 	{
+		// Out-of-range ids snap to the nearest end, as in CharacterMouthSpriteChanger.
+		id = Mathf.Clamp(id, 0, m_Transforms.Count - 1);
+		
 		for (int i = 0; i < m_Transforms.Count; ++i)
 		{
 			m_Transforms[i].gameObject.SetActive(false);
