@@ -520,12 +520,14 @@ public class MountTests
         Assert.Equal("Idle", Pose(boy));
         Assert.Equal("InstrumentVikingDrums", Pose(girl));
 
+        model.CreatePlacementModel("Selector");                                   // put back in the panel and taken out before its next frame
         girl.transform.SetParent(CharWorld.World, false);
         girl.transform.position = new Vector3(-2, -1, 0);
         model.CreatePlacementModel("IdleGround");
         EngineHost.Run(1f);
         Assert.True(loop.isPlaying);
         Assert.Equal("Dancing", Pose(boy));
+        Assert.DoesNotContain(girl.GetComponentsInChildren<PhysicsBody>(), b => b.GetHash().Contains("selector"));   // her bodies are on again
         CharWorld.NoErrors();
     }
 

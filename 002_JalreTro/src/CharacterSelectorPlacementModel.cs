@@ -69,8 +69,7 @@ public class CharacterSelectorPlacementModel : StandardDynamicPlacementModel
     {
         if (!m_BodiesDisabled)
         {
-            // Bodies are disabled once more on the first Update, and m_BodiesDisabled limits
-            // re-enabling in Destruct to models that reached that step.
+            // Bodies are disabled once more on the first Update.
             RunChilds<PhysicsBody>(delegate (PhysicsBody b) { b.EnableBy(false, "selector"); });
             m_BodiesDisabled = true;
         }
@@ -88,10 +87,7 @@ public class CharacterSelectorPlacementModel : StandardDynamicPlacementModel
 
     public override void Destruct()
     {
-        if (m_BodiesDisabled)
-        {
-            RunChilds<PhysicsBody>(delegate (PhysicsBody b) { b.EnableBy(true, "selector"); });
-        }
+        RunChilds<PhysicsBody>(delegate (PhysicsBody b) { b.EnableBy(true, "selector"); });
 		m_Parent.RunChilds<SelificatorBase>( delegate(SelificatorBase b) { b.SetGame(); } );
         SetProcessing(false);
         base.Destruct();
