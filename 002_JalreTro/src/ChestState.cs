@@ -14,6 +14,8 @@ public class ChestState : InteractableObject
 
     protected bool m_IsOpen = true;
 
+    private Coroutine m_PendingScale;
+
     public override void ActionDown(Vector3 mousePosition, int index)
     {
         base.ActionDown(mousePosition, index);
@@ -33,14 +35,16 @@ public class ChestState : InteractableObject
         }
         else
         {
+            if (m_PendingScale != null)
+                this.StopCoroutine(m_PendingScale);
             if (o)
             {
                 // Opening shows the contents after 0.2 s, and closing hides them after 0.3 s.
-                this.StartCoroutine(this.DelayedMethod(() => m_ObjectsSH.transform.localScale = Vector3.one, 0.2f));
+                m_PendingScale = this.StartCoroutine(this.DelayedMethod(() => m_ObjectsSH.transform.localScale = Vector3.one, 0.2f));
             }
             else
             {
-                this.StartCoroutine(this.DelayedMethod(() => m_ObjectsSH.transform.localScale = Vector3.zero, 0.3f));
+                m_PendingScale = this.StartCoroutine(this.DelayedMethod(() => m_ObjectsSH.transform.localScale = Vector3.zero, 0.3f));
             }
         }
         this.CalcColliders(o);
