@@ -59,12 +59,12 @@ public class ColorDragonCharacter : CharacterBase
 			if (snapper == null)
 				AnalyticsManager.LogException(new Exception("HIDDEN. Color dragon BuildMicroSaveData snaper == null"), string.Empty);
 			
-			SnapperHolder sholder = snapper.GetSnapperHolder();
-			if (sholder == null)
+			SnapperHolder sholder = snapper != null ? snapper.GetSnapperHolder() : null;
+			if (snapper != null && sholder == null)
 				AnalyticsManager.LogException(new Exception("HIDDEN. Color dragon BuildMicroSaveData sh == null"), 
 											"name " + snapper.name);
 			
-			disName.Add(sholder.GetSnapperHolderTransformName());
+			disName.Add(sholder != null ? sholder.GetSnapperHolderTransformName() : string.Empty);
 		});
 		
 		// A part's path first names its parent part by id. Each replacement swaps that id for the
@@ -124,7 +124,8 @@ public class ColorDragonCharacter : CharacterBase
 					if (m_Data.DisplacementName != null && m_Data.DisplacementName.Length > k)
 					{
 						Transform pivot = InteractableObject.FindInObjectScope(part.transform, m_Data.DisplacementName[k]);
-						part.transform.localPosition = -pivot.localPosition;
+						if (pivot != null)
+							part.transform.localPosition = -pivot.localPosition;
 					}
 					
 					processed.Add(m_Data.Ids[k]);
