@@ -60,14 +60,14 @@ public class ColorDragonFlipDragger : FlipObjectDragger
 
 				// For ZetInverse transforms the z scale becomes negative exactly when flipped,
 				// whatever its previous sign.
-				if (m_ZetFlip[tr])
+				if (tr != null && m_ZetFlip[tr])
 				{
 					Vector3 s = tr.localScale;
 					tr.localScale = s.SetZ(Mathf.Abs(s.z) * (m_Flip?-1:1));
 				}
 			}
-			// With a stored x of 0.3, the marker sits at −0.3 unflipped and at 0.3 when flipped.
-			m_SitSh.localPosition = new Vector3((flip?1:-1) * m_LocalSitSh.x, m_LocalSitSh.y, m_LocalSitSh.z);
+			// With a stored x of 0.3, the marker sits at 0.3 unflipped and at −0.3 when flipped.
+			m_SitSh.localPosition = new Vector3((flip?-1:1) * m_LocalSitSh.x, m_LocalSitSh.y, m_LocalSitSh.z);
 		}
 	}
 }
