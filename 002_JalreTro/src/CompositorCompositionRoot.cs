@@ -25,6 +25,10 @@ public class CompositorCompositionRoot : InteractableObject
 
     public void Register(BehaviourModelBase b)
     {
+        RunChilds<CompositorSnapperHolder>(delegate(CompositorSnapperHolder sh)
+        {
+            sh.SetAvailable(false);
+        });
         b.Run<CompositorSnapper>(delegate(CompositorSnapper s)
         {
             RunChilds<CompositorSnapperHolder>(delegate(CompositorSnapperHolder sh)
@@ -32,7 +36,10 @@ public class CompositorCompositionRoot : InteractableObject
                 // Both sides must agree: the holder's own test skips neighbour checks, and the
                 // part may still refuse that holder.
                 bool available = sh.CanSnapNoNeighbouringCheck(s) && s.CanBeSnapped(sh);
-                sh.SetAvailable(available);
+                if (available)
+                {
+                    sh.SetAvailable(true);
+                }
             });
         });
     }
