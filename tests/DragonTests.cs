@@ -224,6 +224,23 @@ public class DragonTests
         Assert.Null(d.Holder.GetAnySnappedSnapper());
         Assert.Equal(5, RealParts(d));
         Assert.True(Shapes(d));
+
+        // A head snapped where a concurrent slot's body carries a part: the body lets go and the head takes the slot.
+        W.Tap(d.Compose.transform.position);
+        EngineHost.Run(2f);
+        var body = d.Slots[DragonViewType.Body].GetAnySnappedSnapper();
+        var hook = W.Obj("Hook", body.transform);
+        var hookHolder = W.Add<CompositorSnapperHolder>(hook, "m_SnapTransforms", new List<Transform> { hook.transform }, "m_SnapTransformName", "Pivot",
+            "m_Marker", W.Get<CompositorConnectionMarker>(d.Slots[DragonViewType.Body], "m_Marker"),
+            "m_ShowOnSnap", new Transform[0], "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>());
+        var wings = ObjectInstanceCreator.StaticCreateObject(DragonHouseManager.Instance.GetColorDragonTemplate(DragonViewType.Wings));
+        var head = ObjectInstanceCreator.StaticCreateObject(DragonHouseManager.Instance.GetColorDragonTemplate(DragonViewType.Head));
+        foreach (var part in new[] { wings, head }) part.GetComponent<CompositorObjectBehaviourModel>().SetCompositor(d.Compositor);
+        hookHolder.FastSnap(wings.GetComponent<Snapper>());
+        W.Set(d.Slots[DragonViewType.Head], "m_ConcurentSnapperHolders", new SnapperHolder[] { d.Slots[DragonViewType.Body] });
+        d.Slots[DragonViewType.Head].Snap(head.GetComponent<Snapper>());
+        Assert.Same(head.GetComponent<Snapper>(), d.Slots[DragonViewType.Head].GetAnySnappedSnapper());
+        Assert.Null(d.Slots[DragonViewType.Body].GetAnySnappedSnapper());
         Assert.Empty(W.Errors);
     }
 

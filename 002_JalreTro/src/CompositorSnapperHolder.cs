@@ -120,7 +120,7 @@ public class CompositorSnapperHolder : SnapperHolder
 		ForcedReleaseSnapper(this, snapper);
 		foreach (SnapperHolder concurentSnapperHolder in m_ConcurentSnapperHolders)
 		{
-			ForcedReleaseSnapper(concurentSnapperHolder, null);
+			ForcedReleaseSnapper(concurentSnapperHolder, snapper);
 		}
 		base.Snap(snapper);
 		((Component)snapper.GetParentObject()).GetComponent<CompositorObjectBehaviourModel>().GetCompositor().OnSnap();
