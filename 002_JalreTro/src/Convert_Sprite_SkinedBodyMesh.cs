@@ -15,6 +15,7 @@ public class Convert_Sprite_SkinedBodyMesh : MonoBehaviour {
 	#endregion
 	#region Properties
 	protected Mesh m_Mesh;
+	protected Mesh m_SourceMesh;
 	[SerializeField] protected OptimizedSpriteMaterialType m_Type=OptimizedSpriteMaterialType.BodyAndSkirt_Material;
 	#endregion
 	#region Mono
@@ -36,7 +37,13 @@ public class Convert_Sprite_SkinedBodyMesh : MonoBehaviour {
 			if (r != null && r.sharedMesh != null) {
 				// Works on a copy so that other renderers using the same shared mesh keep their
 				// UVs.
-				m_Mesh = Instantiate (r.sharedMesh);
+				if (m_Mesh == null || r.sharedMesh != m_Mesh) {
+					m_SourceMesh = r.sharedMesh;
+				}
+				if (m_Mesh != null) {
+					if (Application.isPlaying) Destroy (m_Mesh); else DestroyImmediate (m_Mesh);
+				}
+				m_Mesh = Instantiate (m_SourceMesh);
 				Vector2[] cs = m_Mesh.uv;
 				Texture2D t = m_Sprite.texture;
 				int width = t.width;
