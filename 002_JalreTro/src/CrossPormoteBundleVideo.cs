@@ -109,6 +109,7 @@ public class CrossPormoteBundleVideo : AdvancedMonoBehaviour
         m_AppName.text = m_Data.m_AppName;
         
         m_Player.clip = m_Data.m_Ad;
+        m_Player.loopPointReached -= OnVideoComplete;
         m_Player.loopPointReached += OnVideoComplete;
         
         m_VideoPanel.SetActive(true);
@@ -123,6 +124,11 @@ public class CrossPormoteBundleVideo : AdvancedMonoBehaviour
     public void ButtonCloseAd()
     {
         StateManager.Instance.GetState().SetGuiElementsVisible(true, "CPBUNDLE");
+
+        if(m_VideoPanel.activeSelf && SoundManager.Instance.IsMusicEnabled())
+        {
+            SoundManager.Instance.EnableMusicTemporary(true);
+        }
 
         m_VideoPanel.SetActive(false);
         m_ImagePanel.SetActive(false);
