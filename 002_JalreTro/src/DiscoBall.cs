@@ -95,6 +95,7 @@ public class DiscoBall : Simple2StateObjectWithActionDown
     {
         // The speed changes by at most Time.deltaTime per frame, so a full ramp from 0 to 1 takes
         // one second.
+        float previousSpeed = m_Speed;
         m_Speed = Mathf.MoveTowards(m_Speed, m_TargetSpeed, Time.deltaTime);
 
         if (m_Speed > 0.0001f)
@@ -108,6 +109,10 @@ public class DiscoBall : Simple2StateObjectWithActionDown
             m_SimulationSpace.localPosition = localPosition;
 
             SetMaterialColor(m_Speed);
+        }
+        else if (previousSpeed > 0f)
+        {
+            SetMaterialColor(0f);
         }
     }
 
