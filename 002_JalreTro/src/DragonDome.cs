@@ -23,6 +23,11 @@ public class DragonDome : AdvancedMonoBehaviour
 	{
 		// The view with value 0 fades the glass in; any other value fades it out.
 		m_Direction = ((type != 0) ? (-1f) : 1f);
+		if (fast)
+		{
+			m_Alpha = ((m_Direction > 0f) ? 1f : 0f);
+			SetGlassAlpha(m_Alpha);
+		}
 		StaticRunChilds(m_DomePhysics, delegate(PhysicsBody body)
 		{
 			body.EnableBy(type != DragonDomeView.Nothing, GetHashCode().ToString());
