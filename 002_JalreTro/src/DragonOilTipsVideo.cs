@@ -24,6 +24,9 @@ public class DragonOilTipsVideo : MonoBehaviour
 
     public bool startFlag = true;
 
+    private VideoPlayer.FrameReadyEventHandler pendingFrameReady;
+    private bool pendingOldFrameEvents;
+
     /// <summary>
     /// A t of exactly 0 starts the video; any other value hides it.
     /// </summary>
@@ -47,19 +50,29 @@ public class DragonOilTipsVideo : MonoBehaviour
 
                     background.localScale = new Vector3(2.05f, 10f, 1.7f);
                     m_video.frameReady -= frameReadyEventHandler;
+                    pendingFrameReady = null;
 
                     blink.GetComponent<Animation>().enabled = true; 
 
                 };
                 m_video.frameReady += frameReadyEventHandler;
+                pendingFrameReady = frameReadyEventHandler;
+                pendingOldFrameEvents = oldFrameEvents;
                 m_video.sendFrameReadyEvents = true;
                 m_video.Play();
             }
         }
         else
         {
-            // While the first frame is still pending the screen is inactive, so a hide request
-            // then does nothing and the video still appears.
+            // While the first frame is still pending the screen is inactive, so the pending start
+            // is cancelled and the video paused instead.
+            if (pendingFrameReady != null)
+            {
+                m_video.frameReady -= pendingFrameReady;
+                m_video.sendFrameReadyEvents = pendingOldFrameEvents;
+                pendingFrameReady = null;
+                m_video.Pause();
+            }
             if (screen.activeSelf == true)
             {
                 screen.SetActive(false);
