@@ -94,7 +94,10 @@ public class DragonSpriteConverter : ColorDragonFlipZetBase
         if (sr!=null)
         {
             if (sr.sprite == null)
+            {
                 Debug.Log( name );
+                return;
+            }
             Vector2[] sprite_vertices = sr.sprite.vertices;
             Vector3[] vertices = new Vector3[sprite_vertices.Length];
             for ( int i = 0 ; i < vertices.Length ; i++ )
