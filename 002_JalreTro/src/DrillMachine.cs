@@ -65,6 +65,8 @@ public class DrillMachine : SnapperHolderAnimation
     {
         base.ActionUp(mousePosition);
 
+        RefreshDrill();
+
         // A snapped snapper keeps the drill spinning after release; only an empty drill goes idle
         // and quiet.
         if (GetAnySnappedSnapper() != null) {
@@ -73,8 +75,6 @@ public class DrillMachine : SnapperHolderAnimation
             m_Animation.CrossFade(m_DrillIdle, 1f);
             m_EngineAudio?.Pause(true);
         }
-
-        RefreshDrill();
     }
 
     public override void ActionStay(Vector3 mousePosition)
@@ -115,6 +115,9 @@ public class DrillMachine : SnapperHolderAnimation
     {
         base.ResetState();
 
+        m_DrillRockAudio?.Pause(true);
+        m_EngineIntenseAudio?.Pause(true);
+        m_Particles.ForEach(x => x.EnableEmission(false));
         m_Drilling = false;
     }
 }
