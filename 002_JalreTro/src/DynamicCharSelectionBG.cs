@@ -1,6 +1,6 @@
 /*
  * Builds a horizontally repeating background: each template in m_repeatObjects is cloned side by
- * side to cover the camera's width and then destroyed, and afterwards every LateUpdate moves one
+ * side to cover the camera's width and then hidden, and afterwards every LateUpdate moves one
  * edge tile to the other end once the view passes it. m_Generated stops a second build;
  * GenerateDynamicBG clears it to force one.
  */
@@ -19,6 +19,15 @@ public class DynamicCharSelectionBG : MonoBehaviour {
     [Sirenix.OdinInspector.Button]
     public void GenerateDynamicBG()
     {
+        if (m_Generated) {
+            for (int i = transform.childCount - 1; i >= 0; i--) {
+                Transform child = transform.GetChild(i);
+                if (child.gameObject.activeSelf) {
+                    child.SetParent(null);
+                    Destroy(child.gameObject);
+                }
+            }
+        }
         m_Generated = false;
         ToggleDynamicBG();
     }
@@ -52,12 +61,13 @@ public class DynamicCharSelectionBG : MonoBehaviour {
 
         for (int i = 0; i <= backPanelsNeeded; i++) {
             GameObject clone = Instantiate(obj);
+            clone.SetActive(true);
             clone.transform.SetParent(transform);
             clone.transform.localPosition = new Vector3(objWidth * i, obj.transform.localPosition.y, obj.transform.localPosition.z);
             clone.name = obj.name + i;
         }
 
-        Destroy(obj);
+        obj.SetActive(false);
     }
 
     void repositionChildObjects(GameObject obj) {
