@@ -35,6 +35,7 @@ public class DynamicScaler : InteractableObject
 		m_ScaleTransform.GetComponent<TweenLocalScale>().enabled = false;
 		m_Scale = Vector3.one;
 		m_ScaleTransform.localScale = m_Scale * m_DefaultScale;
+		RescalePreservedTransforms();
 	}
 
 	public void RescalePreservedTransforms()
