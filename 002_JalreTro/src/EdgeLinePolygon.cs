@@ -106,6 +106,7 @@ public class EdgeLinePolygon : AdvancedMonoBehaviour
                 triangles.Add(i + 3);
             }
             Debug.Log(vectors.Count + " " + triangles.Count + " " + tot);
+            m_Mesh.Clear();
             m_Mesh.vertices = vectors.ToArray();
             m_Mesh.uv = uv.ToArray();
             m_Mesh.triangles = triangles.ToArray();
