@@ -866,6 +866,8 @@ public class PropTests
 
         var lifts = RegisterManager.Instance.GetComponent<ElevatorsRegistrator>();
         lifts.MoveToFloor(1, false);
+        EngineHost.Run(1f);
+        lifts.MoveToFloor(1, false);                // asked again on the way: it goes on
         EngineHost.Run(4f);
         Assert.Equal(13f, platform.localPosition.y, 0.01f);
         Assert.Equal(13.5f, box.transform.position.y, 0.05f);

@@ -55,7 +55,10 @@ public class Elevator:InteractableObject
             return;
         }
 
-        StopAllCoroutines();
+        if (silent || m_Floor != floor)
+        {
+            StopAllCoroutines();
+        }
         if (silent)
         {
             Vector3 localp = m_Transform.localPosition;
