@@ -25,15 +25,15 @@ public class GiftVisualization : InteractableObject
         // 1.
         int hash =RegistratorNamesAndIds.TruncateId( GetParentObject().GetId() + "Marker").GetHashCode();
         int dw = Mathf.Abs(hash) % m_DownPatern.Length;
-        hash=hash.GetHashCode();
+        hash=hash.ToString().GetHashCode();
         int td = Mathf.Abs(hash) % m_TopPatern.Length;
-        hash=hash.GetHashCode();
+        hash=hash.ToString().GetHashCode();
         // mc and sc come from the same hash value, each used as an index into its own array.
         Color mc = m_MainColor[Mathf.Abs(hash) % m_MainColor.Length];
         Color sc = m_SecColor[Mathf.Abs(hash) % m_SecColor.Length];
-        hash=hash.GetHashCode();
+        hash=hash.ToString().GetHashCode();
         Color rc = m_RuColor[Mathf.Abs(hash) % m_RuColor.Length];
-        hash=hash.GetHashCode();
+        hash=hash.ToString().GetHashCode();
         int dsm = Mathf.Abs(hash) % m_Smiles.Length;
         // Tinting is skipped for transforms without a MeshRenderer. Reading .material gives that
         // renderer its own material instance, so other boxes keep their colors.
