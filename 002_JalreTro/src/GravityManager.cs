@@ -286,7 +286,7 @@ public class GravityManager : AdvancedMonoBehaviour
         
         // A collider with GroundSubLayer runs its own span computation using the object's
         // ObjectBottom.
-        var groundSubLayer = result.Collider.GetComponent<GroundSubLayer>();
+        var groundSubLayer = result.Collider != null ? result.Collider.GetComponent<GroundSubLayer>() : null;
         if (groundSubLayer != null)
         {
             groundSubLayer.CalcLeftRight(result, pModel.GetTransform().GetComponent<ObjectBottom>());
@@ -297,8 +297,8 @@ public class GravityManager : AdvancedMonoBehaviour
         fp.Collider = result.Collider;
         fp.ColliderPosition = result.Position2d;
 
-        fp.Parent = result.Collider.transform;
-        GravityParentRedirect gPR = fp.Parent.GetComponent<GravityParentRedirect>();
+        fp.Parent = result.Collider != null ? result.Collider.transform : null;
+        GravityParentRedirect gPR = fp.Parent != null ? fp.Parent.GetComponent<GravityParentRedirect>() : null;
         if (gPR != null)
         {
             fp.Parent = gPR.m_RedirectTransform;
@@ -371,6 +371,9 @@ public class GravityManager : AdvancedMonoBehaviour
         if (pCollider == null)
         {
             AnalyticsManager.LogException(new System.Exception("GravityManager.CalcLeftRight collider == null"),"Position "+result.Position2d);
+            result.Left = -1.7014117e+38f;
+            result.Right = 1.7014117e+38f;
+            return;
         }
         var points = pCollider.points;
         Vector3 offset = pCollider.transform.position;
@@ -489,6 +492,8 @@ public class GravityManager : AdvancedMonoBehaviour
     /// </summary>
     protected void CalcZet(GravityResult result)
     {
+        if (result.Collider == null)
+            return;
         var cTransform = result.Collider.transform;
         var normal = cTransform.rotation * new Vector3(0, 0, 1);
         Plane plane = new Plane();
@@ -518,7 +523,7 @@ public class GravityManager : AdvancedMonoBehaviour
             FindGround(pModel, result, ObjectBottomType.Body);
         }
 
-        var groundSubLayer = result.Collider.GetComponent<GroundSubLayer>();
+        var groundSubLayer = result.Collider != null ? result.Collider.GetComponent<GroundSubLayer>() : null;
         if (groundSubLayer != null)
         {
             groundSubLayer.CalcLeftRight(result, pModel.GetTransform().GetComponent<ObjectBottom>());
