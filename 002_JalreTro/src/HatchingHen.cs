@@ -61,7 +61,7 @@ public class HatchingHen : InteractableObject
             
             m_Animator.SetTrigger("Clicked");
 
-            m_Hint.StartHint();
+            if (m_Hint != null) m_Hint.StartHint();
         }
     }
     
