@@ -312,6 +312,7 @@ public class InputTests
         var back = TestWorld.Item("Back", new Vector3(2, 3, 0));
         var front = TestWorld.Item("Front", new Vector3(2.2f, 3, -1));
         var lone = TestWorld.Item("Lone", new Vector3(-4, 3, 0));
+        var spare = TestWorld.Item("Spare", new Vector3(7, 3, 0));
         var block = TestWorld.PolyBody("Block", new Vector3(-4, 3, -2), PhysicsBodyType.InteractionBlock,
             new[] { V(-1, -1), V(1, -1), V(1, 1), V(-1, 1) });
         EngineHost.Step();
@@ -333,6 +334,9 @@ public class InputTests
         InputProcess.Instance.EnableInputs(true);
         TestWorld.Drag(new Vector3(-4, 3), new Vector3(-4, 4), 4, finger: 3, lift: false);
         Assert.Equal("InputDown", TestWorld.Model(lone));
+        TestWorld.Drag(new Vector3(2, 5), new Vector3(2, 5), 1, finger: 10, lift: false);   // a finger from ten stays down
+        TestWorld.Drag(new Vector3(7, 3), new Vector3(6, 3), 4, finger: 4, lift: false);    // the fingers after it still count
+        Assert.Equal("InputDown", TestWorld.Model(spare));
         TestWorld.NoErrors();
     }
 

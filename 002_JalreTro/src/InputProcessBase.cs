@@ -40,7 +40,7 @@ public class InputProcessBase : AdvancedMonoBehaviour
     protected virtual Vector3 ScreenPointToRay(Vector3 p) { return p; }
     protected virtual void StopCameraInertion() { }
     /// <summary>
-    /// A finger id of 10 or more ends processing for the rest of this frame's touches, which keeps
+    /// A touch with a finger id of 10 or more is skipped, which keeps
     /// ids inside the 10 placement slots. Began also stops camera inertia, and Ended and Canceled
     /// are handled the same way as a release.
     /// </summary>
@@ -52,7 +52,7 @@ public class InputProcessBase : AdvancedMonoBehaviour
 
             if (touch.fingerId >= 10)
             {
-                return;
+                continue;
             }
             else if (touch.phase == TouchPhase.Began)
             {
