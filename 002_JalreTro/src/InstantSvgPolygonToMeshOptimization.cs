@@ -100,7 +100,7 @@ public class InstantSvgPolygonToMeshOptimization : MonoBehaviour {
 	/// <summary>
 	/// Temporarily resets this transform to identity to read tt's local-to-world matrix as if the
 	/// packer sat at the origin, which puts vertices in the packer's local space. A second matrix,
-	/// taken with tt moved to the origin, carries only rotation and scale for the normals.
+	/// the first without its translation, carries only rotation and scale for the normals.
 	/// </summary>
 	protected void Add(OptimizationMeshContainer container,Transform tt){
 		if(container!=null){
@@ -109,7 +109,7 @@ public class InstantSvgPolygonToMeshOptimization : MonoBehaviour {
 				if(container.Vectors.Length!=0){
 					Vector3 hpos=transform.position;
 					Quaternion hrot=transform.rotation;
-					Vector3 hscale =transform.lossyScale;
+					Vector3 hscale =transform.localScale;
 					transform.position=new Vector3(0,0,0);
 					transform.localScale=new Vector3(1,1,1);
 					transform.rotation=Quaternion.identity;
@@ -117,10 +117,8 @@ public class InstantSvgPolygonToMeshOptimization : MonoBehaviour {
 					transform.position=hpos;
 					transform.rotation=hrot;
 					transform.localScale= hscale;
-					Vector3 k=tt.position;
-					tt.position=new Vector3(0,0,0);
-					Matrix4x4 matr1=tt.localToWorldMatrix;
-					tt.position=k;
+					Matrix4x4 matr1=matr;
+					matr1.SetColumn(3,new Vector4(0,0,0,1));
 					for(int i=0;i<container.Vectors.Length;i++){
 						container.Vectors[i]=matr.MultiplyPoint3x4(container.Vectors[i]);
 
