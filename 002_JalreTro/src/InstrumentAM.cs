@@ -154,7 +154,7 @@ public class InstrumentAM : DepartableAM, InvokeGameGuiInterface
 		}
 		else
 		{
-			if (m_Effect != ParticleEffectType.None)
+			if (m_Effect != ParticleEffectType.None && m_EffectObject == null)
 			{
 				// The effect is parented to this transform at a fixed local offset and turned 180
 				// degrees about z.
