@@ -222,7 +222,7 @@ public class InteractableObject : AdvancedMonoBehaviourWithInit
             foreach (Transform t in ts)
             {
                 // Comparing first characters is a cheap filter before the full name comparison.
-                if (t.name[0] == n[0])
+                if (t.name.Length > 0 && t.name[0] == n[0])
                 {                
                     if (t.name == n)
                     {
