@@ -20,8 +20,7 @@ public class AudioController : MonoBehaviour
     public static float DefaultVolumeTime = 0.5f;
 
     /// <summary>
-    /// m_VolumeMover is unclamped, so SetInitial can store a value above 1, while Set still caps
-    /// its target at 1.
+    /// m_VolumeMover is unclamped, so SetInitial and Set can both store a value above 1.
     /// </summary>
     protected IntervalMover m_PauseStopVolumeMover = new IntervalMover(100000, DefaultPauseTime, true);
     protected IntervalMover m_VolumeMover = new IntervalMover(100000, DefaultVolumeTime, false);

@@ -52,7 +52,7 @@ public class IntervalMover
             v = Mathf.Clamp(v, 0, m_Max);
         }
 
-        m_Target = Mathf.Clamp(v, 0, m_Max);
+        m_Target = v;
     }
 
     public bool Move(float delta)
