@@ -159,6 +159,7 @@ public class KidLock : AdvancedMonoBehaviour
             {
                 EnableDialog(false);
                 SoundManager.Instance.CreateAudio(MountainSounds.KidLockAccept, 0, false, transform, false);
+                m_DelegateDenied = null;
                 m_DelegateUnlock?.Invoke();
                 // Cleared after the call, so one unlock grants access once.
                 m_DelegateUnlock = null;
