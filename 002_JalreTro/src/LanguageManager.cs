@@ -147,8 +147,8 @@ public class LanguageManager : AdvancedMonoBehaviour
     }
     /// <summary>
     /// Expects three levels of objects; the outer key is ignored, the middle key is the language
-    /// and the inner map goes from key to text. Errors are swallowed, so entries read before a
-    /// failure remain.
+    /// and the inner map goes from key to text. Any exception is logged, and entries read
+    /// before a failure remain.
     /// </summary>
     public void Load1(string json)
     {
@@ -171,7 +171,7 @@ public class LanguageManager : AdvancedMonoBehaviour
         }
         catch (Exception e)
         {
-
+            Debug.Log("Couldn load languages " + e.Message);
         }
     }
 }
