@@ -245,6 +245,7 @@ public class LineBuilder : AdvancedMonoBehaviour
 			index = nextLower;
 		}
 
+		m_Mesh.Clear();
 		m_Mesh.vertices = vertexes;
 
 		m_Mesh.uv = uvs;
