@@ -26,14 +26,14 @@ public class LineFar : InteractableObject
     public override void ActionDown(Vector3 mousePosition, int index)
     {
         base.ActionDown(mousePosition, index);
+        CancelInvoke("SetFarFalse");
         SetFar(FarType.Far);
     }
 
     public override void ActionUp(Vector3 mousePosition)
     {
         base.ActionUp(mousePosition);
-        // The reset is not cancelled by a new press, so a press within 0.4 seconds is still
-        // followed by a return to zero.
+        // A new press within 0.4 seconds cancels this pending return to zero.
         Invoke("SetFarFalse", 0.4f);
     }
 

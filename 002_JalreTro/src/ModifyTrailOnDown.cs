@@ -25,6 +25,7 @@ public class ModifyTrailOnDown : InteractableObject
     public override void ActionDown(Vector3 mousePosition, int index)
     {
         base.ActionDown(mousePosition, index);
+        CancelInvoke("ResetTrailLife");
 
         if (this.m_Particles != null)
             this.m_Trail.lifetime = m_DownValue;

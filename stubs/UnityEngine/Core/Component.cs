@@ -97,5 +97,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { foreach (var co in m_Coroutines.ToArray()) co.Stop(); }
 
         public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time); }
+        public void CancelInvoke(string methodName) { EngineLoop.CancelInvokes(this, methodName); }
     }
 }

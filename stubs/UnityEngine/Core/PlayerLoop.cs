@@ -246,9 +246,9 @@ namespace UnityEngine
         {
             s_Invokes.Add(new InvokeTimer { owner = mb, name = name, due = Time.s_Time + time, frame = Time.frameCount });
         }
-        internal static void CancelInvokes(MonoBehaviour mb)
+        internal static void CancelInvokes(MonoBehaviour mb, string name = null)
         {
-            foreach (var t in s_Invokes) if (t.owner == mb) t.dead = true;
+            foreach (var t in s_Invokes) if (t.owner == mb && (name == null || t.name == name)) t.dead = true;
         }
         static void RunInvokes()
         {
