@@ -20,6 +20,7 @@ public class LineFarDownPass : InteractableObject
     public override void ActionDown(Vector3 mousePosition, int index)
     {
         base.ActionDown(mousePosition, index);
+        CancelInvoke("Up");
         m_Far.Down(true);
     }
 
