@@ -196,7 +196,7 @@ public virtual int ChangeLiquidLevel(int delta, LiquidContainer source, LiquidPa
             // When full, the colour moves only 2% toward the new one per call; otherwise it moves
             // by delta over level. A negative factor from draining is clamped by Color.Lerp, so
             // the colour stays unchanged.
-            m_LiquidColor = Color.Lerp(m_LiquidColor, color, m_LiquidValue >= Parameters().m_MaxValue * 1000 ? 0.02f : (float)delta / (float)m_LiquidValue);
+            m_LiquidColor = Color.Lerp(m_LiquidColor, color, m_LiquidValue >= maxValueI ? 0.02f : (float)delta / (float)m_LiquidValue);
         }
         else
         {
@@ -430,8 +430,13 @@ private void RefreshPouring()
     // With no allowed target, any pending target stays as it was.
     LiquidContainer p = GetClosestTarget();
 
-    if (p != null)
+    if (p != null && p != m_CurrentTarget)
     {
+        if (m_CurrentTarget != null)
+        {
+            EndPour();
+        }
+
         PrestartPouring(p);
     }
 }
