@@ -13,7 +13,7 @@ public class Loader : AdvancedMonoBehaviour
     {
         InstanceStart(ref Instance);
     }
-    private void OnDrestroy()
+    private void OnDestroy()
     {
         InstanceStop(ref Instance);
     }
