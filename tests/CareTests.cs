@@ -607,12 +607,14 @@ public class CareTests
     [Fact]
     public void J17_TowelPickedUpOnAWetBather_AndHeldStill_DoesNotDryIt()
     {
-        Character boy = null;
+        Character boy = null, girl = null;
         Towel towel = null;
         CareWorld.Build(() =>
         {
             boy = CareWorld.Character("Boy", new Vector3(12, 1));
             CareWorld.Bathable(boy);
+            girl = CareWorld.Character("Girl", new Vector3(14, 1));
+            CareWorld.Bathable(girl);
             towel = CareWorld.Tool<Towel>("Towel", new Vector3(12.8f, 1.2f));
             CareWorld.Set(towel, "m_OpenedTransform", CareWorld.Obj("Opened", towel.transform).transform);
             CareWorld.Set(towel, "m_ClosedTransform", CareWorld.Obj("Closed", towel.transform).transform);
@@ -626,6 +628,16 @@ public class CareTests
         Assert.True(wet.IsOn());                                // no rubbing yet
         CareWorld.Rub(boy.transform.position + new Vector3(0, 0.2f), 4);
         Assert.False(wet.IsOn());
+        CareWorld.Touch(at, TouchPhase.Ended);
+
+        var wet2 = girl.GetComponent<WetEffect>();              // a towel rubbed between two wet bathers dries both
+        wet.Set();
+        wet2.Set();
+        EngineHost.Run(0.5f);
+        var between = (boy.transform.position + girl.transform.position) / 2 + new Vector3(0, -0.4f);
+        CareWorld.Drag(towel.transform.position, between, release: false, hold: 0);
+        for (int i = 0; i < 36; i++) CareWorld.Touch(between + new Vector3(0.3f * Mathf.Sin(i * Mathf.PI / 2), 0), TouchPhase.Moved);
+        Assert.False(wet.IsOn() || wet2.IsOn());
         CareWorld.NoErrors();
     }
 

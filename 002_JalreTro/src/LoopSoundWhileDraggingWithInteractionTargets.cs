@@ -100,20 +100,18 @@ public class LoopSoundWhileDraggingWithInteractionTargets : LoopSoundWhileDraggi
 			return;
 		}
 		float val = distance.magnitude;
-		foreach (object key in m_Target.Keys)
+		foreach (object key in new List<object>(m_Target.Keys))
 		{
 			InteractionTimeEntity interactionTimeEntity = m_Target[key];
 			InteractionUpdate(key, interactionTimeEntity, val);
-			// The loop always stops after its first entry, so only one target updates per step.
-			// Stopping right after Remove also keeps the dictionary from changing during
-			// enumeration.
+			// Every target updates each step. The loop walks a copy of the keys, so Remove
+			// does not change the collection being enumerated.
 			if (!(interactionTimeEntity.m_Time <= 0f) || !InteractionMustBeFinished(key, interactionTimeEntity))
 			{
-				break;
+				continue;
 			}
 			InteractionRemoved(key);
 			m_Target.Remove(key);
-			break;
 		}
 	}
 
