@@ -277,11 +277,12 @@ public class MagicAnimalCharacter : CharacterBase
 	{
 		if (m_BodyMaterial == null)
 		{
-			// r.material makes a per-renderer copy. The last renderer's copy becomes the group
+			// r.material makes a per-renderer copy. The first renderer's copy becomes the group
 			// material; it is made once and reused on later calls.
 			foreach (var r in m_BodyRenderers)
 			{
-				m_BodyMaterial = r.material;
+				if (m_BodyMaterial == null)
+					m_BodyMaterial = r.material;
 			}
 		}
 
@@ -289,7 +290,8 @@ public class MagicAnimalCharacter : CharacterBase
 		{
 			foreach (var r in m_ShadowRenderers)
 			{
-				m_ShadowMaterial = r.material;
+				if (m_ShadowMaterial == null)
+					m_ShadowMaterial = r.material;
 			}
 		}
 
@@ -297,7 +299,8 @@ public class MagicAnimalCharacter : CharacterBase
 		{
 			foreach (var r in m_LightingRenderers)
 			{
-				m_LightMaterial = r.material;
+				if (m_LightMaterial == null)
+					m_LightMaterial = r.material;
 			}
 		}
 		
