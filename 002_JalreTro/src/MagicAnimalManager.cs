@@ -197,6 +197,11 @@ public class MagicAnimalManager : AdvancedMonoBehaviour {
 	/// are reapplied.
 	/// </summary>
 	public DynamicObject ConvertBackToCharacter(MagicAnimalCharacter source){
+		source.Run<Mount> (m => {
+			if(m.IsMounted()){
+				m.GetTrigger().UnMountForcedAll();
+			}
+		});
 		source.Run<Snapper> (s=>{
 			if(s.GetSnapperHolder()!=null){
 				s.GetSnapperHolder().ReleaseForced(s);
