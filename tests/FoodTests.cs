@@ -706,6 +706,9 @@ public class FoodTests
         pot.RefreshSnaped();
         Assert.Equal(3, Mix().Ears);
         Assert.Equal(0, Mix().Color);
+        CareWorld.Drag(ears2.transform.position, into);         // put back alone: at the front again, no gaps left by the poured colours
+        Mix();
+        Assert.Equal(0f, ears2.transform.parent.localPosition.z);
         CareWorld.NoErrors();
     }
 

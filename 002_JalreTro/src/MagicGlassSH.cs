@@ -118,7 +118,7 @@ public class MagicGlassSH : WaterSnapperHolder {
 			});
 			snapper.GetParentObject().Run((BehaviourModelBase b) => {
 				b.UnLockForced();
-				var parameters = new StandardMoveShrinkDestroyPlacementModelParams(snapper.GetParentObject().transform.parent, Vector3.zero, Vector3.zero);
+				var parameters = new StandardMoveShrinkDestroyPlacementModelParams(snapper.GetParentObject().transform.parent, Vector3.zero, Vector3.zero, () => m_SnapTimes.Remove(snapper.GetHashCode()));
 				b.CreatePlacementModel("ShrinkDestroy", string.Empty, parameters);
 			});
 		}
@@ -176,6 +176,7 @@ public class MagicGlassSH : WaterSnapperHolder {
 
     public override void Release(Snapper snapper) {
         base.Release(snapper);
+        m_SnapTimes.Remove(snapper.GetHashCode());
         var magicIngredient = snapper.GetComponent<MagicIngradient>();
         var type  = magicIngredient.GetMagicType();
         // Only regular ingredient types are cleared, by setting -1. Values from Color and Type
