@@ -139,6 +139,7 @@ public class MagicPotSnapperHolder : SnapperHolder
         // Stops every coroutine on this component, not only m_Coroutine, before restarting the
         // pour.
         StopAllCoroutines();
+        if (m_Audio != null) { m_Audio.Stop(); }
         m_Coroutine = StartCoroutine(PouringCoroutineMethod());
     }
     public void OnDisable()
