@@ -8,6 +8,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Rendering;
 using Sirenix.OdinInspector;
 
 public class MapCombiner : AdvancedMonoBehaviour
@@ -71,6 +72,10 @@ public class MapCombiner : AdvancedMonoBehaviour
 			if (m_ColorInclude)
 			{
 				colors.AddRange(mf.sharedMesh.colors);
+				while (colors.Count < allVertex.Count)
+				{
+					colors.Add(Color.white);
+				}
 			}
 
 			int[] mfTriangles = mf.sharedMesh.triangles;
@@ -102,6 +107,10 @@ public class MapCombiner : AdvancedMonoBehaviour
 
 			m_Mesh = new Mesh();
 			m_Mesh.MarkDynamic();
+			if (allVertex.Count > 65535)
+			{
+				m_Mesh.indexFormat = IndexFormat.UInt32;
+			}
 			m_Mesh.vertices = allVertex.ToArray();
 			if (m_UvInclude)
 			{

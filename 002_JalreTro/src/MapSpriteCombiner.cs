@@ -8,6 +8,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Rendering;
 using Sirenix.OdinInspector;
 
 public class MapSpriteCombiner : AdvancedMonoBehaviour
@@ -144,6 +145,10 @@ public class MapSpriteCombiner : AdvancedMonoBehaviour
 
 			m_Mesh = new Mesh();
 			m_Mesh.MarkDynamic();
+			if (allVertex.Count > 65535)
+			{
+				m_Mesh.indexFormat = IndexFormat.UInt32;
+			}
 			m_Mesh.vertices = allVertex.ToArray();
 			m_Mesh.uv = allUVs.ToArray();
 			m_Mesh.colors = allColors.ToArray();

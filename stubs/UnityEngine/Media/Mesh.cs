@@ -14,6 +14,7 @@ namespace UnityEngine
 
         public Mesh() { }
         public bool isReadable => true;
+        public Rendering.IndexFormat indexFormat { get; set; }
         public Bounds bounds { get => m_Bounds; set => m_Bounds = value; }
 
         static T[] Copy<T>(T[] a) => a == null ? new T[0] : (T[])a.Clone();
