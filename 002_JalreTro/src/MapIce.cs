@@ -23,6 +23,8 @@ public class MapIce : MonoBehaviour
 	{
 		m_Time += Time.deltaTime * m_Speed;
 		Vector3 pos = new Vector3(Mathf.Sin(m_Time) * m_Distance * 0.1f, Mathf.Sin(m_Time * 1.2f) * m_Distance * 0.5f, 0);
+		if (m_Transform == null)
+			return;
 		m_Transform.localPosition = pos;
 	}
 
