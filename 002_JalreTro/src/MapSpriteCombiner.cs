@@ -163,7 +163,7 @@ public class MapSpriteCombiner : AdvancedMonoBehaviour
 
 		foreach (Transform t in m_Transforms)
 		{
-			if (t != transform)
+			if (t != null && t != transform)
 			{
 				DestroyImmediate(t.gameObject);
 			}
