@@ -102,6 +102,7 @@ public class MiniPuodasSH : WaterSnapperHolder
         GameObject res = base.PlayDefaultParticles(snapper);
         GetParentObject().Run<LiquidContainer>((lq) =>
         {
+            if (res == null) return;
             res.transform.RunChilds<ParticleSystem>((s) =>
             {
                 ParticleSystem.MainModule m = s.main;
