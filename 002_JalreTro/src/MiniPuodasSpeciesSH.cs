@@ -31,6 +31,7 @@ public class MiniPuodasSpeciesSH : SnapperHolderDestroy
         GameObject res = base.PlayDefaultParticles(snapper);
         GetParentObject().Run<LiquidContainer>((lq) =>
         {
+            if (res == null) return;
             res.transform.RunChilds<ParticleSystem>((s) =>
             {
                 ParticleSystem.MainModule m = s.main;
