@@ -49,6 +49,9 @@ public class PropTests
     {
         GameObject[] rocks = null, crystals = null;
         Pieces.Build(r => Rock(new Vector3(4, 3, 0), out rocks, out crystals));
+        var prefab = TestHost.Get<List<GameObject>>(UnityEngine.Object.FindObjectOfType<CrystalsIC>(), "m_PossibleObjectsToCreate")[0];
+        Set(prefab.GetComponent<DynamicObject>(), "m_IdleRotation", new Vector3(0, 0, 30));   // lands turned to its idle pose
+        Sound(DropSounds.Drop);
         var pick = Item("Pick", new Vector3(-2, 3, 0));
         var offset = Obj("Offset", pick.transform);
         var rotor = Obj("Rotor", offset.transform);
@@ -70,6 +73,7 @@ public class PropTests
         Input.SetTouch(0, Screen(new Vector3(4, 3.6f)), TouchPhase.Ended);
         EngineHost.Run(3f);
         Assert.All(diamonds, d => Assert.Equal("IdleGround", Model(d.gameObject)));
+        Assert.All(diamonds, d => Assert.InRange(d.GetComponentsInChildren<AudioController>().Count(a => a.name == "Audio_" + DropSounds.Drop), 0, 1));   // one drop sound each
         Assert.Empty(Errors);
     }
 

@@ -28,6 +28,7 @@ public class ObjectDropPlacementModel : StandardDynamicPlacementModel
     protected float m_Time;
     protected float m_MaxTime;
     protected float m_CenterTime;
+    protected bool m_FallFinished;
 
     public override void Construct()
     {
@@ -97,8 +98,11 @@ public class ObjectDropPlacementModel : StandardDynamicPlacementModel
 
         m_Parent.GetComponent<DynamicPosition>().SetGamePosition(pos);
 
-        if (m_Time >= m_MaxTime)
+        if (m_Time >= m_MaxTime && !m_FallFinished)
+        {
+            m_FallFinished = true;
             FallFinished();
+        }
     }
 
     protected void FallFinished()
