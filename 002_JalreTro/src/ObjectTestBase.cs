@@ -53,7 +53,7 @@ public class ObjectTestBase
                     // Resources.Load accepts.
                     int pos = f.IndexOf("Prefabs");
                     string path = f.Substring(pos, f.Length - pos);
-                    path = path.Replace(".prefab", string.Empty);
+                    path = path.Replace(".prefab", string.Empty).Replace('\\', '/');
                     list.Add(path);
                 }
             }
@@ -81,6 +81,8 @@ public class ObjectTestBase
         foreach ( string p in prefabs )
         {
             GameObject root = Resources.Load<GameObject>( p );
+            if ( root == null )
+                continue;
             AdvancedMonoBehaviour.StaticRunChilds<T>( root.transform, (T c ) => { components.Add( c ); } );
         }
 

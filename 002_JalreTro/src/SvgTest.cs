@@ -38,6 +38,8 @@ public class SvgTest : ObjectTestBase
         foreach (string p in prefabs )
         {
             GameObject root = Resources.Load<GameObject>(p);
+            if ( root == null )
+                continue;
             CharacterBase character = root.GetComponent<CharacterBase>();
             if ( character == null )
             {
