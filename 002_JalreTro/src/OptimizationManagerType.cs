@@ -29,7 +29,7 @@ public class OptimizationManagerType : MonoBehaviour {
 	}
 	protected virtual Material GetMaterialFromGameObject(GameObject go){
 		SpriteRenderer r= go.GetComponent<SpriteRenderer>();
-		Material m=Instantiate (r.material);
+		Material m=Instantiate (r.sharedMaterial);
 		Sprite s=r.sprite;
 		if (s != null) {
 			m.mainTexture=s.texture;
