@@ -56,8 +56,10 @@ public class OptimizationMeshContainer
 			if(AutoDestroy){
 				GameObject.DestroyImmediate(svg);
 				GameObject.DestroyImmediate(r);
-				GameObject.DestroyImmediate(f.mesh);
-				GameObject.DestroyImmediate(f);
+				if(f!=null){
+					GameObject.DestroyImmediate(f.mesh);
+					GameObject.DestroyImmediate(f);
+				}
 				DestroyTransform(t);
 			}
 		}
