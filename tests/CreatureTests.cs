@@ -308,6 +308,8 @@ public class CreatureTests
         p.Creator.PreSave();    // a flying cup is not saved
         EngineHost.Step();
         Assert.Equal(0, p.Destination.childCount);
+        EngineHost.Run(2f);     // the flight has ended: the ball stays on its way back, not sent out
+        Assert.Equal("AutoFly", Model(p.Ball));
         Assert.Equal(2, ((IntMicroSaveData)p.Creator.GetState()).ValueI);
 
         p.Creator.ApplyState(new IntMicroSaveData { ValueI = 4 });

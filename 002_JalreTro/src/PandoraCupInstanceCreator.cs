@@ -130,6 +130,7 @@ public class PandoraCupInstanceCreator : ObjectInstanceCreator
         // several end paths fire.
         if (m_Object!=null)
         {
+            CancelInvoke("BallExits");
             BallReturns();
 
             StaticRunChilds<ParticleSystem>(m_Confetti, (p) => { p.EnableEmission(false); });
