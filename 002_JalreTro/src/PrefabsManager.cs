@@ -176,8 +176,8 @@ public class PrefabsManager : AdvancedMonoBehaviour
 
             if (go == null)
             {
-                // Stored paths use backslashes, so the Resources path joins them with one too.
-                go = Resources.Load<GameObject>("Prefabs\\" + stk);
+                // Stored paths use backslashes, so they are turned into forward slashes for Resources.Load.
+                go = Resources.Load<GameObject>("Prefabs/" + stk.Replace("\\", "/"));
                 m_Loaded[key] = go;
             }
         }
