@@ -38,7 +38,7 @@ public class PutosManager : AdvancedMonoBehaviour
     {
         float s = 1.0f;
         RunChilds<PutosManagerEntity>((e) => {
-            if (e.m_Type == t && e.m_Sprites[0].texture.GetHashCode() == texture)
+            if (e.m_Type == t && e.m_Sprites.Length > 0 && e.m_Sprites[0].texture.GetHashCode() == texture)
             {
                 // Example: min 0.8, max 1.2 and a draw of 500 gives 0.8 + 0.5*0.4 = 1.0. The draw
                 // tops out at 999, so the maximum itself is never reached.
