@@ -395,6 +395,7 @@ public class SinglePlayerRoutine: SaveLoadRoutineBase
                         // load falls back to DefaultLoadModule.
                         AnalyticsManager.LogException(e, "Saving " + m_World);
                         ResetSaves();
+                        PostSave();
                     }
                 }
             }
