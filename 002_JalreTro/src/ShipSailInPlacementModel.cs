@@ -136,6 +136,11 @@ public class ShipSailInPlacementModel : StandardStaticPlacementModelBase
 	{
 		ShipDynamicBehaviourModel parentBehaviourModel = (ShipDynamicBehaviourModel)m_Parent;
 		GetTransform().position = parentBehaviourModel.GetInitialPosition();
+		if (!m_SailedIn)
+		{
+			RunChilds<ShipMoving>(delegate(ShipMoving m) { m.Sailing(false); });
+			m_SailedIn = true;
+		}
 		Finalization();
 	}
 
