@@ -11,8 +11,11 @@ public class Simple2StateAnimation : Simple2StatesObject
 	protected override void SetOn (bool on, bool silent)
 	{
 		base.SetOn (on, silent);
-		m_Animation?.Play (on, silent);
-		m_Animation.SetAnimationEndMethod (OnFinish);
+		if (m_Animation != null)
+		{
+			m_Animation.Play (on, silent);
+			m_Animation.SetAnimationEndMethod (OnFinish);
+		}
 	}
 
 	protected virtual void OnFinish(bool on)
