@@ -81,7 +81,7 @@ public class SnakeDragonTakeAndGivePlacementModelBase : SnakeDragonAnimationPlac
         if (m_AnimationState == 0) //Moving to object
         {
             bool isObjectStillAvailable = IsObjectStillAvailable();
-            bool isTargetStillAvailable = IsTargetStillAvailable();
+            bool isTargetStillAvailable = isObjectStillAvailable && IsTargetStillAvailable();
             // base.Update counts down the take animation and calls AnimationFinished. It is
             // skipped while either check fails, because a failing check has already ended the
             // action through ExtraFinal.
@@ -112,6 +112,8 @@ public class SnakeDragonTakeAndGivePlacementModelBase : SnakeDragonAnimationPlac
 
                 Lock(false);
                 MountObject();
+                if (m_AnimationState == int.MaxValue)
+                    return;
 
                 m_AnimationState = int.MaxValue;
                 // int.MaxValue matches no branch, so Update does nothing more for this model.
@@ -165,6 +167,7 @@ public class SnakeDragonTakeAndGivePlacementModelBase : SnakeDragonAnimationPlac
     {
         var beh = ((SnakeDragonDynamicBehaviour)m_Parent);
         var prm = ((SnakeDragonTakeAndGivePlacementModelParams)m_Parameters);
+        CalcEndPosition();
 
         prm.Object.Run<BehaviourModelBase>(
             b => b.CreatePlacementModel("Snap", "", new StandardSnapPlacementModelParams(beh.GetParentizeTransform(), -m_ObjectOffset, true, Vector3.zero, Vector3.one, () => {
