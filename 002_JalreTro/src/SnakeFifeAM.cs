@@ -9,6 +9,7 @@ using UnityEngine;
 public class SnakeFifeAM:DepartableAM, InvokeGameGuiInterface
 {
     AudioElement m_Audio;
+    bool m_Mounted;
 
     protected override void Init()
     {
@@ -21,6 +22,7 @@ public class SnakeFifeAM:DepartableAM, InvokeGameGuiInterface
         base.OnMountedSilent(ct);
         if (ct.IsInteractable() && IsAllDeparted())
         {
+            m_Mounted = true;
             // The null checks cover calls made before Init has created the loop.
             if (m_Audio != null)
             {
@@ -40,6 +42,7 @@ public class SnakeFifeAM:DepartableAM, InvokeGameGuiInterface
         base.OnUnMounted(ct);
         if (ct.IsInteractable())//when dining with ugly, juggggling mounted and back, true sound
         {
+            m_Mounted = false;
             if (m_Audio != null)
             {
                 m_Audio.Pause(true);
@@ -80,7 +83,7 @@ public class SnakeFifeAM:DepartableAM, InvokeGameGuiInterface
 
     public void InvokeGame()
     {
-        if (m_Audio != null)
+        if (m_Audio != null && m_Mounted)
         {
             m_Audio.Pause(false);
         }
