@@ -22,6 +22,7 @@ public class SnapperHoldersTest : ObjectTestBase
             if ( list == null || list.Count == 0 )
             {
                 Debug.LogWarning( "Snapper holder dont have snap transforms name = " + holder.name );
+                continue;
             }
 
             foreach ( Transform t in list )
