@@ -27,7 +27,7 @@ public class SpiderDragPlacementModel : StandardDraggingPlacementModel
         base.ProcessMovement(mousePosition, instant);
         
         Vector3 prt = mousePosition - m_PrevParent.position;
-        float z = prt.z;
+        float z = mousePosition.z;
         
         prt.z = 0;
         
