@@ -62,7 +62,7 @@ public class SpriteToMeshOptimization : InteractableObject
                 localRotation.x += 180f;
             }
 
-            if (localScale.y < 0) Debug.LogWarning("Sprite optimizer : " + r.name + " sprite z is negative");
+            if (localScale.z < 0) Debug.LogWarning("Sprite optimizer : " + r.name + " sprite z is negative");
 
             Color32 color = r.color;
 
