@@ -98,7 +98,7 @@ public class StandardSnapPlacementModel : StandardDynamicPlacementModel
 
         RunChilds<PhysicsBody>((b) => { b.Refresh(); });
 
-        var p = (StandardSnapPlacementModelParams)m_Parameters;
+        var p = m_Parameters as StandardSnapPlacementModelParams;
 
         if (p != null && p.ActionFinished != null)
         {
@@ -110,7 +110,7 @@ public class StandardSnapPlacementModel : StandardDynamicPlacementModel
 
     public override void InstantFinalization()
     {
-        // Any exception here is swallowed, and the steps after the failing one are skipped.
+        // Any exception here is swallowed, and the steps after the failing one are skipped; Finalization still runs.
         try
         {
             TweenAdaptive.Begin(GetTransform()).Stop();
@@ -118,11 +118,11 @@ public class StandardSnapPlacementModel : StandardDynamicPlacementModel
             GetTransform().localPosition = p.LocalPosition;
             GetTransform().localEulerAngles = p.LocalRotation;
             GetTransform().localScale = GameObjectHelper.MulVector(p.LocalScale, Vector3.one);
-            Finalization();
         }
         catch (Exception)
         {
         }
+        Finalization();
     }
 
     public override void Destruct()
