@@ -48,7 +48,7 @@ public class StaticHint : DynamicHint
                 float l = m_Hint.GetLength();
                 // The run time is repeats times the hint length. For example, 2 repeats of a 1.5 s
                 // hint stop it after 3 s.
-                StartCoroutine(DisableHintTimeMethod(m_TimesToRepeat * l));
+                m_TimeCoroutine = StartCoroutine(DisableHintTimeMethod(m_TimesToRepeat * l));
             }
         }
     }
@@ -56,11 +56,17 @@ public class StaticHint : DynamicHint
     protected virtual IEnumerator DisableHintTimeMethod(float time)
     {
         yield return new WaitForSeconds(time);
+        m_TimeCoroutine = null;
         StopHint();
     }
 
     public virtual void StopHint()
     {
+        if (m_TimeCoroutine != null)
+        {
+            StopCoroutine(m_TimeCoroutine);
+            m_TimeCoroutine = null;
+        }
         if (m_Hint != null)
         {
             m_Hint.Stop();
