@@ -68,6 +68,7 @@ public class StaticIslandColorPolygon : AdvancedMonoBehaviour
 				colors[i] = m_Color;
 			}
 
+			m_Mesh.Clear();
 			m_Mesh.vertices = allPoints;
 			m_Mesh.colors = colors;
 			m_Mesh.triangles = allIndexes.ToArray();
