@@ -66,6 +66,9 @@ public class Sulciaspaude : SnapperHolderDestroy
 
     public void PlayPouring(Color color)
     {
+        if (m_Coroutine != null)
+            this.FinalizeAction();
+
         SoundManager.Instance.CreateAudio(DropSounds.Tesla, 0.2f, false, this.transform, true);
 
         m_Color = color;
