@@ -57,12 +57,12 @@ public class TweenAdaptive : AdvancedMonoBehaviour
     /// of transform.position.
     /// </summary>
     protected PositionBase m_PositionBase;
-    protected bool m_PositionAdaptivity;
+    protected bool m_PositionAdaptivity = true;
 
     protected float m_ToRotationTime;
     protected bool m_ToRotationEnabled;
     protected Vector3 m_ToRotation;
-    protected bool m_ValidateRotation;
+    protected bool m_ValidateRotation = true;
 
     protected float m_ToScaleTime;
     protected bool m_ToScaleEnabled;
@@ -403,9 +403,11 @@ public class TweenAdaptive : AdvancedMonoBehaviour
 
             // The three axes share one remaining time, and the channel ends only when every axis
             // reports done.
-            bool a = MoveFloat(ref angles.x, m_ToRotation.x, ref m_ToRotationTime);
-            bool b = MoveFloat(ref angles.y, m_ToRotation.y, ref m_ToRotationTime);
-            bool c = MoveFloat(ref angles.z, m_ToRotation.z, ref m_ToRotationTime);
+            float timeX = m_ToRotationTime, timeY = m_ToRotationTime, timeZ = m_ToRotationTime;
+            bool a = MoveFloat(ref angles.x, m_ToRotation.x, ref timeX);
+            bool b = MoveFloat(ref angles.y, m_ToRotation.y, ref timeY);
+            bool c = MoveFloat(ref angles.z, m_ToRotation.z, ref timeZ);
+            m_ToRotationTime = Mathf.Min(timeX, timeY, timeZ);
 
             transform.localEulerAngles = angles;
             m_Rotation = transform.eulerAngles;
