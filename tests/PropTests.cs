@@ -70,6 +70,12 @@ public class PropTests
         Assert.True(diamonds.Length >= 3);
         Assert.False(crystals[0].activeSelf, "the first crystal breaks away from the fourth diamond on");
         Assert.True(crystals[2].activeSelf);
+        pick.GetComponent<MineTool>().ResetState();                  // a world reset mid-swing puts the pick to rest
+        for (int i = 0; i < 4; i++)
+        {
+            EngineHost.Run(0.2f);
+            Assert.Equal(0f, rotor.transform.localEulerAngles.z);
+        }
         Input.SetTouch(0, Screen(new Vector3(4, 3.6f)), TouchPhase.Ended);
         EngineHost.Run(3f);
         Assert.All(diamonds, d => Assert.Equal("IdleGround", Model(d.gameObject)));

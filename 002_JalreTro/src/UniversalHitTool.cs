@@ -131,6 +131,7 @@ public class UniversalHitTool<T> : InteractableObject where T : UniversalToolHit
         // over 0.7 s and 0.2 s.
         if (silent)
         {
+            TweenAdaptive.Begin(m_RotorTransform).Stop();
             m_RotorTransform.localEulerAngles = Vector3.zero;
         }
         else
