@@ -34,6 +34,7 @@ public class UniversalSelectorView : AdvancedMonoBehaviour
 
     public override void Start()
     {
+        m_InitialWindowPosition = m_DragTransform.localPosition;
         m_Entities.Clear();
         // Child order becomes layout order, from left to right.
         RunChilds<UniversalSelectorEntityBase>( ( e ) => { m_Entities.Add( e ); } );
