@@ -20,10 +20,10 @@ public class UniversalServerAdverts<T>: UniversalServerNegotiator
 	protected Texture2D LoadPersistentImage(string path)
 	{
 		Texture2D result = null;
+		Texture2D texture = null;
 
 		try
 		{
-			Texture2D texture = null;
 			texture = new Texture2D(2, 2, TextureFormat.RGB24, false);
 			if (File.Exists(path))
 			{
@@ -41,6 +41,11 @@ public class UniversalServerAdverts<T>: UniversalServerNegotiator
 		}
 		catch (Exception)
 		{ }
+
+		if (result == null && texture != null)
+		{
+			UnityEngine.Object.Destroy(texture);
+		}
 
 		return result;
 	}
