@@ -86,7 +86,7 @@ public class JsonRequest<T> : ServerRequest
 		string cached = GetCached();
 		if (cached != string.Empty)
 		{
-			Data = System.Text.Encoding.ASCII.GetBytes(cached);
+			Data = System.Text.Encoding.UTF8.GetBytes(cached);
 			State = ServerRequestState.Completed;
 			Completed();
 
@@ -96,13 +96,22 @@ public class JsonRequest<T> : ServerRequest
 		WWWForm form = new WWWForm();
 		form.AddField("text", m_IniJson);
 		
+		if (Www != null)
+		{
+			Www.Dispose();
+		}
 		Www = new WWW(m_Url, form);
 		return true;
 	}
 
 	public override void Completed()
 	{
-		string json = System.Text.Encoding.ASCII.GetString(Data);
+		if (Www != null)
+		{
+			Www.Dispose();
+			Www = null;
+		}
+		string json = System.Text.Encoding.UTF8.GetString(Data);
 		m_T = JsonUtility.FromJson<T>(json);
 		m_Json = json;
 
@@ -141,6 +150,10 @@ public class PngRequest : ServerRequest
 
 	public override bool Run()
 	{
+		if (Www != null)
+		{
+			Www.Dispose();
+		}
 		Www = new WWW(m_Url);
 		return true;
 	}
