@@ -557,8 +557,8 @@ public class CreatureTests
     // ---------------------------------------------------------------- J25 verlet soft bodies and ropes
 
     /// <summary>A rope prefab: a pinned top atom and four hanging atoms 0.5 apart, each linked to the one above; its default
-    /// state saved with the editor button as the designer does. A handle (press pins the end atom, drag pulls it).</summary>
-    static VerletSystem Rope(Vector3 top, out Transform[] atoms, out GameObject handle, bool standBy = true, Action<GameObject, VerletController> end = null)
+    /// state saved with the editor button as the designer does, unless saved is false. A handle (press pins the end atom, drag pulls it).</summary>
+    static VerletSystem Rope(Vector3 top, out Transform[] atoms, out GameObject handle, bool standBy = true, Action<GameObject, VerletController> end = null, bool saved = true)
     {
         var prefab = EngineHost.CreatePrefab("Rope");
         prefab.AddComponent<StaticObject>();
@@ -573,7 +573,7 @@ public class CreatureTests
             if (i > 0) Add<VerletDistanceConstrain>(a, "m_TA", list[i - 1], "m_TB", a.transform);
             list.Add(a.transform);
         }
-        sys.SaveDefaultState();
+        if (saved) sys.SaveDefaultState();
         var rope = UnityEngine.Object.Instantiate(prefab, top, Quaternion.identity);
         rope.transform.SetParent(Floors[0], true);
         atoms = Enumerable.Range(0, 5).Select(i => rope.transform.Find("Atom" + i)).ToArray();
@@ -618,6 +618,10 @@ public class CreatureTests
         var rest = atoms[4].position;
         EngineHost.Run(1f);
         Assert.Equal(rest, atoms[4].position);      // asleep: nothing moves any more
+
+        var fresh = Rope(new Vector3(6, 8, 0), out _, out _, saved: false);     // no default pose saved yet: it starts from its own
+        EngineHost.Step();
+        Assert.Same(Floors[0], fresh.transform.parent);
         Assert.Empty(Errors);
     }
 

@@ -163,6 +163,10 @@ public class VerletSystem : InteractableObject
     }
     public virtual void Load(string state)
     {
+        if (string.IsNullOrEmpty(state))
+        {
+            return;
+        }
         VerletSaveData data = JsonUtility.FromJson<VerletSaveData>(state);
         foreach (var entity in data.Data)
         {
