@@ -22,7 +22,7 @@ public class VibrateManager : AdvancedMonoBehaviour {
             Refresh();
     }
     public void Unregister(VibrateEntity o) {
-        if (App.Instance.Vibration && m_Objects.Remove(o))
+        if (m_Objects.Remove(o) && App.Instance.Vibration)
             Refresh();
     }
     public void Refresh() {
