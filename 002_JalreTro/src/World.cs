@@ -67,9 +67,13 @@ public class World : AdvancedMonoBehaviour {
             AnalyticsManager.SetCustomKey("World", "None");
             Loger.Log("Game", () => { return "scene destroy " + m_WorldName; });
             Benchmark.Start("Unload scene");
-            SceneManager.UnloadSceneAsync(m_WorldName);
-            Benchmark.Stop("Unload scene");
-            Loger.Log("Game", () => { return "(scene unload " + Benchmark.Get("Unload scene") + " ms)"; });
+            var unload = SceneManager.UnloadSceneAsync(m_WorldName);
+            if (unload != null) {
+                unload.completed += (op) => {
+                    Benchmark.Stop("Unload scene");
+                    Loger.Log("Game", () => { return "(scene unload " + Benchmark.Get("Unload scene") + " ms)"; });
+                };
+            }
             // Clearing the name makes the check below load any non-empty world; for an empty
             // request both names are empty and nothing loads.
             m_WorldName = string.Empty;

@@ -66,6 +66,7 @@ namespace UnityEngine
         public bool isDone { get { return m_Done; } }
         public float progress { get { return m_Done ? 1f : m_Progress; } }
         public bool allowSceneActivation { get; set; } = true;
+        public event Action<AsyncOperation> completed { add { if (m_Done) value(this); else m_Completed += value; } remove { m_Completed -= value; } }
 
         internal void Complete()
         {
