@@ -36,6 +36,7 @@ public class main : MonoBehaviour {
 	{        
 		AndroidJavaClass ajc=new AndroidJavaClass("com.mob4399.adunion.AdUnionSDK");
 		string appId = "1";
+		adContext = AdUnionContext.GetInstance();
 		ajc.CallStatic("init",adContext.GetActivity(),appId,new OnAuInitListenerProxy());
 	}
 		
