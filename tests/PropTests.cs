@@ -49,6 +49,9 @@ public class PropTests
     {
         GameObject[] rocks = null, crystals = null;
         Pieces.Build(r => Rock(new Vector3(4, 3, 0), out rocks, out crystals));
+        var prefab = TestHost.Get<List<GameObject>>(UnityEngine.Object.FindObjectOfType<CrystalsIC>(), "m_PossibleObjectsToCreate")[0];
+        Set(prefab.GetComponent<DynamicObject>(), "m_IdleRotation", new Vector3(0, 0, 30));   // lands turned to its idle pose
+        Sound(DropSounds.Drop);
         var pick = Item("Pick", new Vector3(-2, 3, 0));
         var offset = Obj("Offset", pick.transform);
         var rotor = Obj("Rotor", offset.transform);
@@ -67,9 +70,16 @@ public class PropTests
         Assert.True(diamonds.Length >= 3);
         Assert.False(crystals[0].activeSelf, "the first crystal breaks away from the fourth diamond on");
         Assert.True(crystals[2].activeSelf);
+        pick.GetComponent<MineTool>().ResetState();                  // a world reset mid-swing puts the pick to rest
+        for (int i = 0; i < 4; i++)
+        {
+            EngineHost.Run(0.2f);
+            Assert.Equal(0f, rotor.transform.localEulerAngles.z);
+        }
         Input.SetTouch(0, Screen(new Vector3(4, 3.6f)), TouchPhase.Ended);
         EngineHost.Run(3f);
         Assert.All(diamonds, d => Assert.Equal("IdleGround", Model(d.gameObject)));
+        Assert.All(diamonds, d => Assert.InRange(d.GetComponentsInChildren<AudioController>().Count(a => a.name == "Audio_" + DropSounds.Drop), 0, 1));   // one drop sound each
         Assert.Empty(Errors);
     }
 
@@ -866,6 +876,8 @@ public class PropTests
 
         var lifts = RegisterManager.Instance.GetComponent<ElevatorsRegistrator>();
         lifts.MoveToFloor(1, false);
+        EngineHost.Run(1f);
+        lifts.MoveToFloor(1, false);                // asked again on the way: it goes on
         EngineHost.Run(4f);
         Assert.Equal(13f, platform.localPosition.y, 0.01f);
         Assert.Equal(13.5f, box.transform.position.y, 0.05f);

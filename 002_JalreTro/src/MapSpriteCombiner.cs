@@ -8,6 +8,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Rendering;
 using Sirenix.OdinInspector;
 
 public class MapSpriteCombiner : AdvancedMonoBehaviour
@@ -144,6 +145,10 @@ public class MapSpriteCombiner : AdvancedMonoBehaviour
 
 			m_Mesh = new Mesh();
 			m_Mesh.MarkDynamic();
+			if (allVertex.Count > 65535)
+			{
+				m_Mesh.indexFormat = IndexFormat.UInt32;
+			}
 			m_Mesh.vertices = allVertex.ToArray();
 			m_Mesh.uv = allUVs.ToArray();
 			m_Mesh.colors = allColors.ToArray();
@@ -158,7 +163,7 @@ public class MapSpriteCombiner : AdvancedMonoBehaviour
 
 		foreach (Transform t in m_Transforms)
 		{
-			if (t != transform)
+			if (t != null && t != transform)
 			{
 				DestroyImmediate(t.gameObject);
 			}
