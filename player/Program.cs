@@ -1,4 +1,4 @@
-// The start: the engine host's part for the game (issue 8). Sets the stand-in up as an Android phone, registers the
+// The start: the engine host's part for the game. Sets the stand-in up as an Android phone, registers the
 // scenes built in Scenes.cs, loads build index 0 as the engine does at launch, runs frames and feeds touches and the
 // back key read from standard input (README, Start). All game logic stays in the game.
 using System;
