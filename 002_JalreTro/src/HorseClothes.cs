@@ -59,7 +59,8 @@ public class HorseClothes : Snapper
     }
 
     /// <summary>
-    /// The pieces are fitted instantly here, and the clothes stay unpacked while worn.
+    /// Also runs on every snap (OnSnapped calls it first): the pieces tween into place, a load
+    /// refits them instantly in PostLoad, and the clothes stay unpacked while worn.
     /// </summary>
     public override void OnSnappedSilent(SnapperHolder sh)
     {
