@@ -105,7 +105,7 @@ public class MapSimpleLine : MonoBehaviour
 			// and the fraction is the rest of f past that index, in steps. Example: with step 0.5
 			// and f = 1.2, the index is 2 and the fraction is 0.4. Any exception returns Vector3.zero.
 			int num = Mathf.Clamp((int)(f * m_SegmentStepInv), 0, m_CurPositions.Length - 2);
-			float num2 = (f - (float)num * m_SegmentStep) * m_SegmentStepInv;
+			float num2 = (f - num * m_SegmentStep) * m_SegmentStepInv;
 			return (1f - num2) * m_CurPositions[num] + num2 * m_CurPositions[num + 1];
 		}
 		catch (System.Exception)
@@ -120,7 +120,7 @@ public class MapSimpleLine : MonoBehaviour
 		{
 			// Samples the perpendiculars with the same index and fraction as GetSegmentPosition.
 			int num = Mathf.Clamp((int)(f * m_SegmentStepInv), 0, m_CurPositions.Length - 2);
-			float num2 = (f - (float)num * m_SegmentStep) * m_SegmentStepInv;
+			float num2 = (f - num * m_SegmentStep) * m_SegmentStepInv;
 			return (1f - num2) * m_Perpend[num] + num2 * m_Perpend[num + 1];
 		}
 		catch (System.Exception)
