@@ -45,7 +45,7 @@ public class GasStationHints : StaticHint
         if (m_Hint != null)
         {
             float length = m_Hint.GetLength();
-            m_TimeCoroutine = StartCoroutine(DisableHintTimeMethod((float)m_TimesToRepeat * length));
+            m_TimeCoroutine = StartCoroutine(DisableHintTimeMethod(m_TimesToRepeat * length));
         }
     }
 }
