@@ -1,5 +1,5 @@
 /*
- * Sits on an SDK entry icon that has an Animator. A click marks it with callAlvitroFunction before
+ * Sits on every SDK entry icon (AlvitroGlobal adds it). A click marks it with callAlvitroFunction before
  * the icons are hidden; when the icon has gone (deactivated at once, or by CloseUI at the end of
  * its fade-out clip) the SDK page named by alvitroFunctionName is opened through
  * Alvitro.CallShowAdapter. Hiding the icon for any other reason opens nothing.
