@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Debug: writes to Console.Out and raises Application.logMessageReceived with the LogType.
-// Also holds the UnityEngine.Assertions namespace, which the game only imports.
 using System;
 
 namespace UnityEngine

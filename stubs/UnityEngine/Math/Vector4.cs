@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Vector4: 4D vector (shader parameters, homogeneous points) with conversions to/from Vector2/3.
+// Stand-in for UnityEngine's Vector4: 4D vector (shader parameters, homogeneous points) with conversions to/from Vector2.
 using System;
 using System.Globalization;
 

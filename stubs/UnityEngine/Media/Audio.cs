@@ -71,7 +71,6 @@ namespace UnityEngine
         public void Play() { Sync(); if (clip == null || !isActiveAndEnabled) return; m_Playing = true; m_Paused = false; m_Delay = 0f; }
         public void Play(ulong delay) { Play(); m_Delay = clip != null ? (float)delay / clip.frequency : 0f; }
         public void PlayDelayed(float delay) { Play(); m_Delay = Math.Max(0f, delay); }
-        /// <summary>Fire and forget: keeps no state on this source.</summary>
         public void Stop() { Sync(); Halt(); }
         void Halt() { m_Playing = m_Paused = false; m_Time = 0f; m_Delay = 0f; }
 
