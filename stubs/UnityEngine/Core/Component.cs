@@ -35,7 +35,7 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessage(methodName, value, options); }
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
 
-        // Hooks for the stand-in components (see CONTRACT.md).
+        // Hooks for the stand-in components.
         internal virtual void EngineAwake() { }
         internal virtual void EngineTick(float deltaTime) { }
         internal virtual void EngineCopyFrom(Component source, Func<Object, Object> remap) { Cloner.CopyComponentFields(source, this, remap); }
