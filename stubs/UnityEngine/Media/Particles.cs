@@ -73,7 +73,7 @@ namespace UnityEngine
             public float duration = 5f;
             public bool loop = true, playOnAwake = true;
             public MinMaxCurve startDelay = 0f, startLifetime = 5f, startSpeed = 5f, startSize = 1f;
-            public MinMaxGradient startColor = new Color(1f, 1f, 1f, 1f);
+            public MinMaxGradient startColor = Color.white;
         }
         [Serializable]
         internal class EmissionData

@@ -58,7 +58,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => m_Props[name] = value;
         public float GetFloat(string name) => Get(name, 0f);
         public void SetColor(string name, Color value) => m_Props[name] = value;
-        public Color GetColor(string name) => Get(name, name == "_Color" ? new Color(1f, 1f, 1f, 1f) : default(Color));
+        public Color GetColor(string name) => Get(name, name == "_Color" ? Color.white : default(Color));
         public void SetVector(string name, Vector4 value) => m_Props[name] = value;
         public void SetTexture(string name, Texture value) => m_Props[name] = value;
         public Texture GetTexture(string name) => Get<Texture>(name, null);
@@ -166,7 +166,7 @@ namespace UnityEngine
         static Material s_SpriteDefault;
         Vector2 m_Size = Vector2.one;
         public Sprite sprite;
-        public Color color = new Color(1f, 1f, 1f, 1f);
+        public Color color = Color.white;
         public bool flipX, flipY;
         public SpriteDrawMode drawMode;
         internal override Material DefaultMaterial => s_SpriteDefault ??= new Material(Shader.Find("Sprites/Default")) { name = "Sprites-Default" };
@@ -211,11 +211,11 @@ namespace UnityEngine
 
     public sealed class LineRenderer : Renderer
     {
-        Vector3[] m_Buffer = { Vector3.zero, new Vector3(0f, 0f, 1f) };
+        Vector3[] m_Buffer = { Vector3.zero, Vector3.forward };
         int m_Count = 2;
         public float startWidth = 1f, endWidth = 1f, widthMultiplier = 1f;
         public AnimationCurve widthCurve = new AnimationCurve();
-        public Color startColor = new Color(1f, 1f, 1f, 1f), endColor = new Color(1f, 1f, 1f, 1f);
+        public Color startColor = Color.white, endColor = Color.white;
         public bool useWorldSpace = true, loop, generateLightingData;
 
         void Ensure(int n) { if (m_Buffer.Length < n) Array.Resize(ref m_Buffer, n); }
@@ -237,13 +237,13 @@ namespace UnityEngine
     public sealed class TextMesh : Component
     {
         public string text = "";
-        public Color color = new Color(1f, 1f, 1f, 1f);
+        public Color color = Color.white;
         public float characterSize = 1f, lineSpacing = 1f, tabSize = 4f, offsetZ;
     }
 
     public static class Gizmos
     {
-        public static Color color = new Color(1f, 1f, 1f, 1f);
+        public static Color color = Color.white;
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
     }
