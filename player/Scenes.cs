@@ -30,7 +30,7 @@ public static class Scenes
         EngineHost.RegisterScene("AlvitroIntro", BuildAlvitroIntro, 0);
         EngineHost.RegisterScene("Preloader", BuildPreloader, 1);
         EngineHost.RegisterScene(Main, () => BuildMain(intro), 2);
-        foreach (var w in Worlds) { string n = w; EngineHost.RegisterScene(n, () => BuildWorld(n)); }
+        foreach (var w in Worlds) EngineHost.RegisterScene(w, () => BuildWorld(w));
         EngineHost.RegisterScene("Map", BuildMap);
     }
 
