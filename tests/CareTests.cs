@@ -22,7 +22,7 @@ internal static class CareWorld
 
     static void Managers()
     {
-        LayerMask.SetLayerName(15, "Ground");
+        LayerMask.SetLayerName(TestWorld.Ground, "Ground");
         var app = Add<App>(Obj("App"), "FrameControl", true);
         var t = app.transform;
         var reg = Obj("RegisterManager", t);
@@ -55,7 +55,7 @@ internal static class CareWorld
         Add<CameraControll>(cameraControl, "m_Camera", Camera, "m_MomentalAutoRefreshTransforms", new Transform[0], "m_ContinuesAutoRefreshTransforms", new Transform[0]);
         // The ground: a wide polygon on the Ground layer with its top at y = 0.
         var ground = Obj("Ground");
-        ground.layer = 15;
+        ground.layer = TestWorld.Ground;
         ground.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(-40, -2), new Vector2(40, -2), new Vector2(40, 0), new Vector2(-40, 0) };
     }
 

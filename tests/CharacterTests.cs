@@ -65,7 +65,7 @@ static class CharWorld
         World = Obj("GameWorld", t).transform;
         // The ground of the first floor, top at y -1, on the ground layer characters fall onto.
         var ground = Obj("Ground", World);
-        ground.layer = 15;
+        ground.layer = TestWorld.Ground;
         Add<PolygonCollider2D>(ground).points = new[] { new Vector2(-20, -10), new Vector2(20, -10), new Vector2(20, -1), new Vector2(-20, -1) };
         var selector = Obj("SelectorRoot", cam.transform);
         selector.transform.localPosition = new Vector3(0, -5, 0);
