@@ -236,7 +236,7 @@ public class InputTests
 
         TestWorld.Drag(new Vector3(2, 3), new Vector3(5, 6), lift: false);
         Assert.Equal("InputDown", TestWorld.Model(box));
-        Assert.Equal(5f, box.transform.position.x - 0f, 0.3f);
+        Assert.Equal(5f, box.transform.position.x, 0.3f);
         Assert.Equal(6.6f, box.transform.position.y, 0.3f);
         Input.SetTouch(0, TestWorld.Screen(new Vector3(5, 6)), TouchPhase.Ended);
         EngineHost.Step();

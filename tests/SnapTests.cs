@@ -96,7 +96,7 @@ public class SnapTests
         Holder<SnapperHolder>("Concurrent", new Vector3(6, 5, -0.9f), 1, "m_ConcurentSnapperHolders", new SnapperHolder[] { full });
         Holder<SnapperHolder>("Hidden", new Vector3(7, 5, -0.8f), 1);                 // behind a block
         TestWorld.PolyBody("Block", new Vector3(7, 5, -2), PhysicsBodyType.InteractionBlockInvertDirection,
-            new[] { new Vector2(-0.3f, -0.3f), new Vector2(0.3f, -0.3f), new Vector2(0.3f, 0.3f), new Vector2(-0.3f, 0.3f) }).transform.position = new Vector3(7, 5, -2);
+            new[] { new Vector2(-0.3f, -0.3f), new Vector2(0.3f, -0.3f), new Vector2(0.3f, 0.3f), new Vector2(-0.3f, 0.3f) });
         var box = Snappable("Box", new Vector3(-2, 3, 0));
         EngineHost.Step();
 
