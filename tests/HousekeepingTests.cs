@@ -552,7 +552,7 @@ public class HousekeepingTests
         TestHost.Boot();
         Obj("Loose", null, typeof(InteractableObject));
         Obj("Music", null, typeof(AudioSource), typeof(AudioController));
-        var holder = Add<SnapperHolder>(Obj("Holder"), "m_SnapTransforms", new List<Transform>());
+        Add<SnapperHolder>(Obj("Holder"), "m_SnapTransforms", new List<Transform>());
         Obj("Wing", null, typeof(Animation));
         var opti = Obj("Door", null, typeof(Animation));
         Add<OptiMomentFactorAnimation>(opti);

@@ -343,7 +343,6 @@ public class SnapTests
         foreach (var p in plates) p.gameObject.SetActive(true);
         magic.SetActive(true);
         EngineHost.Run(2.7f);                                                      // 100 fixed steps and the half second
-        var a = Created("Donut", plates[0].transform);
         Assert.NotNull(Created("Donut", plates[1].transform));
 
         TestWorld.Drag(new Vector3(-4, 4), new Vector3(-8, 4));                    // one donut taken
