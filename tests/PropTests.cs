@@ -441,15 +441,17 @@ public class PropTests
             "m_ConcurentSnapperHolders", new SnapperHolder[0], "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapperHolder>());
         var bow = ItemPrefab("Bow");
         Add<Snapper>(bow, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
-        GameObject Gift(string n, Vector3 at)
+        var cap = ItemPrefab("Cap");
+        Add<Snapper>(cap, "m_ParameterObject", ScriptableObject.CreateInstance<DataSnapper>());
+        GameObject Gift(string n, Vector3 at, params GameObject[] pieces)
         {
             var g = Item(n, at);
             Add<GiftBox>(g, "m_Animation", Pieces.Anim(g, "GiftIdle", "GiftUnpack"));
-            Add<GiftBoxEntity>(g, "m_Prefab", new[] { teddy, bow }, "m_MainObject", "Teddy", "m_SnapObjects", new[] { "Bow" });
+            Add<GiftBoxEntity>(g, "m_Prefab", pieces.Prepend(teddy).ToArray(), "m_MainObject", "Teddy", "m_SnapObjects", pieces.Select(p => p.name).ToArray());
             return g;
         }
-        var first = Gift("GiftA", new Vector3(-3, 1.5f, 0));
-        var second = Gift("GiftB", new Vector3(3, 1.5f, 0));
+        var first = Gift("GiftA", new Vector3(-3, 1.5f, 0), bow);
+        var second = Gift("GiftB", new Vector3(3, 1.5f, 0), bow, cap);   // more pieces than the figure has slots
         EngineHost.Step();
 
         Tap(new Vector3(-3, 1.5f));
@@ -468,6 +470,7 @@ public class PropTests
         EngineHost.Run(1f);
         Assert.True(second == null);
         Assert.Equal(2, Spawned("Teddy").Length);
+        Assert.Single(Spawned("Cap"));
         NoErrors();
     }
 

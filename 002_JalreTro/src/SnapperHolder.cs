@@ -236,6 +236,13 @@ public class SnapperHolder : InteractableObjectWithParameters
     {
         int index = GetFreeSpotIndex(snapper);
 
+        if (index < 0 || index >= m_SnapTransforms.Count)
+        {
+            Debug.Log("SnapperHolder. FastSnap index " + index + " " + name + " " + snapper.name);
+            AnalyticsManager.LogException(new System.Exception("HIDDEN. SnapperHolder. FastSnap index " + index), "Name " + name + " " + snapper.name);
+            return;
+        }
+
         snapper.OnFastSnapped(this, m_SnapTransforms[index], false);
         SnapSilent(snapper);
         snapper.GetParentObject().RunChilds((BehaviourModelBase b) => b.InstantFinalization());
