@@ -227,6 +227,12 @@ public class PropTests
         vat.PreSave();                   // an autosave in the middle of the change completes it
         Assert.Equal(Diamond.DiamondColors.Green, diamond.GetColor());
         Assert.Equal(Diamond.DiamondColors.Green, (Diamond.DiamondColors)((DiamondColorMicroSaveData)vat.GetState()).EnumColor);
+
+        vat.ForcedRelease(diamond.GetComponent<Snapper>());
+        Tap(new Vector3(-4, 4));
+        vat.PreSave();                   // with the vat empty, the save finishes only the colours
+        Assert.False(vat.IsInProgress());
+        Assert.Equal(Diamond.DiamondColors.Green, diamond.GetColor());
         Assert.Empty(Errors);
     }
 

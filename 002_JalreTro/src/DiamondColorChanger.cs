@@ -202,10 +202,13 @@ public class DiamondColorChanger : DiamondSnapperHolder
         if (m_InProcess)
         {
             StopAllCoroutines();
-            // Jumps to the target colours instead of finishing the blend, then repaints the
-            // diamond.
+            // Jumps to the target colours instead of finishing the blend, then repaints a held
+            // diamond of another colour.
             ChangeObjectsColor(m_ColorFront, m_ColorBack);
-            ChangeDiamond();
+            if (CanChange())
+            {
+                ChangeDiamond();
+            }
             m_InProcess = false;
         }
     }
