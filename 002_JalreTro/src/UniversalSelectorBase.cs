@@ -32,9 +32,9 @@ public class UniversalSelectorBase : InteractableObject
     {
         m_ActiveView = null;
         m_Views.Clear();
-        // Every CompositorViewBase child must be a UniversalSelectorView, or the cast throws; each
-        // one is linked back to this selector and reset before the first view is shown.
-        RunChilds<CompositorViewBase>((v) => { m_Views.Add((UniversalSelectorView)v); v.SetParent(this); v.Reset(); });
+        // Each UniversalSelectorView child is linked back to this selector and reset before the
+        // first view is shown.
+        RunChilds<UniversalSelectorView>((v) => { m_Views.Add(v); v.SetParent(this); v.Reset(); });
         if (m_Views.Count > 0)
         {
             SetView(0);
