@@ -30,7 +30,7 @@ public class BuildLineCircle : MonoBehaviour
 
         Debug.Log(news.Length);
 
-        GetComponent<LineRenderer>().SetPositions(news);
         GetComponent<LineRenderer>().positionCount = news.Length;
+        GetComponent<LineRenderer>().SetPositions(news);
     }
 }
