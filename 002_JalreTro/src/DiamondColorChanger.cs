@@ -202,14 +202,10 @@ public class DiamondColorChanger : DiamondSnapperHolder
         if (m_InProcess)
         {
             StopAllCoroutines();
-            // Jumps to the target colours instead of finishing the blend, then repaints a held
-            // diamond of another colour.
+            // Jumps to the target colours instead of finishing the blend, then ends the change as
+            // the animation's Change event would.
             ChangeObjectsColor(m_ColorFront, m_ColorBack);
-            if (CanChange())
-            {
-                ChangeDiamond();
-            }
-            m_InProcess = false;
+            Change();
         }
     }
 
